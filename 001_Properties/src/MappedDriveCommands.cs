@@ -1,0 +1,813 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using TorbeRo.CbfsInterface;
+using TorbeRo.Client.Options;
+using TorbeRo.Drive.Cmd.Properties;
+using TorbeRo.Drive.Options;
+using TorbeRo.Drive.Remote;
+
+/// <summary>
+/// Mapped drive management commands.
+/// </summary>
+class MappedDriveCommands : CommandBase
+{
+    /// <summary>
+    /// Displays help about add mapped drive command.
+    /// </summary>
+    /// <returns>Instance of the CommandOption class.</returns>
+    public static new CommandOption GetSharedOption()
+    {
+        return new CommandOption(Messages.be(), Resources.strAddNewMappedDrive);
+    }
+
+    /// <summary>
+    /// Displays help about edit mapped drive command.
+    /// </summary>
+    /// <returns>Instance of the CommandOption class.</returns>
+    public static new CommandOption MatchesSharedOption()
+    {
+        return new CommandOption(Messages.bF(), Resources.strEditMappedDrive);
+    }
+
+    /// <summary>
+    /// Displays help about remove mapped drive command.
+    /// </summary>
+    /// <returns>Instance of the CommandOption class.</returns>
+    public static CommandOption CreateDriveOption()
+    {
+        return new CommandOption(Messages.bf(), Messages.bG());
+    }
+
+    /// <summary>
+    /// Displays help about mount mapped drive command.
+    /// </summary>
+    /// <returns>Instance of the CommandOption class.</returns>
+    public static CommandOption CreateNetworkOption()
+    {
+        return new CommandOption(Messages.bg(), Messages.bH());
+    }
+
+    /// <summary>
+    /// Displays help about unmount mapped drive command.
+    /// </summary>
+    /// <returns>Instance of the CommandOption class.</returns>
+    public static CommandOption CreateAccountOption()
+    {
+        return new CommandOption(Messages.bh(), Messages.bI());
+    }
+
+    /// <summary>
+    /// Displays help about clear drive cache command.
+    /// </summary>
+    /// <returns>Instance of the CommandOption class.</returns>
+    public static CommandOption CreateLabelOption()
+    {
+        return new CommandOption(Messages.bi(), Messages.bJ());
+    }
+
+    /// <summary>
+    /// Add new mapped drive.
+    /// </summary>
+    /// <param name="args">Argument of the command.</param>
+    public static void AddMappedDrive(string[] args)
+    {
+        CommandParser parser = new CommandParser();
+
+        parser.B(Resources.strAddMappedDriveCommandHelp);
+
+        CommandOption letter = new CommandOption(Messages.E(), Resources.strDriveLetterDescription);
+        parser.A(letter);
+
+        CommandOption account = new CommandOption(Messages.bj(), Messages.bK());
+        parser.A(account);
+
+        CommandOption path = new CommandOption(Messages.bk(), Messages.bL());
+        parser.A(path);
+
+        CommandOption mountDriveType = new CommandOption(Messages.I(),
+            Resources.strMountDriveType,
+            string.Format(Messages.K(), Messages.bl(), Messages.bM()));
+        parser.A(mountDriveType);
+
+        CommandOption volumeLabel = new CommandOption(Messages.bm(), Resources.strVolumeLabel);
+        parser.A(volumeLabel);
+
+        CommandOption mountOnStartup = new CommandOption(Messages.bN(), Resources.strMountDriveAsStartup);
+        parser.A(mountOnStartup);
+        
+        CommandOption readOnly = new CommandOption(Messages.bn(), Resources.strMountDriveReadOnly);
+        parser.A(readOnly);
+
+       
+
+
+        CommandOption rrs = new CommandOption(Messages.bO(), Messages.bo());
+        parser.A(rrs);
+
+        CommandOption ia = new CommandOption(Messages.bP(), Messages.bp());
+        parser.A(ia);
+
+        CommandOption sse = new CommandOption(Messages.bQ(), Messages.bq());
+        parser.A(sse);
+        
+        CommandOption s3Acc = new CommandOption(Messages.bR(), Messages.br());
+        parser.A(s3Acc);
+
+        CommandOption showHelp = new CommandOption(Messages.L(), Messages.bS());
+        showHelp.a().Add(Messages.l());
+        showHelp.a().Add(Messages.M());
+        showHelp.a().Add(Messages.m());
+        showHelp.a().Add(Messages.N());
+        parser.A(showHelp);
+
+        // The argument is false, matching every other command parser in this file.
+        parser.A(false);
+        parser.A(args);
+
+
+        if (args.Length == 0 || showHelp.E())
+        {
+            Console.Write(parser.C());
+            return;
+        }
+
+        if (!letter.E())
+        {
+            throw new Exception(Messages.bs());
+        }
+
+        // The given letter is rejected when DriveLetterChecker.A returns true for it.
+        if (DriveLetterChecker.A(letter.c()))
+        {
+            throw new Exception(Messages.bT());
+        }
+
+        if (!account.E())
+        {
+            throw new Exception(Messages.bt());
+        }
+
+        if (!path.E())
+        {
+            throw new Exception(Messages.bU());
+        }
+
+        // Turning both rrs and ia on is rejected. Setting one on and the other off is allowed.
+        if (rrs.E() && rrs.h() && ia.E() && ia.h())
+        {
+            throw new Exception(Messages.bu());
+        }
+
+        Settings accountSettings = null;
+        // Account names are compared exactly, including case, and the first match wins.
+        foreach (Settings settings in AppConfig.w().SettingsCollection)
+        {
+            if (settings.Name.Equals(account.c()))
+            {
+                accountSettings = settings;
+                break;
+            }
+        }
+
+
+        if (accountSettings == null)
+        {
+            throw new Exception(string.Format(Resources.AccountWithNameNotFound, account.c()));
+        }
+
+        MappedDriveSettings mds = new MappedDriveSettings();
+        mds.AccountID = accountSettings.ID;
+        // The letter is stored in upper case and trimmed, so later lookups can match it whatever
+        // case the user typed.
+        mds.DriveLetter = letter.c().ToUpper().Trim();
+        mds.Path = path.c().Trim();
+
+        if (mountOnStartup.E())
+        {
+            mds.MountAtStartup = mountOnStartup.h();
+        }
+
+        if (volumeLabel.E())
+        {
+            mds.VolumeLabel = volumeLabel.c().Trim();
+        }
+
+        if (mountDriveType.E())
+        {
+            // Any type value other than Messages.bl() selects a network share, including values
+            // the help text does not list.
+            mds.MountAsNetworkShare = mountDriveType.c() != Messages.bl();
+        }
+
+        if (readOnly.E())
+        {
+            mds.ReadOnly = readOnly.h();
+        }
+
+        // Only one of rrs and ia is applied: when rrs is given, ia is ignored even if it is also
+        // present.
+        if (rrs.E())
+        {
+            mds.UseRRS = rrs.h();
+        }
+        else if (ia.E())
+        {
+            mds.UseIA = ia.h();
+        }
+
+        if (sse.E())
+        {
+            mds.UseSSE = sse.h();
+        }
+
+        if (s3Acc.E())
+        {
+            mds.UseS3Accelerate = s3Acc.h();
+        }
+
+        // The drive is added to the collection and then AppConfig.Y() runs; the ID printed
+        // afterwards is the one the new settings object holds.
+        AppConfig.X().MappedDriveCollection.Add(mds);
+        AppConfig.Y();
+
+        WriteFormattedMessage(Messages.bV(), new object[] { mds.DriveLetter });
+        WriteFormattedMessage(Messages.bv(), new object[] { mds.ID });
+    }
+
+    /// <summary>
+    /// Edit mapped drive settings.
+    /// </summary>
+    /// <param name="args">Argument of the command.</param>
+    public static void EditMappedDrive(string[] args)
+    {
+        CommandParser parser = new CommandParser();
+
+        parser.B(Resources.strEditMappedDriveCommandHelp);
+
+        CommandOption letter = new CommandOption(Messages.E(), Resources.strDriveLetterDescription);
+        parser.A(letter);
+
+        CommandOption newDevice = new CommandOption(Messages.bW(), Resources.strNewDriveLetterDescription);
+        parser.A(newDevice);
+
+        CommandOption account = new CommandOption(Messages.bj(), Messages.bK());
+        parser.A(account);
+
+        CommandOption path = new CommandOption(Messages.bk(), Messages.bL());
+        parser.A(path);
+
+        CommandOption mountDriveType = new CommandOption(Messages.I(), 
+            Resources.strMountDriveType, 
+            string.Format(Messages.K(), Messages.bl(), Messages.bM()));
+        parser.A(mountDriveType);
+
+        CommandOption volumeLabel = new CommandOption(Messages.bm(), Resources.strVolumeLabel);
+        parser.A(volumeLabel);
+
+        CommandOption mountOnStartup = new CommandOption(Messages.bN(), Resources.strMountDriveAsStartup);
+        parser.A(mountOnStartup);
+
+        CommandOption readOnly = new CommandOption(Messages.bn(), Resources.strMountDriveReadOnly);
+        parser.A(readOnly);
+
+        CommandOption rrs = new CommandOption(Messages.bO(), Messages.bo());
+        parser.A(rrs);
+
+        CommandOption ia = new CommandOption(Messages.bP(), Messages.bp());
+        parser.A(ia);
+
+        CommandOption sse = new CommandOption(Messages.bQ(), Messages.bq());
+        parser.A(sse);
+
+        CommandOption s3Acc = new CommandOption(Messages.bR(), Messages.br());
+        parser.A(s3Acc);
+
+        CommandOption showHelp = new CommandOption(Messages.L(), Messages.bS());
+        showHelp.a().Add(Messages.l());
+        showHelp.a().Add(Messages.M());
+        showHelp.a().Add(Messages.m());
+        showHelp.a().Add(Messages.N());
+        parser.A(showHelp);
+
+        parser.A(false);
+        parser.A(args);
+
+
+        if (args.Length == 0 || showHelp.E())
+        {
+            Console.Write(parser.C());
+            return;
+        }
+
+        if (!letter.E())
+        {
+            throw new Exception(Messages.bs());
+        }
+
+        // This uses the same letter check as add, applied to the current letter. The new letter
+        // given by newDevice is not checked.
+        if (DriveLetterChecker.A(letter.c()))
+        {
+            throw new Exception(Messages.bT());
+        }
+
+        MappedDriveSettings mappedDriveSettings = SettingsLookup.FindMappedDrive(letter.c());
+        if (mappedDriveSettings == null)
+        {
+            throw new Exception(string.Format(Messages.bw(), letter.c().ToUpper()));
+        }
+
+        if ((rrs.E() && rrs.h()) && (ia.E() && ia.h()))
+        {
+            throw new Exception(Messages.bu());
+        }
+
+        // The serial number is replaced only when the account or the path really changes. Changing
+        // the letter, label or flags keeps it.
+        bool regenerateSerialNumber = false;
+
+        if (account.E())
+        {
+            Settings newSettings = SettingsLookup.FindAccountByName(account.c());
+            if (newSettings == null)
+            {
+                throw new Exception(string.Format(Resources.AccountWithNameNotFound, account.c()));
+            }
+
+            if (mappedDriveSettings.AccountID != newSettings.ID)
+            {
+                regenerateSerialNumber = true;
+                mappedDriveSettings.AccountID = newSettings.ID;
+            }
+        }
+
+        if (newDevice.E())
+        {
+            mappedDriveSettings.DriveLetter = newDevice.c().ToUpper().Trim();
+        }
+
+        // Paths are compared ignoring case after trimming, so giving the same path again in
+        // another case does not change the serial.
+        if (path.E() && !mappedDriveSettings.Path.Equals(path.c().Trim(), StringComparison.OrdinalIgnoreCase))
+        {
+            regenerateSerialNumber = true;
+            mappedDriveSettings.Path = path.c().Trim();
+        }
+
+       
+        if (mountOnStartup.E())
+        {
+            mappedDriveSettings.MountAtStartup = mountOnStartup.h();
+        }
+
+        if (volumeLabel.E())
+        {
+            mappedDriveSettings.VolumeLabel = volumeLabel.c().Trim();
+        }
+
+        if (mountDriveType.E())
+        {
+            mappedDriveSettings.MountAsNetworkShare = mountDriveType.c() != Messages.bl();
+        }
+
+        if (readOnly.E())
+        {
+            mappedDriveSettings.ReadOnly = readOnly.h();
+        }
+
+        // Turning one of rrs or ia on clears the other, so both are never stored on together.
+        // Turning one off leaves the other as it was.
+        if (rrs.E())
+        {
+            if (rrs.h())
+            {
+                mappedDriveSettings.UseIA = false;
+            }
+
+            mappedDriveSettings.UseRRS = rrs.h();
+        }
+        else if (ia.E())
+        {
+            if (ia.h())
+            {
+                mappedDriveSettings.UseRRS = false;
+            }
+
+            mappedDriveSettings.UseIA = ia.h();
+        }
+
+        if (sse.E())
+        {
+            mappedDriveSettings.UseSSE = sse.h();
+        }
+
+        if (s3Acc.E())
+        {
+            mappedDriveSettings.UseS3Accelerate = s3Acc.h();
+        }
+
+        if (regenerateSerialNumber)
+        {
+            // The serial is the first 8 characters of a new Guid in the Messages.bX() format,
+            // upper-cased.
+            mappedDriveSettings.SerialNumber = Guid.NewGuid().ToString(Messages.bX()).Substring(0, 8).ToUpper();
+        }
+
+        AppConfig.Y();
+
+        WriteFormattedMessage(Messages.bx(), new object[] { mappedDriveSettings.DriveLetter });
+    }
+
+    /// <summary>
+    /// Remove mapped drives.
+    /// </summary>
+    /// <param name="args">Argument of the command.</param>
+    public static void RemoveMappedDrive(string[] args)
+    {
+        CommandParser parser = new CommandParser();
+
+        parser.B(Resources.strRemoveMappedDriveCommandHelp);
+
+        CommandOption showHelp = new CommandOption(Messages.L(), Resources.strRemoveMappedDriveShowHelpParameterDescription);
+        showHelp.a().Add(Messages.l());
+        showHelp.a().Add(Messages.M());
+        showHelp.a().Add(Messages.m());
+        showHelp.a().Add(Messages.N());
+        showHelp.a(true);
+        parser.A(showHelp);
+
+        parser.A(false);
+        parser.A(args);
+
+
+        if (args.Length == 0 || showHelp.E())
+        {
+            Console.Write(parser.C());
+            return;
+        }
+
+        string[] value = args;
+        for (int i = 0; i < value.Length; i++)
+        {
+            string disk = value[i];
+
+            // Arguments equal to Messages.R() or Messages.r() are skipped. Those markers are also
+            // stripped from the other arguments before the letter is looked up.
+            if (!disk.Equals(Messages.R()) && !disk.Equals(Messages.r()))
+            {
+                try
+                {
+                    string driveLetter = disk.Replace(Messages.R(), string.Empty);
+                    driveLetter = driveLetter.Replace(Messages.r(), string.Empty);
+                    driveLetter = driveLetter.ToUpper().Trim();
+
+                    MappedDriveSettings mds = null;
+                    foreach (MappedDriveSettings m in AppConfig.X().MappedDriveCollection)
+                    {
+                        if (m.DriveLetter.Equals(driveLetter))
+                        {
+                            mds = m;
+                            break;
+                        }
+                    }
+
+                    if (mds == null)
+                    {
+                        // The first unknown letter stops the loop. Drives removed before it are
+                        // already out of the collection, but no save has run for that pass.
+                        throw new Exception(string.Format(Messages.bw(), driveLetter));
+                    }
+
+                    AppConfig.X().MappedDriveCollection.Remove(mds);
+                    WriteFormattedMessage(Resources.strMappedDriveRemoved, new object[] { driveLetter });
+                }
+                catch (Exception ex)
+                {
+                    throw new Exception(ex.Message);
+                }
+
+                // The settings are saved after each drive is removed, not once at the end.
+                AppConfig.Y();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Mount drives.
+    /// </summary>
+    /// <param name="args">Argument of the command.</param>
+    public static void MountDrive(string[] args)
+    {
+        CommandParser parser = new CommandParser();
+
+        parser.B(Resources.strMountDriveCommandHelp);
+
+        CommandOption showHelp = new CommandOption(Messages.L(), Resources.strMountDriveShowHelpParameterDescription);
+        showHelp.a().Add(Messages.l());
+        showHelp.a().Add(Messages.M());
+        showHelp.a().Add(Messages.m());
+        showHelp.a().Add(Messages.N());
+        showHelp.a(true);
+        parser.A(showHelp);
+
+        parser.A(false);
+        parser.A(args);
+
+
+        if (args.Length == 0 || showHelp.E())
+        {
+            Console.Write(parser.C());
+            return;
+        }
+
+        string[] value = args;
+        for (int i = 0; i < value.Length; i++)
+        {
+            string disk = value[i];
+
+            if (!disk.Equals(Messages.R()) && !disk.Equals(Messages.r()))
+            {
+                try
+                {
+                    string driveLetter = disk.Replace(Messages.R(), string.Empty);
+                    driveLetter = driveLetter.Replace(Messages.r(), string.Empty);
+                    driveLetter = driveLetter.ToUpper().Trim();
+
+
+                    MappedDriveSettings mds = SettingsLookup.FindMappedDrive(driveLetter);
+                    if (mds == null)
+                    {
+                        throw new Exception(string.Format(Messages.bw(), driveLetter));
+                    }
+
+
+                    // The controller's F() is called before each mount.
+                    DriveController.A().F();
+                    CancellationTokenSource source = new CancellationTokenSource();
+                    CancellationToken token = source.Token;
+                    int timeout = 7000;
+                    // The token is never cancelled, so it does not stop a hung mount. After 7000
+                    // ms the wait gives up and an exception is thrown, but the task keeps running.
+                    Task task = Task.Factory.StartNew(() => { DriveController.A().B(mds.ID); }, token);
+
+                    if (!task.Wait(timeout, token))
+                    {
+                        throw new Exception(Messages.bY());
+                    }
+
+                    MappedDriveInfo mdi = DriveController.A().A(mds.ID);
+
+                    // The final status is read back after the wait: anything but dsMounted reports
+                    // the generic message instead of success.
+                    string result = Messages.by();
+                    if (mdi.DriveStatus == Cbfs.DriveStatus.dsMounted)
+                    {
+                        result = string.Format(Messages.bZ(), mds.DriveLetter);
+                    }
+
+                    WriteMessage(result);
+                }
+                catch (Exception ex)
+                {
+                    // Mount failures are also sent to the controller as an error alarm, with false
+                    // as the second argument, before being rethrown. Unmount failures are not.
+                    DriveController.A().a(new AlarmMessage(ex.Message, AlarmLevel.Error), false);
+                    throw new Exception(ex.Message);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Unmount drive.
+    /// </summary>
+    /// <param name="args">Argument of the command.</param>
+    public static void UnmountDrive(string[] args)
+    {
+        CommandParser parser = new CommandParser();
+
+        parser.B(Resources.strUnmountDriveCommandHelp);
+
+        CommandOption showHelp = new CommandOption(Messages.L(), Resources.strUnmountDriveShowHelpParameterDescription);
+        showHelp.a().Add(Messages.l());
+        showHelp.a().Add(Messages.M());
+        showHelp.a().Add(Messages.m());
+        showHelp.a().Add(Messages.N());
+        showHelp.a(true);
+        parser.A(showHelp);
+
+        parser.A(false);
+        parser.A(args);
+
+
+        if (args.Length == 0 || showHelp.E())
+        {
+            Console.Write(parser.C());
+            return;
+        }
+
+        string[] value = args;
+        for (int i = 0; i < value.Length; i++)
+        {
+            string disk = value[i];
+
+            if (!disk.Equals(Messages.R()) && !disk.Equals(Messages.r()))
+            {
+                try
+                {
+                    string driveLetter = disk.Replace(Messages.R(), string.Empty);
+                    driveLetter = driveLetter.Replace(Messages.r(), string.Empty);
+                    driveLetter = driveLetter.ToUpper().Trim();
+
+
+                    MappedDriveSettings mds = SettingsLookup.FindMappedDrive(driveLetter);
+                    if (mds == null)
+                    {
+                        throw new Exception(string.Format(Messages.bw(), driveLetter));
+                    }
+
+
+                    DriveController.A().F();
+                    CancellationTokenSource source = new CancellationTokenSource();
+                    CancellationToken token = source.Token;
+                    int timeout = 7000;
+                    // This uses the same 7000 ms wait as mount. A timeout throws, while the
+                    // unmount continues in the background.
+                    Task task = Task.Factory.StartNew(() => { DriveController.A().C(mds.ID); }, token);
+                    if (!task.Wait(timeout, token))
+                    {
+                        throw new Exception(Messages.bz());
+                    }
+
+                    MappedDriveInfo mdi = DriveController.A().A(mds.ID);
+
+                    string result = Messages.CA();
+                    if (mdi.DriveStatus == Cbfs.DriveStatus.dsUnmounted)
+                    {
+                        result = string.Format(Messages.Ca(), mds.DriveLetter);
+                    }
+
+                    WriteMessage(result);
+                }
+                catch (Exception ex)
+                {
+                    throw new Exception(ex.Message);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Cleanup drive cache.
+    /// </summary>
+    /// <param name="args">Argument of the command.</param>
+    public static void ClearDriveCache(string[] args)
+    {
+        CommandParser parser = new CommandParser();
+
+        parser.B(Resources.strClearDriveCacheCommandHelp);
+
+        CommandOption showHelp = new CommandOption(Messages.L(), Messages.bS());
+        showHelp.a().Add(Messages.l());
+        showHelp.a().Add(Messages.M());
+        showHelp.a().Add(Messages.m());
+        showHelp.a().Add(Messages.N());
+        showHelp.a(true);
+        parser.A(showHelp);
+
+        parser.A(false);
+        parser.A(args);
+
+
+        if (args.Length == 0 || showHelp.E())
+        {
+            Console.Write(parser.C());
+            return;
+        }
+
+
+
+
+        // One token and one timeout are shared by every drive in this call.
+        DriveController.A().F();
+        CancellationTokenSource source = new CancellationTokenSource();
+        CancellationToken token = source.Token;
+        int timeout = 7000;
+
+
+        string[] value = args;
+        for (int i = 0; i < value.Length; i++)
+        {
+            string disk = value[i];
+
+
+            try
+            {
+                if (!disk.Equals(Messages.R()) && !disk.Equals(Messages.r()))
+                {
+                    string driveLetter = disk.Replace(Messages.R(), string.Empty);
+                    driveLetter = driveLetter.Replace(Messages.r(), string.Empty);
+                    driveLetter = driveLetter.ToUpper().Trim();
+
+                    MappedDriveSettings mds = SettingsLookup.FindMappedDrive(driveLetter);
+                    if (mds == null)
+                    {
+                        throw new Exception(string.Format(Messages.bw(), driveLetter.ToUpper()));
+                    }
+
+
+                    bool remount = false;
+                    string message = string.Empty;
+
+                    MappedDriveInfo mdi = DriveController.A().A(mds.ID);
+                    // Only a drive that is not already unmounted is unmounted first and then
+                    // remounted, so a drive that started unmounted stays unmounted.
+                    if (mdi.DriveStatus != Cbfs.DriveStatus.dsUnmounted)
+                    {
+                        Task task =
+                            Task.Factory.StartNew(
+                                () => { DriveController.A().C(mds.ID); },
+                                token
+                                );
+                        if (!task.Wait(timeout, token))
+                        {
+                            throw new Exception(Messages.bz());
+                        }
+                        remount = true;
+                    }
+
+                    if (remount)
+                    {
+                        mdi = DriveController.A().A(mds.ID);
+                        if (mdi.DriveStatus == Cbfs.DriveStatus.dsUnmounted)
+                        {
+                            message = string.Format(Messages.Ca(), mds.DriveLetter);
+                        }
+                        else
+                        {
+                            // If the drive is still not unmounted after the wait, the method
+                            // throws before the cache file is touched.
+                            throw new Exception(Messages.CB());
+                        }
+                    }
+
+                    if (!string.IsNullOrEmpty(message))
+                        WriteMessage(message);
+
+                    message = string.Format(Messages.Cb(), mds.DriveLetter);
+                    string dacPath = SettingsLookup.GetVolumeSerialLabel(mds.DriveLetter);
+                    // The cache is not deleted. It is renamed using a Messages.CC() format applied
+                    // to the old path and the current time. When no file exists, only the plain
+                    // message is shown.
+                    if (!string.IsNullOrEmpty(dacPath) && File.Exists(dacPath))
+                    {
+                        string newPath = string.Format(Messages.CC(), dacPath, DateTime.Now);
+
+                        File.Move(dacPath, newPath);
+
+                        message = string.Format(Messages.Cc(), mds.DriveLetter, newPath);
+                    }
+
+                    if (!string.IsNullOrEmpty(message))
+                        WriteMessage(message);
+
+                    // Remounting happens after the rename, so the drive comes back with no cache
+                    // file at the old path.
+                    if (remount)
+                    {
+                        Task task =
+                            Task.Factory.StartNew(
+                                () => { DriveController.A().B(mds.ID); },
+                                token
+                                );
+                        if (!task.Wait(timeout, token))
+                        {
+                            throw new Exception(Messages.bY());
+                        }
+
+                        mdi = DriveController.A().A(mds.ID);
+                        message = Messages.by();
+                        if (mdi.DriveStatus == Cbfs.DriveStatus.dsMounted)
+                        {
+                            message = string.Format(Messages.bZ(), mds.DriveLetter);
+                        }
+
+                        WriteMessage(message);
+                    }
+
+                    WriteMessage(Messages.CD());
+                    WriteMessage(string.Format(Messages.Cd(), mds.DriveLetter));
+                    WriteMessage(Messages.CD());
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+
+        }
+    }
+}

@@ -1,0 +1,586 @@
+using System;
+using System.Collections.Generic;
+using App.Strings;
+using TorbeRo.CbfsInterface.Cbfs.Win32;
+using TorbeRo.Drive.DatabaseCache;
+
+// ReSharper disable RedundantToStringCall
+
+internal abstract class CachedFileSystemBase
+{
+  /// <summary>
+  /// Serialises every read and change of the folder cache in Store; remote operations are awaited
+  /// outside this lock wherever the shown code allows it.
+  /// </summary>
+  protected readonly object SyncLock = new object();
+
+  internal ICloudFileSystem FileSystem;
+
+  public readonly IDatabaseCache DatabaseCache;
+
+  protected ILogStore Store;
+
+  protected abstract IStreamOperationFactory GetOperationScope();
+
+  protected abstract IOperationFactory GetFetchFactory();
+
+  protected abstract IOperationQueryFactory GetMetadataFactory();
+
+  public abstract IUploadFactory GetUploadFactory();
+
+  public abstract IBuilderProvider GetReadFactory();
+
+  public abstract IDownloadFactory GetEmptyFolderFactory();
+
+  public abstract IWriteStreamProvider GetOperationCreator();
+
+  protected abstract IProgressOperationFactory GetFolderListingFactory();
+
+  protected abstract IOperationFactoryProvider GetMoveFactory();
+
+  /// <summary>
+  /// The cache and the log store must be non-null and are checked before mounting, so a failed
+  /// check leaves nothing mounted. The file system is mounted only after both fields are set,
+  /// because mounting and SetFolderManager hand out this half-built instance.
+  /// </summary>
+  protected CachedFileSystemBase(ILogStore c, ICloudFileSystem d, IDatabaseCache e)
+  {
+    if ( e == null )
+    {
+      throw new ArgumentNullException(StringTable.Text179());
+    }
+    this.DatabaseCache = e;
+    if ( c == null )
+    {
+      throw new ArgumentNullException(StringTable.Text180());
+    }
+    this.Store = c;
+    this.FileSystem = d;
+    this.FileSystem.Mount(this);
+    this.DatabaseCache.SetFolderManager(this);
+  }
+
+
+  /// <summary>
+  ///   Lists the specified source.
+  /// </summary>
+  /// <param name="c">Folder to list</param>
+  /// <param name="d">Name or wildcard mask.</param>
+  public IEnumerator<CacheValue> EnumerateItems(string c, string d)
+  {
+    // A mask with no '*' or '?' names a single item, so it is resolved by GetItem and yields zero
+    // or one value instead of a folder listing.
+    if (d.IndexOfAny(new[] {'*', '?'}) == -1)
+    {
+      var item = this.GetItem(PathBuilder.a(c, d), null);
+      if (item == null)
+      {
+        return new List<CacheValue>(0).GetEnumerator();
+      }
+      return SingleValue<CacheValue>.Single(item);
+    }
+    var scope = this.GetOperationScope();
+    var key = new CacheKey(c, d);
+    lock (SyncLock)
+    {
+      // An entry cached for this exact mask is used first; failing that, the folder's full listing
+      // can answer any mask, and only then is a new entry created.
+      var entry = Store.Lookup(key);
+      if ( entry != null )
+      {
+        return entry.EnumerateChildren(d, scope);
+      }
+      var folderKey = new CacheKey(c, StringTable.Text181());
+      if ( d != StringTable.Text181() )
+      {
+        entry = Store.Lookup(folderKey);
+        if ( entry != null )
+        {
+          return entry.EnumerateChildren(d, scope);
+        }
+      }
+      // On a miss Query creates the entry with sync disabled; its children are produced on demand
+      // through the operation scope.
+      entry = Store.Query(c, d, SyncMode.Disabled);
+      return entry.EnumerateChildren(d, scope);
+    }
+  }
+
+
+  /// <summary>
+  /// Returns the cached child when the parent folder's listing has it, otherwise fetches the item
+  /// remotely and adds it to that listing. Returns null on timeout, cancellation or when the remote
+  /// item is not found.
+  /// </summary>
+  public CacheValue GetItem(string c, CancellationHandle d)
+  {
+    var parentPath = this.GetParentPath(c);
+    var name = GetName(c);
+    var key = new CacheKey(parentPath, StringTable.Text181());
+    lock (SyncLock)
+    {
+      // A missing parent entry or a missing child both fall through to the remote fetch; only a
+      // hit returns early.
+      var entry = Store.Lookup(key);
+      if (entry != null && entry.TryGetChild(name, out var cached))
+      {
+        return cached;
+      }
+    }
+    CacheValue result = null;
+    FileMetadata fetchedItem = null;
+    var fetchFactory = this.GetFetchFactory();
+    var fetchOperation = fetchFactory.CreateOperation(c);
+    EventHandler<RequestEventArgs> completionHandler = null;
+    // The handler unsubscribes itself so that the operation keeps no reference to this call after
+    // it finishes.
+    completionHandler = (sender, e) =>
+    {
+      fetchedItem = e.Result.aN();
+      fetchOperation.RemoveFinished(completionHandler);
+    };
+    fetchOperation.AddFinished(completionHandler);
+    // Timeout is given in the units MountRegistry expects; the same value is used by every remote
+    // wait below except creation and rename.
+    const int timeout = 18000000;
+    if (MountRegistry.A().A((IOperation) fetchOperation, timeout, d))
+    {
+      if (fetchedItem != null)
+      {
+        result = new BG(fetchedItem, name);
+        // The lock is taken again because another thread may have created or dropped the parent
+        // entry while the fetch ran.
+        lock (SyncLock)
+        {
+          var entry = Store.Lookup(key);
+          if (entry != null)
+          {
+            entry.AddChild(result);
+          }
+          else
+          {
+            entry = Store.Query(parentPath, StringTable.Text181(), SyncMode.Disabled);
+            entry.AddChild(result);
+          }
+        }
+      }
+    }
+    else
+    {
+      result = null;
+    }
+    return result;
+  }
+
+
+  /// <summary>
+  /// Creates a file in the cache and, when the drive can create empty items, remotely first. Throws
+  /// when a folder entry already exists at the path or the parent already lists a child with this
+  /// name.
+  /// </summary>
+  public void CreateFileInCache(string c, FileAttributes d, CancellationHandle e)
+  {
+    var parentPath = this.GetParentPath(c);
+    var name = GetName(c);
+    var parentKey = new CacheKey(parentPath, StringTable.Text181());
+    var itemKey = new CacheKey(c, StringTable.Text181());
+    var downloadFactory = this.GetEmptyFolderFactory();
+    lock (SyncLock)
+    {
+      if (Store.Lookup(itemKey) != null)
+      {
+        throw ErrorFactory.j();
+      }
+      var entry = Store.Lookup(parentKey);
+      if (entry == null)
+      {
+        entry = Store.Query(parentPath, StringTable.Text181(), SyncMode.Disabled);
+      }
+      if (entry.TryGetChild(name, out var existing) && existing != null)
+      {
+        throw ErrorFactory.j();
+      }
+      // Without remote support the file exists only in the cache until uploaded; its own entry is
+      // registered with sync enabled.
+      if (downloadFactory == null)
+      {
+        entry.CreateChildFile(name, d);
+        Store.Query(c, StringTable.Text181(), SyncMode.Enabled);
+      }
+      else
+      {
+        // The remote call is awaited while SyncLock is held, so other cache users block for up to
+        // this timeout.
+        IOperation operation = downloadFactory.CreateDownload(c, null);
+        const int timeout = 30000;
+        if (MountRegistry.A().A(operation, timeout, e))
+        {
+          // Re-entering the monitor already held by this thread is allowed and has no further
+          // effect.
+          lock (SyncLock)
+          {
+            entry.CreateChildFile(name, d);
+            Store.Query(c, StringTable.Text181(), SyncMode.Automatic);
+          }
+        }
+        else
+        {
+          // A timed-out or cancelled remote creation leaves the cache unchanged.
+          throw ErrorFactory.M();
+        }
+      }
+    }
+  }
+
+  /// <summary>
+  /// Adds a file created locally to its parent's listing, creating that listing when absent. A name
+  /// already present throws, but only when the listing existed beforehand.
+  /// </summary>
+  public void AddFileEntry(string c, FileAttributes d, FileElementInfo e = null)
+  {
+    var parentPath = this.GetParentPath(c);
+    var name = GetName(c);
+    var key = new CacheKey(parentPath, StringTable.Text181());
+    FolderCacheEntry entry = null;
+    lock (SyncLock)
+    {
+      entry = Store.Lookup(key);
+      if (entry == null)
+      {
+        var createdEntry = Store.Query(parentPath, StringTable.Text181(), SyncMode.Disabled);
+        var createdFile = this.FileSystem.CreateFile(c, d, e);
+        createdEntry.AddChildItem(createdFile);
+        return;
+      }
+      if (entry.TryGetChild(name, out var existing) && existing != null)
+      {
+        throw ErrorFactory.J();
+      }
+      var file = this.FileSystem.CreateFile(c, d, e);
+      entry.AddChildItem(file);
+    }
+  }
+
+  public IFileWriter GetFileItem(string c)
+  {
+    return FileSystem.OpenFile(c);
+  }
+
+  public IWriteStream OpenStream(string c)
+  {
+    return FileSystem.OpenWriter(c);
+  }
+
+  /// <summary>
+  /// Deletes the item remotely, then drops it from the parent listing, marks the name as loaded at
+  /// the current time so it is not fetched again, and returns its size to the quota.
+  /// </summary>
+  public void TouchItem(string c, CancellationHandle d)
+  {
+    var parentPath = this.GetParentPath(c);
+    var name = GetName(c);
+    var key = new CacheKey(parentPath, StringTable.Text181());
+    // CreateQuery reserves the quota for the item's cached size before the request is sent.
+    var query = this.GetMetadataFactory().CreateQuery(c, null);
+    const int timeout = 18000000;
+    // On failure the cache is left untouched and the exception is raised before anything is
+    // changed.
+    if (!MountRegistry.A().A((IOperation) query, timeout, d))
+    {
+      throw ErrorFactory.M();
+    }
+    lock (SyncLock)
+    {
+      var folderEntry = Store.Lookup(key);
+      if (folderEntry != null)
+      {
+        folderEntry.InvalidateChild(name);
+      }
+      if (folderEntry != null)
+      {
+        folderEntry.SetChildLoaded(true, name, DateTime.UtcNow);
+      }
+      if (this is CachedOperationFactory && folderEntry != null)
+      {
+        var itemName = PathSplitter.B(c, '\\');
+        // Size is negated before being handed to ReleaseQuota. A 4096-byte item yields -4096.
+        var size = folderEntry.GetChildSize(itemName) * -1L;
+        ((CachedOperationFactory) this).ReleaseQuota(size);
+      }
+    }
+    this.FileSystem.DeleteFile(c);
+  }
+
+  /// <summary>
+  /// Removes a folder remotely, then drops its cache entry and marks its name in the parent as
+  /// known and loaded.
+  /// </summary>
+  public void RemoveItem(string c, CancellationHandle d)
+  {
+    var parentPath = this.GetParentPath(c);
+    var name = GetName(c);
+    var itemKey = new CacheKey(c, StringTable.Text181());
+    var parentKey = new CacheKey(parentPath, StringTable.Text181());
+    var operation = this.GetMetadataFactory().CreateRecordQuery(c, null);
+    const int timeout = 18000000;
+    if (MountRegistry.A().A((IOperation) operation, timeout, d))
+    {
+      lock (SyncLock)
+      {
+        Store.Append(itemKey);
+        var parentEntry = Store.Lookup(parentKey);
+        if (parentEntry != null)
+        {
+          parentEntry.InvalidateChild(name);
+          parentEntry.SetChildLoaded(true, name, DateTime.UtcNow);
+        }
+      }
+    }
+    else
+    {
+      throw ErrorFactory.M();
+    }
+  }
+
+  /// <summary>
+  /// Answers from the folder entry's IsLoaded flag when it holds a value; otherwise asks the remote
+  /// side, telling it whether the parent listing is cached.
+  /// </summary>
+  public bool IsItemCached(string c, CancellationHandle d)
+  {
+    var key = new CacheKey(c, StringTable.Text181());
+    lock (SyncLock)
+    {
+      var entry = Store.Lookup(key);
+      if (entry != null)
+      {
+        var loaded = entry.IsLoaded;
+        if (loaded.HasValue)
+        {
+          return loaded.Value;
+        }
+      }
+      var result = false;
+      var parentPath = this.GetParentPath(c);
+      var parentKey = new CacheKey(parentPath, StringTable.Text181());
+      var parentEntry = Store.Lookup(parentKey);
+      var operation = this.GetFolderListingFactory().CreateProgressOperation(c, parentEntry != null);
+      // The last reported flag wins; false is returned when the operation reports nothing.
+      EventHandler<FlagEventArgs> resultHandler = (sender, e) => result = e.Flag;
+      operation.AddDataReceived(resultHandler);
+      const int timeout = 18000000;
+      if (MountRegistry.A().A((IOperation) operation, timeout, d))
+      {
+        operation.RemoveDataReceived(resultHandler);
+        return result;
+      }
+      throw ErrorFactory.M();
+    }
+  }
+
+  /// <summary>
+  /// The parent path calls only validate both paths and throw before any remote work is started.
+  /// </summary>
+  public void MoveItem(string c, string d, CancellationHandle e)
+  {
+    this.GetParentPath(c);
+    this.GetParentPath(d);
+    var moveFactory = this.GetMoveFactory();
+    var operation = moveFactory.CreateAsyncOperation(c, d, null, null);
+    const int timeout = 18000000;
+    if (!MountRegistry.A().A((IOperation) operation, timeout, e))
+    {
+      throw ErrorFactory.M();
+    }
+    // The cache follows the remote move only after it has succeeded.
+    this.CommitMove(c, d);
+  }
+
+  private void CommitMove(string c, string d)
+  {
+    var sourceParent = this.GetParentPath(c);
+    var name = GetName(c);
+    var targetName = GetName(d);
+    var targetParent = this.GetParentPath(d);
+
+    lock (SyncLock)
+    {
+      Store.Record(sourceParent, name, targetParent, targetName, false);
+      FileSystem.RenameFile(c, d);
+    }
+  }
+
+  private void CommitRename(string c, string d)
+  {
+    lock (SyncLock)
+    {
+      Store.Remove(c, d);
+      FileSystem.MoveFile(c, d);
+    }
+  }
+
+  public void UpdateSize(string c, long d)
+  {
+    var parentPath = this.GetParentPath(c);
+    var name = GetName(c);
+    var key = new CacheKey(parentPath, StringTable.Text181());
+    lock (SyncLock)
+    {
+      var entry = Store.Lookup(key);
+      entry?.SetChildSize(name, d);
+    }
+  }
+
+  public void UpdateAttributesAndTimes(string c, FileAttributes d, DateTime e, DateTime f, DateTime g)
+  {
+    var parentPath = this.GetParentPath(c);
+    var name = GetName(c);
+    var key = new CacheKey(parentPath, StringTable.Text181());
+    lock (SyncLock)
+    {
+      var entry = Store.Lookup(key);
+      entry?.SetChildMetadata(name, d, e, f, g);
+    }
+  }
+
+
+  /// <summary>
+  /// Within one folder, a loaded folder entry can be renamed in the cache alone when empty items
+  /// cannot be created remotely. Every other case is first done remotely, waiting without a time
+  /// limit.
+  /// </summary>
+  public void RenameItem(string c, string d, CancellationHandle e)
+  {
+    var needsRemoteCopy = true;
+    var sourceParent = this.GetParentPath(c);
+    var targetParent = this.GetParentPath(d);
+    var targetName = GetName(d);
+    // Parent folders are compared without regard to case.
+    if (string.Compare(sourceParent, targetParent, StringComparison.OrdinalIgnoreCase) == 0)
+    {
+      var parentKey = new CacheKey(sourceParent, StringTable.Text181());
+      var folderKey = new CacheKey(c, StringTable.Text181());
+      lock (SyncLock)
+      {
+        var downloadFactory = this.GetEmptyFolderFactory();
+        if (downloadFactory == null)
+        {
+          var folderEntry = Store.Lookup(folderKey);
+          if (folderEntry != null)
+          {
+            bool? loaded = folderEntry.IsLoaded;
+            // An unknown load state is resolved by IsItemCached, which may do a remote call while
+            // SyncLock is held.
+            loaded = new bool?(loaded ?? IsItemCached(folderKey.Path, e));
+            if (loaded.Value)
+            {
+              needsRemoteCopy = false;
+              var parentEntry = Store.Lookup(parentKey);
+              // A name already taken in the target listing throws before any change.
+              if (parentEntry != null && parentEntry.TryGetChild(targetName, out var existing) && existing != null)
+              {
+                throw ErrorFactory.j();
+              }
+            }
+          }
+        }
+      }
+    }
+    if (needsRemoteCopy)
+    {
+      var moveFactory = this.GetMoveFactory();
+      var operation = moveFactory.CreateSyncOperation(c, d, null);
+      const int timeout = -1;
+      // Timeout -1 means the wait has no limit; the cancellation handle receives the same value.
+      e.C(timeout);
+      if (!MountRegistry.A().A((IOperation) operation, timeout, e))
+      {
+        throw new TimeoutException(string.Format(StringTable.Text183(), (object) c));
+      }
+    }
+    this.CommitRename(c, d);
+  }
+
+  [Obsolete("Reimplement reporting the 'submit upload' functionality")]
+  internal void ReportUpload(string c, IFileInfo d)
+  {
+    var uploadFactory = this.GetUploadFactory();
+    IOperation operation = uploadFactory.CreateUpload(c, d, null, null);
+    operation.AddProgressChanged(this.OnUploadFinished);
+    MountRegistry.A().by(operation);
+  }
+
+  /// <summary>
+  /// Updates the quota and the parent listing when an upload reports progress or completion.
+  /// </summary>
+  private void OnUploadFinished(object c, CompletionEventArgs d)
+  {
+    var upload = (UploadOperation) c;
+    var completed = (d.Error == null) && !d.Succeeded;
+    if (this is CachedOperationFactory)
+    {
+      if (completed)
+      {
+        var size = ((bq) upload).SetInitialState().GetRemotePath().GetCompressedSize();
+        ((CachedOperationFactory) this).ReleaseQuota(size);
+      }
+    }
+    lock (SyncLock)
+    {
+      var parentPath = this.GetParentPath(upload.GetTitle());
+      var name = GetName(upload.GetTitle());
+      var key = new CacheKey(parentPath, StringTable.Text181());
+      var entry = Store.Lookup(key);
+      entry?.UpdateChildInfo(name, null, completed);
+    }
+  }
+
+  [Obsolete("Used only for beta")]
+  public void LoadCache()
+  {
+    if (this.DatabaseCache != null && this.DatabaseCache.IsActive)
+    {
+      this.DatabaseCache.LoadOnStart();
+      return;
+    }
+    FileSystem?.ResetCache();
+  }
+
+  /// <summary>
+  /// Paths must be non-empty and start with the root separator. The root is its own parent, and a
+  /// top-level item's parent is the root, as an empty prefix is mapped back to it.
+  /// </summary>
+  private string GetParentPath(string c)
+  {
+    if (string.IsNullOrEmpty(c))
+    {
+      throw new ArgumentOutOfRangeException(StringTable.Text020());
+    }
+    if (!c.StartsWith(StringTable.Text019()))
+    {
+      throw new ArgumentOutOfRangeException(StringTable.Text021());
+    }
+    if (c == StringTable.Text019())
+    {
+      return c;
+    }
+    var parent = c.Substring(0, c.LastIndexOf(StringTable.Text019()));
+    return parent == string.Empty ? StringTable.Text019() : parent;
+  }
+
+  /// <summary>
+  /// Returns the text after the last backslash; applies the same checks as GetParentPath.
+  /// </summary>
+  private string GetName(string c)
+  {
+    if (string.IsNullOrEmpty(c))
+    {
+      throw new ArgumentOutOfRangeException(StringTable.Text020());
+    }
+    if (!c.StartsWith(StringTable.Text019()))
+    {
+      throw new ArgumentOutOfRangeException(StringTable.Text021());
+    }
+    return c.Substring(c.LastIndexOf('\\') + 1);
+  }
+}

@@ -1,0 +1,157 @@
+using System;
+using System.Threading;
+using App.Strings;
+using TorbeRo.Client.Command;
+using TorbeRo.Drive.Providers;
+
+/// <summary>
+/// Moves or renames one remote file; the range and data members back the Kb/KB interfaces.
+/// </summary>
+internal class RenameFileOperation : OperationBase, IDescribedOperation, IOperation, Kb, KB
+{
+	private EventHandler<lK> rangeChanged;
+
+	private bool flag;
+
+	private byte[] firstData;
+
+	private byte[] secondData;
+
+	public RenameFileOperation(DriveFile drive, TextResult parameters)
+		: base(drive, parameters)
+	{
+		if (string.IsNullOrEmpty(parameters.GetRemotePath()))
+		{
+			throw new ArgumentNullException(StringTable.Text339());
+		}
+		base.SetInitialState();
+	}
+
+	private TextResult GetRequest()
+	{
+		return (TextResult)base.GetParameters();
+	}
+
+	protected override void OperationRun()
+	{
+		string path = base.GetRemotePath();
+		string newPath = ((OperationParameters)this.GetRequest()).GetOptions().aT(this.GetRequest().GetRemotePath());
+		string newFolder = PathSplitter.A(newPath, ((OperationParameters)this.GetRequest()).GetSession().A().DefaultPathDelimiter);
+		string newName = PathSplitter.B(newPath, ((OperationParameters)this.GetRequest()).GetSession().A().DefaultPathDelimiter);
+		FileSource file = ((OperationParameters)this.GetRequest()).GetSession().Dj(path);
+		// Leading delimiters are trimmed on both sides so the same folder written with or without
+		// a leading delimiter compares equal.
+		string currentFolder = file.aUv.DC().TrimStart(new char[] { ((OperationParameters)this.GetRequest()).GetSession().A().DefaultPathDelimiter });
+		if (currentFolder == newFolder.TrimStart(new char[] { ((OperationParameters)this.GetRequest()).GetSession().A().DefaultPathDelimiter }))
+		{
+			// Same folder means a rename in place; otherwise the file is moved into the target
+			// folder under the new name.
+			file.cs(newName, this);
+			return;
+		}
+		CloudFolder targetFolder = ((OperationParameters)this.GetRequest()).GetSession().fo(newFolder, true);
+		file.dq(targetFolder, newName, this);
+	}
+
+	public string GetLabel()
+	{
+		return this.GetRequest().GetRemotePath();
+	}
+
+	private string GetTargetPath()
+	{
+		return ((OperationParameters)this.GetRequest()).GetOptions().aT(this.GetLabel());
+	}
+
+	public override string ToString()
+	{
+		return string.Format(StringTable.Text340(), GetOperationName(), base.GetRemotePath(), this.GetTargetPath());
+	}
+
+	protected override string GetOperationName()
+	{
+		return StringTable.Text110();
+	}
+
+	public override CommandType CommandType
+	{
+		get
+		{
+			return CommandType.Rename;
+		}
+	}
+
+	public string Co()
+	{
+		return this.GetRequest().A();
+	}
+
+	public void CP(string value)
+	{
+		this.GetRequest().a(value);
+	}
+
+	public void Cp(EventHandler<lK> handler)
+	{
+		EventHandler<lK> eventHandler = this.rangeChanged;
+		EventHandler<lK> eventHandler2;
+		do
+		{
+			eventHandler2 = eventHandler;
+			EventHandler<lK> value2 = (EventHandler<lK>)Delegate.Combine(eventHandler2, handler);
+			eventHandler = Interlocked.CompareExchange<EventHandler<lK>>(ref this.rangeChanged, value2, eventHandler2);
+		}
+		while (eventHandler != eventHandler2);
+	}
+
+	public void CQ(EventHandler<lK> handler)
+	{
+		EventHandler<lK> eventHandler = this.rangeChanged;
+		EventHandler<lK> eventHandler2;
+		do
+		{
+			eventHandler2 = eventHandler;
+			EventHandler<lK> value2 = (EventHandler<lK>)Delegate.Remove(eventHandler2, handler);
+			eventHandler = Interlocked.CompareExchange<EventHandler<lK>>(ref this.rangeChanged, value2, eventHandler2);
+		}
+		while (eventHandler != eventHandler2);
+	}
+
+	public void Cq(lK args)
+	{
+		if (this.rangeChanged != null)
+		{
+			this.rangeChanged(this, args);
+		}
+	}
+
+	public bool CR()
+	{
+		return this.flag;
+	}
+
+	public void Cr(bool value)
+	{
+		this.flag = value;
+	}
+
+	public byte[] CS()
+	{
+		return this.firstData;
+	}
+
+	public void Cs(byte[] value)
+	{
+		this.firstData = value;
+	}
+
+	public byte[] CT()
+	{
+		return this.secondData;
+	}
+
+	public void Ct(byte[] value)
+	{
+		this.secondData = value;
+	}
+}
