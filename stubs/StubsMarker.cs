@@ -1,0 +1,1 @@
+namespace TorbeRo { internal static class StubsMarker { } }
