@@ -1,1 +1,0 @@
-namespace TorbeRo { internal static class StubsMarker { } }
