@@ -179,8 +179,8 @@ internal class AccountCommands: CommandBase
 			settings.Name = name.SingleValue;
 			// The settings are added in memory and kept only once SaveUserConfig succeeds; nothing
 			// here rejects a duplicate name.
-			AppConfig.UserConfig.SettingsCollection.Add(settings);
-			AppConfig.SaveUserConfig();
+			AppContext.UserConfig.SettingsCollection.Add(settings);
+			AppContext.SaveUserConfig();
 			WriteMessage(Resources.Account_is_successfully_created);
 			WriteFormattedMessage(Messages.Cmd_GeneratedAccountID, settings.ID);
 		}
@@ -239,7 +239,7 @@ internal class AccountCommands: CommandBase
 			Settings settings = null;
 			// The name match is ordinal and case-sensitive, and the first of several accounts with
 			// the same name is taken.
-			foreach (Settings potentialSettings in AppConfig.UserConfig.SettingsCollection)
+			foreach (Settings potentialSettings in AppContext.UserConfig.SettingsCollection)
 			{
 				if (potentialSettings.Name.Equals(name.SingleValue))
 				{
@@ -280,7 +280,7 @@ internal class AccountCommands: CommandBase
 				useSSL.IsExists() ? useSSL.IsSet : (bool?)null,
 				windowsIntegratedAuth.IsExists() ? windowsIntegratedAuth.IsExists() : (bool?)null);
 
-			AppConfig.SaveUserConfig();
+			AppContext.SaveUserConfig();
 			WriteMessage(Resources.Account_is_successfully_modified);
 		}
 		catch (Exception e)
@@ -324,7 +324,7 @@ internal class AccountCommands: CommandBase
 			try
 			{
 				Settings settings = null;
-				foreach (Settings potentialSettings in AppConfig.UserConfig.SettingsCollection)
+				foreach (Settings potentialSettings in AppContext.UserConfig.SettingsCollection)
 				{
 					if (potentialSettings.Name.Equals(settingsToDeleteName))
 					{
@@ -339,7 +339,7 @@ internal class AccountCommands: CommandBase
 					// earlier passes and stay deleted.
 					throw new Exception(string.Format(Resources.AccountWithNameNotFound, settingsToDeleteName));
 				}
-				AppConfig.UserConfig.SettingsCollection.Remove(settings);
+				AppContext.UserConfig.SettingsCollection.Remove(settings);
 				WriteFormattedMessage(Resources.DeleteAccount_Run_Account_is_deleted, settingsToDeleteName);
 			}
 			catch (Exception e)
@@ -347,7 +347,7 @@ internal class AccountCommands: CommandBase
 				throw new Exception(e.Message);
 			}
 			// Saving after each removal keeps earlier deletions even if a later name fails.
-			AppConfig.SaveUserConfig();
+			AppContext.SaveUserConfig();
 		}
 	}
 }

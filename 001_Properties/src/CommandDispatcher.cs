@@ -44,7 +44,7 @@ public class CommandDispatcher
 			if (commandTree == null)
 			{
 				commandTree = new CommandParser();
-				commandTree.AddHeader(string.Format(Messages.Cmd_main_syntax, AppConfig.ProductName, Messages.Cmd_main_syntax_options));
+				commandTree.AddHeader(string.Format(Messages.Cmd_main_syntax, AppContext.ProductName, Messages.Cmd_main_syntax_options));
 				installOption = new CommandOption(Messages.Cmd_option_install, Messages.Cmd_option_install_desc);
 				installOption.PossibleValues.Add(Messages.Cmd_option_install_alias);
 				commandTree.AddParam(installOption);
@@ -75,12 +75,12 @@ public class CommandDispatcher
 				commandTree.AddParam(gatewayOption);
 				// In managed mode adding and editing go to AddAccountCommand and the delete switch
 				// is not registered, though it is still created so its field is never null.
-				addAccountOption = AppConfig.IsManagedMode ? AddAccountCommand.GetSharedOption() : AccountCommands.GetSharedOption();
+				addAccountOption = AppContext.IsManagedMode ? AddAccountCommand.GetSharedOption() : AccountCommands.GetSharedOption();
 				commandTree.AddParam(addAccountOption);
-				editAccountOption = AppConfig.IsManagedMode ? AddAccountCommand.MatchesSharedOption() : AccountCommands.MatchesSharedOption();
+				editAccountOption = AppContext.IsManagedMode ? AddAccountCommand.MatchesSharedOption() : AccountCommands.MatchesSharedOption();
 				commandTree.AddParam(editAccountOption);
 				deleteAccountOption = AccountCommands.DeleteAccountOption();
-				if (!AppConfig.IsManagedMode)
+				if (!AppContext.IsManagedMode)
 				{
 					commandTree.AddParam(deleteAccountOption);
 				}
@@ -287,7 +287,7 @@ public class CommandDispatcher
 		{
 			try
 			{
-				if (AppConfig.IsManagedMode)
+				if (AppContext.IsManagedMode)
 				{
 					AddAccountCommand.AddAccount(commandArgs.ToArray());
 				}
@@ -308,7 +308,7 @@ public class CommandDispatcher
 		{
 			try
 			{
-				if (AppConfig.IsManagedMode)
+				if (AppContext.IsManagedMode)
 				{
 					AddAccountCommand.EditAccount(commandArgs.ToArray());
 				}
@@ -329,7 +329,7 @@ public class CommandDispatcher
 		{
 			try
 			{
-				if (AppConfig.IsManagedMode)
+				if (AppContext.IsManagedMode)
 				{
 					// Thrown inside the try so managed mode still gets the usual log line, printed
 					// message and failure code.

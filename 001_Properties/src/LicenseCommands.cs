@@ -214,7 +214,7 @@ public class LicenseCommands : CommandBase
             LicenseSettings.Instance.Save();
 
             // request new trial key;
-            (AppConfig.t() ?? AppConfig.w()).ProxySettings.Apply();
+            (AppContext.t() ?? AppContext.w()).ProxySettings.Apply();
             string errorMessage;
             DateTime? expirationDate;
             // The trial request passes an empty key and true; the returned expiration date is not
@@ -277,7 +277,7 @@ public class LicenseCommands : CommandBase
         if (!force)
         {
             DialogResult result = MessageBox.Show(null, TorbeRo.Drive.Cmd.Properties.Resources.strReleaseLicenseConfirmation,
-                    AppConfig.D(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+                    AppContext.D(), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 
             if (result != DialogResult.Yes)
             {

@@ -79,7 +79,7 @@ class MappedDriveCommands2 : CommandBase
         TorbeRo.Client.Options.Settings account = null;
         // The name match is exact and case-sensitive; the first account with that name wins if
         // names repeat.
-        foreach (TorbeRo.Client.Options.Settings cur in AppConfig.AccountSettings.SettingsCollection)
+        foreach (TorbeRo.Client.Options.Settings cur in AppContext.AccountSettings.SettingsCollection)
         {
             if (cur.Name.Equals(accountOption.Value))
             {
@@ -115,8 +115,8 @@ class MappedDriveCommands2 : CommandBase
 
         // Nothing checks whether the letter is already mapped, so adding it twice leaves two
         // entries with the same letter.
-        AppConfig.MappedDriveSettings.MappedDriveCollection.Add(settings);
-        AppConfig.Save();
+        AppContext.MappedDriveSettings.MappedDriveCollection.Add(settings);
+        AppContext.Save();
         WriteFormattedMessage(Messages.MappedDriveAddedFormat, new object[] { settings.DriveLetter });
         // The ID is read after the save, so it shows whatever value the settings object holds at
         // that point.
@@ -236,7 +236,7 @@ class MappedDriveCommands2 : CommandBase
             curDrive.SerialNumber = Guid.NewGuid().ToString(Messages.SerialFormat).Substring(0, 8).ToUpper();
         }
 
-        AppConfig.Save();
+        AppContext.Save();
         WriteFormattedMessage(Messages.MappedDriveSettingsChangedFormat, new object[] { curDrive.DriveLetter });
     }
     #endregion

@@ -59,19 +59,19 @@ internal class NetworkCommands : CommandBase
 			// The third argument true makes the comparison case-insensitive.
 			if (string.Compare(mode.SingleValue, Messages.Cmd_mode_standard, true) == 0)
 			{
-				AppConfig.CurrentProductConfig.CommonMode = ProductCommonMode.Standard;
+				AppContext.CurrentProductConfig.CommonMode = ProductCommonMode.Standard;
 				WriteMessage(Messages.Cmd_ModeChanged);
 				AppLog.InfoFormat4(Messages.Cmd_ModeChangedLog, mode.SingleValue);
 			}
 			else if (string.Compare(mode.SingleValue, Messages.Cmd_mode_gateway, true) == 0)
 			{
-				AppConfig.CurrentProductConfig.CommonMode = ProductCommonMode.Gateway;
+				AppContext.CurrentProductConfig.CommonMode = ProductCommonMode.Gateway;
 				WriteMessage(Messages.Cmd_ModeChanged);
 				AppLog.InfoFormat4(Messages.Cmd_ModeChangedLog, mode.SingleValue);
 			}
 			else if (string.Compare(mode.SingleValue, Messages.Cmd_mode_client, true) == 0)
 			{
-				AppConfig.CurrentProductConfig.CommonMode = ProductCommonMode.Client;
+				AppContext.CurrentProductConfig.CommonMode = ProductCommonMode.Client;
 				WriteMessage(Messages.Cmd_ModeChanged);
 				AppLog.InfoFormat4(Messages.Cmd_ModeChangedLog, mode.SingleValue);
 			}
@@ -83,21 +83,21 @@ internal class NetworkCommands : CommandBase
 			}
 
 			AppLog.Info3(Messages.Cmd_SavingProductConfig);
-			ProductConfig.Save(AppConfig.CurrentProductConfig, AppConfig.ProductConfigPath);
+			ProductConfig.Save(AppContext.CurrentProductConfig, AppContext.ProductConfigPath);
 			return;
 		}
 
 		// Disable wins over enable when both are given.
 		if (disable.IsExists())
 		{
-			AppConfig.Options.ActiveDirectoryGateway = false;
-			AppConfig.SaveOptions();
+			AppContext.Options.ActiveDirectoryGateway = false;
+			AppContext.SaveOptions();
 			return;
 		}
 
 		if (enable.IsExists())
 		{
-			AppConfig.Options.ActiveDirectoryGateway = true;
+			AppContext.Options.ActiveDirectoryGateway = true;
 
 			// With no endpoint the previous endpoint setting stays, and only a warning is logged.
 			if (!endpoint.IsExists())
@@ -106,19 +106,19 @@ internal class NetworkCommands : CommandBase
 			}
 			else
 			{
-				AppConfig.Options.ActiveDirectoryGatewayEndpoint = endpoint.SingleValue;
+				AppContext.Options.ActiveDirectoryGatewayEndpoint = endpoint.SingleValue;
 			}
 
-			AppConfig.ApplyOptions();
+			AppContext.ApplyOptions();
 
 			// Reuses the existing gateway account or creates a named S3 one, so repeated enables
 			// do not add more accounts.
-			Settings adAccount = AppConfig.UserConfig.GetADAccount();
+			Settings adAccount = AppContext.UserConfig.GetADAccount();
 			if (adAccount == null)
 			{
 				adAccount = new S3Settings();
 				adAccount.Name = Resources.strADGatewayAccountName;
-				AppConfig.UserConfig.SettingsCollection.Add(adAccount);
+				AppContext.UserConfig.SettingsCollection.Add(adAccount);
 			}
 
 			// Built from the endpoint option value even when that option was not given, which
@@ -128,8 +128,8 @@ internal class NetworkCommands : CommandBase
 
 			// The user config is saved before the options; a failure here leaves the options
 			// unsaved.
-			AppConfig.SaveUserConfig();
-			AppConfig.SaveOptions();
+			AppContext.SaveUserConfig();
+			AppContext.SaveOptions();
 		}
 	}
 
@@ -167,7 +167,7 @@ internal class NetworkCommands : CommandBase
 			return;
 		}
 
-		ProxySettings proxySettings = AppConfig.UserConfig.ProxySettings;
+		ProxySettings proxySettings = AppContext.UserConfig.ProxySettings;
 
 		// An invalid value leaves the proxy mode unchanged while the remaining options are still
 		// applied.
@@ -234,7 +234,7 @@ internal class NetworkCommands : CommandBase
 		}
 
 		// Saved even when no option matched, writing back the unchanged proxy settings.
-		AppConfig.SaveUserConfig();
+		AppContext.SaveUserConfig();
 	}
 
 }

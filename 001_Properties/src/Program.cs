@@ -35,29 +35,29 @@ class Program
             AppLog.Notice3(Messages.LogStart);
 
 
-            AppLog.Notice2(Messages.ApplicationStartedFormat, AppConfig.ProductName, FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion);
+            AppLog.Notice2(Messages.ApplicationStartedFormat, AppContext.ProductName, FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion);
 
             // The proxy is applied before dispatch so commands use it. The local data store takes
             // priority, and otherwise the first settings file found is used.
-            if (File.Exists(AppConfig.LocalDataStoragePath))
+            if (File.Exists(AppContext.LocalDataStoragePath))
             {
-                if (AppConfig.ProductCommonMode == ProductCommonMode.Retail && AppConfig.RetailAccountSettings != null)
+                if (AppContext.ProductCommonMode == ProductCommonMode.Retail && AppContext.RetailAccountSettings != null)
                 {
-                    AppConfig.RetailAccountSettings.ProxySettings.Apply();
+                    AppContext.RetailAccountSettings.ProxySettings.Apply();
                 }
-                else if (AppConfig.ProductCommonMode == ProductCommonMode.AwsBusiness && AppConfig.BusinessAccountSettings != null)
+                else if (AppContext.ProductCommonMode == ProductCommonMode.AwsBusiness && AppContext.BusinessAccountSettings != null)
                 {
-                    AppConfig.BusinessAccountSettings.ProxySettings.Apply();
+                    AppContext.BusinessAccountSettings.ProxySettings.Apply();
                 }
 
             }
-            else if (File.Exists(AppConfig.RetailSettingsFilePath) && AppConfig.RetailAccountSettings != null)
+            else if (File.Exists(AppContext.RetailSettingsFilePath) && AppContext.RetailAccountSettings != null)
             {
-                AppConfig.RetailAccountSettings.ProxySettings.Apply();
+                AppContext.RetailAccountSettings.ProxySettings.Apply();
             }
-            else if (File.Exists(AppConfig.BusinessSettingsFilePath) && AppConfig.BusinessAccountSettings != null)
+            else if (File.Exists(AppContext.BusinessSettingsFilePath) && AppContext.BusinessAccountSettings != null)
             {
-                AppConfig.BusinessAccountSettings.ProxySettings.Apply();
+                AppContext.BusinessAccountSettings.ProxySettings.Apply();
             }
 
             if (args.Length > 0)

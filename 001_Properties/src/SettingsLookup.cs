@@ -16,19 +16,19 @@ class SettingsLookup
     internal static TorbeRo.Client.Options.Settings FindAccountByName(string friendlyName)
     {
         TorbeRo.Client.Options.Settings account = null;
-        if (AppConfig.ProductCommonMode == ProductCommonMode.Retail)
+        if (AppContext.ProductCommonMode == ProductCommonMode.Retail)
         {
-            if (AppConfig.RetailAccountSettings != null)
+            if (AppContext.RetailAccountSettings != null)
             {
-                account = FindAccountByName(AppConfig.RetailAccountSettings, friendlyName);
+                account = FindAccountByName(AppContext.RetailAccountSettings, friendlyName);
             }
         }
         else
         {
 
-            if (AppConfig.BusinessAccountSettings != null)
+            if (AppContext.BusinessAccountSettings != null)
             {
-                account = FindAccountByName(AppConfig.BusinessAccountSettings, friendlyName);
+                account = FindAccountByName(AppContext.BusinessAccountSettings, friendlyName);
             }
         }
 
@@ -53,19 +53,19 @@ class SettingsLookup
     {
         MappedDriveSettings curDrive = null;
 
-        if (AppConfig.ProductCommonMode == ProductCommonMode.Retail)
+        if (AppContext.ProductCommonMode == ProductCommonMode.Retail)
         {
-            if (AppConfig.RetailMappedDrives != null)
+            if (AppContext.RetailMappedDrives != null)
             {
-                curDrive = FindMappedDrive(AppConfig.RetailMappedDrives, driveLetter);
+                curDrive = FindMappedDrive(AppContext.RetailMappedDrives, driveLetter);
             }
         }
         else
         {
 
-            if (AppConfig.BusinessMappedDrives != null)
+            if (AppContext.BusinessMappedDrives != null)
             {
-                curDrive = FindMappedDrive(AppConfig.BusinessMappedDrives, driveLetter);
+                curDrive = FindMappedDrive(AppContext.BusinessMappedDrives, driveLetter);
             }
         }
 
@@ -94,19 +94,19 @@ class SettingsLookup
     {
         MappedDriveSettings curDrive = null;
 
-        if (AppConfig.ProductCommonMode == ProductCommonMode.Retail)
+        if (AppContext.ProductCommonMode == ProductCommonMode.Retail)
         {
-            if (AppConfig.RetailMappedDrives != null)
+            if (AppContext.RetailMappedDrives != null)
             {
-                curDrive = FindMappedDrive(AppConfig.RetailMappedDrives, driveLetter);
+                curDrive = FindMappedDrive(AppContext.RetailMappedDrives, driveLetter);
             }
         }
         else
         {
 
-            if (AppConfig.BusinessMappedDrives != null)
+            if (AppContext.BusinessMappedDrives != null)
             {
-                curDrive = FindMappedDrive(AppConfig.BusinessMappedDrives, driveLetter);
+                curDrive = FindMappedDrive(AppContext.BusinessMappedDrives, driveLetter);
             }
         }
 
@@ -128,7 +128,7 @@ class SettingsLookup
             // Splits the 32-bit serial into high and low 16-bit halves; for example 0x1A2B3C4D
             // gives 0x1A2B and 0x3C4D.
             string str = string.Format(Messages.DeviceIdSerialFormat, (serialNumber & 0xFFFF0000) >> 16, (serialNumber & 0x0000FFFF));
-            string id = TextTemplate.ModifyStringByAccountType(AppConfig.ProductCommonMode == ProductCommonMode.Retail ? AppConfig.RetailAccountId : AppConfig.BusinessAccountId, Messages.DeviceHash);
+            string id = TextTemplate.ModifyStringByAccountType(AppContext.ProductCommonMode == ProductCommonMode.Retail ? AppContext.RetailAccountId : AppContext.BusinessAccountId, Messages.DeviceHash);
             id = TextTemplate.ModifyStringByAccountType(id, str + Messages.DeviceHash2);
             return id;
         }

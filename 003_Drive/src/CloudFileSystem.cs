@@ -126,7 +126,7 @@ public class CloudFileSystem : FileSystemBase, IPathMapper
 
         // The remote folder destination is prepared here only when an owner id exists and the
         // provider can create empty folders.
-        if (DriveOptionsManager.HasOwnerId() && this.client.Provider.IsEmptyFolderCreationSupported)
+        if (AppContext.HasOwnerId && this.client.Provider.IsEmptyFolderCreationSupported)
         {
             MbsHelper.GetFolderDestination(this.client, rootFolderPath);
         }

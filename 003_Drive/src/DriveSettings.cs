@@ -95,8 +95,8 @@ public class DriveSettings : CacheSettings, ICacheSettings, IEncryptionOptions
 
         // In common product mode, a common drive uses the shared cache options instead of the
         // drive's own.
-        CacheOptions co = DriveOptionsManager.EnsureProductConfig().CommonMode == ProductCommonMode.Common && drvSetting.IsCommonDrive
-            ? DriveOptionsManager.LoadCacheOptions()
+        CacheOptions co = AppContext.EnsureProductConfig().CommonMode == ProductCommonMode.Common && drvSetting.IsCommonDrive
+            ? AppContext.LoadCacheOptions()
             : mappedDrive.CacheOptions;
 
         this.folderCacheExpirationTime = co.FolderCacheExpirationTime;

@@ -33,7 +33,7 @@ public class DriverInstaller
 
     public static Cbfs.DriverStatus GetDriverStatus(out Version version)
     {
-        return GetDriverStatus(DriveOptionsManager.DriverProductName(), out version);
+        return GetDriverStatus(AppContext.DriverProductName(), out version);
     }
 
     public static Cbfs.DriverStatus GetDriverStatus(string driverGuid, out Version version)
@@ -44,14 +44,14 @@ public class DriverInstaller
     [Obsolete("Use InstallEx() instead.")]
     public static void InstallLegacyFrom(string driverGuid, string cabPath, out bool hasLog)
     {
-        CabInstaller.EmuElevateProcess(DriveOptionsManager.DriverProductName());
+        CabInstaller.EmuElevateProcess(AppContext.DriverProductName());
         CabInstaller.GetInstallLog(driverGuid, cabPath, out hasLog, false);
     }
 
     [Obsolete("Use UninstallEx() instead.")]
     public static void RemoveLegacy(string driverGuid, out bool hasLog)
     {
-        CabInstaller.EmuElevateProcess(DriveOptionsManager.DriverProductName());
+        CabInstaller.EmuElevateProcess(AppContext.DriverProductName());
         CabInstaller.GetUninstallLog(driverGuid, out hasLog);
     }
 
@@ -67,12 +67,12 @@ public class DriverInstaller
     public static void InstallOrUpgrade(out bool rebootRequired)
     {
         bool requiredReboot;
-        CabInstaller.Install(PathBuilder.Combine(GetAssemblyDirectory(), StringTable.Text370()), DriveOptionsManager.DriverProductName(), out requiredReboot);
+        CabInstaller.Install(PathBuilder.Combine(GetAssemblyDirectory(), StringTable.Text370()), AppContext.DriverProductName(), out requiredReboot);
         bool flag;
         try
         {
-            CabInstaller.EmuElevateProcess(DriveOptionsManager.DriverProductName());
-            CabInstaller.GetInstallLog(PathBuilder.Combine(GetAssemblyDirectory(), DriveOptionsManager.ServiceLogFileName()), StringTable.Text004(), out flag, true);
+            CabInstaller.EmuElevateProcess(AppContext.DriverProductName());
+            CabInstaller.GetInstallLog(PathBuilder.Combine(GetAssemblyDirectory(), AppContext.ServiceLogFileName()), StringTable.Text004(), out flag, true);
         }
         catch (Exception exception)
         {
@@ -87,14 +87,14 @@ public class DriverInstaller
     {
         Version version2;
         // When the driver is not installed, nothing is removed and no reboot is reported.
-        if (Cbfs.DriverStatus.dsNotInstalled != GetDriverStatus(DriveOptionsManager.DriverProductName(), out version2))
+        if (Cbfs.DriverStatus.dsNotInstalled != GetDriverStatus(AppContext.DriverProductName(), out version2))
         {
             bool flag;
             // The first removal step's failure is logged and ignored, so the cab uninstall still
             // runs.
             try
             {
-                CabInstaller.EmuElevateProcess(DriveOptionsManager.DriverProductName());
+                CabInstaller.EmuElevateProcess(AppContext.DriverProductName());
                 CabInstaller.GetUninstallLog(StringTable.Text004(), out flag);
             }
             catch (Exception exception)
@@ -104,7 +104,7 @@ public class DriverInstaller
             }
 
             bool flag2;
-            CabInstaller.Uninstall(PathBuilder.Combine(GetAssemblyDirectory(), StringTable.Text370()), DriveOptionsManager.DriverProductName(), out flag2);
+            CabInstaller.Uninstall(PathBuilder.Combine(GetAssemblyDirectory(), StringTable.Text370()), AppContext.DriverProductName(), out flag2);
             rebootRequired = flag2 || flag;
         }
         else

@@ -51,7 +51,7 @@ internal class LoadMetadataOperation : OperationBase, IOperationCompletable, IOp
 				FileSource file = null;
 				// With an owner id set, lookups go through a and A, and an item whose cR check is
 				// false counts as not found.
-				if (DriveOptionsManager.HasOwnerId())
+				if (AppContext.HasOwnerId)
 				{
 					file = ((OperationParameters)this.GetRequest()).GetSession().a(path);
 					if (!file.cR())
@@ -74,7 +74,7 @@ internal class LoadMetadataOperation : OperationBase, IOperationCompletable, IOp
 					try
 					{
 						CloudFolder folder2 = null;
-						if (DriveOptionsManager.HasOwnerId())
+						if (AppContext.HasOwnerId)
 						{
 							folder2 = ((OperationParameters)this.GetRequest()).GetSession().A(path);
 							if (!folder2.cR())
@@ -93,7 +93,7 @@ internal class LoadMetadataOperation : OperationBase, IOperationCompletable, IOp
 						entry = null;
 					}
 				}
-				else if (!((OperationParameters)this.GetRequest()).GetSession().A().IsEmptyFolderCreationSupported && DriveOptionsManager.HasOwnerId() && ex is DirectoryNotFoundException)
+				else if (!((OperationParameters)this.GetRequest()).GetSession().A().IsEmptyFolderCreationSupported && AppContext.HasOwnerId && ex is DirectoryNotFoundException)
 				{
 					entry = null;
 				}

@@ -388,8 +388,25 @@ namespace TorbeRo.Drive.Options
     public enum ProductCommonMode
     {
         AllUsers = 0,
+        PerMachine = AllUsers,
+        Common = AllUsers,
+        CommonAppMode = AllUsers,
+        AwsBusiness = AllUsers,
+        Pro = AllUsers,
+        BearShare = AllUsers,
         Personal,
+        PerUser = Personal,
+        PerUserOnly = Personal,
+        Retail = Personal,
+        Normal = Personal,
         DefaultOldVersion,
+        UnInitialized = DefaultOldVersion,
+        Undefined = DefaultOldVersion,
+        Standard,
+        Gateway,
+        Enterprise = Gateway,
+        Client,
+        License,
     }
 }
 

@@ -273,7 +273,7 @@ namespace TorbeRo.Drive.Options
         public Settings GetById(string id, string bucketName)
         {
             // Without an owner id, the bucket name is ignored and the lookup is by ID only.
-            if(!DriveOptionsManager.HasOwnerId)
+            if(!AppContext.HasOwnerId)
             {
                 return GetById(id);
             }
@@ -313,13 +313,13 @@ namespace TorbeRo.Drive.Options
             get
             {
                 // Without an owner id, the getter returns null and the setter discards any value.
-                if (!DriveOptionsManager.HasOwnerId)
+                if (!AppContext.HasOwnerId)
                 {
                     return null;
                 }
                 return m_mbsSettings ?? (m_mbsSettings = new MbsSettings());
             }
-            set { m_mbsSettings = DriveOptionsManager.HasOwnerId ? value : null;}
+            set { m_mbsSettings = AppContext.HasOwnerId ? value : null;}
         }
     }
 }

@@ -21,7 +21,7 @@ namespace TorbeRo.Drive.Options
         /// DefaultFileCacheDirectory
         /// </summary>
         [XmlIgnore]
-        public static string DefaultFileCacheDirectory = Path.Combine("%TEMP%", string.Concat(DriveOptionsManager.PublisherSettingsFolder, Path.DirectorySeparatorChar, DriveOptionsManager.ProductSettingsFolder));
+        public static string DefaultFileCacheDirectory = Path.Combine("%TEMP%", string.Concat(AppContext.PublisherSettingsFolder, Path.DirectorySeparatorChar, AppContext.ProductSettingsFolder));
 
         /// <summary>
         /// FolderCache Expiration when folder contents is treated as actual

@@ -357,7 +357,7 @@ namespace TorbeRo.Drive.Utils
             // passed on.
             if (mbsSettings == null || string.IsNullOrEmpty(mbsSettings.UserEmail) || string.IsNullOrEmpty(mbsSettings.UserPassword))
             {
-                Accounts tmp = DriveOptionsManager.CurrentAccounts();
+                Accounts tmp = AppContext.CurrentAccounts();
                 if (tmp != null && tmp.MbsSettings != null)
                 {
                     mbsSettings = tmp.MbsSettings;
@@ -450,12 +450,12 @@ namespace TorbeRo.Drive.Utils
         /// </summary>
         public static string GetDestinationPath(Guid destinationID)
         {
-            if (DriveOptionsManager.CurrentAccounts() == null)
+            if (AppContext.CurrentAccounts() == null)
             {
                 return null;
             }
             // Each call makes a fresh request to the service for the full destination list.
-            return GetDestinationPath(destinationID, GetDestinationList(DriveOptionsManager.CurrentAccounts().MbsSettings));
+            return GetDestinationPath(destinationID, GetDestinationList(AppContext.CurrentAccounts().MbsSettings));
         }
 
         /// <summary>
