@@ -574,7 +574,7 @@ class MappedDriveCommands : CommandBase
                 {
                     // Mount failures are also sent to the controller as an error alarm, with false
                     // as the second argument, before being rethrown. Unmount failures are not.
-                    DriveController.A().a(new AlarmMessage(ex.Message, AlarmLevel.Error), false);
+                    DriveController.A().a(new AlarmMessage(ex.Message, AlarmMessageType.Error), false);
                     throw new Exception(ex.Message);
                 }
             }

@@ -249,7 +249,7 @@ public class MappedDriveManager
 
             AppLog.WriteError((object)message, ex);
 
-            _remoteServer.Alarm(new AlarmMessage(message + Messages.ApplicationErrorMessage + msg, AlarmLevel.Error));
+            _remoteServer.Alarm(new AlarmMessage(message + Messages.ApplicationErrorMessage + msg, AlarmMessageType.Error));
 
             // Drops any drive or MBS session registered before the failure so the ID can be
             // mounted again. The drive object itself is not disposed here.
@@ -288,13 +288,13 @@ public class MappedDriveManager
 
             drive.Dispose();
 
-            _remoteServer.Alarm(new AlarmMessage(String.Format(Messages.DriveUnmounted, driveLetter == '\0' ? settingsId : driveLetter.ToString()), AlarmLevel.Default));
+            _remoteServer.Alarm(new AlarmMessage(String.Format(Messages.DriveUnmounted, driveLetter == '\0' ? settingsId : driveLetter.ToString()), AlarmMessageType.Default));
         }
         catch (Exception ex)
         {
             AppLog.WriteError((object)String.Format(Messages.UnableUnmountDrive, settingsId), ex);
 
-            _remoteServer.Alarm(new AlarmMessage(String.Format(Messages.UnableUnmountDrive, settingsId) + ex.Message, AlarmLevel.Error));                
+            _remoteServer.Alarm(new AlarmMessage(String.Format(Messages.UnableUnmountDrive, settingsId) + ex.Message, AlarmMessageType.Error));                
         }
     }
 

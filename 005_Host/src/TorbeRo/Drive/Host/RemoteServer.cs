@@ -240,7 +240,7 @@ namespace TorbeRo.Drive.Host
 
             if (p == null)
             {
-                this.Alarm(new AlarmMessage(String.Format("Cannot find drive settings with id='{0}'", driveSettingsID), AlarmLevel.Warning));
+                this.Alarm(new AlarmMessage(String.Format("Cannot find drive settings with id='{0}'", driveSettingsID), AlarmMessageType.Warning));
                 return;
             }
 
@@ -442,7 +442,7 @@ namespace TorbeRo.Drive.Host
                     this.UnmountDrive(rem.ID);
                 }
                 mappedDrives.MappedDriveCollection.Remove(rem);
-                this.Alarm(new AlarmMessage(String.Format("Remove drive '{0}'", drvLetter), AlarmLevel.Information));
+                this.Alarm(new AlarmMessage(String.Format("Remove drive '{0}'", drvLetter), AlarmMessageType.Information));
             }
         }
     }

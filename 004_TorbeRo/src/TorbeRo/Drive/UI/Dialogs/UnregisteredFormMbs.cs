@@ -91,7 +91,7 @@ namespace TorbeRo.Drive.UI.Dialogs
             this.Cursor = Cursors.WaitCursor;
             try
             {
-                AlarmDispatcher.A().a(new AlarmMessage("Check license...", AlarmLevel.Info), false);
+                AlarmDispatcher.A().a(new AlarmMessage("Check license...", AlarmMessageType.Info), false);
                 MbsSettings userSettings = new MbsSettings
                 {
                     UserPassword = this.mbsOptions1.Password,
@@ -113,7 +113,7 @@ namespace TorbeRo.Drive.UI.Dialogs
                 MessageBox.Show(this, exception.Message, AppContext.D(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
-            AlarmDispatcher.A().a(new AlarmMessage("Update settings...", AlarmLevel.Info), false);
+            AlarmDispatcher.A().a(new AlarmMessage("Update settings...", AlarmMessageType.Info), false);
             // The credentials are written into the shared settings only after the licence check
             // passes, so failed attempts never overwrite them.
             AppContext.w().MbsSettings.UserEmail = this.mbsOptions1.Email;

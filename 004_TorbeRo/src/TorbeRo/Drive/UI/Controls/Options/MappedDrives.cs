@@ -572,10 +572,10 @@ namespace TorbeRo.Drive.UI.Controls.Options
 			{
 				switch (alarmmessage.MessageType)
 				{
-					case AlarmLevel.Error:
+					case AlarmMessageType.Error:
 						MessageBoxHelper.ShowError(this, alarmmessage.Message, AppContext.ProductName);
 						break;
-					case AlarmLevel.Warning:
+					case AlarmMessageType.Warning:
 						MessageBoxHelper.ShowWarning(this, alarmmessage.Message, AppContext.ProductName);
 						break;
 					default:

@@ -434,7 +434,7 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
                     if (e.Result is ConnectionResult)
                     {
                         ConnectionResult result = e.Result as ConnectionResult;
-                        AlarmDispatcher.GetInstance().ShowNotifyMessage(new AlarmMessage(StringTable.Entry19(), AlarmLevel.Information), true);
+                        AlarmDispatcher.GetInstance().ShowNotifyMessage(new AlarmMessage(StringTable.Entry19(), AlarmMessageType.Information), true);
 
                         // update remote account info
                         AppContext.Config.MbsSettings.UserEmail = result.GetSettings().UserEmail;
@@ -443,7 +443,7 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
 
                         MbsHelper.UpdateSettings(AppContext.Config, AppContext.TaskMgr, result.GetDestinations(), true);
 
-                        AlarmDispatcher.GetInstance().ShowNotifyMessage(new AlarmMessage(StringTable.Entry20(), AlarmLevel.Information), true);
+                        AlarmDispatcher.GetInstance().ShowNotifyMessage(new AlarmMessage(StringTable.Entry20(), AlarmMessageType.Information), true);
 
                         // Tasks are saved before the page is marked current and before listeners
                         // are told that the save finished.
