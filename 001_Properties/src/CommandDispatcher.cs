@@ -135,7 +135,7 @@ public class CommandDispatcher
 				{
 					owner = new WindowHandle(handle);
 				}
-				DriveService.Uninstall(owner, silentOption.IsExists());
+				DriverInstaller.UninstallDriver(owner, silentOption.IsExists());
 				result = 0;
 			}
 			catch (Exception)
@@ -153,7 +153,7 @@ public class CommandDispatcher
 				{
 					owner = new WindowHandle(handle);
 				}
-				DriveService.Install(owner, silentOption.IsExists());
+				DriverInstaller.InstallDriver(owner, silentOption.IsExists());
 				result = 0;
 			}
 			catch (Exception)
@@ -178,7 +178,7 @@ public class CommandDispatcher
 				else
 				{
 					Version version;
-					TorbeRo.CbfsInterface.Cbfs.DriverStatus status = DriverStatusQuery.GetStatus(out version);
+					TorbeRo.CbfsInterface.Cbfs.DriverStatus status = DriverInstaller.GetDriverStatus(out version);
 					Console.WriteLine(Messages.Cmd_DriverStatus, status);
 					Console.WriteLine(Messages.Cmd_DriverVersion, version);
 				}
@@ -193,7 +193,7 @@ public class CommandDispatcher
 		{
 			try
 			{
-				DriveManager.GetInstance().Start();
+				ServiceMonitor.GetInstance().StartService();
 				result = 0;
 			}
 			catch (Exception ex)
@@ -206,7 +206,7 @@ public class CommandDispatcher
 		{
 			try
 			{
-				DriveManager.GetInstance().Stop();
+				ServiceMonitor.GetInstance().StopService();
 				result = 0;
 			}
 			catch (Exception ex)
@@ -219,7 +219,7 @@ public class CommandDispatcher
 		{
 			try
 			{
-				DriveManager.GetInstance().Restart();
+				ServiceMonitor.GetInstance().RestartService();
 				result = 0;
 			}
 			catch (Exception ex)

@@ -74,7 +74,7 @@ public class LicenseCommands : CommandBase
         activationKey.a().Add(Messages.By());
         parser.A(activationKey);
 
-        parser.A(CommandBase.GetSharedOption());
+        parser.A(CommandBase.GetSharedOption);
 
         CommandOption helpParameter = new CommandOption(Messages.L(), Messages.BZ());
         helpParameter.a().Add(Messages.l());
@@ -98,7 +98,7 @@ public class LicenseCommands : CommandBase
         {
             // Activation is refused when LicenseManager.B() already reports a licence, before any
             // option checks run, so the same exception as the trial branch is thrown.
-            if (LicenseManager<LicenseProvider>.B())
+            if (LicenseManager<LicenseService>.B())
             {
                 throw new Exception(Messages.Bz());
             }
@@ -115,7 +115,7 @@ public class LicenseCommands : CommandBase
 
             // Both the key and the e-mail have been confirmed present by this point, so this check
             // only runs once the inputs are complete.
-            if (!LicenseManager<LicenseProvider>.c())
+            if (!LicenseManager<LicenseService>.c())
             {
                 throw new Exception(Messages.bB());
             }
@@ -132,7 +132,7 @@ public class LicenseCommands : CommandBase
             {
                 CommandBase.WriteMessage(TorbeRo.Drive.Cmd.Properties.Resources.strOfflineRequest);
 
-                string code = LicenseManager<LicenseProvider>.A(mail.c(), key.c());
+                string code = LicenseManager<LicenseService>.A(mail.c(), key.c());
                 CommandBase.WriteFormattedMessage(TorbeRo.Drive.Cmd.Properties.Resources.strPleaseSendTheFollowingTo, new object[] { LogFileLocator.C() });
                 CommandBase.WriteMessage(code);
                 return;
@@ -150,7 +150,7 @@ public class LicenseCommands : CommandBase
                 // The three-argument overload takes the activation code returned for an earlier
                 // offline request, together with the same e-mail and key.
                 if (
-                    LicenseManager<LicenseProvider>.A(
+                    LicenseManager<LicenseService>.A(
                         mail.c(), key.c(),
                         activationKey.c()))
                 {
@@ -166,7 +166,7 @@ public class LicenseCommands : CommandBase
             string errorMessage;
             // Online activation reports failure through errorMessage rather than by throwing, so
             // that text becomes the exception message.
-            bool result = LicenseManager<LicenseProvider>.A(mail.c(), key.c(), out errorMessage);
+            bool result = LicenseManager<LicenseService>.A(mail.c(), key.c(), out errorMessage);
             if (result)
             {
                 Console.WriteLine(Messages.bC());
@@ -189,19 +189,19 @@ public class LicenseCommands : CommandBase
         // With no key, e-mail or trial option, the method returns having done nothing.
         if (trial.E())
         {
-            if (LicenseManager<LicenseProvider>.B())
+            if (LicenseManager<LicenseService>.B())
             {
                 throw new Exception(Messages.Bz());
             }
 
             // A trial is refused while the current state is a full licence, even when B() is
             // false.
-            if (((LicenseInfo)LicenseManager<LicenseProvider>.a()).EY() == LicenseState.License)
+            if (((LicenseInfo)LicenseManager<LicenseService>.a()).EY() == LicenseState.License)
             {
                 throw new Exception(Messages.bD());
             }
 
-            if (!mail.E() || !LicenseManager<LicenseProvider>.A(mail.c()))
+            if (!mail.E() || !LicenseManager<LicenseService>.A(mail.c()))
             {
                 throw new Exception(Messages.bd());
             }
@@ -219,7 +219,7 @@ public class LicenseCommands : CommandBase
             DateTime? expirationDate;
             // The trial request passes an empty key and true; the returned expiration date is not
             // used here.
-            bool result = LicenseManager<LicenseProvider>.a().A(LicenseSettings.Instance.UserEmail, string.Empty, true, out errorMessage, out expirationDate);
+            bool result = LicenseManager<LicenseService>.a().A(LicenseSettings.Instance.UserEmail, string.Empty, true, out errorMessage, out expirationDate);
             if (result)
             {
                 CommandBase.WriteMessage(TorbeRo.Drive.Cmd.Properties.Resources.strTtrialLicenseHasBeenActivated);
@@ -238,16 +238,16 @@ public class LicenseCommands : CommandBase
     {
         // Priority order: a licensed product shows e-mail and key; a trial shows its expiry date;
         // only otherwise is defaultMessage printed.
-        if (LicenseManager<LicenseProvider>.B())
+        if (LicenseManager<LicenseService>.B())
         {
             CommandBase.WriteFormattedMessage(TorbeRo.Drive.Cmd.Properties.Resources.strLicensedTo, new object[] { LicenseSettings.Instance.UserEmail });
             CommandBase.WriteFormattedMessage(TorbeRo.Drive.Cmd.Properties.Resources.strLicenseKey, new object[] { LicenseSettings.Instance.ActivateKey });
             return;
         }
 
-        if (((LicenseInfo)LicenseManager<LicenseProvider>.a()).EY() == LicenseState.TrialLicense)
+        if (((LicenseInfo)LicenseManager<LicenseService>.a()).EY() == LicenseState.TrialLicense)
         {
-            DateTime? expirationDate = LicenseManager<LicenseProvider>.D();
+            DateTime? expirationDate = LicenseManager<LicenseService>.D();
             // When a trial has no expiration date, nothing is printed and defaultMessage is
             // skipped as well.
             if (expirationDate != null)
@@ -267,7 +267,7 @@ public class LicenseCommands : CommandBase
     /// <param name="force"></param>
     public static void ReleaseLicense(bool force)
     {
-        if (!LicenseManager<LicenseProvider>.B())
+        if (!LicenseManager<LicenseService>.B())
         {
             throw new Exception(Messages.bE());
         }
@@ -285,13 +285,13 @@ public class LicenseCommands : CommandBase
             }
         }
 
-        // DriveManager.A().B() runs only when release returns None or LicenseReleased; any other
+        // The service is stopped only when release returns None or LicenseReleased; any other
         // result skips it silently.
-        switch (LicenseManager<LicenseProvider>.f())
+        switch (LicenseManager<LicenseService>.f())
         {
             case DriveRemovability.None:
             case DriveRemovability.LicenseReleased:
-                DriveManager.A().B();
+                ServiceMonitor.GetInstance().StopService();
                 break;
         }
     }

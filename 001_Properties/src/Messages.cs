@@ -300,7 +300,7 @@ static class Messages
 	#region Drive cache lookup (SettingsLookup)
 	public const string FailedToParseSerialNumber = "Failed to parse serial number {0}";
 	public const string DeviceIdSerialFormat = "{0}-{1}";
-	public const string DeviceHash = "DbCache";
+	public const string DeviceHash = "\\";
 	public const string DeviceHash2 = ".db";
 	#endregion
 }

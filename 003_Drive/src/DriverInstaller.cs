@@ -4,7 +4,7 @@ using App.Strings;
 
 using TorbeRo.CbfsInterface;
 
-public class DriverInstaller
+public static partial class DriverInstaller
 {
     /// <summary>
     /// Not referenced below; the cab location comes from the string table, relative to the assembly

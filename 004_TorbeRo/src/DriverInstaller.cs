@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Localization;
 
-public static class DriverInstaller
+public static partial class DriverInstaller
 {
 	/// <summary>
 	/// Install CBFS virtual disk driver

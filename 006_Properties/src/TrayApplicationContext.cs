@@ -109,7 +109,7 @@ public class TrayApplicationContext : ApplicationContext
 		this.trayIconManager = new TrayIconAnimator();
 		this.trayIconManager.SetTrayIcon(this.notifyIcon);
 
-		var driveManager = DriveManager.Instance;
+		var driveManager = AlarmDispatcher.Instance;
 		driveManager.DriveStatusChanged += DriveManagerDriveStatusChanged;
 		driveManager.MessageArrived += Notify;
 		driveManager.HealtchChanged += Watchdog_HealthChanged;
@@ -250,7 +250,7 @@ public class TrayApplicationContext : ApplicationContext
 	private void CheckLicenseStateFirstTime()
 	{
 		// With drives present and a valid licence no further checks are made.
-		if (DriveManager.Instance.HasDrives && LicenseManager<DriveLicense>.IsLicenseValid())
+		if (AlarmDispatcher.Instance.HasDrives && LicenseManager<DriveLicense>.IsLicenseValid())
 		{
 			this.SetState(this.ActiveState);
 			return;
@@ -260,7 +260,7 @@ public class TrayApplicationContext : ApplicationContext
 		// When CanContinue returns true the tray goes active whatever LastInfoCode holds; ex is
 		// passed on to the banner only on the error path.
 		var needRegister = LicenseErrorChecker.CanContinue(out ex);
-		if (DriveManager.Instance.LastInfoCode == InformationCode.NoError)
+		if (AlarmDispatcher.Instance.LastInfoCode == InformationCode.NoError)
 		{
 			if (needRegister)
 			{
@@ -488,7 +488,7 @@ public class TrayApplicationContext : ApplicationContext
 
 	private void ServiceManagerServiceStarted(object sender, EventArgs e)
 	{
-		DriveManager.Instance.UpdateDriveStatuses();
+		AlarmDispatcher.Instance.UpdateDriveStatuses();
 	}
 
 	private void DriveManagerDriveStatusChanged(string driveId, TorbeRo.CbfsInterface.Cbfs.DriveStatus status)
@@ -605,7 +605,7 @@ public class TrayApplicationContext : ApplicationContext
 				Log.LogWarnFormat(AppInfo.BadAccountId, driveConfig.AccountID);
 				continue;
 			}
-			var driveInfo = DriveManager.Instance.GetDriveInfo(driveConfig.ID);
+			var driveInfo = AlarmDispatcher.Instance.GetDriveInfo(driveConfig.ID);
 			var isMounted = (driveInfo.DriveStatus == TorbeRo.CbfsInterface.Cbfs.DriveStatus.Mounted);
 			// The gateway option shows only accounts with SG settings; otherwise only accounts
 			// without them, or every account on MBS.
@@ -685,13 +685,13 @@ public class TrayApplicationContext : ApplicationContext
 	private void UnmountItemClick(object sender, EventArgs e)
 	{
 		var drive = (MappedDriveSettings)((ToolStripMenuItem)sender).Tag;
-		DriveManager.Instance.Unmount(drive.ID);
+		AlarmDispatcher.Instance.Unmount(drive.ID);
 	}
 
 	private void MountItemClick(object sender, EventArgs e)
 	{
 		var drive = (MappedDriveSettings)((ToolStripMenuItem)sender).Tag;
-		DriveManager.Instance.Mount(drive.ID);
+		AlarmDispatcher.Instance.Mount(drive.ID);
 	}
 
 	private void OptionsDialog(object sender, EventArgs e)
@@ -805,7 +805,7 @@ public class TrayApplicationContext : ApplicationContext
 				// In gateway mode this releases the cache through the drive manager instead of
 				// stopping the service.
 				Log.LogInfoFormat(AppInfo.ReleasingCache, new object[0]);
-				DriveManager.Instance.StoppingService();
+				AlarmDispatcher.Instance.StoppingService();
 			}
 			else
 			{
@@ -1088,7 +1088,7 @@ public class TrayApplicationContext : ApplicationContext
 			{
 				// The two cleanup steps are tried on their own, so a failed disconnect does not
 				// stop the workers from being stopped.
-				DriveManager.Instance.DisconnectFromRemote();
+				AlarmDispatcher.Instance.DisconnectFromRemote();
 			}
 			catch (Exception exc)
 			{

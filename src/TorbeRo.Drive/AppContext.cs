@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using TorbeRo.Client;
-using TorbeRo.Drive.DatabaseCache;
 using TorbeRo.Drive.Options;
 
 /// <summary>
@@ -82,6 +81,14 @@ public partial class AppContext
 		get { return SettingsFolder + "\\ProductConfig.xml"; }
 	}
 
+	/// <summary>
+	/// Name of the host's remoting channel.
+	/// </summary>
+	public static string ServerPortName
+	{
+		get { return TorbeRo.Drive.Product.Resources.RemotingChannelName; }
+	}
+
 	public static string ProductName
 	{
 		get { return TorbeRo.Drive.Product.Resources.strProductDisplayName; }
@@ -158,14 +165,22 @@ public partial class AppContext
 	/// <summary>
 	/// Folder of the drives' cache databases, the base of a drive's cache file name.
 	/// </summary>
+	/// <summary>
+	/// Folder of the drives' cache databases as the host sets it.
+	/// </summary>
+	public static string CacheDatabaseFolder
+	{
+		get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CacheDb"); }
+	}
+
 	public static string RetailAccountId
 	{
-		get { return DatabaseCacheSetting.dbFolderName; }
+		get { return CacheDatabaseFolder; }
 	}
 
 	public static string BusinessAccountId
 	{
-		get { return DatabaseCacheSetting.dbFolderName; }
+		get { return CacheDatabaseFolder; }
 	}
 
 	/// <summary>

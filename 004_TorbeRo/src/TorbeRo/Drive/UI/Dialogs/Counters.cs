@@ -102,7 +102,7 @@ namespace TorbeRo.Drive.UI.Dialogs
     {
       // Runs on a worker thread, so it only stores the result; the grid is updated in the
       // completed handler on the UI thread.
-      m_trafficDetails = AlarmDispatcher.Instance().GetTrafficDetails();
+      m_trafficDetails = AlarmDispatcher.Instance.GetTrafficDetails();
     }
 
     void BackgroundWorkerRunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
@@ -123,7 +123,7 @@ namespace TorbeRo.Drive.UI.Dialogs
     /// </summary>
     void ResetBtnClick(object sender, EventArgs e)
     {
-      AlarmDispatcher.Instance().ResetStatistics();
+      AlarmDispatcher.Instance.ResetStatistics();
     }
     #endregion
 

@@ -1,0 +1,17 @@
+// Stand-in for the maker's usage trackers (TorbeRo.Base): they only hold the product identity; nothing is sent.
+using System;
+
+namespace TorbeRo.Base
+{
+    public static class ProductTracker
+    {
+        public static string ProductName { get; set; }
+        public static Version Version { get; set; }
+    }
+
+    public static class AnalyticsTracker
+    {
+        public static string ProductName { get; set; }
+        public static Version Version { get; set; }
+    }
+}
