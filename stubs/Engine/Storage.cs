@@ -1,0 +1,590 @@
+// Stands in for the maker's storage client: a cloud account whose objects live in a local folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TorbeRo.Client.Options;
+
+/// <summary>What a storage provider supports.</summary>
+public class CloudFeatures
+{
+    public CloudFeatures(char delimiter, bool emptyFolders)
+    {
+        this.DefaultPathDelimiter = delimiter;
+        this.IsEmptyFolderCreationSupported = emptyFolders;
+    }
+
+    public char DefaultPathDelimiter { get; private set; }
+
+    public bool IsEmptyFolderCreationSupported { get; private set; }
+}
+
+/// <summary>
+/// A connection to a storage account. Remote paths use '/' and map onto files under the local root folder.
+/// </summary>
+public class CloudConnection
+{
+    private readonly string root;
+    private readonly CloudFeatures features = new CloudFeatures('/', true);
+
+    public CloudConnection(string rootFolder)
+    {
+        if (string.IsNullOrEmpty(rootFolder))
+        {
+            throw new ArgumentNullException("rootFolder");
+        }
+        this.root = Path.GetFullPath(rootFolder);
+        Directory.CreateDirectory(this.root);
+    }
+
+    public CloudConnection(Settings settings)
+        : this(GetRootFolder(settings))
+    {
+        this.Settings = settings;
+    }
+
+    public Settings Settings { get; private set; }
+
+    public string RootFolder
+    {
+        get { return this.root; }
+    }
+
+    public CloudFeatures Provider
+    {
+        get { return this.features; }
+    }
+
+    public CloudFeatures CloudFeatures
+    {
+        get { return this.features; }
+    }
+
+    public CloudFeatures A()
+    {
+        return this.features;
+    }
+
+    /// <summary>The local folder an account keeps its objects in: its service URL, else its bucket path.</summary>
+    public static string GetRootFolder(Settings settings)
+    {
+        if (settings == null)
+        {
+            throw new ArgumentNullException("settings");
+        }
+        SGSettings sg = settings.SGSettings;
+        string folder = sg == null ? null : sg.ServiceUrl;
+        if (string.IsNullOrEmpty(folder) && sg != null)
+        {
+            folder = sg.BucketName;
+        }
+        if (string.IsNullOrEmpty(folder))
+        {
+            throw new ArgumentException("The account names no storage folder.");
+        }
+        Uri uri;
+        if (Uri.TryCreate(folder, UriKind.Absolute, out uri) && uri.IsFile)
+        {
+            folder = uri.LocalPath;
+        }
+        return folder;
+    }
+
+    internal string ToLocal(string path)
+    {
+        string relative = (path ?? string.Empty).Trim('/').Replace('/', Path.DirectorySeparatorChar);
+        string full = Path.GetFullPath(Path.Combine(this.root, relative));
+        if (!full.StartsWith(this.root, StringComparison.Ordinal))
+        {
+            throw new UnauthorizedAccessException(path);
+        }
+        return full;
+    }
+
+    internal static string Normalize(string path)
+    {
+        return "/" + (path ?? string.Empty).Trim('/');
+    }
+
+    public CloudFolder GetFolder(string path, bool isFolderPath)
+    {
+        return new CloudFolder(this, path);
+    }
+
+    public CloudFolder fo(string path, bool isFolderPath)
+    {
+        return this.GetFolder(path, isFolderPath);
+    }
+
+    /// <summary>An existing folder; throws DirectoryNotFoundException otherwise.</summary>
+    public CloudFolder Di(string path)
+    {
+        CloudFolder folder = new CloudFolder(this, path);
+        if (!folder.IsExisting)
+        {
+            throw new DirectoryNotFoundException(path);
+        }
+        return folder;
+    }
+
+    /// <summary>A folder object, whether or not it exists.</summary>
+    public CloudFolder A(string path)
+    {
+        return new CloudFolder(this, path);
+    }
+
+    /// <summary>An existing file; throws FileNotFoundException, or ArgumentException when the path is a folder.</summary>
+    public FileSource GetFile(string path)
+    {
+        FileSource file = new RangeFileSource(this, path);
+        if (Directory.Exists(file.LocalPath))
+        {
+            throw new ArgumentException(FileSource.NotAFileMessage);
+        }
+        if (!file.cR())
+        {
+            throw new FileNotFoundException(path);
+        }
+        return file;
+    }
+
+    public FileSource Dj(string path)
+    {
+        return this.GetFile(path);
+    }
+
+    /// <summary>A file object, whether or not it exists.</summary>
+    public FileSource a(string path)
+    {
+        return new RangeFileSource(this, path);
+    }
+
+    public FileSource GetFileSource(string path)
+    {
+        return this.a(path);
+    }
+
+    /// <summary>A file object to upload into.</summary>
+    public FileSource DI(string path, bool overwrite)
+    {
+        return new RangeFileSource(this, path);
+    }
+}
+
+/// <summary>A file or folder of a storage account.</summary>
+public abstract class CloudFolderBase
+{
+    protected readonly CloudConnection Connection;
+    private string path;
+
+    protected CloudFolderBase(CloudConnection connection, string path)
+    {
+        this.Connection = connection;
+        this.path = CloudConnection.Normalize(path);
+    }
+
+    internal string LocalPath
+    {
+        get { return this.Connection.ToLocal(this.path); }
+    }
+
+    public string Name
+    {
+        get
+        {
+            int index = this.path.LastIndexOf('/');
+            return this.path.Substring(index + 1);
+        }
+    }
+
+    public DateTime? LastModified
+    {
+        get
+        {
+            if (!this.cR())
+            {
+                return null;
+            }
+            return this is CloudFolder ? Directory.GetLastWriteTimeUtc(this.LocalPath) : File.GetLastWriteTimeUtc(this.LocalPath);
+        }
+    }
+
+    /// <summary>The parent folder.</summary>
+    public CloudFolder aUv
+    {
+        get
+        {
+            int index = this.path.LastIndexOf('/');
+            return new CloudFolder(this.Connection, index <= 0 ? "/" : this.path.Substring(0, index));
+        }
+    }
+
+    /// <summary>The full remote path.</summary>
+    public string DC()
+    {
+        return this.path;
+    }
+
+    /// <summary>Whether the item exists.</summary>
+    public abstract bool cR();
+
+    public abstract void Create(FolderCreateOptions options);
+
+    /// <summary>Deletes the item.</summary>
+    public abstract void cT(CancelNotifierAdapter cancel);
+
+    protected abstract void MoveLocal(string source, string target);
+
+    /// <summary>Renames the item within its folder.</summary>
+    public void cs(string newName, CancelNotifierAdapter cancel)
+    {
+        this.dq(this.aUv, newName, cancel);
+    }
+
+    /// <summary>Moves the item into a folder, under a new name or (null) its own.</summary>
+    public void dq(CloudFolder target, string newName, CancelNotifierAdapter cancel)
+    {
+        Check(cancel);
+        string newPath = target.DC().TrimEnd('/') + "/" + (newName ?? this.Name);
+        string local = this.Connection.ToLocal(newPath);
+        Directory.CreateDirectory(Path.GetDirectoryName(local));
+        this.MoveLocal(this.LocalPath, local);
+        this.path = CloudConnection.Normalize(newPath);
+    }
+
+    internal static void Check(CancelNotifierAdapter cancel)
+    {
+        if (cancel != null)
+        {
+            cancel.ThrowIfCancelled();
+        }
+    }
+
+    public override string ToString()
+    {
+        return this.path;
+    }
+}
+
+public delegate void ItemsLoadedEventHandler(object sender, ItemsLoadedEventArgs e);
+
+public delegate void Nz(object sender, Nw e);
+
+/// <summary>A batch of listed items: all loaded so far.</summary>
+public class Nw : EventArgs
+{
+    private readonly CloudFolderBase[] items;
+    private readonly bool first;
+
+    public Nw(CloudFolderBase[] items, bool first)
+    {
+        this.items = items;
+        this.first = first;
+    }
+
+    public int A()
+    {
+        return this.items.Length;
+    }
+
+    public CloudFolderBase[] a()
+    {
+        return this.items;
+    }
+
+    /// <summary>True when the batch starts the listing over.</summary>
+    public bool E()
+    {
+        return this.first;
+    }
+}
+
+public class ItemsLoadedEventArgs : Nw
+{
+    public ItemsLoadedEventArgs(CloudFolderBase[] items, bool first)
+        : base(items, first)
+    {
+    }
+
+    public int Count()
+    {
+        return this.A();
+    }
+
+    public CloudFolderBase[] Items()
+    {
+        return this.a();
+    }
+}
+
+/// <summary>A folder that enumerates its items itself.</summary>
+public interface mF
+{
+    IEnumerable<CloudFolderBase> GO(CancelNotifierAdapter cancel);
+}
+
+public class CloudFolder : CloudFolderBase
+{
+    private ItemsLoadedEventHandler itemsLoaded;
+    private Nz nz;
+
+    public CloudFolder(CloudConnection connection, string path)
+        : base(connection, path)
+    {
+    }
+
+    public bool IsExisting
+    {
+        get { return this.cR(); }
+    }
+
+    public override bool cR()
+    {
+        return Directory.Exists(this.LocalPath);
+    }
+
+    public override void Create(FolderCreateOptions options)
+    {
+        Check(options);
+        Directory.CreateDirectory(this.LocalPath);
+    }
+
+    /// <summary>Creates the folder.</summary>
+    public void Da(CancelNotifierAdapter cancel)
+    {
+        Check(cancel);
+        Directory.CreateDirectory(this.LocalPath);
+    }
+
+    public void Delete(CancelNotifierAdapter cancel)
+    {
+        this.cT(cancel);
+    }
+
+    public override void cT(CancelNotifierAdapter cancel)
+    {
+        Check(cancel);
+        if (!this.cR())
+        {
+            throw new DirectoryNotFoundException(this.DC());
+        }
+        Directory.Delete(this.LocalPath, true);
+    }
+
+    protected override void MoveLocal(string source, string target)
+    {
+        Directory.Move(source, target);
+    }
+
+    /// <summary>Drops listed items held for the folder; the local folder holds none.</summary>
+    public void Invalidate()
+    {
+    }
+
+    public void DE()
+    {
+        this.Invalidate();
+    }
+
+    /// <summary>
+    /// Removes the folder once it holds no files (an object store keeps no empty prefixes); true when it is gone.
+    /// </summary>
+    public bool fn()
+    {
+        if (this.cR() && Directory.GetFiles(this.LocalPath, "*", SearchOption.AllDirectories).Length == 0)
+        {
+            Directory.Delete(this.LocalPath, true);
+        }
+        return !this.cR();
+    }
+
+    /// <summary>The direct children of the folder.</summary>
+    public IEnumerable<CloudFolderBase> dS(CancelNotifierAdapter cancel)
+    {
+        if (!this.cR())
+        {
+            throw new DirectoryNotFoundException(this.DC());
+        }
+        string prefix = this.DC().TrimEnd('/') + "/";
+        foreach (string dir in Directory.GetDirectories(this.LocalPath).OrderBy(d => d, StringComparer.Ordinal))
+        {
+            Check(cancel);
+            yield return new CloudFolder(this.Connection, prefix + Path.GetFileName(dir));
+        }
+        foreach (string file in Directory.GetFiles(this.LocalPath).OrderBy(f => f, StringComparer.Ordinal))
+        {
+            Check(cancel);
+            yield return new RangeFileSource(this.Connection, prefix + Path.GetFileName(file));
+        }
+    }
+
+    /// <summary>Lists the folder and reports the items to the ItemsLoaded handlers.</summary>
+    public CloudFolderBase[] LoadItems(CancelNotifierAdapter cancel)
+    {
+        CloudFolderBase[] items = this.dS(cancel).ToArray();
+        if (this.itemsLoaded != null)
+        {
+            this.itemsLoaded(this, new ItemsLoadedEventArgs(items, true));
+        }
+        if (this.nz != null)
+        {
+            this.nz(this, new ItemsLoadedEventArgs(items, true));
+        }
+        return items;
+    }
+
+    public CloudFolderBase[] Dd(CancelNotifierAdapter cancel)
+    {
+        return this.LoadItems(cancel);
+    }
+
+    public void AddItemsLoadedHandler(ItemsLoadedEventHandler handler)
+    {
+        this.itemsLoaded += handler;
+    }
+
+    public void RemoveItemsLoadedHandler(ItemsLoadedEventHandler handler)
+    {
+        this.itemsLoaded -= handler;
+    }
+
+    public void B(Nz handler)
+    {
+        this.nz += handler;
+    }
+
+    public void b(Nz handler)
+    {
+        this.nz -= handler;
+    }
+}
+
+public class FileSource : CloudFolderBase
+{
+    internal const string NotAFileMessage = "The path names a folder, not a file.";
+
+    public FileSource(CloudConnection connection, string path)
+        : base(connection, path)
+    {
+    }
+
+    public override bool cR()
+    {
+        return File.Exists(this.LocalPath);
+    }
+
+    public long Length
+    {
+        get { return new FileInfo(this.LocalPath).Length; }
+    }
+
+    public long fq()
+    {
+        return this.Length;
+    }
+
+    /// <summary>Modified date the uploader recorded; the local copy keeps it as its write time.</summary>
+    public DateTime OriginalModifiedDate
+    {
+        get { return File.GetLastWriteTimeUtc(this.LocalPath); }
+    }
+
+    /// <summary>Size before compression and encryption; the local copy stores the data as is.</summary>
+    public long OriginalSize
+    {
+        get { return this.Length; }
+    }
+
+    public override void Create(FolderCreateOptions options)
+    {
+        Check(options);
+        Directory.CreateDirectory(Path.GetDirectoryName(this.LocalPath));
+        using (File.Open(this.LocalPath, FileMode.OpenOrCreate, FileAccess.Write))
+        {
+        }
+    }
+
+    public override void cT(CancelNotifierAdapter cancel)
+    {
+        Check(cancel);
+        if (!this.cR())
+        {
+            throw new FileNotFoundException(this.DC());
+        }
+        File.Delete(this.LocalPath);
+    }
+
+    protected override void MoveLocal(string source, string target)
+    {
+        if (File.Exists(target))
+        {
+            File.Delete(target);
+        }
+        File.Move(source, target);
+    }
+
+    /// <summary>Opens the content for reading.</summary>
+    public Stream C()
+    {
+        return new FileStream(this.LocalPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+    }
+
+    /// <summary>Uploads the stream as the file's content.</summary>
+    public void Ep(Stream content, DateTime modified, CancelNotifierAdapter cancel)
+    {
+        Check(cancel);
+        Directory.CreateDirectory(Path.GetDirectoryName(this.LocalPath));
+        string temp = this.LocalPath + ".upload";
+        using (FileStream target = new FileStream(temp, FileMode.Create, FileAccess.Write))
+        {
+            byte[] buffer = new byte[65536];
+            int read;
+            while ((read = content.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                Check(cancel);
+                target.Write(buffer, 0, read);
+            }
+        }
+        this.MoveLocal(temp, this.LocalPath);
+        if (modified != default(DateTime))
+        {
+            File.SetLastWriteTimeUtc(this.LocalPath, modified.Kind == DateTimeKind.Local ? modified.ToUniversalTime() : modified);
+        }
+    }
+
+    /// <summary>Subscribes to multipart upload-id changes; a local upload is never multipart.</summary>
+    public void A<T>(EventHandler<T> handler) where T : EventArgs
+    {
+    }
+}
+
+/// <summary>A file whose content can be read by byte range.</summary>
+public class Ks : FileSource
+{
+    public Ks(CloudConnection connection, string path)
+        : base(connection, path)
+    {
+    }
+
+    /// <summary>Opens a byte range of the content.</summary>
+    public Stream cp(long offset, long length, CancelNotifierAdapter cancel, bool unused)
+    {
+        Check(cancel);
+        FileStream stream = new FileStream(this.LocalPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+        stream.Seek(offset, SeekOrigin.Begin);
+        return stream;
+    }
+}
+
+public class RangeFileSource : Ks
+{
+    public RangeFileSource(CloudConnection connection, string path)
+        : base(connection, path)
+    {
+    }
+
+    public Stream OpenReadStream(long offset, long length, CancelNotifierAdapter cancel, bool unused)
+    {
+        return this.cp(offset, length, cancel, unused);
+    }
+}
