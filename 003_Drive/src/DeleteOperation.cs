@@ -5,9 +5,9 @@ using TorbeRo.Drive.Providers;
 /// <summary>
 /// Команда на удаление какой-либо сущности из облака.
 /// </summary>
-internal class DeleteOperation : OperationBase, OperationQuery, IOperation
+internal class DeleteFileOperation : OperationBase, OperationQuery, IOperation
 {
-	public DeleteOperation(DriveFile drive, OperationParameters parameters)
+	public DeleteFileOperation(DriveFile drive, OperationParameters parameters)
 		: base(drive, parameters)
 	{
 		base.SetInitialState();

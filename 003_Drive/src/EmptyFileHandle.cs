@@ -5,7 +5,7 @@ using FileAttributes = TorbeRo.CbfsInterface.Cbfs.Win32.FileAttributes;
 /// Handle for folders and newly created directories. Every member ignores its call, apart from
 /// Unsupported, which throws.
 /// </summary>
-internal class EmptyFileHandle : IFileHandle
+internal partial class EmptyFileHandle : IFileHandle
 {
     private CloudFolder folder;
 

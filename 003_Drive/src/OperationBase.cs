@@ -1,4 +1,5 @@
 using System;
+using TorbeRo.Client.Command;
 using App.Strings;
 using TorbeRo.Base.HttpUtil;
 using TorbeRo.Client.Options.UploadRules;

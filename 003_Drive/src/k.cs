@@ -1,4 +1,5 @@
 using System;
+using TorbeRo.Client.Command;
 
 /// <summary>
 /// Bind and the constructor have empty bodies, so binding handlers here subscribes nothing.

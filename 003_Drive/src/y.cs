@@ -1,4 +1,5 @@
 using System;
+using TorbeRo.Client.Command;
 using System.IO;
 using System.Threading;
 

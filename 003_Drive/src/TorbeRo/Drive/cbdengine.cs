@@ -9,6 +9,7 @@ using System.Xml.Serialization;
 using TorbeRo.Drive.Remote;
 using TorbeRo.CbfsInterface.Cbfs;
 using TorbeRo.Client;
+using TorbeRo.Client.Command;
 using TorbeRo.Client.Options;
 using TorbeRo.Base;
 using TorbeRo.Drive.DatabaseCache;
@@ -117,13 +118,13 @@ internal interface IEventEnumerator<T> : IEnumerator<T>, IDisposable, IEnumerato
 
 public interface IEncryptionOptions
 {
-    bool IsEncrypted();
-    EncryptionSettings GetEncryptionSettings();
-    bool IsSigned();
-    bool IsVerified();
-    bool IsLocked();
-    bool IsReadOnly();
-    bool IsShared();
+    bool IsEncrypted { get; }
+    EncryptionSettings GetEncryptionSettings { get; }
+    bool IsSigned { get; }
+    bool IsVerified { get; }
+    bool IsLocked { get; }
+    bool IsReadOnly { get; }
+    bool IsShared { get; }
 }
 
 [Flags]

@@ -1,0 +1,485 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TorbeRo.Base.Encryption;
+using TorbeRo.Drive.DatabaseCache;
+using FileAttributes = TorbeRo.CbfsInterface.Cbfs.Win32.FileAttributes;
+
+/// <summary>
+/// The local content cache of a drive: each file written through the drive is kept as version files
+/// (VirtualFile2) in the cache folder and uploaded when its handle is flushed.
+/// </summary>
+internal class CacheFileSystem : ICloudFileSystem
+{
+  private readonly string folder;
+  private readonly Dictionary<string, CachedFileElement> files = new Dictionary<string, CachedFileElement>(StringComparer.OrdinalIgnoreCase);
+  private CachedFileSystemBase owner;
+  private int nextHandle;
+
+  public CacheFileSystem(string folder, bool readOnly)
+  {
+    this.folder = folder;
+    Directory.CreateDirectory(folder);
+  }
+
+  /// <summary>The working folder the cache database keeps its data files in.</summary>
+  public string DatabaseSettings
+  {
+    get { return this.folder; }
+  }
+
+  internal CachedFileSystemBase Owner
+  {
+    get { return this.owner; }
+  }
+
+  /// <summary>The cached files by path.</summary>
+  public IEnumerator<KeyValuePair<string, CachedFileElement>> a()
+  {
+    lock (this.files)
+    {
+      return this.files.ToList().GetEnumerator();
+    }
+  }
+
+  /// <summary>The cache folder.</summary>
+  public string b()
+  {
+    return this.folder;
+  }
+
+  /// <summary>The cached file at a path, or null.</summary>
+  public CachedFileElement a(string virtualPath)
+  {
+    lock (this.files)
+    {
+      CachedFileElement element;
+      return this.files.TryGetValue(virtualPath, out element) ? element : null;
+    }
+  }
+
+  internal VirtualFile2 NewVersionFile(bool create)
+  {
+    int handle = System.Threading.Interlocked.Increment(ref this.nextHandle);
+    return VirtualFile2.Create(handle, Path.Combine(this.folder, Guid.NewGuid().ToString("N") + ".si0"), create);
+  }
+
+  public void Mount(CachedFileSystemBase fileSystem)
+  {
+    this.owner = fileSystem;
+  }
+
+  public ITimedFile CreateFile(string path, FileAttributes attributes, FileElementInfo elementInfo = null)
+  {
+    var element = new CachedFileElement(this, path, attributes, elementInfo == null ? Guid.NewGuid() : elementInfo.UniqueElementFileName == null ? Guid.NewGuid() : new Guid(elementInfo.UniqueElementFileName));
+    lock (this.files)
+    {
+      this.files[path] = element;
+    }
+    if (this.owner != null && this.owner.DatabaseCache != null)
+    {
+      this.owner.DatabaseCache.SaveFileCache(element);
+    }
+    return element;
+  }
+
+  private CachedFileElement Get(string path)
+  {
+    CachedFileElement element = this.a(path);
+    if (element == null)
+    {
+      throw ErrorFactory.FileNotFound();
+    }
+    return element;
+  }
+
+  public void WriteChunk(string path, byte[] buffer, int count, long offset)
+  {
+    this.Get(path).WriteData(buffer, count, offset);
+  }
+
+  public void WriteFile(string path, byte[] buffer, int count, long offset)
+  {
+    this.WriteChunk(path, buffer, count, offset);
+  }
+
+  public void SetSize(string path, long size)
+  {
+    this.Get(path).SetLength(size);
+  }
+
+  public void SetFileLength(string path, long size)
+  {
+    this.SetSize(path, size);
+  }
+
+  /// <summary>A writer for a file; a file not cached yet is cached from its remote content first.</summary>
+  public IFileWriter OpenFile(string path)
+  {
+    CachedFileElement element = this.a(path);
+    if (element == null && this.owner != null)
+    {
+      element = (CachedFileElement)this.CreateFile(path, FileAttributes.Archive);
+      element.Fill(this.owner.GetOperationCreator().OpenWriteStream(path));
+    }
+    return element;
+  }
+
+  /// <summary>A reader over the cached content, or null when the file is not cached.</summary>
+  public IWriteStream OpenWriter(string path)
+  {
+    CachedFileElement element = this.a(path);
+    return element == null || !element.HasContent ? null : new ContentStreamWrapper(element);
+  }
+
+  public void DeleteFile(string path)
+  {
+    CachedFileElement element;
+    lock (this.files)
+    {
+      if (!this.files.TryGetValue(path, out element))
+      {
+        return;
+      }
+      this.files.Remove(path);
+    }
+    element.Delete();
+    if (this.owner != null && this.owner.DatabaseCache != null)
+    {
+      this.owner.DatabaseCache.RemoveFileCache(path);
+    }
+  }
+
+  public void RenameFile(string oldPath, string newPath)
+  {
+    this.Move(oldPath, newPath, false);
+  }
+
+  /// <summary>Moves a folder: every cached file under it follows.</summary>
+  public void MoveFile(string oldPath, string newPath)
+  {
+    this.Move(oldPath, newPath, true);
+  }
+
+  private void Move(string oldPath, string newPath, bool folder)
+  {
+    var moved = new List<KeyValuePair<string, string>>();
+    lock (this.files)
+    {
+      foreach (string key in this.files.Keys.ToList())
+      {
+        string target = null;
+        if (string.Equals(key, oldPath, StringComparison.OrdinalIgnoreCase))
+        {
+          target = newPath;
+        }
+        else if (folder && key.StartsWith(oldPath + "\\", StringComparison.OrdinalIgnoreCase))
+        {
+          target = newPath + key.Substring(oldPath.Length);
+        }
+        if (target != null)
+        {
+          CachedFileElement element = this.files[key];
+          this.files.Remove(key);
+          element.SetVirtualPath(target);
+          this.files[target] = element;
+          moved.Add(new KeyValuePair<string, string>(key, target));
+        }
+      }
+    }
+    if (this.owner != null && this.owner.DatabaseCache != null)
+    {
+      foreach (var pair in moved)
+      {
+        this.owner.DatabaseCache.RenameFileCache(pair.Key, pair.Value);
+      }
+    }
+  }
+
+  [Obsolete("This method is for beta only")]
+  public void ResetCache()
+  {
+    lock (this.files)
+    {
+      this.files.Clear();
+    }
+    foreach (string file in Directory.GetFiles(this.folder, "*.si0"))
+    {
+      File.Delete(file);
+    }
+  }
+}
+
+/// <summary>A file of the content cache; its data lives in its current version file.</summary>
+internal class CachedFileElement : ITimedFile
+{
+  private readonly CacheFileSystem cache;
+  private readonly Guid id;
+  private readonly DateTime created = DateTime.UtcNow;
+  private readonly List<VirtualFile2> versions = new List<VirtualFile2>();
+  private string virtualPath;
+  private FileAttributes attributes;
+  private bool changed;
+
+  public event EventHandler<TransferEventArgs> Transferred;
+
+  public CachedFileElement(CacheFileSystem cache, string virtualPath, FileAttributes attributes, Guid id)
+  {
+    this.cache = cache;
+    this.virtualPath = virtualPath;
+    this.attributes = attributes;
+    this.id = id;
+  }
+
+  public CacheFileSystem CacheFolder
+  {
+    get { return this.cache; }
+  }
+
+  public bool HasContent
+  {
+    get { return this.Current != null; }
+  }
+
+  private VirtualFile2 Current
+  {
+    get
+    {
+      lock (this.versions)
+      {
+        return this.versions.Count == 0 ? null : this.versions[this.versions.Count - 1];
+      }
+    }
+  }
+
+  public string GetVirtualPath()
+  {
+    return this.virtualPath;
+  }
+
+  internal void SetVirtualPath(string value)
+  {
+    this.virtualPath = value;
+  }
+
+  public Guid GetId()
+  {
+    return this.id;
+  }
+
+  /// <summary>The id as text.</summary>
+  public string B()
+  {
+    return this.id.ToString();
+  }
+
+  /// <summary>Adds a version restored from the cache database.</summary>
+  public VirtualFile2 A(int version, string fileName, int index, bool create)
+  {
+    VirtualFile2 file = VirtualFile2.Create(index, fileName, create);
+    file.SetVersionNumber(version);
+    lock (this.versions)
+    {
+      this.versions.Add(file);
+    }
+    return file;
+  }
+
+  /// <summary>The version kept in a data file, or null.</summary>
+  public VirtualFile2 C(string fileName)
+  {
+    lock (this.versions)
+    {
+      return this.versions.FirstOrDefault(v => string.Equals(v.Path(), fileName, StringComparison.OrdinalIgnoreCase));
+    }
+  }
+
+  private VirtualFile2 Writable()
+  {
+    VirtualFile2 current = this.Current;
+    if (current == null || !this.changed)
+    {
+      VirtualFile2 next = this.cache.NewVersionFile(true);
+      if (current != null)
+      {
+        using (Stream source = current.OpenRead())
+        {
+          byte[] buffer = new byte[65536];
+          int read;
+          long offset = 0;
+          while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
+          {
+            next.Write(buffer, read, offset);
+            offset += read;
+          }
+        }
+      }
+      next.SetVersionNumber(this.versions.Count);
+      lock (this.versions)
+      {
+        this.versions.Add(next);
+      }
+      this.changed = true;
+      current = next;
+    }
+    return current;
+  }
+
+  /// <summary>Fills the cache from a remote reader.</summary>
+  internal void Fill(IWriteStream source)
+  {
+    VirtualFile2 file = this.cache.NewVersionFile(true);
+    byte[] buffer = new byte[65536];
+    long offset = 0;
+    using (source)
+    {
+      int read;
+      while ((read = source.WriteBlock(buffer, buffer.Length, offset)) > 0)
+      {
+        file.Write(buffer, read, offset);
+        offset += read;
+      }
+    }
+    lock (this.versions)
+    {
+      this.versions.Add(file);
+    }
+  }
+
+  public int Read(byte[] buffer, int count, long position)
+  {
+    VirtualFile2 current = this.Current;
+    return current == null ? 0 : current.Read(buffer, count, position);
+  }
+
+  public void WriteData(byte[] buffer, int count, long offset)
+  {
+    this.Writable().Write(buffer, count, offset);
+    this.Transferred?.Invoke(this, null);
+  }
+
+  public void SetLength(long length)
+  {
+    VirtualFile2 file = this.Writable();
+    using (var stream = new FileStream(file.Path(), FileMode.Open, FileAccess.Write, FileShare.ReadWrite))
+    {
+      stream.SetLength(length);
+    }
+  }
+
+  /// <summary>Uploads the changed content.</summary>
+  public void Flush()
+  {
+    if (!this.changed)
+    {
+      return;
+    }
+    this.changed = false;
+    VirtualFile2 current = this.Current;
+    if (this.cache.Owner != null && current != null)
+    {
+      if (this.cache.Owner.DatabaseCache != null)
+      {
+        this.cache.Owner.DatabaseCache.SaveFileVersionCache(this.virtualPath, current);
+      }
+      this.cache.Owner.ReportUpload(this.virtualPath, current);
+    }
+  }
+
+  public void Close()
+  {
+    this.Flush();
+  }
+
+  public void SetTimes(FileAttributes attributes, DateTime creationTime, DateTime lastAccessTime, DateTime lastWriteTime)
+  {
+    if (attributes != 0)
+    {
+      this.attributes = attributes;
+    }
+  }
+
+  internal void Delete()
+  {
+    lock (this.versions)
+    {
+      foreach (VirtualFile2 file in this.versions)
+      {
+        if (File.Exists(file.Path()))
+        {
+          File.Delete(file.Path());
+        }
+      }
+      this.versions.Clear();
+    }
+  }
+
+  public FileMetadata GetMetadata()
+  {
+    VirtualFile2 current = this.Current;
+    if (current != null)
+    {
+      FileMetadata metadata = current.GetFolder();
+      metadata.Attributes = this.attributes;
+      return metadata;
+    }
+    return new FileMetadata { Attributes = this.attributes, CreationTime = this.created, LastAccessTime = this.created, LastWriteTime = this.created };
+  }
+
+  public string GetName()
+  {
+    return this.virtualPath.Substring(this.virtualPath.LastIndexOf('\\') + 1);
+  }
+
+  public TimeSpan GetElapsed()
+  {
+    return DateTime.UtcNow - this.created;
+  }
+
+  public TimeSpan GetTimeout()
+  {
+    return FolderCacheEntry.Expiry;
+  }
+}
+
+/// <summary>Reads a remote file by byte range, for a file the cache does not hold.</summary>
+internal class CacheStreamReader : IWriteStream
+{
+  private readonly CloudConnection connection;
+  private readonly string remotePath;
+  private readonly bool decompress;
+  private readonly int bufferSize;
+  private EncryptionSettings encryption;
+
+  public CacheStreamReader(CloudConnection connection, string remotePath, bool decompress, int bufferSize)
+  {
+    this.connection = connection;
+    this.remotePath = remotePath;
+    this.decompress = decompress;
+    this.bufferSize = bufferSize;
+  }
+
+  /// <summary>Sets the encryption the content was uploaded with.</summary>
+  public void A(EncryptionSettings settings)
+  {
+    this.encryption = settings;
+  }
+
+  public int WriteBlock(byte[] buffer, int count, long offset)
+  {
+    FileSource file = this.connection.a(this.remotePath);
+    if (!file.cR() || offset >= file.Length)
+    {
+      return 0;
+    }
+    using (Stream stream = ((Ks)file).cp(offset, count, null, false))
+    {
+      return StreamHelper.ReadFully(stream, buffer, 0, count);
+    }
+  }
+
+  public void Dispose()
+  {
+  }
+}

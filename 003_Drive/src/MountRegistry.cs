@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+
+/// <summary>
+/// Runs the drives' remote operations. Each run is registered with the OperationScheduler, which makes
+/// an operation wait at its start for the earlier ones it conflicts with; it is unregistered when done.
+/// </summary>
+internal class MountRegistry : IOperationHandler
+{
+  private static readonly MountRegistry instance = new MountRegistry();
+  private readonly OperationScheduler scheduler;
+  private readonly List<DriveFile> drives = new List<DriveFile>();
+  private EventHandler<EventArgs> suspended;
+
+  private MountRegistry()
+  {
+    this.scheduler = new OperationScheduler(this);
+  }
+
+  public static MountRegistry A()
+  {
+    return instance;
+  }
+
+  public static MountRegistry GetMounter()
+  {
+    return instance;
+  }
+
+  public DriveFile[] GetMountings()
+  {
+    lock (this.drives)
+    {
+      return this.drives.ToArray();
+    }
+  }
+
+  public void AddMounting(DriveFile drive)
+  {
+    lock (this.drives)
+    {
+      if (!this.drives.Contains(drive))
+      {
+        this.drives.Add(drive);
+      }
+    }
+  }
+
+  /// <summary>Removes a drive; when the last one goes, the operations still queued are suspended.</summary>
+  public void RemoveMounting(DriveFile drive)
+  {
+    bool last;
+    lock (this.drives)
+    {
+      this.drives.Remove(drive);
+      last = this.drives.Count == 0;
+    }
+    if (last)
+    {
+      this.suspended?.Invoke(this, EventArgs.Empty);
+    }
+  }
+
+  /// <summary>Subscribes to the suspension of queued operations.</summary>
+  public void A(EventHandler<EventArgs> handler)
+  {
+    this.suspended += handler;
+  }
+
+  /// <summary>
+  /// Runs the operation and waits up to the timeout (milliseconds, -1 for none). True when it finished
+  /// without error in time; on timeout it is cancelled.
+  /// </summary>
+  public bool A(IOperation operation, int timeout, CancellationHandle handle)
+  {
+    Exception error = null;
+    var done = new ManualResetEvent(false);
+    this.Start(operation, ex => { error = ex; done.Set(); });
+    if (!done.WaitOne(timeout))
+    {
+      operation.Cancel();
+      return false;
+    }
+    done.Dispose();
+    return error == null && operation.GetStatus() != OperationStatus.Failed;
+  }
+
+  /// <summary>Queues the operation to run in the background.</summary>
+  public void Handle(IOperation operation)
+  {
+    this.Start(operation, null);
+  }
+
+  /// <summary>Fires the operation in the background.</summary>
+  public void by(IOperation operation)
+  {
+    this.Start(operation, null);
+  }
+
+  private void Start(IOperation operation, Action<Exception> finished)
+  {
+    this.scheduler.Register(operation);
+    PendingOperationRegistry.A().Add(operation);
+    ThreadPool.QueueUserWorkItem(state =>
+    {
+      Exception error = null;
+      try
+      {
+        operation.Pause();
+      }
+      catch (Exception ex)
+      {
+        error = ex;
+        Log.Error2(string.Format("Operation {0} failed.", operation.GetDescription()), ex);
+      }
+      finally
+      {
+        PendingOperationRegistry.A().Remove(operation);
+        try
+        {
+          if (error == null)
+          {
+            this.scheduler.Unregister(operation);
+          }
+        }
+        catch (Exception ex)
+        {
+          Log.Error2("Unregistering an operation failed.", ex);
+        }
+        finished?.Invoke(error);
+      }
+    });
+  }
+}
+
+/// <summary>An operation submitted and not finished.</summary>
+internal class PendingOperation
+{
+  private readonly IOperation operation;
+
+  public PendingOperation(IOperation operation)
+  {
+    this.operation = operation;
+  }
+
+  public IOperation Operation
+  {
+    get { return this.operation; }
+  }
+
+  /// <summary>The operation id.</summary>
+  public long A()
+  {
+    return this.operation.GetId().Value;
+  }
+}
+
+/// <summary>The operations submitted and not finished, so a cache reload does not submit them twice.</summary>
+internal class PendingOperationRegistry
+{
+  private static readonly PendingOperationRegistry instance = new PendingOperationRegistry();
+  private readonly List<PendingOperation> pending = new List<PendingOperation>();
+
+  public static PendingOperationRegistry A()
+  {
+    return instance;
+  }
+
+  public void Add(IOperation operation)
+  {
+    lock (this.pending)
+    {
+      this.pending.Add(new PendingOperation(operation));
+    }
+  }
+
+  public void Remove(IOperation operation)
+  {
+    lock (this.pending)
+    {
+      this.pending.RemoveAll(p => p.Operation == operation);
+    }
+  }
+
+  public PendingOperation[] h()
+  {
+    lock (this.pending)
+    {
+      return this.pending.ToArray();
+    }
+  }
+}

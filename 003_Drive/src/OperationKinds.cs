@@ -1,0 +1,148 @@
+using System;
+using TorbeRo.Base.Encryption;
+
+/// <summary>Deletes a file (DeleteFileOperation).</summary>
+public interface OperationQuery : IOperation
+{
+}
+
+/// <summary>Deletes a folder (DeleteOperation2).</summary>
+public interface DeleteOperation : IOperation
+{
+}
+
+/// <summary>Downloads a file (GetFileOperation).</summary>
+public interface CreateOperation : IOperation
+{
+}
+
+/// <summary>Creates a folder (ReloadMetadataOperation).</summary>
+public interface DownloadOperation : IOperation
+{
+}
+
+/// <summary>Uploads a file (PutFileOperation).</summary>
+public interface UploadOperation : IOperation
+{
+}
+
+/// <summary>Multipart upload state of an operation: upload id and its change event.</summary>
+internal interface Kb
+{
+    string Co();
+    void CP(string value);
+    void Cp(EventHandler<lK> handler);
+    void CQ(EventHandler<lK> handler);
+    void Cq(lK args);
+}
+
+/// <summary>Multipart upload state of an operation: flag and the two saved data blocks.</summary>
+internal interface KB
+{
+    bool CR();
+    void Cr(bool value);
+    byte[] CS();
+    void Cs(byte[] value);
+    byte[] CT();
+    void Ct(byte[] value);
+}
+
+/// <summary>Carries a new multipart upload id.</summary>
+public class lK : EventArgs
+{
+    private readonly string uploadId;
+
+    public lK(string uploadId)
+    {
+        this.uploadId = uploadId;
+    }
+
+    public string A()
+    {
+        return this.uploadId;
+    }
+}
+
+/// <summary>Parameters of an operation that may encrypt: flag, settings and the multipart upload id.</summary>
+public class EncryptionContext : OperationParameters
+{
+    public bool EncryptionEnabled { get; set; }
+
+    /// <summary>The multipart upload id to resume.</summary>
+    public string Password { get; set; }
+
+    public EncryptionSettings Settings { get; set; }
+
+    public string A()
+    {
+        return this.Password;
+    }
+
+    public void a(string value)
+    {
+        this.Password = value;
+    }
+}
+
+/// <summary>The cache and transfer settings a drive is mounted with.</summary>
+public interface CacheSettings
+{
+    TimeSpan FolderCacheExpirationTime { get; }
+
+    string FileCacheDirectory { get; }
+
+    EncryptionSettings GetEncryptionSettings { get; }
+
+    bool IsSigned { get; }
+
+    bool IsVerified { get; }
+
+    bool IsEncrypted { get; }
+
+    bool IsLocked { get; }
+}
+
+internal class bn : DeleteFileOperation
+{
+    public bn(DriveFile drive, ItemRequest request) : base(drive, request) { }
+}
+
+internal class bN : ReloadMetadataOperation
+{
+    public bN(DriveFile drive, EncryptionContext request) : base(drive, request) { }
+}
+
+internal class bo : ListFolderOperation
+{
+    public bo(DriveFile drive, ListRequest request) : base(drive, request) { }
+}
+
+internal class bO : LoadMetadataOperation
+{
+    public bO(DriveFile drive, MetadataRequest request) : base(drive, request) { }
+}
+
+internal class bp : RenameFileOperation
+{
+    public bp(DriveFile drive, TextResult request) : base(drive, request) { }
+}
+
+internal class bP : GetFileOperation
+{
+    public bP(DriveFile drive, PathRequest request) : base(drive, request) { }
+}
+
+internal class bq : PutFileOperation
+{
+    public bq(DriveFile drive, StateResult request) : base(drive, request) { }
+}
+
+internal class bQ : RenameDirectoryOperation
+{
+    public bQ(DriveFile drive, TextResult request) : base(drive, request) { }
+}
+
+internal class bm : IsDirectoryEmptyOperation
+{
+    public bm(DriveFile drive, ExtendedOperationParameters request) : base(drive, request) { }
+}
