@@ -3,6 +3,7 @@ using System;
 using App.Strings;
 
 using TorbeRo.CbfsInterface;
+using Cbfs = TorbeRo.CbfsInterface.Cbfs;
 
 public static partial class DriverInstaller
 {
