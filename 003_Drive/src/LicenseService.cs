@@ -42,4 +42,9 @@ public class LicenseService : ServiceLocator<ProductInfoProvider>
         // The cast fails at run time if HttpAdapter is not a HardwareIdHasher.
         return ((HardwareIdHasher)HttpAdapter).GetBuildVersion();
     }
+
+    public HostedPlanTrialStatus GetTrialInfo()
+    {
+        return new HostedPlanTrialStatus { State = LicenseManager<LicenseService>.a().EY(), ExpirationDate = LicenseManager<LicenseService>.D() };
+    }
 }

@@ -17,7 +17,7 @@ public class DriveConfigEventArgs : EventArgs
     /// <summary>
     /// Configuration settings
     /// </summary>
-    public ConfigurationSettings Profile { get; private set; }
+    public LogSettings Profile { get; private set; }
     /// <summary>
     /// Cache settings
     /// </summary>
@@ -27,7 +27,7 @@ public class DriveConfigEventArgs : EventArgs
     /// Stores the four settings objects as passed, with no null checks; the setters are private, so
     /// handlers cannot swap them.
     /// </summary>
-    internal DriveConfigEventArgs(MappedDriveSettings mappedDriveSettings, Accounts accounts, ConfigurationSettings configurationSettings, CacheSettings cacheSettings)
+    internal DriveConfigEventArgs(MappedDriveSettings mappedDriveSettings, Accounts accounts, LogSettings configurationSettings, CacheSettings cacheSettings)
     {
         DriveSettings = mappedDriveSettings;
         AccountSettings = accounts;

@@ -130,3 +130,21 @@ namespace TorbeRo.Drive.Options
 		}
 	}
 }
+
+namespace TorbeRo.Drive.Options
+{
+	/// <summary>
+	/// Logging of the drives: level, folder and filters.
+	/// </summary>
+	[Serializable]
+	public class LogSettings
+	{
+		public TorbeRo.Base.LoggingLevel Level { get; set; } = TorbeRo.Base.LoggingLevel.Info;
+
+		public String LogFolder { get; set; }
+
+		public String FileFilter { get; set; }
+
+		public String CallbackFilter { get; set; }
+	}
+}

@@ -690,7 +690,7 @@ namespace TorbeRo.Drive.Utils
             }
         }
 
-        private static void OnMountMappedDrive(MappedDriveSettings driveSettings, Accounts accounts, ConfigurationSettings logOptions, CacheSettings fsOptions)
+        private static void OnMountMappedDrive(MappedDriveSettings driveSettings, Accounts accounts, LogSettings logOptions, CacheSettings fsOptions)
         {
             if (MountMappedDrive != null)
             {
