@@ -74,7 +74,7 @@ public class AuthHelpers
 
     public static void ExecuteOperation(IStorageClient a, ICancelable l = null)
     {
-        ((IOperation) a).gI(l);
+        ((TorbeRo.Client.IOperation) a).gI(l);
     }
 
     public static void CopyTokenFromEvent(Settings a, EventArgs l)

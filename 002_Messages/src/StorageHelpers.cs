@@ -1,6 +1,6 @@
 /// <summary>
 /// ListContainers calls CreateClient on this type to build its client.
 /// </summary>
-public class StorageHelpers
+public partial class StorageHelpers
 {
 }

@@ -232,9 +232,10 @@ internal class CachedFileElement : ITimedFile
     this.id = id;
   }
 
-  public CacheFileSystem CacheFolder
+  /// <summary>Where the element's data lies: &lt;file cache directory&gt;\&lt;drive folder&gt;\&lt;id&gt;.</summary>
+  public string CacheFolder
   {
-    get { return this.cache; }
+    get { return Path.Combine(this.cache.b(), this.B()); }
   }
 
   public bool HasContent

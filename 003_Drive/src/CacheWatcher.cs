@@ -224,6 +224,11 @@ class CacheDirectory : ICacheSettings, IDisposable
 
     public long? CacheDirectoryLimit { get; private set; }
 
+    TimeSpan ICacheSettings.FolderCacheExpirationTime
+    {
+        get { return FolderCacheEntry.Expiry; }
+    }
+
     public void SetCacheDirectoryLimit(long? limit)
     {
         this.CacheDirectoryLimit = limit;

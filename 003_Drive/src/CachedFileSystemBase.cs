@@ -90,8 +90,8 @@ internal abstract class CachedFileSystemBase
       {
         return entry.EnumerateChildren(d, scope);
       }
-      var folderKey = new CacheKey(c, StringTable.Text181());
-      if ( d != StringTable.Text181() )
+      var folderKey = new CacheKey(c, StringTable.Text181);
+      if ( d != StringTable.Text181 )
       {
         entry = Store.Lookup(folderKey);
         if ( entry != null )
@@ -116,7 +116,7 @@ internal abstract class CachedFileSystemBase
   {
     var parentPath = this.GetParentPath(c);
     var name = GetName(c);
-    var key = new CacheKey(parentPath, StringTable.Text181());
+    var key = new CacheKey(parentPath, StringTable.Text181);
     lock (SyncLock)
     {
       // A missing parent entry or a missing child both fall through to the remote fetch; only a
@@ -136,7 +136,7 @@ internal abstract class CachedFileSystemBase
     // it finishes.
     completionHandler = (sender, e) =>
     {
-      fetchedItem = e.Result.aN();
+      fetchedItem = e.Result().GetMetadata();
       fetchOperation.RemoveFinished(completionHandler);
     };
     fetchOperation.AddFinished(completionHandler);
@@ -159,7 +159,7 @@ internal abstract class CachedFileSystemBase
           }
           else
           {
-            entry = Store.Query(parentPath, StringTable.Text181(), SyncMode.Disabled);
+            entry = Store.Query(parentPath, StringTable.Text181, SyncMode.Disabled);
             entry.AddChild(result);
           }
         }
@@ -182,8 +182,8 @@ internal abstract class CachedFileSystemBase
   {
     var parentPath = this.GetParentPath(c);
     var name = GetName(c);
-    var parentKey = new CacheKey(parentPath, StringTable.Text181());
-    var itemKey = new CacheKey(c, StringTable.Text181());
+    var parentKey = new CacheKey(parentPath, StringTable.Text181);
+    var itemKey = new CacheKey(c, StringTable.Text181);
     var downloadFactory = this.GetEmptyFolderFactory();
     lock (SyncLock)
     {
@@ -194,7 +194,7 @@ internal abstract class CachedFileSystemBase
       var entry = Store.Lookup(parentKey);
       if (entry == null)
       {
-        entry = Store.Query(parentPath, StringTable.Text181(), SyncMode.Disabled);
+        entry = Store.Query(parentPath, StringTable.Text181, SyncMode.Disabled);
       }
       if (entry.TryGetChild(name, out var existing) && existing != null)
       {
@@ -205,7 +205,7 @@ internal abstract class CachedFileSystemBase
       if (downloadFactory == null)
       {
         entry.CreateChildFile(name, d);
-        Store.Query(c, StringTable.Text181(), SyncMode.Enabled);
+        Store.Query(c, StringTable.Text181, SyncMode.Enabled);
       }
       else
       {
@@ -220,7 +220,7 @@ internal abstract class CachedFileSystemBase
           lock (SyncLock)
           {
             entry.CreateChildFile(name, d);
-            Store.Query(c, StringTable.Text181(), SyncMode.Automatic);
+            Store.Query(c, StringTable.Text181, SyncMode.Automatic);
           }
         }
         else
@@ -240,14 +240,14 @@ internal abstract class CachedFileSystemBase
   {
     var parentPath = this.GetParentPath(c);
     var name = GetName(c);
-    var key = new CacheKey(parentPath, StringTable.Text181());
+    var key = new CacheKey(parentPath, StringTable.Text181);
     FolderCacheEntry entry = null;
     lock (SyncLock)
     {
       entry = Store.Lookup(key);
       if (entry == null)
       {
-        var createdEntry = Store.Query(parentPath, StringTable.Text181(), SyncMode.Disabled);
+        var createdEntry = Store.Query(parentPath, StringTable.Text181, SyncMode.Disabled);
         var createdFile = this.FileSystem.CreateFile(c, d, e);
         createdEntry.AddChildItem(createdFile);
         return;
@@ -279,7 +279,7 @@ internal abstract class CachedFileSystemBase
   {
     var parentPath = this.GetParentPath(c);
     var name = GetName(c);
-    var key = new CacheKey(parentPath, StringTable.Text181());
+    var key = new CacheKey(parentPath, StringTable.Text181);
     // CreateQuery reserves the quota for the item's cached size before the request is sent.
     var query = this.GetMetadataFactory().CreateQuery(c, null);
     const int timeout = 18000000;
@@ -319,8 +319,8 @@ internal abstract class CachedFileSystemBase
   {
     var parentPath = this.GetParentPath(c);
     var name = GetName(c);
-    var itemKey = new CacheKey(c, StringTable.Text181());
-    var parentKey = new CacheKey(parentPath, StringTable.Text181());
+    var itemKey = new CacheKey(c, StringTable.Text181);
+    var parentKey = new CacheKey(parentPath, StringTable.Text181);
     var operation = this.GetMetadataFactory().CreateRecordQuery(c, null);
     const int timeout = 18000000;
     if (MountRegistry.A().A((IOperation) operation, timeout, d))
@@ -348,7 +348,7 @@ internal abstract class CachedFileSystemBase
   /// </summary>
   public bool IsItemCached(string c, CancellationHandle d)
   {
-    var key = new CacheKey(c, StringTable.Text181());
+    var key = new CacheKey(c, StringTable.Text181);
     lock (SyncLock)
     {
       var entry = Store.Lookup(key);
@@ -362,7 +362,7 @@ internal abstract class CachedFileSystemBase
       }
       var result = false;
       var parentPath = this.GetParentPath(c);
-      var parentKey = new CacheKey(parentPath, StringTable.Text181());
+      var parentKey = new CacheKey(parentPath, StringTable.Text181);
       var parentEntry = Store.Lookup(parentKey);
       var operation = this.GetFolderListingFactory().CreateProgressOperation(c, parentEntry != null);
       // The last reported flag wins; false is returned when the operation reports nothing.
@@ -423,7 +423,7 @@ internal abstract class CachedFileSystemBase
   {
     var parentPath = this.GetParentPath(c);
     var name = GetName(c);
-    var key = new CacheKey(parentPath, StringTable.Text181());
+    var key = new CacheKey(parentPath, StringTable.Text181);
     lock (SyncLock)
     {
       var entry = Store.Lookup(key);
@@ -435,7 +435,7 @@ internal abstract class CachedFileSystemBase
   {
     var parentPath = this.GetParentPath(c);
     var name = GetName(c);
-    var key = new CacheKey(parentPath, StringTable.Text181());
+    var key = new CacheKey(parentPath, StringTable.Text181);
     lock (SyncLock)
     {
       var entry = Store.Lookup(key);
@@ -458,8 +458,8 @@ internal abstract class CachedFileSystemBase
     // Parent folders are compared without regard to case.
     if (string.Compare(sourceParent, targetParent, StringComparison.OrdinalIgnoreCase) == 0)
     {
-      var parentKey = new CacheKey(sourceParent, StringTable.Text181());
-      var folderKey = new CacheKey(c, StringTable.Text181());
+      var parentKey = new CacheKey(sourceParent, StringTable.Text181);
+      var folderKey = new CacheKey(c, StringTable.Text181);
       lock (SyncLock)
       {
         var downloadFactory = this.GetEmptyFolderFactory();
@@ -516,7 +516,7 @@ internal abstract class CachedFileSystemBase
   private void OnUploadFinished(object c, CompletionEventArgs d)
   {
     var upload = (UploadOperation) c;
-    var completed = (d.Error == null) && !d.Succeeded;
+    var completed = (d.Error() == null) && !d.Succeeded();
     if (this is CachedOperationFactory)
     {
       if (completed)
@@ -529,7 +529,7 @@ internal abstract class CachedFileSystemBase
     {
       var parentPath = this.GetParentPath(upload.GetTitle());
       var name = GetName(upload.GetTitle());
-      var key = new CacheKey(parentPath, StringTable.Text181());
+      var key = new CacheKey(parentPath, StringTable.Text181);
       var entry = Store.Lookup(key);
       entry?.UpdateChildInfo(name, null, completed);
     }
@@ -554,18 +554,18 @@ internal abstract class CachedFileSystemBase
   {
     if (string.IsNullOrEmpty(c))
     {
-      throw new ArgumentOutOfRangeException(StringTable.Text020());
+      throw new ArgumentOutOfRangeException(StringTable.Text020);
     }
-    if (!c.StartsWith(StringTable.Text019()))
+    if (!c.StartsWith(StringTable.Text019))
     {
-      throw new ArgumentOutOfRangeException(StringTable.Text021());
+      throw new ArgumentOutOfRangeException(StringTable.Text021);
     }
-    if (c == StringTable.Text019())
+    if (c == StringTable.Text019)
     {
       return c;
     }
-    var parent = c.Substring(0, c.LastIndexOf(StringTable.Text019()));
-    return parent == string.Empty ? StringTable.Text019() : parent;
+    var parent = c.Substring(0, c.LastIndexOf(StringTable.Text019));
+    return parent == string.Empty ? StringTable.Text019 : parent;
   }
 
   /// <summary>
@@ -575,11 +575,11 @@ internal abstract class CachedFileSystemBase
   {
     if (string.IsNullOrEmpty(c))
     {
-      throw new ArgumentOutOfRangeException(StringTable.Text020());
+      throw new ArgumentOutOfRangeException(StringTable.Text020);
     }
-    if (!c.StartsWith(StringTable.Text019()))
+    if (!c.StartsWith(StringTable.Text019))
     {
-      throw new ArgumentOutOfRangeException(StringTable.Text021());
+      throw new ArgumentOutOfRangeException(StringTable.Text021);
     }
     return c.Substring(c.LastIndexOf('\\') + 1);
   }

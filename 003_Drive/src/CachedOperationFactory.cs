@@ -16,7 +16,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
   {
     if ( c == null )
     {
-      throw new ArgumentNullException(StringTable.Text001());
+      throw new ArgumentNullException(StringTable.Text001);
     }
     this.cloudFileSystem = c;
   }
@@ -28,17 +28,17 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
   public INotifyingOperation CreateStreamOperation(string c, string d)
   {
     var request = new ListRequest();
-    ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection());
+    ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection);
     ((OperationParameters) request).SetRemotePath(c);
     ((OperationParameters) request).SetOptions(this.cloudFileSystem);
     request.SetRemotePath(d);
     if ( cloudFileSystem.UsesLastModified )
     {
-      request.LoadType = request.GetOptions() | MetadataLoadType.OriginalModifiedDate;
+      request.LoadType(request.GetOptions() | MetadataLoadType.OriginalModifiedDate);
     }
     if ( cloudFileSystem.DecompressesAndDecrypts )
     {
-      request.LoadType = request.GetOptions() | MetadataLoadType.OriginalSize;
+      request.LoadType(request.GetOptions() | MetadataLoadType.OriginalSize);
     }
     var operation = new bo(this.cloudFileSystem.GetOwner(), request);
     return operation;
@@ -52,16 +52,16 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
   public IOperationCompletable CreateOperation(string c)
   {
     var request = new MetadataRequest();
-    ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection());
+    ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection);
     request.SetRemotePath(c);
     request.SetOptions(cloudFileSystem);
     if (this.cloudFileSystem.UsesLastModified)
     {
-      request.LoadType = request.GetSession() | MetadataLoadType.OriginalModifiedDate;
+      request.LoadType(request.GetSession() | MetadataLoadType.OriginalModifiedDate);
     }
     if (this.cloudFileSystem.DecompressesAndDecrypts)
     {
-      request.LoadType = request.GetSession() | MetadataLoadType.OriginalSize;
+      request.LoadType(request.GetSession() | MetadataLoadType.OriginalSize);
     }
     var operation = new bO(this.cloudFileSystem.GetOwner(), request);
     return operation;
@@ -95,7 +95,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
   {
     // Null tells callers that the drive cannot create empty items remotely, so creation and
     // same-folder renames stay local.
-    if ( cloudFileSystem.GetConnection().A().IsEmptyFolderCreationSupported )
+    if ( cloudFileSystem.GetConnection.A().IsEmptyFolderCreationSupported )
     {
       return this;
     }
@@ -119,7 +119,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
   {
     var parentPath = DirectoryAccess.GetParentPath(c, '\\');
 
-    var key = new CacheKey(parentPath, StringTable.Text181());
+    var key = new CacheKey(parentPath, StringTable.Text181);
     lock (SyncLock)
     {
       var entry = Store.Lookup(key);
@@ -133,7 +133,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     var request = new ItemRequest();
     request.SetRemotePath(c);
     request.SetOptions(cloudFileSystem);
-    ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection());
+    ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection);
     if (d.HasValue)
     {
       request.SetMaxSize(d);
@@ -153,7 +153,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     var request = new ItemRequest();
     request.SetRemotePath(c);
     request.SetOptions(cloudFileSystem);
-    ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection());
+    ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection);
     if (d.HasValue)
     {
       request.SetMaxSize(d);
@@ -170,20 +170,20 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
   {
     // Upload space is checked against the file's size before the request is built, when a backup
     // session exists.
-    if (cloudFileSystem.GetBackupSession() != null)
+    if (cloudFileSystem.GetBackupSession != null)
     {
-      cloudFileSystem.GetBackupSession().EnsureSpaceAvailable(d.GetSize(), false);
+      cloudFileSystem.GetBackupSession.EnsureSpaceAvailable(d.GetSize(), false);
     }
     var parameters = new StateResult();
     ((OperationParameters) parameters).SetRemotePath(c);
     ((OperationParameters) parameters).SetOptions(cloudFileSystem);
-    ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection());
-    parameters.State = d;
+    ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection);
+    parameters.State(d);
     parameters.EncryptionEnabled = cloudFileSystem.UsesSse;
     parameters.Password = f;
-    ((ICancelable) parameters).A(C.A(cloudFileSystem.GetConnection().A(), parameters));
-    ((EncryptionContext) parameters).Settings = cloudFileSystem.GetEncryptionSettings();
-    parameters.Changed = cloudFileSystem.UsesCompression;
+    ((ICancelable) parameters).A(C.A(cloudFileSystem.GetConnection.A(), parameters));
+    ((EncryptionContext) parameters).Settings = cloudFileSystem.GetEncryptionSettings;
+    parameters.Changed(cloudFileSystem.UsesCompression);
     if (e.HasValue)
     {
       ((OperationParameters) parameters).SetMaxSize(e);
@@ -201,8 +201,8 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     var request = new PathRequest();
     ((OperationParameters) request).SetRemotePath(c);
     ((OperationParameters) request).SetOptions(cloudFileSystem);
-    ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection());
-    request.Parent = d;
+    ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection);
+    request.Parent(d);
     if (e.HasValue)
     {
       ((OperationParameters) request).SetMaxSize(e);
@@ -220,10 +220,10 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     var context = new EncryptionContext();
     ((OperationParameters) context).SetRemotePath(c);
     ((OperationParameters) context).SetOptions(cloudFileSystem);
-    ((OperationParameters) context).SetSession(cloudFileSystem.GetConnection());
+    ((OperationParameters) context).SetSession(cloudFileSystem.GetConnection);
     context.EncryptionEnabled = cloudFileSystem.UsesSse;
-    ((ICancelable) context).A(C.A(cloudFileSystem.GetConnection().A(), context));
-    context.Settings = cloudFileSystem.GetEncryptionSettings();
+    ((ICancelable) context).A(C.A(cloudFileSystem.GetConnection.A(), context));
+    context.Settings = cloudFileSystem.GetEncryptionSettings;
     if (d.HasValue)
     {
       ((OperationParameters) context).SetMaxSize(d);
@@ -240,10 +240,10 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
   {
     // The reader uses a 65536-byte buffer; encryption settings are applied only when encryption is
     // in use.
-    var reader = new CacheStreamReader(cloudFileSystem.GetConnection(), cloudFileSystem.ToVirtualPath(c), cloudFileSystem.DecompressesAndDecrypts, 65536);
-    if (EncryptionSettings.IsEncryptionUsed(this.cloudFileSystem.GetEncryptionSettings()))
+    var reader = new CacheStreamReader(cloudFileSystem.GetConnection, cloudFileSystem.ToVirtualPath(c), cloudFileSystem.DecompressesAndDecrypts, 65536);
+    if (EncryptionSettings.IsEncryptionUsed(this.cloudFileSystem.GetEncryptionSettings))
     {
-      reader.A(cloudFileSystem.GetEncryptionSettings());
+      reader.A(cloudFileSystem.GetEncryptionSettings);
     }
     return reader;
   }
@@ -258,7 +258,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     var parameters = new ExtendedOperationParameters();
     parameters.SetRemotePath(c);
     parameters.SetOptions(cloudFileSystem);
-    ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection());
+    ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection);
     parameters.SetEnabled(d);
 
     var operation = new bm(cloudFileSystem.GetOwner(), parameters);
@@ -270,12 +270,12 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     var parameters = new TextResult();
     ((OperationParameters) parameters).SetRemotePath(c);
     ((OperationParameters) parameters).SetOptions(cloudFileSystem);
-    ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection());
+    ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection);
     parameters.SetRemotePath(d);
     parameters.EncryptionEnabled = cloudFileSystem.UsesSse;
     parameters.Password = f;
-    ((ICancelable) parameters).A(C.A(cloudFileSystem.GetConnection().A(), parameters));
-    ((EncryptionContext) parameters).Settings = cloudFileSystem.GetEncryptionSettings();
+    ((ICancelable) parameters).A(C.A(cloudFileSystem.GetConnection.A(), parameters));
+    ((EncryptionContext) parameters).Settings = cloudFileSystem.GetEncryptionSettings;
     if (e.HasValue)
     {
       ((OperationParameters) parameters).SetMaxSize(e);
@@ -294,11 +294,11 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     var parameters = new TextResult();
     ((OperationParameters) parameters).SetRemotePath(c);
     ((OperationParameters) parameters).SetOptions(cloudFileSystem);
-    ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection());
+    ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection);
     parameters.SetRemotePath(d);
     parameters.EncryptionEnabled = cloudFileSystem.UsesSse;
-    ((ICancelable) parameters).A(C.A(cloudFileSystem.GetConnection().A(), parameters));
-    ((EncryptionContext) parameters).Settings = cloudFileSystem.GetEncryptionSettings();
+    ((ICancelable) parameters).A(C.A(cloudFileSystem.GetConnection.A(), parameters));
+    ((EncryptionContext) parameters).Settings = cloudFileSystem.GetEncryptionSettings;
     if (e.HasValue)
     {
       ((OperationParameters) parameters).SetMaxSize(e);
@@ -316,7 +316,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     var parameters = new OperationParameters();
     parameters.SetRemotePath(d);
     parameters.SetOptions(cloudFileSystem);
-    parameters.SetSession(cloudFileSystem.GetConnection());
+    parameters.SetSession(cloudFileSystem.GetConnection);
     parameters.SetMaxSize(e);
     var operation = new FailedOperation(cloudFileSystem.GetOwner(), parameters, c, f);
     ((ICancelNotifier) operation).WasCancelled += this.OnOperationCancelled;
@@ -334,21 +334,21 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
   /// </summary>
   public void AdjustQuota(long c)
   {
-    if (this.cloudFileSystem.GetBackupSession() == null)
+    if (this.cloudFileSystem.GetBackupSession == null)
     {
       return;
     }
-    this.cloudFileSystem.GetBackupSession().EnsureSpaceAvailable(c, true);
-    var quota = this.cloudFileSystem.GetBackupSession();
+    this.cloudFileSystem.GetBackupSession.EnsureSpaceAvailable(c, true);
+    var quota = this.cloudFileSystem.GetBackupSession;
     quota.SetReservedSize(quota.GetReservedSize() + c);
   }
 
   public void ReleaseQuota(long c)
   {
-    if (this.cloudFileSystem.GetBackupSession() == null)
+    if (this.cloudFileSystem.GetBackupSession == null)
     {
       return;
     }
-    this.cloudFileSystem.GetBackupSession().ReserveSpace(c);
+    this.cloudFileSystem.GetBackupSession.ReserveSpace(c);
   }
 }

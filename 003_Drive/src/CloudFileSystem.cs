@@ -582,10 +582,10 @@ public class CloudFileSystem : FileSystemBase, IPathMapper
     {
         if (this.quota != null)
         {
-            this.quota.UsedSpaceChanged -= this.OnUsedSpaceChanged;
+            this.quota.RemoveUsedSpaceChangedHandler(this.OnUsedSpaceChanged);
         }
         this.quota = new StorageQuota(backupDestination, this.provider.DatabaseCache);
-        this.quota.UsedSpaceChanged += this.OnUsedSpaceChanged;
+        this.quota.AddUsedSpaceChangedHandler(this.OnUsedSpaceChanged);
     }
 
     private void OnUsedSpaceChanged(object sender, ProgressEventArgs e)

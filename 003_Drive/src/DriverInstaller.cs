@@ -73,7 +73,7 @@ public static partial class DriverInstaller
         try
         {
             CabInstaller.EmuElevateProcess(AppContext.DriverProductName());
-            CabInstaller.GetInstallLog(PathBuilder.Combine(GetAssemblyDirectory(), AppContext.ServiceLogFileName()), StringTable.Text004(), out flag, true);
+            CabInstaller.GetInstallLog(PathBuilder.Combine(GetAssemblyDirectory(), AppContext.ServiceLogFileName()), StringTable.Text004, out flag, true);
         }
         catch (Exception exception)
         {
@@ -96,7 +96,7 @@ public static partial class DriverInstaller
             try
             {
                 CabInstaller.EmuElevateProcess(AppContext.DriverProductName());
-                CabInstaller.GetUninstallLog(StringTable.Text004(), out flag);
+                CabInstaller.GetUninstallLog(StringTable.Text004, out flag);
             }
             catch (Exception exception)
             {

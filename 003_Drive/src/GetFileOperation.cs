@@ -41,7 +41,7 @@ internal class GetFileOperation : OperationBase, CreateOperation, IOperation
 		{
 			// FileMode.Open requires the local file to already exist; FileShare.Read lets others
 			// read it during the copy.
-			Stream stream2 = ((this.GetRequest().GetRemotePath() != null) ? this.GetRequest().GetRemotePath().BH() : new FileStream(this.GetRequest().GetSession(), FileMode.Open, FileAccess.Write, FileShare.Read));
+			Stream stream2 = ((this.GetRequest().GetRemotePath() != null) ? this.GetRequest().GetRemotePath().OpenRead() : new FileStream(this.GetRequest().GetSession(), FileMode.Open, FileAccess.Write, FileShare.Read));
 			using (stream2)
 			{
 				StreamHelper.A(stream, stream2, this);

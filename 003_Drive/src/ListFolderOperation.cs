@@ -84,7 +84,7 @@ internal class ListFolderOperation : OperationBase, INotifyingOperation, IOperat
 			if (ListFolderOperation.IsPlainName(this.GetRequest().GetSession()))
 			{
 				string combinedPath = PathBuilder.a(((OperationParameters)this.GetRequest()).GetRemotePath(), this.GetRequest().GetSession());
-				string itemPath = ((OperationParameters)this.GetRequest()).GetOptions().aT(combinedPath);
+				string itemPath = ((OperationParameters)this.GetRequest()).GetOptions().ToVirtualPath(combinedPath);
 				CloudFolderBase item;
 				try
 				{

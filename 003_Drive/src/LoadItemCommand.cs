@@ -35,7 +35,7 @@ internal class LoadItemCommand : DriveCommandBase
     protected override void RunInternal()
     {
         // The remote path is normalized through the session options before any lookup.
-        string path = this.Request().GetOptions().NormalizeFilePath(this.Request().GetRemotePath());
+        string path = this.Request().GetOptions().ToVirtualPath(this.Request().GetRemotePath());
         CloudFolderBase item;
         // This bool accessor chooses the lookup: true treats the path as a folder, false as a
         // file.

@@ -459,14 +459,14 @@ public class LocalFileCacheDatabase : SqlDatabase
   {
     VirtualFile2 file = (VirtualFile2)item;
     try {
-      var param = new ParameterizedQuery(StringTable.Text101(), new object[] { virtualPath, file.Handle, file.Path });
+      var param = new ParameterizedQuery(StringTable.Text101(), new object[] { virtualPath, file.Handle(), file.Path() });
       // The cast assumes the scalar comes back as a long, which is what SQLite's count returns.
       // Any other type throws and is logged.
       long count = (long)ExecuteScalar(param);
       if (count > 0L)
-        param = new ParameterizedQuery(StringTable.Text102(), new object[] { item.GetTimestamp(), virtualPath, file.Handle });
+        param = new ParameterizedQuery(StringTable.Text102(), new object[] { item.GetTimestamp(), virtualPath, file.Handle() });
       else
-        param = new ParameterizedQuery(StringTable.Text103(), new object[] { virtualPath, file.Handle, file.Path, item.GetTimestamp() });
+        param = new ParameterizedQuery(StringTable.Text103(), new object[] { virtualPath, file.Handle(), file.Path(), item.GetTimestamp() });
       ExecuteStatement(param);
     } catch (Exception ex) {
       Log.Error2(StringTable.Text104(), ex);
@@ -521,7 +521,7 @@ public class LocalFileCacheDatabase : SqlDatabase
         if (operationName == StringTable.Text046())
         {
           var op = (StateResult)((OperationBase)operation).GetParameters();
-          object operationIdObj = ExecuteScalar(StringTable.Text112(), new object[] { ((VirtualFile2)op.GetRemotePath()).Path });
+          object operationIdObj = ExecuteScalar(StringTable.Text112(), new object[] { ((VirtualFile2)op.GetRemotePath()).Path() });
           if (operationIdObj != null)
           {
             operationID = DbValueConverter.ToInt32(operationIdObj);
@@ -530,7 +530,7 @@ public class LocalFileCacheDatabase : SqlDatabase
         else if (operationName == StringTable.Text109())
         {
           var op = (PathRequest)((OperationBase)operation).GetParameters();
-          object operationIdObj = ExecuteScalar(StringTable.Text112(), new object[] { ((VirtualFile2)op.GetRemotePath()).Path });
+          object operationIdObj = ExecuteScalar(StringTable.Text112(), new object[] { ((VirtualFile2)op.GetRemotePath()).Path() });
           if (operationIdObj != null)
           {
             operationID = DbValueConverter.ToInt32(operationIdObj);

@@ -43,7 +43,7 @@ abstract class OperationBase : CommandBase, ITrackedOperation, IOperation
         // A null drive throws ArgumentOutOfRangeException, not ArgumentNullException.
         if (drive == null)
         {
-            throw new ArgumentOutOfRangeException(StringTable.Text014(), StringTable.Text248());
+            throw new ArgumentOutOfRangeException(StringTable.Text014, StringTable.Text248());
         }
 
         base.SetCancelable(parameters);

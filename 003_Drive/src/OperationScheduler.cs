@@ -254,7 +254,7 @@ class OperationScheduler
                     // makes the cast throw.
                     if (this.NotificationsEnabled)
                     {
-                        ((CloudFileSystem)((OperationBase)operation).GetParameters().GetFileSystem()).GetCacheDatabase().RemoveOperation(operation);
+                        ((CloudFileSystem)((OperationBase)operation).GetParameters().GetOptions()).GetCacheDatabase().RemoveOperation(operation);
                     }
                 }
             }

@@ -28,12 +28,12 @@ internal class PathRelationHelper
 
         // A single-character path equal to this string is the root; any longer path ending with it
         // is rejected.
-        if (first.EndsWith(StringTable.Text019()) && first.Length != 1)
+        if (first.EndsWith(StringTable.Text019) && first.Length != 1)
         {
             throw new ArgumentException("Invalid path");
         }
 
-        if (second.EndsWith(StringTable.Text019()) && second.Length != 1)
+        if (second.EndsWith(StringTable.Text019) && second.Length != 1)
         {
             throw new ArgumentException("Invalid path");
         }
@@ -53,9 +53,9 @@ internal class PathRelationHelper
 
         const string splitChar = @"\";
 
-        if (first == StringTable.Text019())
+        if (first == StringTable.Text019)
         {
-            if (second == StringTable.Text019())
+            if (second == StringTable.Text019)
             {
                 return CacheRecordState.Pending;
             }
@@ -64,9 +64,9 @@ internal class PathRelationHelper
             return second.Split(splitChar.ToArray(), StringSplitOptions.RemoveEmptyEntries).Length == 1 ? CacheRecordState.Deleted : CacheRecordState.Archived;
         }
 
-        if (second == StringTable.Text019())
+        if (second == StringTable.Text019)
         {
-            if (first == StringTable.Text019())
+            if (first == StringTable.Text019)
             {
                 return CacheRecordState.Pending;
             }

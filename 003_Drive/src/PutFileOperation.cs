@@ -36,8 +36,8 @@ internal class PutFileOperation : OperationBase, UploadOperation, IOperation, Kb
 		base.fF(parameters.GetMaxSize());
 		// The size is read once at construction; later growth of the local file is not reflected
 		// in CU or ToString.
-		this.fileSize = this.SetInitialState().GetRemotePath().Be();
-		this.ApplyUploadRules(drive.UploadRules());
+		this.fileSize = this.SetInitialState().GetRemotePath().GetSize();
+		this.ApplyUploadRules(drive.UploadRules);
 		base.SetInitialState();
 	}
 
@@ -53,8 +53,8 @@ internal class PutFileOperation : OperationBase, UploadOperation, IOperation, Kb
 			string path = base.GetRemotePath();
 			FileSource file = ((OperationParameters)this.SetInitialState()).GetSession().DI(path, true);
 			file.A(new EventHandler<lK>(this.OnRangeChanged));
-			DateTime modified = this.SetInitialState().GetRemotePath().BE();
-			using (Stream stream = this.SetInitialState().GetRemotePath().BG())
+			DateTime modified = this.SetInitialState().GetRemotePath().GetModifiedDate();
+			using (Stream stream = this.SetInitialState().GetRemotePath().OpenStream())
 			{
 				file.Ep(stream, modified, this);
 			}
@@ -69,7 +69,7 @@ internal class PutFileOperation : OperationBase, UploadOperation, IOperation, Kb
 			}
 			// A cancellation is passed on as false and a genuine error as true; cancellation is
 			// then logged and not rethrown.
-			this.SetInitialState().GetRemotePath().Bg(this, !(ex is OperationCanceledException));
+			this.SetInitialState().GetRemotePath().Refresh(this, !(ex is OperationCanceledException));
 			if (ex is OperationCanceledException)
 			{
 				Log.Info3(string.Format(StringTable.Text345(), this.GetDescription()));
@@ -82,7 +82,7 @@ internal class PutFileOperation : OperationBase, UploadOperation, IOperation, Kb
 		{
 			// Completion is reported as true only when the operation was neither cancelled nor
 			// paused; a failure here is only logged.
-			this.SetInitialState().GetRemotePath().Bg(this, ((IOperation)this).GetStatus() != OperationStatus.Cancelled && !(((IOperation)this).GetStatus() == OperationStatus.Paused));
+			this.SetInitialState().GetRemotePath().Refresh(this, ((IOperation)this).GetStatus() != OperationStatus.Cancelled && !(((IOperation)this).GetStatus() == OperationStatus.Paused));
 		}
 		catch (Exception ex2)
 		{

@@ -49,13 +49,13 @@ internal class RenameDirectoryOperation : OperationBase, IFileOperation, IOperat
 
 	private string GetTargetPath()
 	{
-		return ((OperationParameters)this.GetRequest()).GetOptions().aT(this.GetPath());
+		return ((OperationParameters)this.GetRequest()).GetOptions().ToVirtualPath(this.GetPath());
 	}
 
 	protected override void OperationRun()
 	{
 		string path = base.GetRemotePath();
-		string newPath = ((OperationParameters)this.GetRequest()).GetOptions().aT(this.GetRequest().GetRemotePath());
+		string newPath = ((OperationParameters)this.GetRequest()).GetOptions().ToVirtualPath(this.GetRequest().GetRemotePath());
 		string newParent = DirectoryAccess.GetParentPath(newPath, ((OperationParameters)this.GetRequest()).GetSession().A().DefaultPathDelimiter);
 		string newName = PathSplitter.B(newPath, ((OperationParameters)this.GetRequest()).GetSession().A().DefaultPathDelimiter);
 		CloudFolder folder = ((OperationParameters)this.GetRequest()).GetSession().Di(path);
@@ -66,7 +66,7 @@ internal class RenameDirectoryOperation : OperationBase, IFileOperation, IOperat
 			// folder.
 			newPath += ((OperationParameters)this.GetRequest()).GetSession().A().DefaultPathDelimiter;
 		}
-		if (currentParent == newParent && (Drive.A() == typeof(SFTPSettings) || Drive.A() == typeof(FtpSettings)))
+		if (currentParent == newParent && (Drive.GetBackendType() == typeof(SFTPSettings) || Drive.GetBackendType() == typeof(FtpSettings)))
 		{
 			Log.InfoFormat4(StringTable.Text341(), folder.DC(), newName);
 			folder.cs(newName, this);

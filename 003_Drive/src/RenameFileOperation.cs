@@ -35,7 +35,7 @@ internal class RenameFileOperation : OperationBase, IDescribedOperation, IOperat
 	protected override void OperationRun()
 	{
 		string path = base.GetRemotePath();
-		string newPath = ((OperationParameters)this.GetRequest()).GetOptions().aT(this.GetRequest().GetRemotePath());
+		string newPath = ((OperationParameters)this.GetRequest()).GetOptions().ToVirtualPath(this.GetRequest().GetRemotePath());
 		string newFolder = PathSplitter.A(newPath, ((OperationParameters)this.GetRequest()).GetSession().A().DefaultPathDelimiter);
 		string newName = PathSplitter.B(newPath, ((OperationParameters)this.GetRequest()).GetSession().A().DefaultPathDelimiter);
 		FileSource file = ((OperationParameters)this.GetRequest()).GetSession().Dj(path);
@@ -60,7 +60,7 @@ internal class RenameFileOperation : OperationBase, IDescribedOperation, IOperat
 
 	private string GetTargetPath()
 	{
-		return ((OperationParameters)this.GetRequest()).GetOptions().aT(this.GetLabel());
+		return ((OperationParameters)this.GetRequest()).GetOptions().ToVirtualPath(this.GetLabel());
 	}
 
 	public override string ToString()

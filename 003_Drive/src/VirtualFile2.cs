@@ -224,7 +224,7 @@ internal class VirtualFile2 : IVersionState, IFileInfo, IFileStreamSource
         this.ThrowIfDeleted();
         FileMetadata metadata = new FileMetadata
         {
-            FileSize = this.fileInfo.Length, Attributes = this.fileInfo.Attributes, CreateTimeUtc = this.fileInfo.CreationTimeUtc, IsDirectory = false, LastAccessTimeUtc = this.fileInfo.LastAccessTimeUtc, LastWriteTimeUtc = this.fileInfo.LastWriteTimeUtc, AllocationSize = this.fileInfo.Length
+            FileSize = this.fileInfo.Length, Attributes = (TorbeRo.CbfsInterface.Cbfs.Win32.FileAttributes)this.fileInfo.Attributes, CreateTimeUtc = this.fileInfo.CreationTimeUtc, IsDirectory = false, LastAccessTimeUtc = this.fileInfo.LastAccessTimeUtc, LastWriteTimeUtc = this.fileInfo.LastWriteTimeUtc, AllocationSize = this.fileInfo.Length
         };
         this.MarkAccessed();
         return metadata;

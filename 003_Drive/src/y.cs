@@ -82,7 +82,7 @@ internal class DownloadFileCommand : DriveCommandBase
 
     protected override void RunInternal()
     {
-        string path = ((OperationParameters)this.Request()).GetOptions().NormalizeFilePath(((OperationParameters)this.Request()).GetRemotePath());
+        string path = ((OperationParameters)this.Request()).GetOptions().ToVirtualPath(((OperationParameters)this.Request()).GetRemotePath());
         FileSource source;
         // A FileSource already set on the request is used as is; only when it is null is one
         // looked up by path from the session.
@@ -187,7 +187,7 @@ internal class ItemListCommand : DriveCommandBase
 
     protected override void RunInternal()
     {
-        string text = ((OperationParameters)this.Request()).GetOptions().NormalizeFilePath(((OperationParameters)this.Request()).GetRemotePath());
+        string text = ((OperationParameters)this.Request()).GetOptions().ToVirtualPath(((OperationParameters)this.Request()).GetRemotePath());
         Log.InfoFormat4(StringTable.Text333(), Thread.CurrentThread.ManagedThreadId, text);
         try
         {

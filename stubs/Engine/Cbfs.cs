@@ -442,6 +442,23 @@ public static class ErrorFactory
     }
 }
 
+/// <summary>Maps any other error to one the driver can hand back.</summary>
+public static class ErrorMapper
+{
+    public static Exception Map(Exception ex)
+    {
+        if (ex is DirectoryNotFoundException)
+        {
+            return ErrorFactory.FileNotFound();
+        }
+        if (ex is IOException || ex is UnauthorizedAccessException || ex is NotSupportedException || ex is TimeoutException)
+        {
+            return ex;
+        }
+        return new IOException(ex.Message, ex);
+    }
+}
+
 namespace TorbeRo.CbfsInterface
 {
     /// <summary>

@@ -273,3 +273,26 @@ public class OperationTimer
         return this.name;
     }
 }
+
+/// <summary>Thrown when an item is added to a queue that was closed.</summary>
+public class QueueClosedException : InvalidOperationException
+{
+    public QueueClosedException(string message)
+        : base(message)
+    {
+    }
+}
+
+/// <summary>Thrown to a consumer when a completed queue holds no more items.</summary>
+public class QueueCompletedException : InvalidOperationException
+{
+    public QueueCompletedException()
+        : base("The queue is completed.")
+    {
+    }
+
+    public QueueCompletedException(string message)
+        : base(message)
+    {
+    }
+}

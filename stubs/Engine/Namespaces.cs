@@ -38,7 +38,14 @@ namespace TorbeRo.Base.IO { internal static class NamespaceMarker { } }
 namespace TorbeRo.Base.LocalFS { internal static class NamespaceMarker { } }
 namespace TorbeRo.Base.S3 { internal static class NamespaceMarker { } }
 namespace TorbeRo.Base.Providers.Azure.Model { internal static class NamespaceMarker { } }
-namespace TorbeRo.Client.Security { internal static class NamespaceMarker { } }
+namespace TorbeRo.Client.Security
+{
+    /// <summary>The test client's extra settings types for the accounts serializer; it adds none here.</summary>
+    public static class FakeCloudClientACL
+    {
+        public static readonly System.Type[] SerializeTypes = new System.Type[0];
+    }
+}
 namespace TorbeRo.ClientInterfaces { internal static class NamespaceMarker { } }
 namespace TorbeRo.Drive.Providers { internal static class NamespaceMarker { } }
 namespace TorbeRo.Drive.Providers.FTP { internal static class NamespaceMarker { } }

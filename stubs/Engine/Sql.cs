@@ -299,6 +299,11 @@ public abstract class SqlDatabase : IDisposable
         }
     }
 
+    public object ExecuteScalar(ParameterizedQuery query)
+    {
+        return this.ExecuteScalar(query.Sql, query.Parameters);
+    }
+
     public void ExecuteReader(string sql, QueryCallback callback, params object[] parameters)
     {
         lock (this.sync)

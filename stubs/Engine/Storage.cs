@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using TorbeRo.Client;
 using TorbeRo.Client.Options;
 
 /// <summary>What a storage provider supports.</summary>
@@ -25,7 +26,7 @@ public class CloudFeatures
 public class CloudConnection
 {
     private readonly string root;
-    private readonly CloudFeatures features = new CloudFeatures('/', true);
+    private readonly StorageProvider provider;
 
     public CloudConnection(string rootFolder)
     {
@@ -35,12 +36,18 @@ public class CloudConnection
         }
         this.root = Path.GetFullPath(rootFolder);
         Directory.CreateDirectory(this.root);
+        this.provider = new StorageProvider();
     }
 
-    public CloudConnection(Settings settings)
+    /// <summary>A connection to an account through its provider family (null: a plain local folder).</summary>
+    public CloudConnection(Settings settings, StorageProvider provider)
         : this(GetRootFolder(settings))
     {
         this.Settings = settings;
+        if (provider != null)
+        {
+            this.provider = provider;
+        }
     }
 
     public Settings Settings { get; private set; }
@@ -50,19 +57,19 @@ public class CloudConnection
         get { return this.root; }
     }
 
-    public CloudFeatures Provider
+    public StorageProvider Provider
     {
-        get { return this.features; }
+        get { return this.provider; }
     }
 
     public CloudFeatures CloudFeatures
     {
-        get { return this.features; }
+        get { return this.provider; }
     }
 
     public CloudFeatures A()
     {
-        return this.features;
+        return this.provider;
     }
 
     /// <summary>The local folder an account keeps its objects in: its service URL, else its bucket path.</summary>
@@ -233,6 +240,11 @@ public abstract class CloudFolderBase
     /// <summary>Deletes the item.</summary>
     public abstract void cT(CancelNotifierAdapter cancel);
 
+    public void Delete(CancelNotifierAdapter cancel)
+    {
+        this.cT(cancel);
+    }
+
     protected abstract void MoveLocal(string source, string target);
 
     /// <summary>Renames the item within its folder.</summary>
@@ -356,11 +368,6 @@ public class CloudFolder : CloudFolderBase
         Directory.CreateDirectory(this.LocalPath);
     }
 
-    public void Delete(CancelNotifierAdapter cancel)
-    {
-        this.cT(cancel);
-    }
-
     public override void cT(CancelNotifierAdapter cancel)
     {
         Check(cancel);
@@ -461,7 +468,7 @@ public class CloudFolder : CloudFolderBase
 
 public class FileSource : CloudFolderBase
 {
-    internal const string NotAFileMessage = "The path names a folder, not a file.";
+    internal const string NotAFileMessage = "The item is a folder, not a file.";
 
     public FileSource(CloudConnection connection, string path)
         : base(connection, path)

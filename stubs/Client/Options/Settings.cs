@@ -16,7 +16,7 @@ namespace TorbeRo.Client.Options
 
     public enum AmazonAuthTypes { AccessKeys, UseAwsIamRole }
 
-    public enum GoogleAuthType { AccessKeys, OAuth20, ServiceAccount }
+    public enum GoogleAuthType { AccessKeys, OAuth20, OAuth = OAuth20, ServiceAccount }
 
     public enum GoogleOAuth20AppType { InstalledApplication, WebApplication }
 

@@ -476,6 +476,7 @@ namespace TorbeRo.Drive.Utils
         NewlyCreatedOrModified,
         UploadCommitted,
         UpdatedFromCloud,
+        None,
     }
 }
 

@@ -403,7 +403,7 @@ namespace TorbeRo.Drive.DatabaseCache {
                                 }
 
                                     if (op != null) {
-                                        ((CommandBase)op).Fq(opInfo.Error);
+                                        ((TorbeRo.Client.Command.CommandBase)op).Fq(opInfo.Error);
                                         MountRegistry.A().Handle(op);
                                     } else {
                                         SubmitFailedCommand(opInfo);
@@ -480,7 +480,7 @@ namespace TorbeRo.Drive.DatabaseCache {
                             // version a pending upload. The empty string fills the column after
                             // the path.
                             opList.Add(CacheDatabase.CreateStatement(new object[] {
-											IdGenerator.Next().Value(),
+											IdGenerator.Next().Value,
 											CacheDatabase.GetOperationNameIds()[StringTable.Text046()],
 											DbValueConverter.d(reader.GetValue(reader.GetOrdinal("VirtualPath"))),
 											"",

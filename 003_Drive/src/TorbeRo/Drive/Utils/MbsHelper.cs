@@ -676,8 +676,7 @@ namespace TorbeRo.Drive.Utils
         }
 
         /// <summary>
-        /// wasMounted is set to false before the event is raised and is not read back from args
-        /// here, so as written every caller sees false.
+        /// The unmount handler sets Handled when the drive was mounted; wasMounted reads it back.
         /// </summary>
         private static void OnUnmountMappedDrive(string driveID, out bool wasMounted)
         {
@@ -685,8 +684,9 @@ namespace TorbeRo.Drive.Utils
             if (UnmountMappedDrive != null)
             {
                 var args = new StatusEventArgs(driveID);
-                args.SetHandled(wasMounted);
+                args.Handled = wasMounted;
                 UnmountMappedDrive(null, args);
+                wasMounted = args.Handled;
             }
         }
 

@@ -968,7 +968,7 @@ namespace TorbeRo.Drive.WebService.MBS {
                 case 3001: return Properties.Resources.errorEndUserMessage3001;
                 case 3002: return Properties.Resources.errorEndUserMessage3002;
                 case 3003: return Properties.Resources.errorEndUserMessage3003;
-                case 3004: return string.Format(Properties.Resources.errorEndUserMessage3004, AppContext.ProductDisplayName());
+                case 3004: return string.Format(Properties.Resources.errorEndUserMessage3004, global::AppContext.ProductDisplayName());
                 case 3005: return Properties.Resources.errorEndUserMessage3005;
                 case 3006: return Properties.Resources.errorEndUserMessage3006;
                 case 3007: return Properties.Resources.errorEndUserMessage3007;
