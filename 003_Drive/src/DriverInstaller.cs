@@ -56,6 +56,27 @@ public static partial class DriverInstaller
         CabInstaller.GetUninstallLog(driverGuid, out hasLog);
     }
 
+    /// <summary>
+    /// Makes the driver ready for this process: installs it from the installation folder's cab when it is
+    /// missing. Installed when it is ready, NotInstalled when there is no cab to install from.
+    /// </summary>
+    public static Cbfs.DriverStatus EnableUserModeDriver(string installationFolder, out Version version)
+    {
+        Cbfs.DriverStatus status = GetDriverStatus(AppContext.DriverProductName(), out version);
+        if (status == Cbfs.DriverStatus.dsNotInstalled)
+        {
+            string cabPath = PathBuilder.Combine(installationFolder, StringTable.Text370());
+            if (!System.IO.File.Exists(cabPath))
+            {
+                return Cbfs.DriverStatus.NotInstalled;
+            }
+            bool rebootRequired;
+            CabInstaller.Install(cabPath, AppContext.DriverProductName(), out rebootRequired);
+            status = GetDriverStatus(AppContext.DriverProductName(), out version);
+        }
+        return status == Cbfs.DriverStatus.dsRunning ? Cbfs.DriverStatus.Installed : status;
+    }
+
     public static DateTime GetMaxTimestamp()
     {
         return DateTime.MaxValue;
