@@ -198,15 +198,17 @@ public class QuotaInfo
 }
 
 /// <summary>Per-drive settings the driver reads when it mounts.</summary>
-public class DriveHost
+public interface DriveHost
 {
-    private bool databaseCacheEnabled = true;
+    bool FileCacheEnabled { get; }
 
-    public bool DatabaseCacheEnabled
-    {
-        get { return this.databaseCacheEnabled; }
-        set { this.databaseCacheEnabled = value; }
-    }
+    bool MetaDataCacheEnabled { get; }
+
+    bool NonexistentFilesCacheEnabled { get; }
+
+    bool DatabaseCacheEnabling { get; }
+
+    bool ReadOnly { get; }
 }
 
 /// <summary>
@@ -304,7 +306,7 @@ public abstract class DriveBase : CancellationHandle, IPersistenceOptions, IDisp
 
     bool IPersistenceOptions.DBCacheEnabled
     {
-        get { return this.host != null && this.host.DatabaseCacheEnabled; }
+        get { return this.host == null || this.host.DatabaseCacheEnabling; }
     }
 
     DriveStatus IPersistenceOptions.c()
