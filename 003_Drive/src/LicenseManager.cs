@@ -97,13 +97,10 @@ public class LicenseInfo
 	/// </summary>
 	public bool A(string email, string key, bool trial, out string error, out DateTime? expirationDate)
 	{
+		expirationDate = null;
 		bool granted = trial
 			? LicenseServer.RequestTrial(email, LicenseManager<LicenseService>.HardwareId, out error, out expirationDate)
 			: LicenseServer.Activate(email, key, LicenseManager<LicenseService>.HardwareId, out error);
-		if (!trial)
-		{
-			expirationDate = null;
-		}
 		if (granted)
 		{
 			m_state = trial ? LicenseState.TrialLicense : LicenseState.License;
