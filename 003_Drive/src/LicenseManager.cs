@@ -101,10 +101,6 @@ public class LicenseInfo
 		bool granted = trial
 			? LicenseServer.RequestTrial(email, LicenseManager<LicenseService>.HardwareId, out error, out expirationDate)
 			: LicenseServer.Activate(email, key, LicenseManager<LicenseService>.HardwareId, out error);
-		if (!trial)
-		{
-			expirationDate = null;
-		}
 		if (granted)
 		{
 			m_state = trial ? LicenseState.TrialLicense : LicenseState.License;
