@@ -62,8 +62,9 @@ internal class CacheEntry : FolderCacheEntry
     {
       operation.RemoveStateChanged(handler);
     }
-    // Items created here and not yet on the storage stay listed.
-    var local = this.children.Where(p => p.Value is BG).ToList();
+    // Items created here and not yet on the storage stay listed; a cached file with content not
+    // uploaded yet is listed over the storage's older copy.
+    var local = this.children.Where(p => p.Value is BG || p.Value is CachedFileElement).ToList();
     this.children.Clear();
     foreach (CacheValue value in found)
     {
@@ -71,7 +72,8 @@ internal class CacheEntry : FolderCacheEntry
     }
     foreach (var pair in local)
     {
-      if (!this.children.ContainsKey(pair.Key))
+      var cached = pair.Value as CachedFileElement;
+      if (!this.children.ContainsKey(pair.Key) || (cached != null && cached.HasContent))
       {
         this.children[pair.Key] = pair.Value;
       }

@@ -15,7 +15,6 @@ internal class CacheFileSystem : ICloudFileSystem
   private readonly string folder;
   private readonly Dictionary<string, CachedFileElement> files = new Dictionary<string, CachedFileElement>(StringComparer.OrdinalIgnoreCase);
   private CachedFileSystemBase owner;
-  private int nextHandle;
 
   public CacheFileSystem(string folder, bool readOnly)
   {
@@ -59,10 +58,10 @@ internal class CacheFileSystem : ICloudFileSystem
     }
   }
 
-  internal VirtualFile2 NewVersionFile(bool create)
+  /// <summary>A new version file of an element; its handle is the version number.</summary>
+  internal VirtualFile2 NewVersionFile(int version)
   {
-    int handle = System.Threading.Interlocked.Increment(ref this.nextHandle);
-    return VirtualFile2.Create(handle, Path.Combine(this.folder, Guid.NewGuid().ToString("N") + ".si0"), create);
+    return VirtualFile2.Create(version, Path.Combine(this.folder, Guid.NewGuid().ToString("N") + ".si0"), true);
   }
 
   public void Mount(CachedFileSystemBase fileSystem)
@@ -221,6 +220,8 @@ internal class CachedFileElement : ITimedFile
   private string virtualPath;
   private FileAttributes attributes;
   private bool changed;
+  private FileMetadata uploaded;
+  private int nextVersion;
 
   public event EventHandler<TransferEventArgs> Transferred;
 
@@ -269,21 +270,17 @@ internal class CachedFileElement : ITimedFile
     return this.id;
   }
 
-  /// <summary>The id as text.</summary>
+  /// <summary>The id as text: the element's key in the cache database.</summary>
   public string B()
   {
     return this.id.ToString();
   }
 
-  /// <summary>Adds a version restored from the cache database.</summary>
+  /// <summary>Adds a version restored from the cache database, the index-th of the element.</summary>
   public VirtualFile2 A(int version, string fileName, int index, bool create)
   {
-    VirtualFile2 file = VirtualFile2.Create(index, fileName, create);
-    file.SetVersionNumber(version);
-    lock (this.versions)
-    {
-      this.versions.Add(file);
-    }
+    VirtualFile2 file = VirtualFile2.Create(version, fileName, create);
+    this.AddVersion(file);
     return file;
   }
 
@@ -296,15 +293,47 @@ internal class CachedFileElement : ITimedFile
     }
   }
 
+  private void AddVersion(VirtualFile2 file)
+  {
+    file.Deleting += this.OnVersionDeleting;
+    lock (this.versions)
+    {
+      this.versions.Add(file);
+      this.nextVersion = Math.Max(this.nextVersion, file.Handle() + 1);
+    }
+  }
+
+  /// <summary>An uploaded version leaves the cache; its metadata is kept for the listing.</summary>
+  private void OnVersionDeleting(object sender, ResultEventArgs e)
+  {
+    var file = (VirtualFile2)sender;
+    FileMetadata metadata = file.GetFolder();
+    metadata.Attributes = this.attributes;
+    lock (this.versions)
+    {
+      if (this.versions.Count > 0 && this.versions[this.versions.Count - 1] == file)
+      {
+        this.uploaded = metadata;
+      }
+      this.versions.Remove(file);
+    }
+  }
+
   private VirtualFile2 Writable()
   {
     VirtualFile2 current = this.Current;
+    if (current == null && this.uploaded != null && this.cache.Owner != null)
+    {
+      // The content left the cache after its upload: it is read back before it is changed.
+      this.Fill(this.cache.Owner.GetOperationCreator().OpenWriteStream(this.virtualPath));
+      current = this.Current;
+    }
     if (current == null || !this.changed)
     {
-      VirtualFile2 next = this.cache.NewVersionFile(true);
+      VirtualFile2 next = this.cache.NewVersionFile(this.nextVersion);
       if (current != null)
       {
-        using (Stream source = current.OpenRead())
+        using (Stream source = current.OpenRead2())
         {
           byte[] buffer = new byte[65536];
           int read;
@@ -316,11 +345,7 @@ internal class CachedFileElement : ITimedFile
           }
         }
       }
-      next.SetVersionNumber(this.versions.Count);
-      lock (this.versions)
-      {
-        this.versions.Add(next);
-      }
+      this.AddVersion(next);
       this.changed = true;
       current = next;
     }
@@ -330,7 +355,7 @@ internal class CachedFileElement : ITimedFile
   /// <summary>Fills the cache from a remote reader.</summary>
   internal void Fill(IWriteStream source)
   {
-    VirtualFile2 file = this.cache.NewVersionFile(true);
+    VirtualFile2 file = this.cache.NewVersionFile(this.nextVersion);
     byte[] buffer = new byte[65536];
     long offset = 0;
     using (source)
@@ -342,10 +367,7 @@ internal class CachedFileElement : ITimedFile
         offset += read;
       }
     }
-    lock (this.versions)
-    {
-      this.versions.Add(file);
-    }
+    this.AddVersion(file);
   }
 
   public int Read(byte[] buffer, int count, long position)
@@ -354,18 +376,27 @@ internal class CachedFileElement : ITimedFile
     return current == null ? 0 : current.Read(buffer, count, position);
   }
 
+  /// <summary>Writes into the version being changed; growth of the data is reported as not yet transferred.</summary>
   public void WriteData(byte[] buffer, int count, long offset)
   {
-    this.Writable().Write(buffer, count, offset);
-    this.Transferred?.Invoke(this, null);
+    VirtualFile2 file = this.Writable();
+    long before = file.GetSize();
+    file.Write(buffer, count, offset);
+    long grown = file.GetSize() - before;
+    if (grown > 0)
+    {
+      this.Transferred?.Invoke(this, new TransferEventArgs(grown, false));
+    }
   }
 
   public void SetLength(long length)
   {
     VirtualFile2 file = this.Writable();
-    using (var stream = new FileStream(file.Path(), FileMode.Open, FileAccess.Write, FileShare.ReadWrite))
+    long before = file.GetSize();
+    file.SetVersionNumber(length);
+    if (length != before)
     {
-      stream.SetLength(length);
+      this.Transferred?.Invoke(this, new TransferEventArgs(length - before, false));
     }
   }
 
@@ -382,7 +413,7 @@ internal class CachedFileElement : ITimedFile
     {
       if (this.cache.Owner.DatabaseCache != null)
       {
-        this.cache.Owner.DatabaseCache.SaveFileVersionCache(this.virtualPath, current);
+        this.cache.Owner.DatabaseCache.SaveFileVersionCache(this.B(), current);
       }
       this.cache.Owner.ReportUpload(this.virtualPath, current);
     }
@@ -424,6 +455,10 @@ internal class CachedFileElement : ITimedFile
       FileMetadata metadata = current.GetFolder();
       metadata.Attributes = this.attributes;
       return metadata;
+    }
+    if (this.uploaded != null)
+    {
+      return this.uploaded;
     }
     return new FileMetadata { Attributes = this.attributes, CreationTime = this.created, LastAccessTime = this.created, LastWriteTime = this.created };
   }

@@ -170,9 +170,8 @@ internal class ListFolderOperation : OperationBase, INotifyingOperation, IOperat
 			{
 				this.RaiseStateChanged(e.a()[i]);
 			}
-			// lastIndex keeps the index of the last raised item, so the next batch raises that
-			// item again; for example with 5 items loaded, lastIndex becomes 4.
-			this.lastIndex = e.A() - 1;
+			// lastIndex is the count raised so far; the next batch resumes after it.
+			this.lastIndex = e.A();
 		}
 	}
 

@@ -292,12 +292,12 @@ public class LocalFileCacheDatabase : SqlDatabase
 
   /// <summary>
   /// Sets the database version from which tables exist. It is -1 when the first checked table is
-  /// present and is read from storage when the second is. If neither exists it throws.
+  /// missing and is read from storage when the second is present. Otherwise it throws.
   /// </summary>
   protected override void CreateDatabaseIfMissing() 
   {
     int localFileCacheElementCount = DbValueConverter.ToInt32(ExecuteScalar(String.Format(StringTable.Text081(), StringTable.Text082()), new object[0]));
-    if (localFileCacheElementCount != 0)
+    if (localFileCacheElementCount == 0)
     {
       SetDatabaseVersion(-1);
       return;

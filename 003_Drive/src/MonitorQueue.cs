@@ -31,13 +31,17 @@ public class MonitorQueue<T> : BlockingQueueBase<T>
         T item;
         lock (syncRoot)
         {
-            // The loop rechecks after each wake or timeout. Completion ends the wait only once the
-            // queue is empty, so items queued before Complete are still delivered. An expired
-            // timeout simply loops, so a finite timeout never raises TimeoutException.
+            // The loop rechecks after each wake. Completion ends the wait only once the queue is
+            // empty, so items queued before Complete are still delivered. An expired timeout
+            // raises TimeoutException.
             while (queue.Count == 0)
             {
                 this.ThrowIfCompleted();
-                Monitor.Wait(syncRoot, timeout);
+                if (!Monitor.Wait(syncRoot, timeout) && queue.Count == 0)
+                {
+                    this.ThrowIfCompleted();
+                    throw new TimeoutException(StringTable.Text364());
+                }
             }
             // Dispose clears the queue and pulses, which wakes waiters; ThrowIfCompleted inside
             // the loop then raises ObjectDisposedException for them.

@@ -9,6 +9,8 @@ using System.Threading;
 /// </summary>
 internal class MountRegistry : IOperationHandler
 {
+  private const int RetryAttempts = 3;
+  private const int RetryDelay = 1000;
   private static readonly MountRegistry instance = new MountRegistry();
   private readonly OperationScheduler scheduler;
   private readonly List<DriveFile> drives = new List<DriveFile>();
@@ -77,7 +79,7 @@ internal class MountRegistry : IOperationHandler
   {
     Exception error = null;
     var done = new ManualResetEvent(false);
-    this.Start(operation, ex => { error = ex; done.Set(); });
+    this.Start(operation, false, ex => { error = ex; done.Set(); });
     if (!done.WaitOne(timeout))
     {
       operation.Cancel();
@@ -90,22 +92,34 @@ internal class MountRegistry : IOperationHandler
   /// <summary>Queues the operation to run in the background.</summary>
   public void Handle(IOperation operation)
   {
-    this.Start(operation, null);
+    this.Start(operation, true, null);
   }
 
   /// <summary>Fires the operation in the background.</summary>
   public void by(IOperation operation)
   {
-    this.Start(operation, null);
+    this.Start(operation, true, null);
   }
 
-  private void Start(IOperation operation, Action<Exception> finished)
+  private void Start(IOperation operation, bool background, Action<Exception> finished)
   {
     this.scheduler.Register(operation);
     PendingOperationRegistry.A().Add(operation);
-    ThreadPool.QueueUserWorkItem(state =>
+    ThreadPool.QueueUserWorkItem(state => this.Run(operation, background, finished));
+  }
+
+  /// <summary>
+  /// A failed background operation is tried again a few times; if it still fails, its error is recorded
+  /// and it stays in the cache database for the next mount, while the operations waiting for it go on.
+  /// A finished operation, or a failed one its caller is waiting for, is unregistered.
+  /// </summary>
+  private void Run(IOperation operation, bool background, Action<Exception> finished)
+  {
+    bool retry = background && !(operation is IOperationDetails);
+    Exception error = null;
+    for (int attempt = 1; ; attempt++)
     {
-      Exception error = null;
+      error = null;
       try
       {
         operation.Pause();
@@ -115,23 +129,35 @@ internal class MountRegistry : IOperationHandler
         error = ex;
         Log.Error2(string.Format("Operation {0} failed.", operation.GetDescription()), ex);
       }
-      finally
+      if (error == null || !retry || attempt >= RetryAttempts || operation.GetStatus() == OperationStatus.Failed)
       {
-        PendingOperationRegistry.A().Remove(operation);
-        try
-        {
-          if (error == null)
-          {
-            this.scheduler.Unregister(operation);
-          }
-        }
-        catch (Exception ex)
-        {
-          Log.Error2("Unregistering an operation failed.", ex);
-        }
-        finished?.Invoke(error);
+        break;
       }
-    });
+      Thread.Sleep(RetryDelay);
+      operation.Retry();
+    }
+    PendingOperationRegistry.A().Remove(operation);
+    try
+    {
+      if (error == null || !background)
+      {
+        this.scheduler.Unregister(operation);
+      }
+      else
+      {
+        var owner = operation as OperationBase;
+        if (owner != null)
+        {
+          ((CloudFileSystem)owner.GetParameters().GetOptions()).GetCacheDatabase().SaveOperationCache(operation, error);
+        }
+        this.scheduler.Release(operation);
+      }
+    }
+    catch (Exception ex)
+    {
+      Log.Error2("Unregistering an operation failed.", ex);
+    }
+    finished?.Invoke(error);
   }
 }
 

@@ -7,7 +7,7 @@ using App.Strings;
 /// <summary>
 /// Tracks asynchronous operations, ensuring that an operation does not complete before earlier submitted operations that conflict with it
 /// </summary>
-class OperationScheduler
+partial class OperationScheduler
 {
     #region MemberVariables
 
@@ -247,15 +247,15 @@ class OperationScheduler
                         this.wait_handles.Remove(operation.GetId());
                         handle.Dispose();
                     }
+                }
 
-                    // Under the default of no waiters, the cache database is told the operation is
-                    // gone. CancelAll turns this off. This line assumes that the operation is an
-                    // OperationBase and that its file system is a CloudFileSystem; any other type
-                    // makes the cast throw.
-                    if (this.NotificationsEnabled)
-                    {
-                        ((CloudFileSystem)((OperationBase)operation).GetParameters().GetOptions()).GetCacheDatabase().RemoveOperation(operation);
-                    }
+                // With or without waiters, the cache database is told the operation is gone.
+                // CancelAll turns this off. This line assumes that the operation is an
+                // OperationBase and that its file system is a CloudFileSystem; any other type
+                // makes the cast throw.
+                if (this.NotificationsEnabled)
+                {
+                    ((CloudFileSystem)((OperationBase)operation).GetParameters().GetOptions()).GetCacheDatabase().RemoveOperation(operation);
                 }
             }
         }
@@ -612,7 +612,7 @@ class OperationScheduler
             if (original is IFileOperation)
             {
                 oldOpDestPath = ((IFileOperation)original).GetPath();
-                string newOpFilePath = ((IFileOperation)newOp).GetPath();
+                string newOpFilePath = newOpDestPath;
 
                 switch (PathRelationHelper.ComparePaths(newOpOriginalPath, oldOpDestPath, StringComparison.OrdinalIgnoreCase))
                 {

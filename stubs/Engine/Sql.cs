@@ -220,8 +220,13 @@ public abstract class SqlDatabase : IDisposable
         {
             if (this.connection == null || this.connection.State != ConnectionState.Open)
             {
-                this.connection = new SqliteConnection("Data Source=" + this.filePath + ";Version=3;BinaryGUID=False;foreign keys=True");
+                this.connection = new SqliteConnection("Data Source=" + this.filePath + ";Version=3;BinaryGUID=False");
                 this.connection.Open();
+                using (SqliteCommand pragma = this.connection.CreateCommand())
+                {
+                    pragma.CommandText = "PRAGMA foreign_keys = ON";
+                    pragma.ExecuteNonQuery();
+                }
             }
             return this.connection;
         }

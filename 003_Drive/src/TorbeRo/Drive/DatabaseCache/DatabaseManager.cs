@@ -159,7 +159,7 @@ namespace TorbeRo.Drive.DatabaseCache {
             if (!IsActive)
                 return;
 
-            m_counterRenameFileCache.Execute(() => CacheDatabase.RenameElement(oldVirtualPath, newVirtualPath));
+            m_counterRenameFileCache.Execute(() => CacheDatabase.RenameElement(newVirtualPath, oldVirtualPath));
         }
 
         public void SaveFileVersionCache(string parentFileName, IVersionState verFile) {
@@ -299,15 +299,15 @@ namespace TorbeRo.Drive.DatabaseCache {
                                 VirtualFile2 localFileCacheElementVersion =
                                     kvpFile.Value.A(
                                         DbValueConverter.A(reader.GetValue(reader.GetOrdinal("Version"))),
-                                        DbValueConverter.d(reader.GetValue(reader.GetOrdinal("DataFileIndex"))),
+                                        DbValueConverter.d(reader.GetValue(reader.GetOrdinal("FileName"))),
                                         annotation, false);
 
-                                localFileCacheElementVersion.SetTimestamp(DbValueConverter.b(reader.GetValue(reader.GetOrdinal("EncryptionType"))));
+                                localFileCacheElementVersion.SetTimestamp(DbValueConverter.b(reader.GetValue(reader.GetOrdinal("ExpansionSize"))));
                                 localFileCacheElementVersion.OnSizeChanged(localFileCacheElementVersion.GetTimestamp());
                                 localFileCacheElementVersion.SetValid(true);
                                 // Added only after the version is fully set up. A row that throws
                                 // is not added, so its data file gets deleted below.
-                                excepVersions.Add(DbValueConverter.d(reader.GetValue(reader.GetOrdinal("DataFileIndex"))));
+                                excepVersions.Add(DbValueConverter.d(reader.GetValue(reader.GetOrdinal("FileName"))));
                                 Log.DebugFormat4("Load \"{0}\" ElementID=\"{1}\".", kvpFile.Key, localFileCacheElementVersion.Path());
                             }
                             catch (Exception ex) {
@@ -484,7 +484,7 @@ namespace TorbeRo.Drive.DatabaseCache {
 											CacheDatabase.GetOperationNameIds()[StringTable.Text046()],
 											DbValueConverter.d(reader.GetValue(reader.GetOrdinal("VirtualPath"))),
 											"",
-											DbValueConverter.A(reader.GetValue(reader.GetOrdinal("Version")))
+											DbValueConverter.A(reader.GetValue(reader.GetOrdinal("VersionID")))
 										}));
                         }
                         catch (Exception ex) {
