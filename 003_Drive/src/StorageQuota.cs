@@ -76,13 +76,15 @@ class StorageQuota
     }
 
     /// <summary>
-    /// Moves size from reserved to used and records the new used total in the session.
+    /// Moves size from reserved to used and records the new used total in the session. It is
+    /// recorded before the used size changes, because that change starts the check that reads it.
     /// </summary>
     public void ReserveSpace(long size)
     {
-        SetUsedSize(GetUsedSize() + size);
+        long used = GetUsedSize() + size;
+        this.databaseManager.SetUsedSizeInSesion(used);
+        SetUsedSize(used);
         SetReservedSize(GetReservedSize() - size);
-        this.databaseManager.SetUsedSizeInSesion(GetUsedSize());
     }
 
     public long GetSpaceLimit()
