@@ -250,7 +250,6 @@ public static class AppHelpers
 			catch (Exception ex)
 			{
 				AppLogger.Error2(string.Format(StringTable.Entry345(), Url), ex);
-				throw;
 			}
 		}
 	}

@@ -120,7 +120,7 @@ public class UpdateChecker
         string text = StringTable.Entry348() + StringTable.Entry349() + Uri.EscapeDataString(AppContext.GetProductName());
         // Name and email are appended only when the stored email is null or empty, so the email
         // added is itself empty.
-        if (string.IsNullOrEmpty(LicenseSettings.Instance.UserEmail))
+        if (!string.IsNullOrEmpty(LicenseSettings.Instance.UserEmail))
         {
             string userName = LicenseSettings.Instance.UserName;
             string userEmail = LicenseSettings.Instance.UserEmail;

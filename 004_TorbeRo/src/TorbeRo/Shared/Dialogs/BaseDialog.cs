@@ -38,9 +38,11 @@ namespace TorbeRo.Shared.Dialogs
             {
                 // Requires IconStore to be set up before any dialog is built; otherwise
                 // construction throws.
-                if (IconStore.GetDefaultIcon() == null)
+                if (IconStore.GetAppIcon() == null)
+                    IconStore.SetAppIcon(TorbeRo.Drive.Product.Resources.MainIcon);
+                if (IconStore.GetAppIcon() == null)
                     throw new InvalidOperationException("Default Icon not initialized");
-                Icon = IconStore.GetDefaultIcon();    
+                Icon = IconStore.GetAppIcon();    
             }            
 
             if (m_defaultButtonsTabIndex.HasValue)

@@ -135,7 +135,7 @@ namespace TorbeRo.Drive.UI.Dialogs {
             DialogResult = Apply(true) ? DialogResult.OK : DialogResult.None;
         }
 
-        private void btnApply_Click(object sender, EventArgs e) {}
+        private void btnApply_Click(object sender, EventArgs e) { Apply(true); }
 
         private void BaseTabForm_Load(object sender, EventArgs e) {
             // Pages must be initialized before TabChanged so overrides see loaded pages.

@@ -21,7 +21,7 @@ namespace TorbeRo.Drive.UI.Dialogs
         public BaseBannerDialog()
         {
             this.InitializeComponent();
-            if (!AppHelpers.IsDesignMode())
+            if (!AppHelpers.IsDesignMode)
             {
                 // The banner image is skipped in the designer so the form still loads there
                 // without product resources.
@@ -96,7 +96,7 @@ namespace TorbeRo.Drive.UI.Dialogs
                 {
                     UserPassword = this.mbsOptions1.Password,
                     UserEmail = this.mbsOptions1.Email,
-                    MBSRebranderEndpoint = AppContext.w().MbsSettings.RebrandedServicesEndpoint
+                    MBSRebranderEndpoint = global::AppContext.w().MbsSettings.RebrandedServicesEndpoint
                 };
                 // A false result returns quietly with no message, leaving any feedback to
                 // CheckLicense, and settings stay untouched.
@@ -109,17 +109,17 @@ namespace TorbeRo.Drive.UI.Dialogs
             catch (Exception exception)
             {
                 this.Cursor = Cursors.Default;
-                AppLogger.Error2(string.Format("{0}; Endpoint: {1}", Resources.strCheckLicenseError, AppContext.w().MbsSettings.RebrandedServicesEndpoint), exception);
-                MessageBox.Show(this, exception.Message, AppContext.D(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                AppLogger.Error2(string.Format("{0}; Endpoint: {1}", Resources.strCheckLicenseError, global::AppContext.w().MbsSettings.RebrandedServicesEndpoint), exception);
+                MessageBox.Show(this, exception.Message, global::AppContext.D(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
             AlarmDispatcher.A().a(new AlarmMessage("Update settings...", AlarmMessageType.Info), false);
             // The credentials are written into the shared settings only after the licence check
             // passes, so failed attempts never overwrite them.
-            AppContext.w().MbsSettings.UserEmail = this.mbsOptions1.Email;
-            AppContext.w().MbsSettings.UserPassword = this.mbsOptions1.Password;
-            MbsHelper.UpdateSettings(AppContext.w(), AppContext.X(), true);
-            AppContext.Y();
+            global::AppContext.w().MbsSettings.UserEmail = this.mbsOptions1.Email;
+            global::AppContext.w().MbsSettings.UserPassword = this.mbsOptions1.Password;
+            MbsHelper.UpdateSettings(global::AppContext.w(), global::AppContext.X(), true);
+            global::AppContext.Y();
             this.Cursor = Cursors.Default;
             this.DialogResult = DialogResult.OK;
             base.Close();

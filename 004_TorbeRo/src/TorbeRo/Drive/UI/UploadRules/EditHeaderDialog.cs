@@ -1,8 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Media;
 using System.Runtime.CompilerServices;
 
 using TorbeRo.Base;

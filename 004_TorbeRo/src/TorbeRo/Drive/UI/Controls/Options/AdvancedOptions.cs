@@ -5,7 +5,6 @@ using TorbeRo.Base.Exceptions;
 using TorbeRo.Client.Options;
 using TorbeRo.Drive.Options;
 using TorbeRo.Drive.UI.Properties;
-using TorbeRo.Drive.UI.Shared;
 
 namespace TorbeRo.Drive.UI.Controls.Options
 {
@@ -184,7 +183,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
             AppSettingsProvider.A().a().AdvancedOptions.ThreadCount = (int) this.numThreadCount.Value;
 
-            if (AppContext.ac().CommonMode == ProductCommonMode.Pro)
+            if (!(AppContext.z() == ProductCommonMode.BearShare || AppContext.x().ActiveDirectoryGateway))
             {
                 AppContext.u().QueueSettings.ThreadCount = (int)this.numThreadCount.Value;
             }

@@ -149,7 +149,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
             // In common mode the common helper is updated when it exists. Otherwise the product
             // helper is updated.
-            MappedDrives currentMapped = AppContext.Options.CommonMode == ProductCommonMode.Common && AppContext.CommonHelper != null
+            TorbeRo.Drive.Options.MappedDrives currentMapped = AppContext.ProductCommonMode == ProductCommonMode.Common && AppContext.CommonHelper != null
                                        ? AppContext.CommonHelper
                                        : AppContext.ProductHelper;
 

@@ -13,7 +13,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
     public partial class EncryptionOptions : BaseOptions
     {
         private EncryptionDrivesSettings m_encryptionSettings = new EncryptionDrivesSettings();
-        private MappedDrives m_mappedDrives = null;
+        private TorbeRo.Drive.Options.MappedDrives m_mappedDrives = null;
         private TorbeRo.Drive.Options.Accounts m_cloudAccounts = null;
 
         public EncryptionOptions()
@@ -223,7 +223,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
                         ? CheckState.Checked
                         : CheckState.Unchecked;
 
-                    if (m_chkUseForAccounts.CheckState == CheckState.Indeterminate)
+                    if (m_chkUseForAccounts.Checked)
                     {
                         disabledDrivers.Append(disabledDrivers.Length > 0 ? ", " : string.Empty);
                         disabledDrivers.Append(mappedDrive.DriveLetter);

@@ -158,7 +158,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 			AppLogger.InfoFormat4("Uninstalling dirver. Driver status: {0}, Version: {1}", driverStatus, driverVersion);
 			if (driverStatus != DriverStatus.dsNotInstalled)
 			{
-				DriverInstaller.InstallDriver(owner, silentMode);
+				DriverInstaller.UninstallDriver(owner, silentMode);
 			}
 		}
 
@@ -247,7 +247,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 		/// broken, so the user can remove it. With the gateway enabled only accounts with
 		/// SGSettings are shown; otherwise those accounts are shown only on the local machine.
 		/// </summary>
-		private void FillDrivesList(TorbeRo.Drive.Options.MappedDrives mapDrives, Accounts mapAccounts, bool isAllUser = true)
+		private void FillDrivesList(TorbeRo.Drive.Options.MappedDrives mapDrives, TorbeRo.Drive.Options.Accounts mapAccounts, bool isAllUser = true)
 		{
 			foreach (var mapDrive in mapDrives.MappedDriveCollection)
 			{
@@ -295,7 +295,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 				}
 
 				CloudType cloudType = CloudType.None;
-				var currSettings = AppContext.CurrentAccounts.GetById(dialog.DriveSettings.AccountID);
+				var currSettings = AppContext.CurrentAccounts().GetById(dialog.DriveSettings.AccountID);
 				if (currSettings != null)
 					cloudType = currSettings.CloudType;
 
@@ -433,7 +433,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
 					if (AdminAccessHelper.IsVistaOrLater())
 					{
-						m_isDriverInstalled = !ElevatedCommandRunner.LaunchServiceStart(this.FindForm());
+						m_isDriverInstalled = !ElevatedCommandRunner.LaunchDiskDriverRemoval(this.FindForm());
 					}
 					else
 					{
@@ -455,7 +455,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 				{
 					if (AdminAccessHelper.IsVistaOrLater())
 					{
-						m_isDriverInstalled = ElevatedCommandRunner.LaunchDiskDriverRemoval(this.FindForm());
+						m_isDriverInstalled = ElevatedCommandRunner.LaunchDiskDriverInstall(this.FindForm());
 					}
 					else
 					{
@@ -499,7 +499,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 				           : AppContext.UserMappedDrivesSettingsPath;
 			// Reads the saved settings file, not the in-memory list. A drive added or edited in
 			// this session may not be saved there yet.
-			var mappedDrives = TorbeRo.Drive.Options.MappedDrives.Load(PathBuilder.GetFileContent(path, AppContext.HmacKey));
+			var mappedDrives = TorbeRo.Drive.Options.MappedDrives.Load(path);
 			var result = mappedDrives.MappedDriveCollection.Find(b => b.ID.Equals(clickedSettings.ID, StringComparison.InvariantCultureIgnoreCase));
 
 			// The service does not know this drive yet, so it is first asked to mount it. The

@@ -46,7 +46,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
             clmnFirst.Text = "";
 
-            if (!AppHelpers.IsDesignMode())
+            if (!AppHelpers.IsDesignMode)
             {
                 ListAutoSize();
                 cmbAccounts.InvisibleAccountType.AddRange(new List<CloudType>() { CloudType.GoogleDefault,
@@ -469,6 +469,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
             if (rule != null)
             {
                 rule.Enabled = !rule.Enabled;
+                OnChanged();
             }
         }
         #endregion
