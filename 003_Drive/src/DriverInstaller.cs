@@ -3,6 +3,7 @@ using System;
 using App.Strings;
 
 using TorbeRo.CbfsInterface;
+using Cbfs = TorbeRo.CbfsInterface.Cbfs;
 
 public static partial class DriverInstaller
 {
@@ -55,6 +56,27 @@ public static partial class DriverInstaller
         CabInstaller.GetUninstallLog(driverGuid, out hasLog);
     }
 
+    /// <summary>
+    /// Makes the driver ready for this process: installs it from the installation folder's cab when it is
+    /// missing. Installed when it is ready, NotInstalled when there is no cab to install from.
+    /// </summary>
+    public static Cbfs.DriverStatus EnableUserModeDriver(string installationFolder, out Version version)
+    {
+        Cbfs.DriverStatus status = GetDriverStatus(AppContext.DriverProductName(), out version);
+        if (status == Cbfs.DriverStatus.dsNotInstalled)
+        {
+            string cabPath = PathBuilder.Combine(installationFolder, StringTable.Text370());
+            if (!System.IO.File.Exists(cabPath))
+            {
+                return Cbfs.DriverStatus.NotInstalled;
+            }
+            bool rebootRequired;
+            CabInstaller.Install(cabPath, AppContext.DriverProductName(), out rebootRequired);
+            status = GetDriverStatus(AppContext.DriverProductName(), out version);
+        }
+        return status == Cbfs.DriverStatus.dsRunning ? Cbfs.DriverStatus.Installed : status;
+    }
+
     public static DateTime GetMaxTimestamp()
     {
         return DateTime.MaxValue;
@@ -72,7 +94,7 @@ public static partial class DriverInstaller
         try
         {
             CabInstaller.EmuElevateProcess(AppContext.DriverProductName());
-            CabInstaller.GetInstallLog(PathBuilder.Combine(GetAssemblyDirectory(), AppContext.ServiceLogFileName()), StringTable.Text004(), out flag, true);
+            CabInstaller.GetInstallLog(PathBuilder.Combine(GetAssemblyDirectory(), AppContext.ServiceLogFileName()), StringTable.Text004, out flag, true);
         }
         catch (Exception exception)
         {
@@ -95,7 +117,7 @@ public static partial class DriverInstaller
             try
             {
                 CabInstaller.EmuElevateProcess(AppContext.DriverProductName());
-                CabInstaller.GetUninstallLog(StringTable.Text004(), out flag);
+                CabInstaller.GetUninstallLog(StringTable.Text004, out flag);
             }
             catch (Exception exception)
             {
