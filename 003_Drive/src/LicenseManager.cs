@@ -29,7 +29,7 @@ public enum DriveRemovability
 /// The user's licence details, kept in the settings folder.
 /// </summary>
 [Serializable]
-public class LicenseSettings
+public partial class LicenseSettings
 {
 	private static LicenseSettings s_instance;
 
@@ -81,7 +81,7 @@ public class LicenseSettings
 /// <summary>
 /// The licence as the licence server last confirmed it for this computer.
 /// </summary>
-public class LicenseInfo
+public partial class LicenseInfo
 {
 	private LicenseState m_state = LicenseState.Unlicensed;
 

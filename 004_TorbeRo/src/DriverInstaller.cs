@@ -13,7 +13,7 @@ public static partial class DriverInstaller
 		try
 		{
 			bool rebootRequired;
-			DriverSetup.Install(out rebootRequired);
+			InstallOrUpgrade(out rebootRequired);
 			if (rebootRequired)
 			{
 				AppLogger.Warn3(StringTable.Entry303());
@@ -49,7 +49,7 @@ public static partial class DriverInstaller
 		try
 		{
 			bool rebootRequired;
-			DriverSetup.Uninstall(out rebootRequired);
+			RepairDriver(out rebootRequired);
 			if (rebootRequired)
 			{
 				AppLogger.Warn3(StringTable.Entry307());

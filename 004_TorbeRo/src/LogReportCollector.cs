@@ -26,7 +26,7 @@ public class LogReportCollector : ClientReleaseTracer
 
 		filePath.AppendLine();
 		filePath.AppendLine(StringTable.Entry328());
-		filePath.AppendFormat(StringTable.Entry329(), LicenseContext<LicenseService>.GetProductCode());
+		filePath.AppendFormat(StringTable.Entry329(), LicenseManager<LicenseService>.GetProductCode());
 		filePath.AppendLine();
 
 		// Partner builds report partner details, MBS editions the user email, and other builds the
@@ -43,7 +43,7 @@ public class LogReportCollector : ClientReleaseTracer
 				filePath.AppendFormat(StringTable.Entry332(), new object[0]);
 			}
 		}
-		else if (LicenseContext<LicenseService>.IsMbsEdition())
+		else if (LicenseManager<LicenseService>.IsMbsEdition())
 		{
 			filePath.AppendFormat(StringTable.Entry333(), LicenseSettings.Instance.UserEmail);
 			filePath.AppendLine();
@@ -51,11 +51,11 @@ public class LogReportCollector : ClientReleaseTracer
 		else
 		{
 			// Trial adds the remaining days; unlisted statuses add nothing.
-			switch (((LicenseInfo)LicenseContext<LicenseService>.GetLicense()).GetStatus())
+			switch (((LicenseInfo)LicenseManager<LicenseService>.GetLicense()).GetStatus())
 			{
 				case LicenseStatus.Trial:
 					filePath.AppendLine(StringTable.Entry334());
-					filePath.AppendFormat(StringTable.Entry335(), LicenseContext<LicenseService>.GetLicense().GetRemainingDays());
+					filePath.AppendFormat(StringTable.Entry335(), LicenseManager<LicenseService>.GetLicense().GetRemainingDays());
 					filePath.AppendLine();
 					break;
 				case LicenseStatus.Basic:
@@ -193,12 +193,12 @@ public class LogReportCollector : ClientReleaseTracer
 
 	protected override string GetProductName()
 	{
-		return LicenseContext<LicenseService>.GetProductName();
+		return LicenseManager<LicenseService>.GetProductName();
 	}
 
 	protected override string GetProductCode()
 	{
-		return LicenseContext<LicenseService>.GetProductCode();
+		return LicenseManager<LicenseService>.GetProductCode();
 	}
 
 	/// <summary>

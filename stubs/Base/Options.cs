@@ -9,13 +9,13 @@ namespace TorbeRo.Base.Options
         public bool BandwidthLimitEnabled { get; set; }
 
         /// <summary>Upload limit in KB/s.</summary>
-        public int BandwidthLimit { get; set; }
+        public long BandwidthLimit { get; set; }
     }
 }
 
 namespace TorbeRo.Base.Encryption
 {
-    public enum EncryptionAlgorithm { AES128, AES192, AES256 }
+    public enum EncryptionAlgorithm { AES128, AES192, AES256, TripleRC2 }
 
     [Serializable]
     public partial class EncryptionSettings

@@ -174,10 +174,14 @@ namespace TorbeRo.Client.Options
         string RefreshToken { get; set; }
 
         string ServiceAccountEMail { get; set; }
+
+        event EventHandler InteractiveAuthenticationProceeded;
     }
 
     public partial class GoogleSettings : IGoogleSettings
     {
+        [field: NonSerialized]
+        public event EventHandler InteractiveAuthenticationProceeded;
     }
 
     public partial class AzureSettings

@@ -18,6 +18,11 @@ public static class PathBuilder
         return Path.GetDirectoryName(path);
     }
 
+    public static string GetTempDirectory()
+    {
+        return Path.GetTempPath();
+    }
+
     /// <summary>Joins a drive path ("\" separated) and a name.</summary>
     public static string a(string folder, string name)
     {

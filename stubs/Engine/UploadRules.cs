@@ -1,4 +1,5 @@
 // Stands in for the maker's upload rules (TorbeRo.Client.Options.UploadRules): HTTP headers set on uploaded files.
+// One model serves the engine (003 applies the rules) and the UI (004 edits them).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,28 +8,124 @@ using System.Xml.Serialization;
 
 namespace TorbeRo.Base.HttpUtil
 {
+    /// <summary>What happens to the headers a file already has. Drop and Keep are the engine's names.</summary>
     public enum KeepHeadersType
     {
-        Drop = 0,
-        Keep = 1,
+        NotSet = 0,
+        ResetAllApplyNewHeaders = 1,
+        Drop = ResetAllApplyNewHeaders,
+        KeepExistingAddNewHeaders = 2,
+        Keep = KeepExistingAddNewHeaders,
+        KeepExistingAndOverwriteHeaders = 3,
+        Mixed = 4,
     }
 
+    [Serializable]
     public class HttpFileHeader
     {
-        public string Name { get; set; }
-
-        public string Value { get; set; }
-    }
-
-    /// <summary>Headers to send with an upload, by name.</summary>
-    public class HttpHeaderCollection : Dictionary<string, HttpFileHeader>
-    {
-        public HttpHeaderCollection()
-            : base(StringComparer.OrdinalIgnoreCase)
+        public HttpFileHeader()
         {
         }
 
+        public HttpFileHeader(string name, string value, bool isDownloadHeader)
+        {
+            Name = name;
+            Value = value;
+            IsDownloadHeader = isDownloadHeader;
+        }
+
+        public string Name { get; set; }
+
+        public string Value { get; set; }
+
+        public bool IsDownloadHeader { get; set; }
+    }
+
+    /// <summary>Headers by name, ignoring case.</summary>
+    public class HttpHeaderSet : Dictionary<string, HttpFileHeader>
+    {
+        public HttpHeaderSet()
+            : base(StringComparer.OrdinalIgnoreCase)
+        {
+        }
+    }
+
+    /// <summary>Headers to send with an upload, by name.</summary>
+    public class HttpHeaderCollection : HttpHeaderSet
+    {
         public KeepHeadersType Policy { get; set; }
+    }
+}
+
+namespace TorbeRo.Base.StructBase
+{
+    /// <summary>A header of the catalogue the header editor offers, with the values used before.</summary>
+    [Serializable]
+    public class HttpHeaderItem
+    {
+        public string Name { get; set; }
+
+        public string Example { get; set; }
+
+        public bool IsDownloadHeader { get; set; }
+
+        public List<string> Values { get; set; } = new List<string>();
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+}
+
+namespace TorbeRo.Client.Options
+{
+    /// <summary>DontUseFilter, IncludeFiles and ExcludeFiles are the filter control's names of the three.</summary>
+    public enum FilterTypes
+    {
+        AllFiles = 0,
+        DontUseFilter = AllFiles,
+        WithOnlyExtensions = 1,
+        IncludeFiles = WithOnlyExtensions,
+        NoExtensions = 2,
+        ExcludeFiles = NoExtensions,
+    }
+
+    /// <summary>Which files a rule applies to: file-name masks to include or exclude.</summary>
+    [Serializable]
+    public class SyncFilter
+    {
+        public FilterTypes FilterType { get; set; }
+
+        public List<string> Filters { get; set; } = new List<string>();
+
+        public List<string> ExcludeFolderList { get; set; }
+
+        public string FiltersToString()
+        {
+            return Filters == null ? string.Empty : string.Join(", ", Filters);
+        }
+
+        /// <summary>True when the filter leaves the file out.</summary>
+        public bool SkipByFileName(string path)
+        {
+            if (FilterType == FilterTypes.AllFiles || Filters == null || Filters.Count == 0)
+            {
+                return false;
+            }
+            string name = Path.GetFileName(path.Replace('\\', '/').TrimEnd('/').Replace('/', Path.DirectorySeparatorChar));
+            bool matches = false;
+            foreach (string mask in Filters)
+            {
+                string pattern = "^" + Regex.Escape(mask.Trim()).Replace("\\*", ".*").Replace("\\?", ".") + "$";
+                if (Regex.IsMatch(name, pattern, RegexOptions.IgnoreCase))
+                {
+                    matches = true;
+                    break;
+                }
+            }
+            return FilterType == FilterTypes.IncludeFiles ? !matches : matches;
+        }
     }
 }
 
@@ -36,44 +133,76 @@ namespace TorbeRo.Client.Options.UploadRules
 {
     using TorbeRo.Base.HttpUtil;
 
-    /// <summary>Which files a rule applies to: file-name masks separated by ';' (empty: all).</summary>
-    public class FileFilter
+    /// <summary>Compress and SetHttpHeaders are the rule-text names of Compression and HttpHeaders.</summary>
+    public enum RuleType
     {
-        public string Masks { get; set; }
+        HttpHeaders = 0,
+        SetHttpHeaders = HttpHeaders,
+        Compression = 1,
+        Compress = Compression,
+        Encrypt = 2,
+    }
 
-        public bool SkipByFileName(string path)
+    public enum BucketSelection
+    {
+        AnyStorage = 0,
+        ToStorage = 1,
+        ExceptStorage = 2,
+        AnyDistribution = 3,
+        ExceptDistribution = 4,
+    }
+
+    /// <summary>Which buckets (or distributions) of the account a rule applies to.</summary>
+    [Serializable]
+    public class BucketFilter
+    {
+        public BucketSelection FilterType { get; set; }
+
+        public List<string> Buckets { get; set; } = new List<string>();
+
+        public string BucketsToString()
         {
-            if (string.IsNullOrEmpty(this.Masks))
-            {
-                return false;
-            }
-            string name = Path.GetFileName(path.Replace('\\', '/').TrimEnd('/').Replace('/', Path.DirectorySeparatorChar));
-            foreach (string mask in this.Masks.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                string pattern = "^" + Regex.Escape(mask.Trim()).Replace("\\*", ".*").Replace("\\?", ".") + "$";
-                if (Regex.IsMatch(name, pattern, RegexOptions.IgnoreCase))
-                {
-                    return false;
-                }
-            }
-            return true;
+            return Buckets == null ? string.Empty : string.Join(", ", Buckets);
         }
     }
 
+    [Serializable]
     [XmlInclude(typeof(HttpHeadersRules))]
-    public class UploadRule
+    [XmlInclude(typeof(CompressionRules))]
+    public class BaseRules
     {
-        public FileFilter FileFilter { get; set; } = new FileFilter();
+        public string AccountID { get; set; }
+
+        public bool Enabled { get; set; } = true;
+
+        public BucketFilter BucketFilter { get; set; } = new BucketFilter();
+
+        public SyncFilter FileFilter { get; set; } = new SyncFilter();
     }
 
-    public class HttpHeadersRules : UploadRule
+    [Serializable]
+    public class HttpHeadersRules : BaseRules
     {
+        public HttpHeadersRules()
+        {
+        }
+
+        public HttpHeadersRules(KeepHeadersType keepHeadersType)
+        {
+            KeepHeadersType = keepHeadersType;
+        }
+
         public KeepHeadersType KeepHeadersType { get; set; }
 
         public List<HttpFileHeader> Headers { get; set; } = new List<HttpFileHeader>();
     }
 
-    public class RulesCollection : List<UploadRule>
+    [Serializable]
+    public class CompressionRules : BaseRules
+    {
+    }
+
+    public class RulesCollection : List<BaseRules>
     {
     }
 }

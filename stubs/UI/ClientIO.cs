@@ -127,7 +127,7 @@ public class StorageClient
 }
 
 /// <summary>One storage account, opened from its settings.</summary>
-public class CloudAccount
+public class CloudAccount : TorbeRo.Base.StreamImpl.Authenticator
 {
     private readonly Settings m_settings;
     private StorageClient m_client;
@@ -160,6 +160,14 @@ public class CloudAccount
     public BucketInfo GetRootFolder()
     {
         return new BucketInfo(GetClient(), string.Empty);
+    }
+
+    /// <summary>
+    /// An interactive (OAuth) sign-in needs the provider's servers, which can't be reached from here.
+    /// </summary>
+    public void Authenticate(ICancelable cancel)
+    {
+        throw new NotSupportedException("Interactive sign-in needs the provider's servers, which are not available.");
     }
 }
 

@@ -16,9 +16,9 @@ namespace TorbeRo.Client.Options
 
     public enum AmazonAuthTypes { AccessKeys, UseAwsIamRole }
 
-    public enum GoogleAuthType { AccessKeys, OAuth20, OAuth = OAuth20, ServiceAccount }
+    public enum GoogleAuthType { AccessKeys, OAuth10 = AccessKeys, ClientAuth = AccessKeys, OAuth20, OAuth = OAuth20, OAuth2 = OAuth20, ServiceAccount }
 
-    public enum GoogleOAuth20AppType { InstalledApplication, WebApplication }
+    public enum GoogleOAuth20AppType { InstalledApplication, Installed = InstalledApplication, WebApplication, Web = WebApplication }
 
     public enum GDocAccountType { Standard, Free, Business }
 
@@ -276,11 +276,11 @@ namespace TorbeRo.Client.Options
     [Serializable]
     public partial class OpenStackSettings : Settings
     {
-        public enum AuthTypes { Keystone_v1, Keystone_v2_0, Keystone_v3 }
+        public enum AuthTypes { Keystone_v1, ApiKey = Keystone_v1, Keystone_v2_0, TenantPassword = Keystone_v2_0, Keystone_v3, KeystoneV3 = Keystone_v3 }
 
-        public enum TenantTypes { TenantName, TenantId }
+        public enum TenantTypes { TenantName, ProperName = TenantName, Tenant = TenantName, TenantId, KeystoneID = TenantId }
 
-        public enum KeyTypes { Name, Id }
+        public enum KeyTypes { Name, Id, ID = Id }
 
         public string AuthEndpoint { get; set; }
         public string UserName { get; set; }

@@ -458,11 +458,17 @@ namespace TorbeRo.Drive.Remote
     {
         Unknown = 0,
         List,
+        OperationTypeList = List,
         GetInfo,
+        OperationTypeGetInfo = GetInfo,
         Upload,
+        OperationUpload = Upload,
         Download,
+        OperationDownload = Download,
         Delete,
-        Move
+        OperationDelete = Delete,
+        Move,
+        OperationCopy = Move
     }
 }
 

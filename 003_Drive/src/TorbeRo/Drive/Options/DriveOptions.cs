@@ -45,6 +45,29 @@ namespace TorbeRo.Drive.Options
 			set { m_encryptionSettings = value; }
 		}
 		private EncryptionSettings m_encryptionSettings;
+
+		[XmlIgnore]
+		public Boolean UseEncryption
+		{
+			get { return EncryptionSettings.UseEncryption; }
+			set { EncryptionSettings.UseEncryption = value; }
+		}
+
+		[XmlIgnore]
+		public EncryptionAlgorithm EncryptionAlgorithm
+		{
+			get { return EncryptionSettings.Algorithm; }
+			set { EncryptionSettings.Algorithm = value; }
+		}
+
+		public Int32 EncryptionKeySize { get; set; } = 256;
+
+		[XmlIgnore]
+		public String EncryptionPassword
+		{
+			get { return EncryptionSettings.Password; }
+			set { EncryptionSettings.Password = value; }
+		}
 	}
 
 	/// <summary>

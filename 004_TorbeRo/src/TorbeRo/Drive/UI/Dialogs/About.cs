@@ -43,18 +43,18 @@ namespace TorbeRo.Drive.UI.Dialogs
 
       // Setting IsRegistered fills and shows the licence fields; the branches below only decide
       // the trial expiry line.
-      IsRegistered = LicenseContext<LicenseService>.IsRegistered();
+      IsRegistered = LicenseManager<LicenseService>.IsRegistered();
 
-      if (LicenseContext<LicenseService>.IsRegistered())
+      if (LicenseManager<LicenseService>.IsRegistered())
       {
         lblExpirationDate.Visible = false;
       }
-      else if (((LicenseInfo)LicenseContext<LicenseService>.IsTrial()).
+      else if (((LicenseInfo)LicenseManager<LicenseService>.IsTrial()).
           GetState() == LicenseStatus.IsValid)
       {
         // Reached only for an unregistered copy whose trial is valid; with no date the label keeps
         // its designer text.
-        DateTime? exp = LicenseContext<LicenseService>.LicenseExpirationDate();
+        DateTime? exp = LicenseManager<LicenseService>.LicenseExpirationDate();
 
         if (exp.HasValue)
         {
@@ -100,14 +100,14 @@ namespace TorbeRo.Drive.UI.Dialogs
           lblLicensedTo.Text = LicenseSettings.Instance.UserEmail;
           textLicense.Text = LicenseSettings.Instance.ActivateKey;
 
-          DateTime? exp = LicenseContext<LicenseService>.LicenseExpirationDate();
+          DateTime? exp = LicenseManager<LicenseService>.LicenseExpirationDate();
 
           if (exp.HasValue)
           {
             lblLicenseExpiresOn.Visible = !AppContext.IsOEM() && !AppContext.HideAbout();
             lblLicenseExpiresOnValue.Visible = !AppContext.IsOEM() && !AppContext.HideAbout();
             textNotForResell.Visible = !AppContext.IsOEM() && !AppContext.HideAbout();
-            lblLicenseExpiresOnValue.Text = LicenseContext<LicenseService>.LicenseExpirationDate().Value.ToLongDateString();
+            lblLicenseExpiresOnValue.Text = LicenseManager<LicenseService>.LicenseExpirationDate().Value.ToLongDateString();
           }
           else
           {

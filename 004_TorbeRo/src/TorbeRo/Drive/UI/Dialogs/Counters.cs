@@ -48,11 +48,11 @@ namespace TorbeRo.Drive.UI.Dialogs
       var buttonItem = new ToolStripButton(Properties.Resources.strStayOnTop);
       buttonItem.Alignment = ToolStripItemAlignment.Right;
       buttonItem.CheckOnClick = true;
-      buttonItem.Checked = AppConfiguration.Settings().CountersAlwaysOnTop;
+      buttonItem.Checked = AppConfiguration.Settings.CountersAlwaysOnTop;
       buttonItem.Image = Properties.Resources.pin;
 
       // The saved setting overrides the designer's TopMost = true.
-      TopMost = AppConfiguration.Settings().CountersAlwaysOnTop;
+      TopMost = AppConfiguration.Settings.CountersAlwaysOnTop;
 
       buttonItem.DisplayStyle = ToolStripItemDisplayStyle.Image;
       buttonItem.ToolTipText = Properties.Resources.strStayOnTop;
@@ -65,7 +65,7 @@ namespace TorbeRo.Drive.UI.Dialogs
     {
       var buttonItem = (ToolStripButton)sender;
       TopMost = buttonItem.Checked;
-      AppConfiguration.Settings().CountersAlwaysOnTop = buttonItem.Checked;
+      AppConfiguration.Settings.CountersAlwaysOnTop = buttonItem.Checked;
       AppConfiguration.SaveSettings();
     }
 

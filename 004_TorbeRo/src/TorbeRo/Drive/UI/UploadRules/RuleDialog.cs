@@ -23,7 +23,7 @@ namespace TorbeRo.Drive.UI.UploadRules {
         /// Working copy of the headers being edited; they are copied into m_rule only on OK, so
         /// Cancel leaves an existing rule untouched.
         /// </summary>
-        private readonly HttpHeadersRules m_http = new HttpHeadersRules(HttpUtil.KeepHeadersType.Mixed);
+        private readonly HttpHeadersRules m_http = new HttpHeadersRules(TorbeRo.Base.HttpUtil.KeepHeadersType.Mixed);
         /// <summary>
         /// True while the Rule setter selects the action, so cmbAction_SelectedIndexChanged does
         /// not pop the headers dialog during loading.

@@ -656,7 +656,7 @@ namespace TorbeRo.Drive.UI.Utils
                     // key. The conversion to a bitmap scales it down to 16x16.
                     m_imageList16.Images.Add(
                         Resources.MainIcon_key_for_ImageList,
-                        new System.Drawing.Bitmap(IconProvider.GetMainIcon().ToBitmap(), new Size(16, 16)));
+                        new System.Drawing.Bitmap(TorbeRo.Drive.Product.Resources.MainIcon.ToBitmap(), new Size(16, 16)));
                 }
 
                 return m_imageList16;

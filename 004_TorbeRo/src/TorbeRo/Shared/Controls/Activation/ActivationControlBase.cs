@@ -21,6 +21,7 @@ namespace TorbeRo.Shared.Controls.Activation
         protected Panel panelLinks;
         protected Label lblEmail;
         protected TextBox txtEmail;
+        private LinkLabel lnkReportIssue;
         private List<string> m_availableEditions;
 
         public event EventHandler Changed;
@@ -36,6 +37,9 @@ namespace TorbeRo.Shared.Controls.Activation
             panelEmail.Controls.Add(lblEmail);
             panelEmail.Controls.Add(txtEmail);
             panelLinks = new Panel { Dock = DockStyle.Bottom, Height = 24, Name = "panelLinks" };
+            lnkReportIssue = new LinkLabel { Text = "Report an issue", AutoSize = true, Location = new Point(3, 5), Name = "lnkReportIssue" };
+            lnkReportIssue.LinkClicked += (s, e) => AppHelpers.OpenUrlAsync("mailto:" + TorbeRo.Drive.Product.Resources.SupportEmail);
+            panelLinks.Controls.Add(lnkReportIssue);
             Controls.Add(panelEmail);
             Controls.Add(panelLinks);
             txtEmail.TextChanged += (s, e) => OnChanged();
@@ -105,9 +109,18 @@ namespace TorbeRo.Shared.Controls.Activation
             MessageBox.Show(this, LicenseActivation.OfflineActivationInfo, FindForm() != null ? FindForm().Text : Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
-        protected void ShowReportIssue()
+        /// <summary>
+        /// Whether the links panel offers to report an issue to support.
+        /// </summary>
+        public bool ShowReportIssue
         {
-            AppHelpers.OpenUrlAsync("mailto:" + TorbeRo.Drive.Product.Resources.SupportEmail);
+            get { return lnkReportIssue.Visible; }
+            set { lnkReportIssue.Visible = value; }
+        }
+
+        protected void textBox_TextChanged(object sender, EventArgs e)
+        {
+            OnChanged();
         }
 
         protected virtual void OnChanged()

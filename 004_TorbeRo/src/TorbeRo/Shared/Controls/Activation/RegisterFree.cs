@@ -120,8 +120,8 @@ namespace TorbeRo.Shared.Controls.Activation
 			Logger.Notice("Set Continue with FREE...");
 			// Continue-with-free is saved before either branch, so it persists even when the key
 			// is later rejected.
-			LicenseSettings.ContinueWithFree = true;
-			LicenseSettings.Save();
+			LicenseSettings.Instance.ContinueWithFree = true;
+			LicenseSettings.Instance.Save();
 			if (!IsCanRegister())
 			{
 				// A partly filled form is kept in the user profile; a form with neither name nor

@@ -136,7 +136,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
             {
                 return;
             }
-            MappedDrives drives = AppContext.MappedDriveSettings;
+            TorbeRo.Drive.Options.MappedDrives drives = AppContext.MappedDriveSettings;
             bool hasDrives = drives.MappedDriveCollection.Exists(d => d.AccountID == account.ID);
             string question = hasDrives ? Resources.strRemoveStorageAccountWarning : string.Format("Remove the account '{0}'?", account.Name);
             if (MessageBox.Show(this, question, Resources.strRemoveStorageAccount, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes)

@@ -74,7 +74,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 			NeedsAdministrativeAccess(true);
 			// After the expiry date the drive list is disabled and install is hidden, and the
 			// driver status is not read at all.
-			if (DateTime.Now > DriverSetup.ExpiryDate)
+			if (DateTime.Now > DriverInstaller.GetMaxTimestamp())
 			{
 				drivesPanel.Enabled = false;
 				lblInstallDriver.Visible = false;
@@ -84,7 +84,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
 			try
 			{
-				m_driverStatus = DriverSetup.GetStatusAndVersion(AppContext.GetProductCode(), out m_driverVersion);
+				m_driverStatus = DriverInstaller.GetDriverStatus(out m_driverVersion);
 				// Any status except dsNotInstalled counts as installed, including outdated
 				// versions.
 				m_isDriverInstalled = (m_driverStatus != DriverStatus.dsNotInstalled);
@@ -154,7 +154,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 		public static void UninstallDiskDriver(IWin32Window owner, bool silentMode)
 		{
 			Version driverVersion;
-			DriverStatus driverStatus = DriverSetup.GetStatusAndVersion(AppContext.GetProductCode(), out driverVersion);
+			DriverStatus driverStatus = DriverInstaller.GetDriverStatus(out driverVersion);
 			AppLogger.InfoFormat4("Uninstalling dirver. Driver status: {0}, Version: {1}", driverStatus, driverVersion);
 			if (driverStatus != DriverStatus.dsNotInstalled)
 			{
@@ -443,7 +443,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
 					// The status is read again after uninstall, whatever the outcome, so
 					// ShowDriverStatus below shows the current state.
-					m_driverStatus = DriverSetup.GetStatusAndVersion(AppContext.GetProductCode(), out m_driverVersion);
+					m_driverStatus = DriverInstaller.GetDriverStatus(out m_driverVersion);
 					if (!m_isDriverInstalled)
 					{
 						drivesPanel.Enabled = false;
@@ -466,7 +466,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 					{
 						drivesPanel.Enabled = true;
 						
-						m_driverStatus = DriverSetup.GetStatusAndVersion(AppContext.GetProductCode(), out m_driverVersion);
+						m_driverStatus = DriverInstaller.GetDriverStatus(out m_driverVersion);
 
 						lblInstallDriver.Text = string.Format(Resources.strDriverVersion, m_driverVersion);
 						btnInstallUninstall.Text = Resources.strUninstallDriverButton;

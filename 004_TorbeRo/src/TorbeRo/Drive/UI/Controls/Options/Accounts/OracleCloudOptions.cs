@@ -54,7 +54,7 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
             // whatever it had before.
             cmbOracleCloudLocation.SelectedItem = ((List<OracleCloudLocationItem>) 
                 cmbOracleCloudLocation.DataSource).Find(
-                    new OracleCloudLocationItem(new Region(oracleCloudSettings.OracleCloudRegion)).Match);
+                    new OracleCloudLocationItem(new global::Region(oracleCloudSettings.OracleCloudRegion)).Match);
             AuthService = oracleCloudSettings.AuthEndpoint;
             chkUseInternalUrls.Checked = oracleCloudSettings.UseInternalUrls;
 
@@ -120,9 +120,9 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
         public class OracleCloudLocationItem
         {
             private readonly string m_name;
-            public readonly Region Location;
+            public readonly global::Region Location;
 
-            public OracleCloudLocationItem(Region location)
+            public OracleCloudLocationItem(global::Region location)
             {
                 Location = location;
                 m_name = global::Region.GetDisplayName(location);

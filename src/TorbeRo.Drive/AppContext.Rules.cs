@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
+using TorbeRo.Client.Options;
+using TorbeRo.Client.Options.UploadRules;
+using TorbeRo.Drive.Options;
+
+/// <summary>
+/// The upload rules the options window edits, kept in the settings folder.
+/// </summary>
+public partial class AppContext
+{
+	private static UploadRuleSet s_rules;
+
+	public static string UploadRulesFilePath
+	{
+		get { return SettingsFolder + "\\UploadRules.xml"; }
+	}
+
+	public static UploadRuleSet CommonRules
+	{
+		get { return s_rules ?? (s_rules = UploadRuleSet.Load(UploadRulesFilePath)); }
+	}
+
+	public static void SaveRules()
+	{
+		UploadRuleSet.Save(CommonRules, UploadRulesFilePath);
+		AppSettingsProvider.Instance.Save();
+	}
+}
+
+namespace TorbeRo.Drive.Options
+{
+	/// <summary>
+	/// The rules of every account in one list (each rule names its account); the file groups them
+	/// by account.
+	/// </summary>
+	public class UploadRuleSet
+	{
+		private readonly RulesCollection m_rules = new RulesCollection();
+
+		public RulesCollection Rules
+		{
+			get { return m_rules; }
+		}
+
+		public RulesCollection GetRules(Settings account)
+		{
+			var result = new RulesCollection();
+			result.AddRange(m_rules.FindAll(r => String.Equals(r.AccountID, account.ID, StringComparison.OrdinalIgnoreCase)));
+			return result;
+		}
+
+		public static UploadRuleSet Load(String fileName)
+		{
+			var set = new UploadRuleSet();
+			try
+			{
+				if (File.Exists(fileName))
+				{
+					using (var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+					{
+						var file = (RulesFile)new XmlSerializer(typeof(RulesFile)).Deserialize(stream);
+						foreach (AccountRules account in file.AccountRules)
+						{
+							foreach (BaseRules rule in account.Rules)
+							{
+								rule.AccountID = account.AccountID;
+								set.m_rules.Add(rule);
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Log.Error2("Failed to read upload rules", ex);
+			}
+			return set;
+		}
+
+		public static void Save(UploadRuleSet target, String fileName)
+		{
+			var file = new RulesFile();
+			foreach (BaseRules rule in target.m_rules)
+			{
+				AccountRules account = file.AccountRules.Find(a => String.Equals(a.AccountID, rule.AccountID, StringComparison.OrdinalIgnoreCase));
+				if (account == null)
+				{
+					account = new AccountRules { AccountID = rule.AccountID };
+					file.AccountRules.Add(account);
+				}
+				account.Rules.Add(rule);
+			}
+			Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+			using (var stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.Read))
+			{
+				new XmlSerializer(typeof(RulesFile)).Serialize(stream, file);
+			}
+		}
+
+		[XmlRoot("UploadRules")]
+		public class RulesFile
+		{
+			public List<AccountRules> AccountRules { get; set; } = new List<AccountRules>();
+		}
+
+		[XmlType("AccountUploadRules")]
+		public class AccountRules
+		{
+			public String AccountID { get; set; }
+
+			public RulesCollection Rules { get; set; } = new RulesCollection();
+		}
+	}
+}
