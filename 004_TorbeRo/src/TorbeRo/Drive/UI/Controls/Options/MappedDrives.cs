@@ -74,7 +74,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 			NeedsAdministrativeAccess(true);
 			// After the expiry date the drive list is disabled and install is hidden, and the
 			// driver status is not read at all.
-			if (DateTime.Now > DriverSetup.ExpiryDate)
+			if (DateTime.Now > DriverInstaller.GetMaxTimestamp())
 			{
 				drivesPanel.Enabled = false;
 				lblInstallDriver.Visible = false;
@@ -84,7 +84,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
 			try
 			{
-				m_driverStatus = DriverSetup.GetStatusAndVersion(AppContext.GetProductCode(), out m_driverVersion);
+				m_driverStatus = DriverInstaller.GetDriverStatus(out m_driverVersion);
 				// Any status except dsNotInstalled counts as installed, including outdated
 				// versions.
 				m_isDriverInstalled = (m_driverStatus != DriverStatus.dsNotInstalled);
@@ -154,11 +154,11 @@ namespace TorbeRo.Drive.UI.Controls.Options
 		public static void UninstallDiskDriver(IWin32Window owner, bool silentMode)
 		{
 			Version driverVersion;
-			DriverStatus driverStatus = DriverSetup.GetStatusAndVersion(AppContext.GetProductCode(), out driverVersion);
+			DriverStatus driverStatus = DriverInstaller.GetDriverStatus(out driverVersion);
 			AppLogger.InfoFormat4("Uninstalling dirver. Driver status: {0}, Version: {1}", driverStatus, driverVersion);
 			if (driverStatus != DriverStatus.dsNotInstalled)
 			{
-				DriverInstaller.InstallDriver(owner, silentMode);
+				DriverInstaller.UninstallDriver(owner, silentMode);
 			}
 		}
 
@@ -247,7 +247,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 		/// broken, so the user can remove it. With the gateway enabled only accounts with
 		/// SGSettings are shown; otherwise those accounts are shown only on the local machine.
 		/// </summary>
-		private void FillDrivesList(TorbeRo.Drive.Options.MappedDrives mapDrives, Accounts mapAccounts, bool isAllUser = true)
+		private void FillDrivesList(TorbeRo.Drive.Options.MappedDrives mapDrives, TorbeRo.Drive.Options.Accounts mapAccounts, bool isAllUser = true)
 		{
 			foreach (var mapDrive in mapDrives.MappedDriveCollection)
 			{
@@ -295,7 +295,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 				}
 
 				CloudType cloudType = CloudType.None;
-				var currSettings = AppContext.CurrentAccounts.GetById(dialog.DriveSettings.AccountID);
+				var currSettings = AppContext.CurrentAccounts().GetById(dialog.DriveSettings.AccountID);
 				if (currSettings != null)
 					cloudType = currSettings.CloudType;
 
@@ -433,7 +433,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
 					if (AdminAccessHelper.IsVistaOrLater())
 					{
-						m_isDriverInstalled = !ElevatedCommandRunner.LaunchServiceStart(this.FindForm());
+						m_isDriverInstalled = !ElevatedCommandRunner.LaunchDiskDriverRemoval(this.FindForm());
 					}
 					else
 					{
@@ -443,7 +443,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
 					// The status is read again after uninstall, whatever the outcome, so
 					// ShowDriverStatus below shows the current state.
-					m_driverStatus = DriverSetup.GetStatusAndVersion(AppContext.GetProductCode(), out m_driverVersion);
+					m_driverStatus = DriverInstaller.GetDriverStatus(out m_driverVersion);
 					if (!m_isDriverInstalled)
 					{
 						drivesPanel.Enabled = false;
@@ -455,7 +455,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 				{
 					if (AdminAccessHelper.IsVistaOrLater())
 					{
-						m_isDriverInstalled = ElevatedCommandRunner.LaunchDiskDriverRemoval(this.FindForm());
+						m_isDriverInstalled = ElevatedCommandRunner.LaunchDiskDriverInstall(this.FindForm());
 					}
 					else
 					{
@@ -466,7 +466,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 					{
 						drivesPanel.Enabled = true;
 						
-						m_driverStatus = DriverSetup.GetStatusAndVersion(AppContext.GetProductCode(), out m_driverVersion);
+						m_driverStatus = DriverInstaller.GetDriverStatus(out m_driverVersion);
 
 						lblInstallDriver.Text = string.Format(Resources.strDriverVersion, m_driverVersion);
 						btnInstallUninstall.Text = Resources.strUninstallDriverButton;
@@ -499,7 +499,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 				           : AppContext.UserMappedDrivesSettingsPath;
 			// Reads the saved settings file, not the in-memory list. A drive added or edited in
 			// this session may not be saved there yet.
-			var mappedDrives = TorbeRo.Drive.Options.MappedDrives.Load(PathBuilder.GetFileContent(path, AppContext.HmacKey));
+			var mappedDrives = TorbeRo.Drive.Options.MappedDrives.Load(path);
 			var result = mappedDrives.MappedDriveCollection.Find(b => b.ID.Equals(clickedSettings.ID, StringComparison.InvariantCultureIgnoreCase));
 
 			// The service does not know this drive yet, so it is first asked to mount it. The
