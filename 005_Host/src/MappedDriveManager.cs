@@ -31,7 +31,7 @@ public class MappedDriveManager
     {
         // The mount and unmount event handlers are attached only when MBS is installed; otherwise
         // Mount and Unmount are reached only by direct calls.
-        if (FeatureFlags.IsMbsInstalled())
+        if (AppContext.IsMbsInstalled())
         {
             MbsHelper.UnmountMappedDrive += OnUnmountMappedDrive;
             MbsHelper.MountMappedDrive += OnMountMappedDrive;
@@ -47,19 +47,18 @@ public class MappedDriveManager
         _remoteServer = remoteServer;
     }
 
-    public void Mount(MappedDriveSettings mappedDriveSettings, Accounts accounts, IDriveListener remoteHost, IMountCallback reporter)
+    public void Mount(MappedDriveSettings mappedDriveSettings, Accounts accounts, ConfigurationSettings remoteHost, CacheSettings reporter)
     {
         Settings settings = null;
         BackupDestination backupDestination = null;
 
-        bool useActiveDirectoryGateway = FeatureFlags.ApplicationContext.ActiveDirectoryGateway;
+        bool useActiveDirectoryGateway = AppContext.ApplicationContext.ActiveDirectoryGateway;
+        DriveBase registered = null;
 
         try
         {
-            // A drive that is still starting is left alone, so a repeated request does not start
-            // it twice. Any other registered status falls through, and RegisterDrive then throws
-            // on the duplicate key.
-            if (GetDriveInfo(mappedDriveSettings.ID).DriveStatus == DriveStatus.Starting)
+            // A drive already registered (starting or mounted) is left alone.
+            if (_driveMap.ContainsKey(mappedDriveSettings.ID))
             {
                 return;
             }
@@ -76,7 +75,7 @@ public class MappedDriveManager
 
                 // The AD account's service URL is overwritten in place with the gateway endpoint,
                 // so the object returned by GetADAccount is changed.
-                settings.SGSettings.ServiceUrl = FeatureFlags.ApplicationContext.ActiveDirectoryGatewayEndpoint;
+                settings.SGSettings.ServiceUrl = AppContext.ApplicationContext.ActiveDirectoryGatewayEndpoint;
             }
             else
             {
@@ -84,7 +83,7 @@ public class MappedDriveManager
                 {
                     if (one.ID.Equals(mappedDriveSettings.AccountID, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        if (FeatureFlags.IsMbsInstalled())
+                        if (AppContext.IsMbsInstalled())
                         {
                             var destinations = accounts.MbsSettings.GetDestinations();
                            
@@ -168,7 +167,7 @@ public class MappedDriveManager
             }
             
 
-            MountConfig cloud = FileSystemFactory.CreateCloudService(settings);
+            CloudConnection cloud = ClientCreateHelper.Create(settings);
 
             uint serialNumber = 0;
             // The serial number is parsed as hex with no 0x prefix. On failure it falls back to
@@ -188,23 +187,24 @@ public class MappedDriveManager
                 mappedDriveSettings.SerialNumber = serialNumber.ToString(Messages.DefaultSerialNumberFormat);
             }
 
-            MountedDrive drive = new MountedDrive(cloud,
+            DriveFile drive = new DriveFile(cloud,
                                                   backupDestination == null ? mappedDriveSettings.Path : MbsHelper.GetDestinationPath(backupDestination), reporter, serialNumber,
                                                   mappedDriveSettings.VolumeLabel, mappedDriveSettings);
 
-            drive.SetDriverRules(mappedDriveSettings.DriveRules);
+            drive.UploadRules = mappedDriveSettings.DriveRules;
 
             // The keep-alive session is registered before the drive, so a later UnregisterDrive
             // for this ID removes both.
-            if (FeatureFlags.IsMbsInstalled() && backupDestination != null)
+            if (AppContext.IsMbsInstalled() && backupDestination != null)
             {
-                drive.ResumeMbsUpdates(backupDestination);
+                drive.SetBackupDestination(backupDestination);
                 MbsSessionRegistry.Instance.Register(mappedDriveSettings.ID, drive, accounts, backupDestination);
             }
 
             // Registered before Mount so that status events raised while mounting already find the
             // settings ID.
             RegisterDrive(mappedDriveSettings.ID, drive);
+            registered = drive;
 
             drive.SetRemoteHost(remoteHost);
 
@@ -212,7 +212,7 @@ public class MappedDriveManager
 
             // Network access is honoured only for the backup app outside AD gateway mode.
             // Otherwise it is reset to NotSet.
-            if (FeatureFlags.IsBackupAppInstalled() && !FeatureFlags.ApplicationContext.ActiveDirectoryGateway)
+            if (AppContext.IsBackupAppInstalled() && !AppContext.ApplicationContext.ActiveDirectoryGateway)
             {
                 cbfsOptions.NetworkAccess = mappedDriveSettings.NetworkAccessType;
             }
@@ -224,7 +224,7 @@ public class MappedDriveManager
             cbfsOptions.MountAsDisk = mappedDriveSettings.MountAsDisk;
             cbfsOptions.MountAsNetworkShare = mappedDriveSettings.MountAsNetworkShare; 
 
-            if (FeatureFlags.ApplicationContext.ActiveDirectoryGateway)
+            if (AppContext.ApplicationContext.ActiveDirectoryGateway)
             {
                 cbfsOptions.VisibleInCurrentSessionOnly = mappedDriveSettings.VisibleInCurrentSessionOnly;
             }
@@ -240,7 +240,7 @@ public class MappedDriveManager
             // Win32 failures get their error code added to the alarm text.
             if (ex is Win32Exception)
             {
-                int errorCode = ((Win32Exception)ex).ErrorCode;
+                int errorCode = ((Win32Exception)ex).NativeErrorCode;
                 msg = String.Format(Messages.MountExceptionShort(), errorCode, ex.Message);
             }
 
@@ -251,9 +251,10 @@ public class MappedDriveManager
 
             _remoteServer.Alarm(new AlarmMessage(message + Messages.ApplicationErrorMessage + msg, AlarmMessageType.Error));
 
-            // Drops any drive or MBS session registered before the failure so the ID can be
-            // mounted again. The drive object itself is not disposed here.
-            UnregisterDrive(mappedDriveSettings.ID, null);
+            // Drops the drive this call registered so the ID can be mounted again. The drive
+            // object itself is not disposed here.
+            if (registered != null)
+                UnregisterDrive(mappedDriveSettings.ID, registered);
         }
     }
 
@@ -275,9 +276,9 @@ public class MappedDriveManager
             // '\0' marks a drive with no letter. The alarm then names the settings ID instead.
             Char driveLetter = '\0';
 
-            if (drive is MountedDrive)
+            if (drive is DriveFile)
             {
-                driveLetter = ((MountedDrive)drive).DriveLetter;
+                driveLetter = ((DriveFile)drive).DriveLetter;
             }
 
             drive.Unmount();
@@ -344,7 +345,7 @@ public class MappedDriveManager
 
             _driveMap.Remove(id);
 
-            if (FeatureFlags.IsMbsInstalled())
+            if (AppContext.IsMbsInstalled())
             {
                 MbsSessionRegistry.Instance.Unregister(id);    
             }
@@ -389,20 +390,20 @@ public class MappedDriveManager
         _remoteServer.SendDriveStatusChanged(settingsId, e.Status);
     }
 
-	void OnMountMappedDrive (object sender, MountEventArgs args)
+	void OnMountMappedDrive (object sender, DriveConfigEventArgs args)
 	{
-		Mount(args.MappedDrive, args.Accounts, args.RemoteHost, args.Reporter);
+		Mount(args.DriveSettings, args.AccountSettings, args.Profile, args.ConnectionInfo);
 	}
 
-	void OnUnmountMappedDrive (object sender, UnmountEventArgs args)
+	void OnUnmountMappedDrive (object sender, StatusEventArgs args)
 	{
-        DriveStatus status = GetDriveInfo(args.SettingsId).DriveStatus;
-        // Result tells the caller whether an unmount was attempted. NotStarted covers unknown IDs.
-        args.Result = (status != DriveStatus.NotStarted && status != DriveStatus.Stopped);
+        DriveStatus status = GetDriveInfo(args.Message).DriveStatus;
+        // Handled tells the caller whether an unmount was attempted. NotStarted covers unknown IDs.
+        args.Handled = (status != DriveStatus.NotStarted && status != DriveStatus.Stopped);
 
-		if (args.Result)
+		if (args.Handled)
 		{
-			Unmount(args.SettingsId);
+			Unmount(args.Message);
 		}
 	}
 }

@@ -68,7 +68,7 @@ public class OperationItem
 		this.operationInfo.Error = this.commandItem.WorkItem.GetException() == null ? string.Empty : this.commandItem.WorkItem.GetException().Message;
 		this.operationInfo.Size = this.commandItem.WorkItem.GetCurrentPosition();
 		this.operationInfo.Percent = this.commandItem.GetPercent();
-		this.operationInfo.Status = backupAction == null ? BackupStatus.Stop : backupAction.Status;
+		this.operationInfo.Status = backupAction == null ? OperationStatus.Idle : backupAction.Status;
 	}
 
 	public void StartTimeout()

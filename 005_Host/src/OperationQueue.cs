@@ -119,7 +119,12 @@ internal partial class OperationQueue
 		if (!(sender is CommandQueueItemFramework commandItem))
 			return;
 
-		this.RemoveQueueItem(commandItem.ToList());
+		lock (this.syncOperations)
+		{
+			foreach (ICommandQueueItem item in commandItem.ToList())
+				if (this.operations.Contains(item))
+					this.operations[item].UpdateInfo();
+		}
 	}
 
 

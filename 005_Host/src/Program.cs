@@ -7,10 +7,12 @@ using System.Text;
 using System.Threading;
 using TorbeRo.Base;
 using TorbeRo.CbfsInterface;
+using TorbeRo.Client;
 using TorbeRo.Client.Options;
 using TorbeRo.Drive.DatabaseCache;
 using TorbeRo.Drive.Host.Properties;
 using TorbeRo.Drive.Options;
+using Cbfs = TorbeRo.CbfsInterface.Cbfs;
 
 internal class Launcher
 {
@@ -18,7 +20,7 @@ internal class Launcher
     private const int ExitCodeSuccess = 0;
 
     static readonly int eventLogId = 59077;
-    static readonly string sourceName = FeatureFlags.ApplicationSystemName;
+    static readonly string sourceName = AppContext.ApplicationSystemName;
     static readonly bool enableUnhandledEvevntLogging = false;
 
     public static bool IsLocalSystem = true;
@@ -35,36 +37,36 @@ internal class Launcher
     static int Main(string[] args)
     {
         AppDomain.CurrentDomain.UnhandledException += MyHandler;
-        Telemetry.SendRequest(Resources.ProductNameForAWS_tracking);
-        Telemetry.SendProductVersion(Assembly.GetExecutingAssembly().GetName().Version);
+        ProductTracker.SendRequest(Resources.ProductNameForAWS_tracking);
+        ProductTracker.SendProductVersion(Assembly.GetExecutingAssembly().GetName().Version);
 
-        Analytics.SendRequest(Resources.ProductNameForAWS_tracking);
-        Analytics.SendProductVersion(Assembly.GetExecutingAssembly().GetName().Version);
-        string commonAppDataPath = FeatureFlags.CommonDataFolder;
+        AnalyticsTracker.SendRequest(Resources.ProductNameForAWS_tracking);
+        AnalyticsTracker.SendProductVersion(Assembly.GetExecutingAssembly().GetName().Version);
+        string commonAppDataPath = AppContext.CommonDataFolder;
 
         SecurityIdentifier systemSid = new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null);
-        SecurityIdentifier currentSid = WindowsIdentity.GetCurrent().User;
+        string currentSid = CurrentUser.Sid;
 
-        if (currentSid == systemSid)
+        if (currentSid == systemSid.Value)
         {
-            commonAppDataPath = FeatureFlags.CommonSettingsFolder;
+            commonAppDataPath = AppContext.CommonSettingsFolder;
 
             if (Directory.Exists(commonAppDataPath))
             {
-                Directory.SetAccessControl(commonAppDataPath, SecurityDescriptors.GetDirectorySecurity());
+                Directory.SetAccessControl(commonAppDataPath, DirectoryAccess.GetDefaultDirectorySecurity());
             }
             else
             {
-                Directory.CreateDirectory(commonAppDataPath, SecurityDescriptors.GetDirectorySecurity());
+                Directory.CreateDirectory(commonAppDataPath, DirectoryAccess.GetDefaultDirectorySecurity());
             }
         }
 
-        string logFileName = Path.Combine(commonAppDataPath, Messages.LogFileNameTemplate + FeatureFlags.DateSuffix);
+        string logFileName = Path.Combine(commonAppDataPath, Messages.LogFileNameTemplate + AppContext.DateSuffix);
 
         // Default log settings.
-        CloudBerryLogger.InMemoryEventListSize = 200;
-        CloudBerryLogger.LogFileName = logFileName;
-        CloudBerryLogger.LoggingLevel = LoggingLevel.Warning;
+        TordaFenLogger.InMemoryEventListSize = 200;
+        TordaFenLogger.LogFileName = logFileName;
+        TordaFenLogger.LoggingLevel = LoggingLevel.Warning;
 
         //
         // Parse command line.
@@ -113,12 +115,12 @@ internal class Launcher
         if (singleUserMode.Exists)
         {
             IsLocalSystem = true;
-            commonAppDataPath = FeatureFlags.CommonDataFolder;
+            commonAppDataPath = AppContext.CommonDataFolder;
         }
         else if (multiUserMode.Exists)
         {
             IsLocalSystem = false;
-            commonAppDataPath = FeatureFlags.CommonSettingsFolder;
+            commonAppDataPath = AppContext.CommonSettingsFolder;
         }
         else
         {
@@ -131,33 +133,33 @@ internal class Launcher
         {
             if (Directory.Exists(commonAppDataPath))
             {
-                Directory.SetAccessControl(commonAppDataPath, SecurityDescriptors.GetDirectorySecurity());
+                Directory.SetAccessControl(commonAppDataPath, DirectoryAccess.GetDefaultDirectorySecurity());
             }
             else
             {
-                Directory.CreateDirectory(commonAppDataPath, SecurityDescriptors.GetDirectorySecurity());
+                Directory.CreateDirectory(commonAppDataPath, DirectoryAccess.GetDefaultDirectorySecurity());
             }
         }
 
-        logFileName = Path.Combine(commonAppDataPath, Messages.LogFileNameTemplate + FeatureFlags.DateSuffix);
+        logFileName = Path.Combine(commonAppDataPath, Messages.LogFileNameTemplate + AppContext.DateSuffix);
 
-        CloudBerryLogger.LogFileName = logFileName;
+        TordaFenLogger.LogFileName = logFileName;
 
         AppLog.WriteInfo((object)Messages.HostStarting);
-        AppLog.WriteInfo(Messages.ApplicationVersionInfo, FeatureFlags.ApplicationSystemName,
+        AppLog.WriteInfo(Messages.ApplicationVersionInfo, AppContext.ApplicationSystemName,
                          FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion);
         DatabaseCacheSetting.dbFolderName = Path.Combine(commonAppDataPath, Messages.DbSettingFileName);
 
         try
         {
-            string mutexName = FeatureFlags.IsCustomBuild ? FeatureFlags.BuildName + '_' : string.Empty;
+            string mutexName = AppContext.IsCustomBuild ? AppContext.BuildName + '_' : string.Empty;
             if (IsLocalSystem)
             {
-                mutexName = mutexName + FeatureFlags.MachineName + Messages.MutexUserSeparator + WindowsIdentity.GetCurrent().User;
+                mutexName = mutexName + AppContext.MachineName + Messages.MutexUserSeparator + CurrentUser.Sid;
             }
             else
             {
-                mutexName = mutexName + FeatureFlags.MachineName + Messages.MutexCommonSuffix;
+                mutexName = mutexName + AppContext.MachineName + Messages.MutexCommonSuffix;
             }
 
             bool alreadyRunning;
@@ -181,7 +183,7 @@ internal class Launcher
 
                 // Check CBFS Connect driver version and install the driver if needed.
                 Version driverVersion;
-                Cbfs.DriverStatus driverStatus = DriverInstaller.EnableUserModeDriver(FeatureFlags.InstallationFolder, out driverVersion);
+                Cbfs.DriverStatus driverStatus = DriverInstaller.EnableUserModeDriver(AppContext.InstallationFolder, out driverVersion);
 
                 switch (driverStatus)
                 {
@@ -203,7 +205,7 @@ internal class Launcher
                 }
 
                 // Create and start remote object.
-                Driver.Initialize(FeatureFlags.InstallationFolder);
+                Driver.Initialize(AppContext.InstallationFolder);
 
                 RemoteSessionHost driveHost;
                 if (IsLocalSystem)
@@ -217,7 +219,7 @@ internal class Launcher
 
                 string message;
                 bool showWarning;
-                if (!FeatureFlags.IsCustomBuild && !LicenseManager<Product>.CheckLicense(out message, out showWarning))
+                if (!AppContext.IsCustomBuild && !LicenseManager<LicenseService>.CheckLicense(out message, out showWarning))
                 {
                     AppLog.WriteError(Messages.LicenseCheckFailed, message);
                     if (showWarning)

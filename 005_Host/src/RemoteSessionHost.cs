@@ -6,6 +6,7 @@ using TorbeRo.Drive.Host;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using TorbeRo.Base;
+using TorbeRo.Client;
 using TorbeRo.Base.Encryption;
 using TorbeRo.Base.Options;
 using TorbeRo.Base.Options.Certificates;
@@ -89,8 +90,8 @@ internal class RemoteSessionHost
 			serviceName = GetProductFolderName();
 
 			// Initialize configuration
-			var productConfig = ProductConfig.Load(FeatureFlags.ProductConfigPath());
-			string accountsPath = PathBuilder.Build(FeatureFlags.CommonDataFolder(), FeatureFlags.AccountsFileName());
+			var productConfig = ProductConfig.Load(AppContext.ProductConfigPath);
+			string accountsPath = PathBuilder.Combine(AppContext.CommonDataFolder, AppContext.AccountsFileName());
 
 			// First run picks PerMachine only if a shared accounts file already holds at least one
 			// account, otherwise PerUserOnly, and saves the choice so this branch runs once.
@@ -111,7 +112,7 @@ internal class RemoteSessionHost
 
 				AppLog.WriteInfo(Messages.HostInitializeDefaultSettingsResultMessage, productConfig.CommonMode);
 
-				ProductConfig.Save(productConfig, FeatureFlags.ProductConfigPath());
+				ProductConfig.Save(productConfig, AppContext.ProductConfigPath);
 			}
 			else if (productConfig.CommonMode == ProductCommonMode.PerMachine)
 			{
@@ -123,14 +124,14 @@ internal class RemoteSessionHost
 				}
 
 
-				string mountedDrivePathForUser = PathBuilder.Build(FeatureFlags.CommonDataFolder(), FeatureFlags.MappedDrivesFileName());
+				string mountedDrivePathForUser = PathBuilder.Combine(AppContext.CommonDataFolder, AppContext.MappedDrivesFileName);
 				if (!File.Exists(mountedDrivePathForUser))
 					MappedDrives.Save(new MappedDrives(), mountedDrivePathForUser);
 
 
 			}
 
-			configPaths.Add(FeatureFlags.CommonDataFolder());
+			configPaths.Add(AppContext.CommonDataFolder);
 
 
 			using (RegistryKey productKey = Registry.LocalMachine.OpenSubKey(Messages.LoggedInUsersSubKey))
@@ -162,8 +163,8 @@ internal class RemoteSessionHost
 								// Builds user folder \ product folder \ config folder \ user
 								// folder; users without the registry value are logged and skipped.
 								string userFolderPath = Path.Combine(regValue, serviceName);
-								userFolderPath = Path.Combine(userFolderPath, FeatureFlags.ConfigFolderName());
-								userFolderPath = Path.Combine(userFolderPath, FeatureFlags.UserFolderName());
+								userFolderPath = Path.Combine(userFolderPath, AppContext.ConfigFolderName());
+								userFolderPath = Path.Combine(userFolderPath, AppContext.UserFolderName());
 
 								configPaths.Add(userFolderPath);
 							}
@@ -182,19 +183,19 @@ internal class RemoteSessionHost
 		}
 		else if (this.workingMode == StateFlag.Inactive)
 		{
-			string userPath = Path.Combine(FeatureFlags.UserDataFolder());
+			string userPath = Path.Combine(AppContext.UserDataFolder());
 			configPaths.Add(userPath);
 			
 			// A per-user client forces both the product config and the login mode to PerUserOnly,
 			// saving the config only when it changes.
-			if(FeatureFlags.CurrentProductConfig().CommonMode != ProductCommonMode.PerUserOnly)
+			if(AppContext.CurrentProductConfig.CommonMode != ProductCommonMode.PerUserOnly)
 			{
-				FeatureFlags.CurrentProductConfig().CommonMode = ProductCommonMode.PerUserOnly;
-				ProductConfig.Save(FeatureFlags.CurrentProductConfig(), (FeatureFlags.ProductConfigPath()));
+				AppContext.CurrentProductConfig.CommonMode = ProductCommonMode.PerUserOnly;
+				ProductConfig.Save(AppContext.CurrentProductConfig, (AppContext.ProductConfigPath));
 			}
 
-			if(FeatureFlags.GetLoginMode() != ProductCommonMode.PerUserOnly)
-				FeatureFlags.SetLoginMode(ProductCommonMode.PerUserOnly);
+			if(AppContext.GetLoginMode() != ProductCommonMode.PerUserOnly)
+				AppContext.SetLoginMode(ProductCommonMode.PerUserOnly);
 			
 		}
 		else
@@ -205,7 +206,7 @@ internal class RemoteSessionHost
 
 		foreach (string configPath in configPaths)
 		{
-			if (!DirectoryHelper.Exists(configPath))
+			if (!Directory.Exists(configPath))
 			{
 				AppLog.WriteInfo(Messages.HostUserFolderDoesNotExistMessage, configPath);
 				continue;
@@ -230,7 +231,7 @@ internal class RemoteSessionHost
 					AppLog.WriteError((object)string.Format(Messages.HostSkipSomeSettingsMessage, apInfo.GetAccounts().Version), e);
 				}
 
-				if (apInfo.IsIncomplete())
+				if (apInfo.IsIncomplete)
 				{
 					// skip empty account
 					continue;
@@ -238,7 +239,7 @@ internal class RemoteSessionHost
 
 				// In MBS mode an account without MBS settings cannot resolve destinations, so it
 				// is left out.
-				if (FeatureFlags.IsMbsMode() && apInfo.GetAccounts().MbsSettings == null)
+				if (AppContext.IsMbsMode() && apInfo.GetAccounts().MbsSettings == null)
                 {
 					AppLog.WriteError((object)string.Format(Messages.HostVBSettingsDoesNotExist, configPath));
 					continue;
@@ -270,11 +271,11 @@ internal class RemoteSessionHost
 		bool queueFixed = false;
 		bool loggingFixed = false;
 		string certIgnoreListPath;
-		if (FeatureFlags.GatewaySettings().ActiveDirectoryGateway)
+		if (AppContext.GatewaySettings().ActiveDirectoryGateway)
 		{
 			// With the AD gateway on and no endpoint configured, the endpoint is read once;
 			// failure or null aborts startup.
-			if (string.IsNullOrEmpty(FeatureFlags.GatewaySettings().ActiveDirectoryGatewayEndpoint))
+			if (string.IsNullOrEmpty(AppContext.GatewaySettings().ActiveDirectoryGatewayEndpoint))
 			{
 				try
 				{
@@ -290,17 +291,17 @@ internal class RemoteSessionHost
 				if (certIgnoreListPath == null)
 					throw new ApplicationException(Messages.HostEndpointRegistryErrorMessage);
 
-				FeatureFlags.GatewaySettings().ActiveDirectoryGatewayEndpoint = certIgnoreListPath;
+				AppContext.GatewaySettings().ActiveDirectoryGatewayEndpoint = certIgnoreListPath;
 			}
 
 
-			AppLog.WriteInfo(Messages.EndpointAdGatewayEndpointMessage, FeatureFlags.GatewaySettings().ActiveDirectoryGatewayEndpoint);
+			AppLog.WriteInfo(Messages.EndpointAdGatewayEndpointMessage, AppContext.GatewaySettings().ActiveDirectoryGatewayEndpoint);
 		}
 
 		foreach (SettingsLoader accountInfo in this.accountsToMount)
 		{
 
-			if (FeatureFlags.IsMbsMode())
+			if (AppContext.IsMbsMode())
 			{
 				try
 				{
@@ -331,7 +332,7 @@ internal class RemoteSessionHost
 			}
 
 
-			if (accountInfo.IsIncomplete())
+			if (accountInfo.IsIncomplete)
 			{
 				AppLog.WriteInfo(Messages.HostMountingDisableMessage, accountInfo.SettingsFolder);
 			}
@@ -349,9 +350,9 @@ internal class RemoteSessionHost
 				{
 					MemoryManagerSettings ms = null;
 					
-					if (FeatureFlags.CurrentProductConfig().CommonMode == ProductCommonMode.PerMachine)
+					if (AppContext.CurrentProductConfig.CommonMode == ProductCommonMode.PerMachine)
 					{
-						if(accountInfo.IsInCommonFolder() && accountInfo.GetMappedDrives().MemoryManager != null)
+						if(accountInfo.IsInCommonFolder && accountInfo.GetMappedDrives().MemoryManager != null)
 							ms = accountInfo.GetMappedDrives().MemoryManager;
 					}
 					else
@@ -371,9 +372,9 @@ internal class RemoteSessionHost
 				//set queue settings
 				if (!queueFixed)
 				{
-					if (FeatureFlags.CurrentProductConfig().CommonMode == ProductCommonMode.PerMachine)
+					if (AppContext.CurrentProductConfig.CommonMode == ProductCommonMode.PerMachine)
 					{
-						if (accountInfo.IsInCommonFolder() && !accountInfo.GetMappedDrives().QueueSettings.IsDefault())
+						if (accountInfo.IsInCommonFolder && !accountInfo.GetMappedDrives().QueueSettings.IsDefault())
 						{
 							CloudClient.Instance.Settings.AdvancedOptions.ThreadCount = accountInfo.GetMappedDrives().QueueSettings.ThreadCount;
 						}
@@ -404,11 +405,11 @@ internal class RemoteSessionHost
 
 				// Under the AD gateway the Active host mounts nothing itself; only the per-user
 				// side mounts the AD account's drives.
-				if (!FeatureFlags.GatewaySettings().ActiveDirectoryGateway || this.Mode != StateFlag.Active)
+				if (!AppContext.GatewaySettings().ActiveDirectoryGateway || this.Mode != StateFlag.Active)
 				{
-					if (FeatureFlags.CurrentProductConfig().CommonMode == ProductCommonMode.PerMachine)
+					if (AppContext.CurrentProductConfig.CommonMode == ProductCommonMode.PerMachine)
 					{
-						if (accountInfo.IsInCommonFolder() && accountInfo.GetMappedDrives().Logging != null)
+						if (accountInfo.IsInCommonFolder && accountInfo.GetMappedDrives().Logging != null)
 							this.UpdateLogger(accountInfo.GetMappedDrives().Logging, accountInfo.SettingsFolder);
 					}
 					else
@@ -423,7 +424,7 @@ internal class RemoteSessionHost
 						try
 						{
 							var pathLocal =
-								PathBuilder.Build(accountInfo.SettingsFolder, FeatureFlags.SslIgnoreHostsFileName());
+								PathBuilder.Combine(accountInfo.SettingsFolder, AppContext.SslIgnoreHostsFileName());
 
 							if (File.Exists(pathLocal))
 							{
@@ -443,7 +444,7 @@ internal class RemoteSessionHost
 						}
 					}
 
-					bool adGateway = FeatureFlags.GatewaySettings().ActiveDirectoryGateway;
+					bool adGateway = AppContext.GatewaySettings().ActiveDirectoryGateway;
 					if (this.workingMode == StateFlag.Active && adGateway)
 					{
 						AppLog.WriteDebug(Messages.HostActiveDirectoryConfigMessage, accountInfo.SettingsFolder);
@@ -471,7 +472,7 @@ internal class RemoteSessionHost
 								continue;
 							}
 
-							if (FeatureFlags.IsMbsMode())
+							if (AppContext.IsMbsMode())
 							{
 								List<BackupDestination> destinations = accountInfo.GetAccounts().MbsSettings.GetDestinations();
 								// The drive's AccountID is parsed as a Guid; drives whose
@@ -506,9 +507,9 @@ internal class RemoteSessionHost
 									continue;
 								}
 
-								info.IsCommonDrive = accountInfo.IsInCommonFolder();
+								info.IsCommonDrive = accountInfo.IsInCommonFolder;
 
-								if (accountInfo.IsInCommonFolder() && (FeatureFlags.CurrentProductConfig().CommonMode == ProductCommonMode.PerMachine))
+								if (accountInfo.IsInCommonFolder && (AppContext.CurrentProductConfig.CommonMode == ProductCommonMode.PerMachine))
 								{
 									this.UpdateLogger(accountInfo.GetMappedDrives().Logging, accountInfo.SettingsFolder);
 								}
@@ -524,7 +525,7 @@ internal class RemoteSessionHost
 
 							if (info.MountAtStartup)
 							{
-								if (FeatureFlags.IsMbsMode())
+								if (AppContext.IsMbsMode())
 								{
 									// In MBS mode the path is filled only for mounting and cleared
 									// in the finally below, so it is never kept in the settings.
@@ -542,7 +543,7 @@ internal class RemoteSessionHost
 								AppLog.WriteInfo(Messages.HostMappedDriveSkipMessage, info.DriveLetter, info.ID);
 							}
 
-							if (FeatureFlags.IsMbsMode())
+							if (AppContext.IsMbsMode())
 								accountInfo.GetAccounts().MbsSettings.RefreshDestinations();
 						}
 
@@ -553,7 +554,7 @@ internal class RemoteSessionHost
 							try
 							{
 
-								MountOptions2 mountOptions = new MountOptions2(accountInfo.GetMappedDrives(), drive);
+								DriveSettings mountOptions = new DriveSettings(accountInfo.GetMappedDrives(), drive);
 								UpdateLogger(accountInfo.GetMappedDrives().Logging, accountInfo.SettingsFolder);
 
 								AppLog.WriteInfo(
@@ -562,7 +563,7 @@ internal class RemoteSessionHost
 
 								// settingMode is the first accepted LogSettings and is cast to the
 								// listener type.
-								this.driveManager.Mount(drive, accountInfo.GetAccounts(), (IDriveListener)this.settingMode, (IMountCallback)mountOptions);
+								this.driveManager.Mount(drive, accountInfo.GetAccounts(), (ConfigurationSettings)this.settingMode, (CacheSettings)mountOptions);
 							}
 							catch (Exception ex)
 							{
@@ -570,7 +571,7 @@ internal class RemoteSessionHost
 							}
 							finally
 							{
-								if (FeatureFlags.IsMbsMode())
+								if (AppContext.IsMbsMode())
 									drive.Path = string.Empty;
 							}
 						}
@@ -607,7 +608,7 @@ internal class RemoteSessionHost
 
 		foreach (SettingsLoader accountInfo in this.accountsToMount)
 		{
-			if (accountInfo.IsIncomplete())
+			if (accountInfo.IsIncomplete)
 			{
 				AppLog.WriteInfo(Messages.HostMountingDisableMessage, accountInfo.SettingsFolder);
 			}
@@ -638,18 +639,18 @@ internal class RemoteSessionHost
 
 		Bandwidth bandwidth = null;
 
-		if (FeatureFlags.GatewaySettings().ActiveDirectoryGateway)
+		if (AppContext.GatewaySettings().ActiveDirectoryGateway)
 		{
 			bandwidth = apInfo.GetMappedDrives().Bandwidth;
 		}
 		else
 		{
 
-			if (FeatureFlags.CurrentProductConfig().CommonMode == ProductCommonMode.PerMachine)
+			if (AppContext.CurrentProductConfig.CommonMode == ProductCommonMode.PerMachine)
 			{
 				// In PerMachine mode only the common folder's bandwidth applies unless the AD
 				// gateway is on.
-				bandwidth = apInfo.IsInCommonFolder() ? apInfo.GetMappedDrives().Bandwidth : null;
+				bandwidth = apInfo.IsInCommonFolder ? apInfo.GetMappedDrives().Bandwidth : null;
 			}
 			else
 			{

@@ -19,7 +19,7 @@ class MbsSessionRegistry
 		get { return m_instance ?? ( m_instance = new MbsSessionRegistry() ); }
 	}
 
-    public void Register(string settingsId, MountedDrive drive, TorbeRo.Drive.Options.Accounts accounts, TorbeRo.Drive.WebService.MBS.BackupDestination destination)
+    public void Register(string settingsId, DriveFile drive, TorbeRo.Drive.Options.Accounts accounts, TorbeRo.Drive.WebService.MBS.BackupDestination destination)
     {
         MbsKeepAliveSession listener = new MbsKeepAliveSession(drive, accounts, destination);
         listener.AddEndedHandler(OnListenerStopped);
@@ -94,7 +94,7 @@ class MbsKeepAliveSession
 		Ended -= handler;
 	}
 
-	public MountedDrive Session
+	public DriveFile Session
 	{
 		get;
 		private set;
@@ -112,7 +112,7 @@ class MbsKeepAliveSession
 		private set;
 	}
 
-	public MbsKeepAliveSession(MountedDrive drive, TorbeRo.Drive.Options.Accounts accounts, TorbeRo.Drive.WebService.MBS.BackupDestination destination)
+	public MbsKeepAliveSession(DriveFile drive, TorbeRo.Drive.Options.Accounts accounts, TorbeRo.Drive.WebService.MBS.BackupDestination destination)
     {
         Session = drive;
 		Session.Stopped += OnDriveStopped;
@@ -128,7 +128,7 @@ class MbsKeepAliveSession
 
     void Close_Timer(object sender, ElapsedEventArgs e)
     {
-        OnStopped(Session.TotalOperations);
+        OnStopped(Session.GetSize());
     }
 
 	/// <summary>

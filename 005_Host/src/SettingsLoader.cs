@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using TorbeRo.Drive.Options;
 
-class SettingsLoader
+partial class SettingsLoader
 {
     private MappedDrives mappedDrivesInfo;
     private Accounts accounts;
@@ -22,11 +22,11 @@ class SettingsLoader
     public static SettingsLoader Load(string folderName)
     {
         SettingsLoader settings = new SettingsLoader();
-        settings.appConfigFile = Path.Combine(folderName, FeatureFlags.AccountsSettingsFileName);
-        settings.mappedDrivesFile = Path.Combine(folderName, FeatureFlags.MappedDrivesFileName);
+        settings.appConfigFile = Path.Combine(folderName, AppContext.AccountsSettingsFileName);
+        settings.mappedDrivesFile = Path.Combine(folderName, AppContext.MappedDrivesFileName);
         settings.SettingsFolder = folderName;
 
-        if (!FeatureFlags.CommonOptions.ActiveDirectoryGateway && !settings.IsInCommonFolder)
+        if (!AppContext.CommonOptions.ActiveDirectoryGateway && !settings.IsInCommonFolder)
         {
             settings.userSettings = UserSetting.Load(Path.Combine(folderName, UserSetting.UserSettingsFileName));
         }
@@ -39,7 +39,7 @@ class SettingsLoader
                 AppLog.WriteInfo(Messages.CreateSettingInfo, settings.mappedDrivesFile);
 
                 settings.accounts = Accounts.Load(settings.appConfigFile);
-                if (FeatureFlags.BackupSettings.CommonMode != ProductCommonMode.CommonAppMode ||
+                if (AppContext.BackupSettings.CommonMode != ProductCommonMode.CommonAppMode ||
                     settings.IsInCommonFolder)
                 {
                     settings.accounts.ProxySettings.Apply();
@@ -48,7 +48,7 @@ class SettingsLoader
                 settings.mappedDrivesInfo = MappedDrives.Load(settings.mappedDrivesFile);
             }
         }
-        settings.Rules = UploadRules.Load(Path.Combine(settings.Connector == ProductCommonMode.CommonAppMode ? FeatureFlags.CommonSettingsFolder : folderName, FeatureFlags.UploadRulesFileName));
+        settings.Rules = UploadRules.Load(Path.Combine(settings.Connector == ProductCommonMode.CommonAppMode ? AppContext.CommonSettingsFolder : folderName, AppContext.UploadRulesFileName));
         
         return settings;
     }

@@ -7,11 +7,31 @@ namespace TorbeRo.Base
     {
         public static string ProductName { get; set; }
         public static Version Version { get; set; }
+
+        public static void SendRequest(string productName)
+        {
+            ProductName = productName;
+        }
+
+        public static void SendProductVersion(Version version)
+        {
+            Version = version;
+        }
     }
 
     public static class AnalyticsTracker
     {
         public static string ProductName { get; set; }
         public static Version Version { get; set; }
+
+        public static void SendRequest(string productName)
+        {
+            ProductName = productName;
+        }
+
+        public static void SendProductVersion(Version version)
+        {
+            Version = version;
+        }
     }
 }

@@ -461,7 +461,13 @@ namespace TorbeRo.Drive.Remote
         Upload,
         Download,
         Delete,
-        Move
+        Move,
+        RestoreDir,
+        RestoreFile,
+        RestoreVersionInfo,
+        BackupNow,
+        Cleanup,
+        Verification
     }
 }
 

@@ -30,7 +30,16 @@ namespace TorbeRo.Drive.Options
 	[Serializable]
 	public class MemoryManagerSettings
 	{
-		public Int64 MaxMemorySize { get; set; }
+		public Int64 MemoryManagerMaxMemoryUsage { get; set; }
+
+		public Int64 MemoryManagerMaxDiskUsage { get; set; }
+
+		public String MemoryManagerTemporaryFolder { get; set; }
+
+		public Boolean IsDefault()
+		{
+			return MemoryManagerMaxMemoryUsage == 0 && MemoryManagerMaxDiskUsage == 0 && String.IsNullOrEmpty(MemoryManagerTemporaryFolder);
+		}
 	}
 
 	/// <summary>

@@ -10,6 +10,7 @@ using System.Security.Principal;
 using TorbeRo.Base;
 using System.Collections;
 using TorbeRo.Client.Options;
+using Cbfs = TorbeRo.CbfsInterface.Cbfs;
 
 namespace TorbeRo.Drive.Host
 {
@@ -28,18 +29,18 @@ namespace TorbeRo.Drive.Host
         {
             get
             {
-                return LicenseManager<Product>.IsTrialOrLicenced;
+                return LicenseManager<LicenseService>.IsTrialOrLicenced;
             }
         }
 
         /// <summary>
         /// Gets the trial information of the license.
         /// </summary>
-        public TrialInfo TrialStatus
+        public HostedPlanTrialStatus TrialStatus
         {
             get
             {
-                return ((LicenseService)LicenseManager<Product>.License).GetTrialInfo();
+                return ((LicenseService)LicenseManager<LicenseService>.License).GetTrialInfo();
             }
         }
 
@@ -73,7 +74,7 @@ namespace TorbeRo.Drive.Host
         /// </summary>
         public List<OperationInfo> GetOperationsList()
         {
-            return OperationQueue.Instance.GetOperations();
+            return OperationQueue.Instance.GetOperations;
         }
 
         event MessageArrivedEvent m_MessageArrived;
@@ -222,12 +223,12 @@ namespace TorbeRo.Drive.Host
         /// </summary>
         public void MountDrive(string settingsFolder, string driveSettingsID)
         {
-            string mappedDrivesSettingsFile = PathBuilder.GetCommonSettings(settingsFolder, FeatureFlags.MappedDrivesFileName);
+            string mappedDrivesSettingsFile = PathBuilder.Combine(settingsFolder, AppContext.MappedDrivesFileName);
             MappedDrives mappedDrives = MappedDrives.Load(mappedDrivesSettingsFile);            
-            MappedDrives mappedDrivesToWork = (FeatureFlags.BackupSettings.CommonMode == ProductCommonMode.CommonAppMode && FeatureFlags.CommonMappedDrives != null) ? FeatureFlags.CommonMappedDrives : mappedDrives;
+            MappedDrives mappedDrivesToWork = (AppContext.BackupSettings.CommonMode == ProductCommonMode.CommonAppMode && AppContext.CommonMappedDrives != null) ? AppContext.CommonMappedDrives : mappedDrives;
 
             if (mappedDrivesToWork.Logging != null)
-                CloudBerryLogger.LoggingLevel = mappedDrivesToWork.Logging.Level;
+                TordaFenLogger.LoggingLevel = mappedDrivesToWork.Logging.Level;
             MappedDriveSettings p = null;
             foreach (MappedDriveSettings t in mappedDrives.MappedDriveCollection)
             {
@@ -244,10 +245,10 @@ namespace TorbeRo.Drive.Host
                 return;
             }
 
-            string accountsSettingsFile = PathBuilder.GetCommonSettings(settingsFolder, FeatureFlags.AccountsSettingsFileName);
+            string accountsSettingsFile = PathBuilder.Combine(settingsFolder, AppContext.AccountsSettingsFileName);
             Accounts accounts = Accounts.Load(accountsSettingsFile);
-            MountOptions2 mountOptions = new MountOptions2(mappedDrives, p);
-            LogSettings logSettings = (FeatureFlags.BackupSettings.CommonMode == ProductCommonMode.CommonAppMode && FeatureFlags.CommonMappedDrives != null) ? FeatureFlags.CommonMappedDrives.Logging : mappedDrives.Logging;
+            DriveSettings mountOptions = new DriveSettings(mappedDrives, p);
+            LogSettings logSettings = (AppContext.BackupSettings.CommonMode == ProductCommonMode.CommonAppMode && AppContext.CommonMappedDrives != null) ? AppContext.CommonMappedDrives.Logging : mappedDrives.Logging;
             m_DriveMounter.Mount(p, accounts, logSettings, mountOptions);
         }
 
@@ -270,7 +271,7 @@ namespace TorbeRo.Drive.Host
                 //RegisterIpcChannel uses IPC
                 string uri;
 
-                if (FeatureFlags.CommonOptions.ChannelType == "tcp")
+                if (AppContext.CommonOptions.ChannelType == "tcp")
                 {
                     uri = server.RegisterTcpChannel();
                 }
@@ -296,10 +297,10 @@ namespace TorbeRo.Drive.Host
 
         string RegisterIpcChannel()
         {
-            string channelName = FeatureFlags.ServerPortName;
+            string channelName = AppContext.ServerPortName;
             if (m_isSinlgeUserMode)
             {
-                channelName = channelName + "_" + WindowsIdentity.GetCurrent().User.ToString();
+                channelName = channelName + "_" + CurrentUser.Sid;
             }
 
             //Uses IPC
@@ -328,10 +329,10 @@ namespace TorbeRo.Drive.Host
 
         string RegisterTcpChannel()
         {
-            string channelName = FeatureFlags.ServerPortName;
+            string channelName = AppContext.ServerPortName;
             if (m_isSinlgeUserMode)
             {
-                channelName = channelName + "_" + WindowsIdentity.GetCurrent().User.ToString();
+                channelName = channelName + "_" + CurrentUser.Sid;
             }
             //Uses TCP, port is chosen automatically
             IDictionary properties = new Hashtable();
@@ -349,10 +350,11 @@ namespace TorbeRo.Drive.Host
             // retrieve the auto generated channel
             var data = serverchannel.ChannelData as System.Runtime.Remoting.Channels.ChannelDataStore;
             // write the port used
-            FeatureFlags.CommonOptions.Port = new Uri(data.ChannelUris[0]).Port;
-            AppLog.WriteWarn("TcpChannel port={0}", FeatureFlags.CommonOptions.Port);
+            AppContext.CommonOptions.Port = new Uri(data.ChannelUris[0]).Port;
+            AppContext.SaveOptions();
+            AppLog.WriteWarn("TcpChannel port={0}", AppContext.CommonOptions.Port);
 
-            return FeatureFlags.ServerPortName;
+            return AppContext.ServerPortName;
         }
 
         void SafeInvokeMessageArrived(TorbeRo.Drive.Remote.AlarmMessage alarmMessage)
@@ -444,6 +446,8 @@ namespace TorbeRo.Drive.Host
                 mappedDrives.MappedDriveCollection.Remove(rem);
                 this.Alarm(new AlarmMessage(String.Format("Remove drive '{0}'", drvLetter), AlarmMessageType.Information));
             }
+            if (saveToRemove.Count > 0)
+                MappedDrives.Save(mappedDrives, AppContext.MappedDrivesFilePath);
         }
     }
 }
