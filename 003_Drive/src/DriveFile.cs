@@ -6,7 +6,7 @@ using TorbeRo.Drive.WebService.MBS;
 /// <summary>
 /// Represents a drive that user can mount.
 /// </summary>
-public class DriveFile : DriveBase
+public partial class DriveFile : DriveBase
 {
     /// <summary>
     /// Progress event
