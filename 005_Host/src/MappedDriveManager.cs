@@ -47,7 +47,7 @@ public class MappedDriveManager
         _remoteServer = remoteServer;
     }
 
-    public void Mount(MappedDriveSettings mappedDriveSettings, Accounts accounts, ConfigurationSettings remoteHost, CacheSettings reporter)
+    public void Mount(MappedDriveSettings mappedDriveSettings, Accounts accounts, LogSettings remoteHost, CacheSettings reporter)
     {
         Settings settings = null;
         BackupDestination backupDestination = null;

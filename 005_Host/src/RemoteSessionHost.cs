@@ -563,7 +563,7 @@ internal class RemoteSessionHost
 
 								// settingMode is the first accepted LogSettings and is cast to the
 								// listener type.
-								this.driveManager.Mount(drive, accountInfo.GetAccounts(), (ConfigurationSettings)this.settingMode, (CacheSettings)mountOptions);
+								this.driveManager.Mount(drive, accountInfo.GetAccounts(), (LogSettings)this.settingMode, (CacheSettings)mountOptions);
 							}
 							catch (Exception ex)
 							{

@@ -1,5 +1,6 @@
 using System;
 using TorbeRo.CbfsInterface.Cbfs;
+using TorbeRo.Drive.Options;
 
 /// <summary>
 /// The drive's work since it was mounted, reported when it stops.
@@ -40,9 +41,9 @@ public partial class DriveFile
     /// <summary>
     /// The logging settings of the host that mounted the drive.
     /// </summary>
-    public ConfigurationSettings RemoteHost { get; private set; }
+    public LogSettings RemoteHost { get; private set; }
 
-    public void SetRemoteHost(ConfigurationSettings remoteHost)
+    public void SetRemoteHost(LogSettings remoteHost)
     {
         this.RemoteHost = remoteHost;
     }
