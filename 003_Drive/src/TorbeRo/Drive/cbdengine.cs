@@ -482,6 +482,7 @@ namespace TorbeRo.Drive.Utils
         NewlyCreatedOrModified,
         UploadCommitted,
         UpdatedFromCloud,
+        None,
     }
 }
 
