@@ -13,6 +13,7 @@ namespace TorbeRo.Base.HttpUtil
         Keep = 1,
     }
 
+    [Serializable]
     public class HttpFileHeader
     {
         public string Name { get; set; }
@@ -37,6 +38,7 @@ namespace TorbeRo.Client.Options.UploadRules
     using TorbeRo.Base.HttpUtil;
 
     /// <summary>Which files a rule applies to: file-name masks separated by ';' (empty: all).</summary>
+    [Serializable]
     public class FileFilter
     {
         public string Masks { get; set; }
@@ -60,12 +62,14 @@ namespace TorbeRo.Client.Options.UploadRules
         }
     }
 
+    [Serializable]
     [XmlInclude(typeof(HttpHeadersRules))]
     public class UploadRule
     {
         public FileFilter FileFilter { get; set; } = new FileFilter();
     }
 
+    [Serializable]
     public class HttpHeadersRules : UploadRule
     {
         public KeepHeadersType KeepHeadersType { get; set; }
@@ -73,6 +77,7 @@ namespace TorbeRo.Client.Options.UploadRules
         public List<HttpFileHeader> Headers { get; set; } = new List<HttpFileHeader>();
     }
 
+    [Serializable]
     public class RulesCollection : List<UploadRule>
     {
     }

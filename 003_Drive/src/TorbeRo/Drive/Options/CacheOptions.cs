@@ -9,6 +9,7 @@ namespace TorbeRo.Drive.Options
     /// <summary>
     /// Caching settings
     /// </summary>
+    [Serializable]
     [Obfuscation]
     public class CacheOptions : ICacheSettings
     {
