@@ -42,17 +42,33 @@ namespace TorbeRo.Base.HttpUtil
     }
 
     /// <summary>Headers by name, ignoring case.</summary>
+    [Serializable]
     public class HttpHeaderSet : Dictionary<string, HttpFileHeader>
     {
         public HttpHeaderSet()
             : base(StringComparer.OrdinalIgnoreCase)
         {
         }
+
+        protected HttpHeaderSet(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
     }
 
     /// <summary>Headers to send with an upload, by name.</summary>
+    [Serializable]
     public class HttpHeaderCollection : HttpHeaderSet
     {
+        public HttpHeaderCollection()
+        {
+        }
+
+        protected HttpHeaderCollection(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
+        {
+        }
+
         public KeepHeadersType Policy { get; set; }
     }
 }
@@ -202,6 +218,7 @@ namespace TorbeRo.Client.Options.UploadRules
     {
     }
 
+    [Serializable]
     public class RulesCollection : List<BaseRules>
     {
     }
