@@ -81,7 +81,7 @@ public class LicenseSettings
 /// <summary>
 /// The licence as the licence server last confirmed it for this computer.
 /// </summary>
-public class LicenseInfo
+public partial class LicenseInfo
 {
 	private LicenseState m_state = LicenseState.Unlicensed;
 

@@ -10,7 +10,7 @@ using Localization;
 /// Polls the service state every five seconds and raises the stopped or started handlers only when
 /// the state changes; one shared instance comes from GetInstance.
 /// </summary>
-public class ServiceMonitor
+public partial class ServiceMonitor
 {
 	private Timer m_serviceStatusTimer;
 

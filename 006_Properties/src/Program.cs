@@ -15,7 +15,7 @@ internal static class Program
     private const int EventId = 59076;
     private const int Failure = 1;
     private const int Success = 0;
-    private static readonly string EventLogSource = AppSettings.GetProductName();
+    private static readonly string EventLogSource = AppContext.GetProductName();
 
     static bool cancelStartupWizard;
     private static bool doesEventLogExist;
@@ -26,10 +26,10 @@ internal static class Program
         // Registered before anything else so a failure during the rest of startup still reaches
         // the handler below.
         AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(ApplicationThreadExceptionHandler);
-        ProductIdentity.SetName(AppInfo.A());
-        ProductIdentity.SetVersion(Assembly.GetExecutingAssembly().GetName().Version);
-        LogHelper.SetProductName(ProductIdentity.GetName());
-        LogHelper.SetProductVersion(ProductIdentity.GetVersion());
+        ProductTracker.SetName(AppInfo.A());
+        ProductTracker.SetVersion(Assembly.GetExecutingAssembly().GetName().Version);
+        AnalyticsTracker.SetProductName(ProductTracker.GetName());
+        AnalyticsTracker.SetProductVersion(ProductTracker.GetVersion());
 
         try
         {
@@ -53,8 +53,8 @@ internal static class Program
                 doesEventLogExist = false;
             }
 
-            LoginHelper.SetParentFormIcon(AppIconSource.GetIcon());
-            LoginHelper.SetParentFormText(AppSettings.GetProductName());
+            LoginHelper.SetParentFormIcon(AppContext.GetIcon());
+            LoginHelper.SetParentFormText(AppContext.GetProductName());
             LoginHelper.ParentFormDelegate = new LoginHelper.FormDelegate(Diagnostic.ShowDiagnostic);
             BaseDialog.SetDefaultBottomPanelTabIndex(15);
 
@@ -62,23 +62,23 @@ internal static class Program
             TordaFenLogger.InMemoryEventListSize = 200;
             // The log file name and level are set before the first Log call so the startup lines
             // land in the file; the level is replaced later from the client options.
-            TordaFenLogger.LogFileName = AppIconSource.GetLogFileName();
+            TordaFenLogger.LogFileName = AppContext.GetLogFileName();
             TordaFenLogger.LoggingLevel = LoggingLevel.Normal;
 
             Log.LogInfo((object)AppInfo.B());
 
-            Log.LogInfoFormat(AppInfo.b(), AppSettings.GetProductName(), FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion);
+            Log.LogInfoFormat(AppInfo.b(), AppContext.GetProductName(), FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion);
             if (!doesEventLogExist) Log.LogWarnFormat(AppInfo.C(), new object[0]);
 
             cancelStartupWizard = false;
 
             #region AD Gateway
             // Active Directory gateway
-            if (AppSettings.GetSettings().ActiveDirectoryGateway)
+            if (AppContext.GetSettings().ActiveDirectoryGateway)
             {
                 // The endpoint is looked up only when none is configured, and the result is stored
                 // in the settings so later code reads it from there.
-                if (string.IsNullOrEmpty(AppSettings.GetSettings().ActiveDirectoryGatewayEndpoint))
+                if (string.IsNullOrEmpty(AppContext.GetSettings().ActiveDirectoryGatewayEndpoint))
                 {
                     // Load endpoint information
                     string gateway;
@@ -89,7 +89,7 @@ internal static class Program
                     catch (Exception ex)
                     {
                         Log.LogErrorFormat(AppInfo.c(), new object[0]);
-                        MessageDialogHelper.Show(string.Format(AppInfo.D(), ex.Message), AppInfo.d());
+                        MessageBoxHelper.ShowError(string.Format(AppInfo.D(), ex.Message), AppInfo.d());
                         // Startup stops here without a tray icon; the message box is the only
                         // thing the user sees.
                         return Failure;
@@ -99,36 +99,36 @@ internal static class Program
                     if (gateway == null)
                     {
                         Log.LogErrorFormat(AppInfo.E(), new object[0]);
-                        MessageDialogHelper.Show(AppInfo.e(), AppInfo.d());
+                        MessageBoxHelper.ShowError(AppInfo.e(), AppInfo.d());
                         return Failure;
                     }
 
-                    AppSettings.GetSettings().ActiveDirectoryGatewayEndpoint = gateway;
+                    AppContext.GetSettings().ActiveDirectoryGatewayEndpoint = gateway;
                 }
 
-                Log.LogInfoFormat(AppInfo.F(), AppSettings.GetSettings().ActiveDirectoryGatewayEndpoint);
+                Log.LogInfoFormat(AppInfo.F(), AppContext.GetSettings().ActiveDirectoryGatewayEndpoint);
                 // The product config is saved only when its mode differs, so the file is not
                 // rewritten on every start.
-                if (AppSettings.GetProductConfig().CommonMode != ProductCommonMode.Enterprise)
+                if (AppContext.GetProductConfig().CommonMode != ProductCommonMode.Enterprise)
                 {
-                    AppSettings.GetProductConfig().CommonMode = ProductCommonMode.Enterprise;
-                    ProductConfig.Save(AppSettings.GetProductConfig(), AppSettings.GetProductFileName());
+                    AppContext.GetProductConfig().CommonMode = ProductCommonMode.Enterprise;
+                    ProductConfig.Save(AppContext.GetProductConfig(), AppContext.GetProductFileName());
                 }
 
                 // The runtime mode is set apart from the saved config; both must say Enterprise
                 // when the gateway is on.
-                if (AppSettings.GetCommonMode() != ProductCommonMode.Enterprise)
+                if (AppContext.GetCommonMode() != ProductCommonMode.Enterprise)
                 {
-                    AppSettings.SetCommonMode(ProductCommonMode.Enterprise);
+                    AppContext.SetCommonMode(ProductCommonMode.Enterprise);
                 }
             }
             #endregion
 
             // Falls back to the individual settings when no instance settings exist, so the proxy
             // is always applied before any network call below.
-            var productConfig = AppSettings.GetInstance() ?? AppSettings.GetIndividual();
+            var productConfig = AppContext.t() ?? AppContext.w();
             productConfig.ProxySettings.Apply();
-            TordaFenLogger.LoggingLevel = AppIconSource.GetClientOptions().Logging.Level;
+            TordaFenLogger.LoggingLevel = AppContext.GetClientOptions().Logging.Level;
 
             // Client options load before the single instance check, so a second copy still reads
             // them before it exits.
@@ -137,9 +137,9 @@ internal static class Program
             // The name ends with the current user's SID, so each Windows user gets their own
             // instance while a second start by the same user is refused. The brand prefix keeps
             // differently branded builds apart.
-            var uniqueProcessIdName = (AppSettings.IsCustomBranding() ? AppSettings.GetBrandName() + '_' : string.Empty) + AppSettings.GetProductId() + AppInfo.g() + WindowsIdentity.GetCurrent().User;
+            var uniqueProcessIdName = (AppContext.IsCustomBranding() ? AppContext.GetBrandName() + '_' : string.Empty) + AppContext.GetProductId() + AppInfo.g() + CurrentUser.Sid;
             bool alreadyRunning;
-            var mutex = SingleInstanceApp.GetMutex(uniqueProcessIdName, out alreadyRunning, false);
+            var mutex = InstanceLock.Create(uniqueProcessIdName, out alreadyRunning, false);
 
             try
             {
@@ -176,11 +176,11 @@ internal static class Program
                 {
                     Action<object, AuthRequestArgs> d = delegate(object requestSender, AuthRequestArgs request)
                     {
-                        var form = new InteractiveAuthenticationForm {Icon = AppIconSource.GetIcon(), Text = AppSettings.GetProductName(), ConsoleForm = ((TrayApplicationContext)applicationContext).HiddenForm()};
+                        var form = new InteractiveAuthenticationForm {Icon = AppContext.GetIcon(), Text = AppContext.GetProductName(), ConsoleForm = ((TrayApplicationContext)applicationContext).HiddenForm};
                         request.SetAuthToken(form.GetAuthToken(request.ProviderType, request.UserName, request.WindowHandle));
                     };
-                    if (((TrayApplicationContext)applicationContext).HiddenForm().InvokeRequired)
-                        ((TrayApplicationContext)applicationContext).HiddenForm().Invoke(d, new object[] { sender, args });
+                    if (((TrayApplicationContext)applicationContext).HiddenForm.InvokeRequired)
+                        ((TrayApplicationContext)applicationContext).HiddenForm.Invoke(d, new object[] { sender, args });
                     else
                         d.Invoke(sender, args);
                 });
@@ -248,6 +248,6 @@ internal static class Program
 
     private static SslIgnoreList LoadSslIgnoreList()
     {
-        return TorbeRo.Base.Options.Certificates.SslIgnoreListInOptions.Load(AppSettings.GetSslIgnoreListPath());
+        return TorbeRo.Base.Options.Certificates.SslIgnoreListInOptions.Load(AppContext.GetSslIgnoreListPath());
     }
 }

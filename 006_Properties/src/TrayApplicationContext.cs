@@ -93,7 +93,7 @@ public class TrayApplicationContext : ApplicationContext
 		this.isInitialized = true;
 		this.hiddenForm = new Form();
 		this.hiddenForm.Visible = false;
-		this.hiddenForm.Icon = AppSettings.IsMbs ? IconProvider.GetBaseIcon() : TorbeRo.Drive.TrayApp.Properties.Resources.TordaFenDriveTray;
+		this.hiddenForm.Icon = AppContext.IsMbs ? IconProvider.GetBaseIcon() : TorbeRo.Drive.TrayApp.Properties.Resources.TordaFenDriveTray;
 		this.hiddenForm.TopMost = true;
 
 		// Reading Handle forces the hidden form's window handle to be created now; SetState
@@ -113,34 +113,34 @@ public class TrayApplicationContext : ApplicationContext
 		driveManager.DriveStatusChanged += DriveManagerDriveStatusChanged;
 		driveManager.MessageArrived += Notify;
 		driveManager.HealtchChanged += Watchdog_HealthChanged;
-		driveManager.ConnectToRemote();
-		ServiceManager.Instance.ServiceStarted += ServiceManagerServiceStarted;
-		ServiceManager.Instance.ServiceStopped += ServiceManagerServiceStopped;
+		driveManager.TryConnectToRemote();
+		ServiceMonitor.GetInstance().AddRunning(ServiceManagerServiceStarted);
+		ServiceMonitor.GetInstance().AddStopped(ServiceManagerServiceStopped);
 		ConnectionMonitor.Instance.ActivityChanged += ConnectionMonitorActivityChanged;
 
 		// Checking current state
-		var svcStatus = ServiceManager.Instance.ServiceStatus;
+		var svcStatus = ServiceMonitor.GetInstance().GetServiceStatus();
 
-		if (!AppSettings.IsMbs)
+		if (!AppContext.IsMbs)
 		{
 			CheckLicenseStateFirstTime();
 		}
 
 		CreateData();
 
-		if (AppSettings.IsMbs)
+		if (AppContext.IsMbs)
 		{
 			CheckMBS();
 		}
 
-		AppSettings.SetServicePriority();
+		AppContext.SetServicePriority();
 
 		if (svcStatus != ServiceControllerStatus.Running)
 		{
 			// While the stopped-service path runs, balloons from the error state are silenced only
 			// when the Active Directory gateway option is on; they are turned back on straight
 			// after, so this applies only to the first entry at startup.
-			this.ErrorState.SetBalloonEnabled(!AppSettings.OptionsData.ActiveDirectoryGateway);
+			this.ErrorState.SetBalloonEnabled(!AppContext.OptionsData.ActiveDirectoryGateway);
 			// Reuses the service-stopped handler to put the tray into the error state; null sender
 			// and args are fine because the handler ignores both.
 			this.ServiceManagerServiceStopped(null, null);
@@ -163,11 +163,11 @@ public class TrayApplicationContext : ApplicationContext
 
 	private void CreateData()
 	{
-		if (!System.IO.Directory.Exists(AppSettings.BinFolder))
-			System.IO.Directory.CreateDirectory(AppSettings.BinFolder);
+		if (!System.IO.Directory.Exists(AppContext.BinFolder))
+			System.IO.Directory.CreateDirectory(AppContext.BinFolder);
 
-		if (!System.IO.Directory.Exists(AppSettings.ConfigFolder))
-			System.IO.Directory.CreateDirectory(AppSettings.ConfigFolder);
+		if (!System.IO.Directory.Exists(AppContext.ConfigFolder))
+			System.IO.Directory.CreateDirectory(AppContext.ConfigFolder);
 	}
 
 	/// <summary>
@@ -177,7 +177,7 @@ public class TrayApplicationContext : ApplicationContext
 	{
 		if (this.optionsDialogInstance != null && forceDisplay == false)
 			return;
-		notifyIcon.BalloonTipTitle = AppSettings.ProductNumeLung;
+		notifyIcon.BalloonTipTitle = AppContext.ProductNumeLung;
 		notifyIcon.BalloonTipText = msg.Message;
 		notifyIcon.BalloonTipIcon = ToolTipIcon.Info;
 		// Info is the default icon; Error and Warning override it, and any other message type
@@ -196,7 +196,7 @@ public class TrayApplicationContext : ApplicationContext
 	/// </summary>
 	private void Watchdog_HealthChanged(object sender, EventArgs e)
 	{
-		if (AppSettings.IsMbs)
+		if (AppContext.IsMbs)
 		{
 			CheckMBS();
 			return;
@@ -213,7 +213,7 @@ public class TrayApplicationContext : ApplicationContext
 		{
 			// Any exception from the licence check is logged and handled as if no valid licence
 			// were found, so the banner below can still appear.
-			if (TorbeRo.Drive.Utils.MbsHelper.CheckLicense(AppSettings.GlobalOptions.MbsSettings))
+			if (TorbeRo.Drive.Utils.MbsHelper.CheckLicense(AppContext.GlobalOptions.MbsSettings))
 			{
 				// valid license present.
 				this.SetState(this.ActiveState);
@@ -226,7 +226,7 @@ public class TrayApplicationContext : ApplicationContext
 		}
 
 		// Beta builds never show the registration banner, even without a valid licence.
-		if (AppSettings.IsBetaBuild)
+		if (AppContext.IsBetaBuild)
 			return;
 
 		// must show registration wizard.
@@ -250,7 +250,7 @@ public class TrayApplicationContext : ApplicationContext
 	private void CheckLicenseStateFirstTime()
 	{
 		// With drives present and a valid licence no further checks are made.
-		if (AlarmDispatcher.Instance.HasDrives && LicenseManager<DriveLicense>.IsLicenseValid())
+		if (AlarmDispatcher.Instance.HasDrives && LicenseManager<LicenseService>.IsLicenseValid())
 		{
 			this.SetState(this.ActiveState);
 			return;
@@ -282,13 +282,13 @@ public class TrayApplicationContext : ApplicationContext
 			}
 			// A beta build with a service error still goes active, but warns that the service
 			// could not be reached.
-			if (AppSettings.IsBetaBuild)
+			if (AppContext.IsBetaBuild)
 			{
 				this.SetState(this.ActiveState);
 				TorbeRo.Drive.UI.Dialogs.ErrorForm.Show(
 					this.hiddenForm,
-					String.Format(AppInfo.NoserviceConnection, AppSettings.ProductNumeLung),
-					new Exception(string.Format(AppInfo.PotentialAVProductProblem, AppIconSource.AntiVirusName)));
+					String.Format(AppInfo.NoserviceConnection, AppContext.ProductNumeLung),
+					new Exception(string.Format(AppInfo.PotentialAVProductProblem, AppContext.AntiVirusName)));
 				return;
 			}
 			else
@@ -303,7 +303,7 @@ public class TrayApplicationContext : ApplicationContext
 		using (this.currentBanner = new UnregisteredForm())
 		{
 			currentBanner.FormClosed += this.BannerFormClosed;
-			this.WindowState.WindowShown = true;
+			this.WindowState.WindowShown = this.currentState != this.StatusState;
 			SetState(this.WindowState);
 			((UnregisteredForm)this.currentBanner).Exception = null;
 			if (exception is WebException)
@@ -385,28 +385,28 @@ public class TrayApplicationContext : ApplicationContext
 		mainMenu.Items.Add(AppInfo.OperationsMenuItem, null, this.OperationsItem);
 
 		// Multipart uploads are offered only when neither the gateway option nor MBS is on.
-		if (!AppSettings.OptionsData.ActiveDirectoryGateway && !AppSettings.IsMbs)
+		if (!AppContext.OptionsData.ActiveDirectoryGateway && !AppContext.IsMbs)
 			mainMenu.Items.Add(AppInfo.MultipartUploadsMenuItem, null, this.MultipartUploadsItem);
 
 		mainMenu.Items.Add(new ToolStripSeparator());
 
-		if (!AppSettings.IsMbs && !AppSettings.IsBetaBuild)
+		if (!AppContext.IsMbs && !AppContext.IsBetaBuild)
 			mainMenu.Items.Add(TorbeRo.Drive.TrayApp.Properties.Resources.strCheckForUpdateMenuItemText, null, this.CheckForUpdate);
 
 		mainMenu.Items.Add(TorbeRo.Drive.TrayApp.Properties.Resources.strDiagnosticMenuItemText, null, this.DiagnosticItem);
 
 		mainMenu.Items.Add(new ToolStripSeparator());
 
-		ToolStripMenuItem unmountAll = new ToolStripMenuItem(AppSettings.OptionsData.ActiveDirectoryGateway ? AppInfo.IsolateDriveMenuItem : AppInfo.UnmountAllDrivesMenuItem, null, this.StopToolStripMenuItem);
-		if (!AppSettings.OptionsData.ActiveDirectoryGateway)
+		ToolStripMenuItem unmountAll = new ToolStripMenuItem(AppContext.OptionsData.ActiveDirectoryGateway ? AppInfo.IsolateDriveMenuItem : AppInfo.UnmountAllDrivesMenuItem, null, this.StopToolStripMenuItem);
+		if (!AppContext.OptionsData.ActiveDirectoryGateway)
 			MenuItemHelper.SetBold(unmountAll);
 		mainMenu.Items.Add(unmountAll);
 
 		mainMenu.Items.Add(new ToolStripSeparator());
 
-		if (!AppSettings.IsMbs)
+		if (!AppContext.IsMbs)
 		{
-			this.activationMenuItem = new ToolStripMenuItem(TorbeRo.Drive.TrayApp.Properties.Resources.strProductActivationMenuItemText, null, this.EnterLicense);
+			this.activationMenuItem = new ToolStripMenuItem(String.Format(TorbeRo.Drive.TrayApp.Properties.Resources.strProductActivationMenuItemText, LicenseManager<LicenseService>.D()?.ToShortDateString()), null, this.EnterLicense);
 			// The activation and release items start hidden; other code must show them, since
 			// nothing here does.
 			this.activationMenuItem.Visible = false;
@@ -425,8 +425,8 @@ public class TrayApplicationContext : ApplicationContext
 
 		this.notifyIcon = new NotifyIcon();
 
-		this.notifyIcon.Icon = AppSettings.IsMbs ? IconProvider.GetCachedIcon() : TorbeRo.Drive.TrayApp.Properties.Resources.DriveTrayDisabled;
-		this.notifyIcon.Text = AppSettings.ProductNumeLung + AppInfo.TrayIconText;
+		this.notifyIcon.Icon = AppContext.IsMbs ? IconProvider.GetCachedIcon() : TorbeRo.Drive.TrayApp.Properties.Resources.DriveTrayDisabled;
+		this.notifyIcon.Text = AppContext.ProductNumeLung + AppInfo.TrayIconText;
 		this.notifyIcon.Visible = true;
 
 		this.notifyIcon.MouseClick += this.TrayAppMouseClick;
@@ -439,19 +439,19 @@ public class TrayApplicationContext : ApplicationContext
 
 		// The item text reads as a start command but calls UnmountDrives, which stops the tray
 		// state and restarts cached drives.
-		this.serviceMenuItem = new ToolStripMenuItem(AppSettings.OptionsData.ActiveDirectoryGateway ? AppInfo.StartGateway : AppInfo.StartCloudDrive, null, this.UnmountDrives);
-		if (!AppSettings.OptionsData.ActiveDirectoryGateway)
+		this.serviceMenuItem = new ToolStripMenuItem(AppContext.OptionsData.ActiveDirectoryGateway ? AppInfo.StartGateway : AppInfo.StartCloudDrive, null, this.UnmountDrives);
+		if (!AppContext.OptionsData.ActiveDirectoryGateway)
 			MenuItemHelper.SetBold(this.serviceMenuItem);
 		trayMenu.Items.Add(this.serviceMenuItem);
 		trayMenu.Items.Add(new ToolStripSeparator());
 
-		if (!AppSettings.IsMbs && !AppSettings.IsBetaBuild)
+		if (!AppContext.IsMbs && !AppContext.IsBetaBuild)
 			trayMenu.Items.Add(TorbeRo.Drive.TrayApp.Properties.Resources.strCheckForUpdateMenuItemText, null, this.CheckForUpdate);
 
 		trayMenu.Items.Add(TorbeRo.Drive.TrayApp.Properties.Resources.strDiagnosticMenuItemText, null, this.DiagnosticItem);
 		trayMenu.Items.Add(new ToolStripSeparator());
 
-		if (!AppSettings.IsMbs)
+		if (!AppContext.IsMbs)
 		{
 			trayMenu.Items.Add(TorbeRo.Drive.TrayApp.Properties.Resources.strReleaseLicenseMenuItemText, null, this.ReleaseLicense);
 			trayMenu.Items.Add(TorbeRo.Drive.TrayApp.Properties.Resources.strHelpMenuItemText, null, this.HelpLink);
@@ -495,12 +495,12 @@ public class TrayApplicationContext : ApplicationContext
 	{
 		// Only a drive listed in MappedDrives gets a balloon; an unknown ID shows nothing, and the
 		// first match ends the search.
-		foreach (MappedDriveSettings driveConfig in AppSettings.MappedDrives.MappedDriveCollection)
+		foreach (MappedDriveSettings driveConfig in AppContext.MappedDrives.MappedDriveCollection)
 		{
 			if (driveConfig.ID == driveId)
 			{
-				this.notifyIcon.BalloonTipTitle = AppSettings.ProductNumeLung;
-				this.notifyIcon.BalloonTipText = String.Format(AppInfo.DriveStatusInfo, driveConfig.DriveLetter, DriveStatusFormatter.GetDescription(status));
+				this.notifyIcon.BalloonTipTitle = AppContext.ProductNumeLung;
+				this.notifyIcon.BalloonTipText = String.Format(AppInfo.DriveStatusInfo, driveConfig.DriveLetter, StatusTexts.GetDriveStatusText(status));
 				this.notifyIcon.BalloonTipIcon = ToolTipIcon.Info;
 				this.notifyIcon.ShowBalloonTip(5000);
 				break;
@@ -570,10 +570,10 @@ public class TrayApplicationContext : ApplicationContext
 	private void mappedDrivesToolStripMenuItem_DropDownOpening(object sender, EventArgs e)
 	{
 		mappedDrivesToolStripMenuItem.DropDownItems.Clear();
-		if (AppSettings.NetSettings != null)
-			MountedOnNetwork(AppSettings.NetSettingsId, AppSettings.NetSettings);
-		if ((AppSettings.OptionsData.ActiveDirectoryGateway == false) && (AppSettings.DaSettings != null))
-			MountedOnNetwork(AppSettings.DaSettingsId, AppSettings.DaSettings);
+		if (AppContext.NetSettings != null)
+			MountedOnNetwork(AppContext.NetSettingsId, AppContext.NetSettings);
+		if ((AppContext.OptionsData.ActiveDirectoryGateway == false) && (AppContext.DaSettings != null))
+			MountedOnNetwork(AppContext.DaSettingsId, AppContext.DaSettings);
 		// When nothing was added, a single disabled item is shown so the submenu is not empty.
 		if (mappedDrivesToolStripMenuItem.DropDownItems.Count < 1)
 		{
@@ -609,13 +609,13 @@ public class TrayApplicationContext : ApplicationContext
 			var isMounted = (driveInfo.DriveStatus == TorbeRo.CbfsInterface.Cbfs.DriveStatus.Mounted);
 			// The gateway option shows only accounts with SG settings; otherwise only accounts
 			// without them, or every account on MBS.
-			var doShow = AppSettings.OptionsData.ActiveDirectoryGateway
+			var doShow = AppContext.OptionsData.ActiveDirectoryGateway
 				? accountConf.SGSettings != null
-				: accountConf.SGSettings == null || AppSettings.IsMbs;
+				: accountConf.SGSettings == null || AppContext.IsMbs;
 			if (doShow == true)
 			{
-				var itemImage = new Bitmap(AppIconSource.CloudDriveIcon.ToBitmap(), new Size(16, 16));
-				if (TorbeRo.Drive.UI.Utils.CloudStorageHelper.StoragesResources.ContainsKey(accountConf.CloudType) && !AppSettings.IsMbs)
+				var itemImage = new Bitmap(AppContext.CloudDriveIcon.ToBitmap(), new Size(16, 16));
+				if (TorbeRo.Drive.UI.Utils.CloudStorageHelper.StoragesResources.ContainsKey(accountConf.CloudType) && !AppContext.IsMbs)
 				{
 					// A known cloud type replaces the default icon with its own 16-pixel image,
 					// except on MBS builds.
@@ -727,8 +727,8 @@ public class TrayApplicationContext : ApplicationContext
 
 	private void OptionsDialogRestartService(object sender, EventArgs e)
 	{
-		this.notifyIcon.BalloonTipTitle = AppSettings.ProductNumeLung;
-		this.notifyIcon.BalloonTipText = String.Format(AppInfo.ServiceRestarting, AppSettings.ServiceName);
+		this.notifyIcon.BalloonTipTitle = AppContext.ProductNumeLung;
+		this.notifyIcon.BalloonTipText = String.Format(AppInfo.ServiceRestarting, AppContext.ServiceName);
 		this.notifyIcon.BalloonTipIcon = ToolTipIcon.Info;
 		this.notifyIcon.ShowBalloonTip(5000);
 	}
@@ -797,10 +797,10 @@ public class TrayApplicationContext : ApplicationContext
 	/// </summary>
 	private void StopDrive()
 	{
-		var result = MessageBox.Show(this.hiddenForm, TorbeRo.Drive.TrayApp.Properties.Resources.strThisCommandWillUnmountAllDrives, String.Format(TorbeRo.Drive.TrayApp.Properties.Resources.strStopTordaFenDrive, AppSettings.ProductNumeLung), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+		var result = MessageBox.Show(this.hiddenForm, TorbeRo.Drive.TrayApp.Properties.Resources.strThisCommandWillUnmountAllDrives, String.Format(TorbeRo.Drive.TrayApp.Properties.Resources.strStopTordaFenDrive, AppContext.ProductNumeLung), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
 		if (result == DialogResult.Yes)
 		{
-			if (AppSettings.OptionsData.ActiveDirectoryGateway)
+			if (AppContext.OptionsData.ActiveDirectoryGateway)
 			{
 				// In gateway mode this releases the cache through the drive manager instead of
 				// stopping the service.
@@ -835,8 +835,8 @@ public class TrayApplicationContext : ApplicationContext
 		if (this.updateChecker != null)
 			return;
 		this.updateChecker = new UpdateChecker();
-		this.updateChecker.Closed += UpdateCheckerClosed;
-		this.updateChecker.Start(forceUpdate);
+		this.updateChecker.Completed += UpdateCheckerClosed;
+		this.updateChecker.CheckForUpdates(forceUpdate);
 	}
 
 	private void UpdateCheckerClosed(object sender, EventArgs e)
@@ -928,7 +928,7 @@ public class TrayApplicationContext : ApplicationContext
 
 	private void ReleaseLicense(object sender, EventArgs e)
 	{
-		if (LicenseManager<DriveLicense>.IsLicenseValid() == false)
+		if (LicenseManager<LicenseService>.IsLicenseValid() == false)
 		{
 			Log.LogError(AppInfo.NoValidLicense);
 			return;
@@ -942,7 +942,7 @@ public class TrayApplicationContext : ApplicationContext
 		// The tray is disabled while the confirmation box is open.
 		SetState(this.DisabledState);
 
-		DialogResult result = MessageBox.Show(this.hiddenForm, TorbeRo.Drive.TrayApp.Properties.Resources.strAfterReleasingLicense, AppSettings.ProductNumeLung, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+		DialogResult result = MessageBox.Show(this.hiddenForm, TorbeRo.Drive.TrayApp.Properties.Resources.strAfterReleasingLicense, AppContext.ProductNumeLung, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 		if (result != DialogResult.Yes)
 		{
 			this.isLicenseReleasePending = true;
@@ -950,7 +950,7 @@ public class TrayApplicationContext : ApplicationContext
 			return;
 		}
 
-		LicenseStatus st = LicenseManager<DriveLicense>.ReleaseLicense();
+		LicenseStatus st = LicenseManager<LicenseService>.ReleaseLicense();
 		switch (st)
 		{
 			// A valid or expired status counts as a successful release: the service is stopped and
@@ -970,7 +970,7 @@ public class TrayApplicationContext : ApplicationContext
 				}
 			default:
 				{
-					MessageDialogHelper.ShowError(this.hiddenForm, AppInfo.ErrorFailedToReleaseLicense, AppSettings.ProductNumeLung);
+					MessageBoxHelper.ShowError(this.hiddenForm, AppInfo.ErrorFailedToReleaseLicense, AppContext.ProductNumeLung);
 					this.isLicenseReleasePending = true;
 					SetState(current);
 					break;
@@ -1010,12 +1010,12 @@ public class TrayApplicationContext : ApplicationContext
 	private void StopService()
 	{
 		// The registry key is closed before the service stops.
-		ServiceManager.Instance.CloseRegistryKey();
+		ServiceMonitor.GetInstance().CloseRegistryKey();
 		try
 		{
-			if (AppSettings.OptionsData.ActiveDirectoryGateway || !MenuItemHelper.HasCachedDrives())
+			if (AppContext.OptionsData.ActiveDirectoryGateway || !MenuItemHelper.HasCachedDrives())
 			{
-				ServiceManager.Instance.StopService();
+				ServiceMonitor.GetInstance().StopService();
 			}
 			else
 			{
@@ -1032,29 +1032,29 @@ public class TrayApplicationContext : ApplicationContext
 			Log.LogError(AppInfo.FailedToStopCachingProcessTitle, exc);
 			TorbeRo.Drive.UI.Dialogs.ErrorForm.Show(this.hiddenForm, AppInfo.FailedToStopCachingProcessTitle, exc);
 		}
-		ServiceManager.Instance.RefreshStatus();
+		ServiceMonitor.GetInstance().RefreshStatus();
 	}
 
 	private void UnmountDrives()
 	{
-		ServiceManager.Instance.CloseRegistryKey();
+		ServiceMonitor.GetInstance().CloseRegistryKey();
 		// The tray enters the stopped state before anything else, so a failure below must move it
 		// on to the error state.
 		SetState(this.StoppedState);
 		try
 		{
-			ServiceManager.Instance.RefreshStatus();
+			ServiceMonitor.GetInstance().RefreshStatus();
 
 			// A service that is still running is only logged, and nothing is released.
-			if (ServiceManager.Instance.ServiceStatus == ServiceControllerStatus.Running)
+			if (ServiceMonitor.GetInstance().GetServiceStatus() == ServiceControllerStatus.Running)
 			{
 				Log.LogInfo(AppInfo.ServiceRunningException);
 				return;
 			}
 
-			if (AppSettings.OptionsData.ActiveDirectoryGateway || !MenuItemHelper.HasCachedDrives())
+			if (AppContext.OptionsData.ActiveDirectoryGateway || !MenuItemHelper.HasCachedDrives())
 			{
-				ServiceManager.Instance.ReleaseRamCache();
+				ServiceMonitor.GetInstance().ReleaseRamCache();
 			}
 			else
 			{
@@ -1072,7 +1072,7 @@ public class TrayApplicationContext : ApplicationContext
 			SetState(this.ErrorState);
 			TorbeRo.Drive.UI.Dialogs.ErrorForm.Show(this.hiddenForm, AppInfo.FailedToUnmountDriveTitle, exc);
 		}
-		ServiceManager.Instance.RefreshStatus();
+		ServiceMonitor.GetInstance().RefreshStatus();
 	}
 
 	/// <summary>
@@ -1096,7 +1096,7 @@ public class TrayApplicationContext : ApplicationContext
 			}
 			try
 			{
-				AppSettings.StopWorkers();
+				AppContext.StopWorkers();
 			}
 			catch (Exception exc)
 			{

@@ -15,7 +15,7 @@ public abstract class TrayStateBase
     /// </summary>
     protected string BuildTitle()
     {
-        if (String.IsNullOrEmpty(trayName)) trayName = AppSettings.GetProductName() + AppInfo.k() + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
+        if (String.IsNullOrEmpty(trayName)) trayName = AppContext.GetProductName() + AppInfo.k() + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
         return trayName;
     }
 
@@ -89,7 +89,7 @@ public class TrayStateWindow : TrayStateBase
 
         TrayHost.SetAnimationEnabled(false);
 
-        TrayIcon.Icon = AppSettings.IsCustomBranding()
+        TrayIcon.Icon = AppContext.IsCustomBranding()
                                                        ? IconProvider.GetBaseIcon()
                                                                : Resources.TordaFenDriveTray;
 
@@ -132,7 +132,7 @@ public class TrayStateActive : TrayStateBase
         // The release license menu item appears only for unbranded builds whose time has not
         // expired; Leave hides it again.
         if (Owner.releaseLicenseMenuItem != null) Owner.releaseLicenseMenuItem.Visible =
-            !AppSettings.IsCustomBranding() && !AppSettings.IsTimeExpired();
+            !AppContext.IsCustomBranding() && !AppContext.IsTimeExpired();
         TrayIcon.ContextMenuStrip = TrayMenu;
 
         // The update dialog is offered only after the owner has finished initialising.
@@ -167,7 +167,7 @@ public class TrayStateDisabled : TrayStateBase
 
         TrayHost.SetAnimationEnabled(false);
 
-        TrayIcon.Icon = AppSettings.IsCustomBranding()
+        TrayIcon.Icon = AppContext.IsCustomBranding()
                                                        ? IconProvider.GetCachedIcon()
                                                                : Resources.DriveTrayDisabled;
         TrayIcon.Text = AppInfo.L();
@@ -205,10 +205,10 @@ public class TrayStateStopped : TrayStateBase
 
         TrayHost.SetAnimationEnabled(false);
 
-        TrayIcon.Icon = AppSettings.IsCustomBranding()
+        TrayIcon.Icon = AppContext.IsCustomBranding()
                                                        ? IconProvider.GetCachedIcon()
                                                                : Resources.DriveTrayDisabled;
-        TrayIcon.Text = String.Format(AppInfo.l(), AppSettings.GetVersionShort());
+        TrayIcon.Text = String.Format(AppInfo.l(), AppContext.GetVersionShort());
         TrayIcon.ContextMenuStrip = Owner.trayMenu;
         Owner.serviceMenuItem.Enabled = false;
     }
@@ -237,17 +237,17 @@ public class TrayStateError : TrayStateBase
 
         TrayHost.SetAnimationEnabled(false);
 
-        TrayIcon.Icon = AppSettings.IsCustomBranding()
+        TrayIcon.Icon = AppContext.IsCustomBranding()
                                                        ? IconProvider.GetCachedIcon()
                                                                : Resources.DriveTrayDisabled;
-        TrayIcon.Text = String.Format(AppInfo.M(), AppSettings.GetVersionShort());
+        TrayIcon.Text = String.Format(AppInfo.M(), AppContext.GetVersionShort());
         TrayIcon.ContextMenuStrip = Owner.trayMenu;
         Owner.serviceMenuItem.Enabled = true;
         if (BalloonEnabled)
         {
-            TrayIcon.BalloonTipTitle = AppSettings.GetProductName();
+            TrayIcon.BalloonTipTitle = AppContext.GetProductName();
             TrayIcon.BalloonTipText = String.Format(AppInfo.m(),
-                                                               AppSettings.GetVersionShort()
+                                                               AppContext.GetVersionShort()
                                                                );
             TrayIcon.BalloonTipIcon = System.Windows.Forms.ToolTipIcon.Error;
             // Shows the balloon with a five second (5000 ms) timeout.
@@ -271,7 +271,7 @@ public class TrayStateStatus : TrayStateBase
 
         TrayHost.SetAnimationEnabled(true);
 
-        TrayIcon.Text = string.Format(AppInfo.N(), LicenseManager<DriveLicense>.GetInstance().GetProductName());
+        TrayIcon.Text = string.Format(AppInfo.N(), LicenseManager<LicenseService>.GetInstance().GetProductName());
         // The activation item is visible only while in this state; Leave hides it before the base
         // closes the menu.
         Owner.activationMenuItem.Visible = true;

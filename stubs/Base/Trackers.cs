@@ -3,13 +3,13 @@ using System;
 
 namespace TorbeRo.Base
 {
-    public static class ProductTracker
+    public static partial class ProductTracker
     {
         public static string ProductName { get; set; }
         public static Version Version { get; set; }
     }
 
-    public static class AnalyticsTracker
+    public static partial class AnalyticsTracker
     {
         public static string ProductName { get; set; }
         public static Version Version { get; set; }
