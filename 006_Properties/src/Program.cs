@@ -21,7 +21,7 @@ internal static class Program
     private static bool doesEventLogExist;
 
     [STAThread]
-    private static int Main(string[] args)
+    private static int Main(string[] arguments)
     {
         // Registered before anything else so a failure during the rest of startup still reaches
         // the handler below.

@@ -10,6 +10,7 @@ using System.Threading;
 using System.Windows.Forms;
 using TorbeRo.Drive.Options;
 using TorbeRo.Drive.UI.Dialogs;
+using TorbeRo.Drive.Remote;
 
 /// <summary>
 /// The app context.
