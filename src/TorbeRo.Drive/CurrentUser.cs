@@ -2,18 +2,20 @@ using System;
 using System.Security.Principal;
 
 /// <summary>
-/// The signed-in user's security identifier. Mono has no SIDs (WindowsIdentity.User throws
-/// NotImplementedException); there the user name stands in for it.
+/// The user this process runs as.
 /// </summary>
 public static class CurrentUser
 {
+	/// <summary>
+	/// The user's SID; the account name where the runtime has no SIDs (Mono).
+	/// </summary>
 	public static string Sid
 	{
 		get
 		{
 			try
 			{
-				return WindowsIdentity.GetCurrent().User.Value;
+				return WindowsIdentity.GetCurrent().User.ToString();
 			}
 			catch (NotImplementedException)
 			{

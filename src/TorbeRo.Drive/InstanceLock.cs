@@ -8,13 +8,12 @@ using System.Threading;
 public static class InstanceLock
 {
 	/// <summary>
-	/// Takes the lock; alreadyRunning tells that another copy holds it. global makes the name
-	/// machine-wide (all sessions) instead of per session. Dispose releases it.
+	/// alreadyRunning tells that the mutex existed before; disposing it gives the name up.
 	/// </summary>
-	public static IDisposable Create(string name, out bool alreadyRunning, bool global)
+	public static IDisposable Create(string name, out bool alreadyRunning, bool initiallyOwned)
 	{
 		bool createdNew;
-		var mutex = new Mutex(true, (global ? "Global\\" : "Local\\") + name, out createdNew);
+		var mutex = new Mutex(initiallyOwned, name, out createdNew);
 		alreadyRunning = !createdNew;
 		return mutex;
 	}
