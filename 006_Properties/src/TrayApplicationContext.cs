@@ -407,7 +407,7 @@ public class TrayApplicationContext : ApplicationContext
 
 		if (!AppContext.IsMbs)
 		{
-			this.activationMenuItem = new ToolStripMenuItem(String.Format(TorbeRo.Drive.TrayApp.Properties.Resources.strProductActivationMenuItemText, LicenseManager<LicenseService>.D()?.ToShortDateString()), null, this.EnterLicense);
+			this.activationMenuItem = new ToolStripMenuItem(String.Format(TorbeRo.Drive.TrayApp.Properties.Resources.strProductActivationMenuItemText, LicenseManager<LicenseService>.D()?.ToShortDateString() ?? "-"), null, this.EnterLicense);
 			// The activation and release items start hidden; other code must show them, since
 			// nothing here does.
 			this.activationMenuItem.Visible = false;
