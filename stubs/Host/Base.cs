@@ -158,7 +158,7 @@ namespace TorbeRo.Base
     }
 }
 
-namespace TorbeRo.Base.Options.Certificates
+namespace TorbeRo.Base
 {
     /// <summary>Host names whose certificate errors are ignored.</summary>
     public class SslIgnoreList
@@ -172,7 +172,7 @@ namespace TorbeRo.Base.Options.Certificates
     }
 }
 
-namespace TorbeRo.Base.Options
+namespace TorbeRo.Base.Options.Certificates
 {
     /// <summary>The ignore list kept in a settings file.</summary>
     public class SslIgnoreListInOptions : SslIgnoreList
