@@ -27,3 +27,15 @@ public partial class ServiceMonitor
 	{
 	}
 }
+
+/// <summary>
+/// The tray's stop of the settings facade's background work: the service polling. Kept beside
+/// the monitor so the facade does not depend on the UI part.
+/// </summary>
+public partial class AppContext
+{
+	public static void StopWorkers()
+	{
+		ServiceMonitor.GetInstance().StopMonitoring();
+	}
+}

@@ -171,11 +171,6 @@ public partial class AppContext
 	{
 	}
 
-	public static void StopWorkers()
-	{
-		ServiceMonitor.GetInstance().StopMonitoring();
-	}
-
 	public static Icon GetIcon()
 	{
 		return TorbeRo.Drive.Product.Resources.MainIcon;
