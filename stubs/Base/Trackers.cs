@@ -3,7 +3,7 @@ using System;
 
 namespace TorbeRo.Base
 {
-    public static class ProductTracker
+    public static partial class ProductTracker
     {
         public static string ProductName { get; set; }
         public static Version Version { get; set; }
@@ -19,7 +19,7 @@ namespace TorbeRo.Base
         }
     }
 
-    public static class AnalyticsTracker
+    public static partial class AnalyticsTracker
     {
         public static string ProductName { get; set; }
         public static Version Version { get; set; }
