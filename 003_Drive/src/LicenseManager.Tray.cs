@@ -1,15 +1,5 @@
 using System;
 
-/// <summary>
-/// Result of releasing the licence, as the tray reads it.
-/// </summary>
-public enum LicenseStatus
-{
-	LicenseValidOrUnknown,
-	LicenseExpired,
-	LicenseInvalid
-}
-
 public partial class LicenseInfo
 {
 	public string GetProductName()

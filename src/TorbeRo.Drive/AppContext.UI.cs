@@ -11,7 +11,6 @@ public partial class AppContext
 {
 	private static string s_masterPasswordCheck;
 
-	public static string GetProductName() { return ProductName; }
 
 	public static string GetAppName() { return ProductName; }
 
@@ -114,7 +113,6 @@ public partial class AppContext
 
 	public static ProductCommonMode z() { return ProductCommonMode; }
 
-	public static ProductCommonMode GetCommonMode() { return ProductCommonMode; }
 
 	public static ProductCommonMode GetProductCommonMode() { return ProductCommonMode; }
 
