@@ -1,0 +1,176 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Channels;
+using System.Threading;
+using TorbeRo.CbfsInterface.Cbfs;
+using TorbeRo.Client.Options;
+using TorbeRo.Drive.DatabaseCache;
+using TorbeRo.Drive.Options;
+using TorbeRo.Drive.Remote;
+using Xunit;
+
+namespace TorbeRo.Drive.Tests
+{
+    public class HostStartTests
+    {
+        private static int RunHost(params string[] args)
+        {
+            return (int)typeof(RemoteSessionHost).Assembly.EntryPoint.Invoke(null, new object[] { args });
+        }
+
+        [Fact]
+        public void WrongSwitches_PrintHelpAndFail()
+        {
+            Assert.Equal(1, RunHost("/bogus"));
+            Assert.Equal(1, RunHost("/singleuser", "/multiuser"));
+        }
+
+        [Fact]
+        public void SingleUser_StopsAtTheLicenceGate()
+        {
+            Assert.Equal(1, RunHost("/singleuser"));
+            Assert.Contains("License check failed", File.ReadAllText(TorbeRo.Base.TordaFenLogger.LogFileName));
+        }
+    }
+
+    /// <summary>
+    /// A host started behind its licence gate, as Launcher.Main starts it in single-user mode, over
+    /// TCP on loopback, with a local-folder account and two drives (X mounts at startup).
+    /// </summary>
+    public class HostFixture : IDisposable
+    {
+        public const string StartupDrive = "11111111-0000-0000-0000-000000000001";
+        public const string OtherDrive = "22222222-0000-0000-0000-000000000002";
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "torbero-host-" + Guid.NewGuid().ToString("N"));
+        private readonly RemoteSessionHost m_host;
+        private readonly Thread m_thread;
+
+        public HostFixture()
+        {
+            Directory.CreateDirectory(Folder + "/store/docs");
+            AppContext.SettingsFolder = Folder;
+            ServiceSettings.Save(new ServiceSettings { ChannelType = "tcp" }, AppContext.OptionsFilePath);
+            var accounts = new Accounts();
+            accounts.SettingsCollection.Add(new PhysicalFileSettings { ID = "acc1", Name = "Local", Path = Folder + "/store", SGSettings = new SGSettings { ServiceUrl = Folder + "/store" } });
+            Accounts.Save(accounts, AppContext.AccountsFilePath);
+            var drives = new MappedDrives();
+            drives.MappedDriveCollection.Add(new MappedDriveSettings { ID = StartupDrive, AccountID = "acc1", DriveLetter = "X", Path = "/", MountAtStartup = true });
+            drives.MappedDriveCollection.Add(new MappedDriveSettings { ID = OtherDrive, AccountID = "acc1", DriveLetter = "Y", Path = "/docs", MountAtStartup = false });
+            MappedDrives.Save(drives, AppContext.MappedDrivesFilePath);
+            AppContext.Reload();
+
+            DatabaseCacheSetting.dbFolderName = Folder + "/db";
+            TorbeRo.CbfsInterface.Driver.Initialize(AppContext.InstallationFolder);
+            TorbeRo.Client.CloudClient.Instance.Settings.AdvancedOptions.ThreadCount = QueueSettings.DefaultThreadCount;
+            m_host = RemoteSessionHost.CreateClient();
+            m_thread = new Thread(m_host.Start) { IsBackground = true };
+            m_thread.Start();
+            for (int i = 0; i < 100 && Status(StartupDrive) != DriveStatus.Mounted; i++)
+            {
+                AlarmDispatcher.Instance.DisconnectFromRemote();
+                Thread.Sleep(100);
+            }
+        }
+
+        public static DriveStatus Status(string driveId)
+        {
+            try
+            {
+                return AlarmDispatcher.Instance.GetDriveInfo(driveId).DriveStatus;
+            }
+            catch (Exception)
+            {
+                return DriveStatus.NotStarted;
+            }
+        }
+
+        public static bool WaitFor(string driveId, DriveStatus status)
+        {
+            for (int i = 0; i < 50 && Status(driveId) != status; i++)
+            {
+                Thread.Sleep(100);
+            }
+            return Status(driveId) == status;
+        }
+
+        public void Dispose()
+        {
+            AlarmDispatcher.Instance.DisconnectFromRemote();
+            m_host.Stop();
+            m_thread.Join(10000);
+            IChannel channel = ChannelServices.GetChannel(AppContext.ServerPortName);
+            if (channel != null)
+            {
+                ChannelServices.UnregisterChannel(channel);
+            }
+            AppContext.Reload();
+        }
+    }
+
+    public class HostTests : IClassFixture<HostFixture>
+    {
+        private readonly HostFixture m_fixture;
+
+        public HostTests(HostFixture fixture)
+        {
+            m_fixture = fixture;
+            AppContext.SettingsFolder = fixture.Folder;
+        }
+
+        [Fact]
+        public void Start_MountsTheStartupDriveAndSavesThePort()
+        {
+            Assert.Equal(DriveStatus.Mounted, HostFixture.Status(HostFixture.StartupDrive));
+            Assert.Equal(DriveStatus.NotStarted, HostFixture.Status(HostFixture.OtherDrive));
+            Assert.NotEqual(0, ServiceSettings.Load(AppContext.OptionsFilePath).Port);
+        }
+
+        [Fact]
+        public void MountAndUnmount_RaiseStatusEvents()
+        {
+            var statuses = new System.Collections.Concurrent.ConcurrentQueue<DriveStatus>();
+            DriveStatusChangedEvent handler = (id, status) => { if (id == HostFixture.OtherDrive) statuses.Enqueue(status); };
+            AlarmDispatcher.Instance.DriveStatusChanged += handler;
+            try
+            {
+                AlarmDispatcher.Instance.Mount(HostFixture.OtherDrive);
+                Assert.True(HostFixture.WaitFor(HostFixture.OtherDrive, DriveStatus.Mounted));
+                AlarmDispatcher.Instance.Mount(HostFixture.OtherDrive);
+                Assert.True(HostFixture.WaitFor(HostFixture.OtherDrive, DriveStatus.Mounted));
+                AlarmDispatcher.Instance.Unmount(HostFixture.OtherDrive);
+                Assert.True(HostFixture.WaitFor(HostFixture.OtherDrive, DriveStatus.NotStarted));
+            }
+            finally
+            {
+                AlarmDispatcher.Instance.DriveStatusChanged -= handler;
+            }
+            Assert.Contains(DriveStatus.Mounted, statuses);
+        }
+
+        [Fact]
+        public void UnknownDrive_IsReportedNotStarted()
+        {
+            Assert.Equal(DriveStatus.NotStarted, HostFixture.Status("no-such-drive"));
+        }
+
+        [Fact]
+        public void Licence_IsReportedUnlicensed()
+        {
+            var server = (IRemoteServer)Activator.GetObject(typeof(IRemoteServer), AlarmDispatcher.ServerUrl);
+            Assert.False(server.IsLicensed);
+            Assert.Equal(LicenseState.Unlicensed, server.TrialStatus.State);
+        }
+
+        [Fact]
+        public void TrafficAndBandwidth_Answer()
+        {
+            Assert.NotNull(AlarmDispatcher.Instance.GetTrafficDetails());
+            AlarmDispatcher.Instance.ResetStatistics();
+            var server = (IRemoteServer)Activator.GetObject(typeof(IRemoteServer), AlarmDispatcher.ServerUrl);
+            server.ApplySettingBandwidth();
+            Assert.NotNull(server.GetOperationsList());
+        }
+    }
+}
