@@ -31,8 +31,8 @@ namespace TorbeRo.Drive.UI.Dialogs
             btnClose = new Button { Text = "Close", Location = new Point(297, 180), Size = new Size(75, 23), DialogResult = DialogResult.OK, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
             animationTimer = new Timer { Interval = 500 };
             animationTimer.Tick += (s, e) => { m_dots = (m_dots + 1) % 4; lblMessage.Text = m_message + new string('.', m_dots); };
-            Controls.AddRange(new Control[] { pictureBox, lblMessage, progressBar, txtDetails, btnAction, btnClose });
             ClientSize = new Size(384, 215);
+            Controls.AddRange(new Control[] { pictureBox, lblMessage, progressBar, txtDetails, btnAction, btnClose });
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
