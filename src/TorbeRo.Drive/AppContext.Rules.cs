@@ -23,6 +23,14 @@ public partial class AppContext
 		get { return s_rules ?? (s_rules = UploadRuleSet.Load(UploadRulesFilePath)); }
 	}
 
+	/// <summary>
+	/// Drops the rules read, so edits not saved are forgotten.
+	/// </summary>
+	public static void ReloadRules()
+	{
+		s_rules = null;
+	}
+
 	public static void SaveRules()
 	{
 		UploadRuleSet.Save(CommonRules, UploadRulesFilePath);

@@ -21,6 +21,7 @@ namespace TorbeRo.Shared.Controls
 
         public GoogleServiceAccountOptions()
         {
+            Size = new Size(350, 56);
             var lblEmail = new Label { Text = "Service account e-mail:", Location = new Point(0, 6), AutoSize = true };
             txtEmail = new TextBox { Location = new Point(130, 3), Size = new Size(220, 20), Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
             var lblKey = new Label { Text = "Private key file:", Location = new Point(0, 33), AutoSize = true };
@@ -29,7 +30,6 @@ namespace TorbeRo.Shared.Controls
             txtEmail.TextChanged += (s, e) => OnChanged();
             btnBrowse.Click += btnBrowse_Click;
             Controls.AddRange(new Control[] { lblEmail, txtEmail, lblKey, txtKeyFile, btnBrowse });
-            Size = new Size(350, 56);
         }
 
         [Browsable(false)]

@@ -25,7 +25,7 @@ namespace TorbeRo.Drive.UI.Dialogs
             optionsPanel = new Panel { Dock = DockStyle.Fill, Name = "optionsPanel" };
             Controls.Add(optionsPanel);
             optionsPanel.BringToFront();
-            ClientSize = new Size(420, 400);
+            ClientSize = new Size(420, 440);
             Text = "Storage Account";
             // Subclasses wire OK to their own override in their designer code.
             if (GetType() == typeof(EditStorageAccount))

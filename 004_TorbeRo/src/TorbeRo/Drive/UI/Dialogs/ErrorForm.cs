@@ -23,6 +23,7 @@ namespace TorbeRo.Drive.UI.Dialogs
 
         public ErrorForm()
         {
+            ClientSize = new Size(384, 215);
             pictureBox = new PictureBox { Location = new Point(12, 12), Size = new Size(32, 32), SizeMode = PictureBoxSizeMode.Zoom };
             lblMessage = new Label { Location = new Point(56, 12), Size = new Size(316, 40), Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
             progressBar = new ProgressBar { Location = new Point(56, 56), Size = new Size(316, 16), Style = ProgressBarStyle.Marquee, Visible = false, Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
@@ -32,7 +33,6 @@ namespace TorbeRo.Drive.UI.Dialogs
             animationTimer = new Timer { Interval = 500 };
             animationTimer.Tick += (s, e) => { m_dots = (m_dots + 1) % 4; lblMessage.Text = m_message + new string('.', m_dots); };
             Controls.AddRange(new Control[] { pictureBox, lblMessage, progressBar, txtDetails, btnAction, btnClose });
-            ClientSize = new Size(384, 215);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
             StartPosition = FormStartPosition.CenterParent;

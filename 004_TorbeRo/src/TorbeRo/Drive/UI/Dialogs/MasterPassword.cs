@@ -18,13 +18,13 @@ namespace TorbeRo.Drive.UI.Dialogs
 
         public MasterPassword(string hashCode)
         {
+            ClientSize = new Size(334, 120);
             m_hashCode = hashCode;
             Text = "Master Password";
             var lblPassword = new Label { Text = "The settings are protected. Enter the master password:", Location = new Point(12, 12), AutoSize = true };
             txtPassword = new TextBox { Location = new Point(12, 36), Size = new Size(310, 20), UseSystemPasswordChar = true, Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
             Controls.Add(lblPassword);
             Controls.Add(txtPassword);
-            ClientSize = new Size(334, 120);
             btnOK.Click += btnOK_Click;
         }
 

@@ -16,6 +16,7 @@ namespace TorbeRo.Drive.UI.Dialogs
 
         public MessageBoxDontAskAgain()
         {
+            ClientSize = new Size(384, 167);
             lblMessage = new Label { Location = new Point(12, 12), Size = new Size(360, 48), Name = "lblMessage" };
             cbxDontAskAgain = new CheckBox { Text = "Don't ask again", Location = new Point(12, 136), AutoSize = true, Anchor = AnchorStyles.Bottom | AnchorStyles.Left, Name = "cbxDontAskAgain" };
             btnYes = new Button { Text = "&Yes", DialogResult = DialogResult.Yes, Location = new Point(216, 132), Size = new Size(75, 23), Anchor = AnchorStyles.Bottom | AnchorStyles.Right, Name = "btnYes" };
@@ -23,7 +24,6 @@ namespace TorbeRo.Drive.UI.Dialogs
             Controls.AddRange(new Control[] { lblMessage, cbxDontAskAgain, btnYes, btnNo });
             AcceptButton = btnYes;
             CancelButton = btnNo;
-            ClientSize = new Size(384, 167);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
             ShowInTaskbar = false;

@@ -26,7 +26,11 @@ namespace TorbeRo.Drive.UI.Dialogs
             AddPage("Encryption", new EncryptionOptions());
             AddPage("Upload Rules", new RulesOptions());
             AddPage("Diagnostic", new DiagnosticOptions());
-            AddPage("Backup Service", new MBSOptions());
+            // The backup service's page belongs to managed builds, whose accounts carry its sign-in.
+            if (AppContext.IsManagedMode || AppContext.Config.MbsSettings != null)
+            {
+                AddPage("Backup Service", new MBSOptions());
+            }
             btnApply.Enabled = false;
             FormClosed += OptionsDialog_FormClosed;
         }
@@ -76,6 +80,7 @@ namespace TorbeRo.Drive.UI.Dialogs
         {
             base.Cancel();
             AppContext.Reload();
+            AppContext.ReloadRules();
         }
 
         private void OptionsDialog_FormClosed(object sender, FormClosedEventArgs e)

@@ -18,11 +18,11 @@ namespace TorbeRo.Drive.UI.Dialogs
 
         public TargetDialog()
         {
+            ClientSize = new Size(384, 240);
             Text = Properties.Resources.strSelectBuckets;
             targetControl = new TargetControl { Location = new Point(12, 12), AutoOpenFilterDialog = true, Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
             targetControl.Changed += (s, e) => btnOK.Enabled = targetControl.IsValid;
             Controls.Add(targetControl);
-            ClientSize = new Size(384, 240);
         }
 
         public BucketFilter Filter

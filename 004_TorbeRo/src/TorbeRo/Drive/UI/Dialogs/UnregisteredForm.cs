@@ -21,7 +21,7 @@ namespace TorbeRo.Drive.UI.Dialogs
         {
             Text = global::AppContext.GetProductName();
             registerFree = new RegisterFree { Dock = DockStyle.Fill, AllowDoNotRegister = false };
-            requestTrial = new RequestTrial { Dock = DockStyle.Fill };
+            requestTrial = new RequestTrial { Dock = DockStyle.Fill, AvailableEditions = null };
             tabPages = new TabControl { Dock = DockStyle.Fill };
             AddPage("Register", registerFree);
             AddPage("Trial", requestTrial);

@@ -31,12 +31,13 @@ namespace TorbeRo.Shared.Controls.Activation
 
         public ActivationControlBase()
         {
+            Size = new Size(400, 300);
             lblEmail = new Label { Text = "E-mail:", Location = new Point(3, 6), AutoSize = true, Name = "lblEmail" };
             txtEmail = new TextBox { Location = new Point(80, 3), Size = new Size(250, 20), Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right, Name = "txtEmail" };
-            panelEmail = new Panel { Dock = DockStyle.Top, Height = 28, Name = "panelEmail" };
+            panelEmail = new Panel { Dock = DockStyle.Top, Size = new Size(400, 28), Name = "panelEmail" };
             panelEmail.Controls.Add(lblEmail);
             panelEmail.Controls.Add(txtEmail);
-            panelLinks = new Panel { Dock = DockStyle.Bottom, Height = 24, Name = "panelLinks" };
+            panelLinks = new Panel { Dock = DockStyle.Bottom, Size = new Size(400, 24), Name = "panelLinks" };
             lnkReportIssue = new LinkLabel { Text = "Report an issue", AutoSize = true, Location = new Point(3, 5), Name = "lnkReportIssue" };
             lnkReportIssue.LinkClicked += (s, e) => AppHelpers.OpenUrlAsync("mailto:" + TorbeRo.Drive.Product.Resources.SupportEmail);
             panelLinks.Controls.Add(lnkReportIssue);

@@ -31,6 +31,7 @@ namespace TorbeRo.Drive.UI.Controls.Filter
 
         public TargetControl()
         {
+            Size = new Size(360, 168);
             var texts = new SpecificStorageText();
             rdbAny = AddRadio(texts.AnyBucketText, 0);
             rdbInclude = AddRadio(texts.SpecificBucketText, 23);
@@ -40,7 +41,6 @@ namespace TorbeRo.Drive.UI.Controls.Filter
             rdbAnyDistribution = AddRadio(Properties.Resources.strRuleAnyCloudFront, 121);
             rdbExceptDistribution = AddRadio(Properties.Resources.strRuleExceptCloudFront, 144);
             rdbAny.Checked = true;
-            Size = new Size(360, 168);
             UpdateState(false);
         }
 
