@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using TorbeRo.CbfsInterface;
+using Cbfs = TorbeRo.CbfsInterface.Cbfs;
 using TorbeRo.Client.Options;
 using TorbeRo.Drive.Cmd.Properties;
 using TorbeRo.Drive.Options;

@@ -3,15 +3,35 @@ using System;
 
 namespace TorbeRo.Base
 {
-    public static class ProductTracker
+    public static partial class ProductTracker
     {
         public static string ProductName { get; set; }
         public static Version Version { get; set; }
+
+        public static void SendRequest(string productName)
+        {
+            ProductName = productName;
+        }
+
+        public static void SendProductVersion(Version version)
+        {
+            Version = version;
+        }
     }
 
-    public static class AnalyticsTracker
+    public static partial class AnalyticsTracker
     {
         public static string ProductName { get; set; }
         public static Version Version { get; set; }
+
+        public static void SendRequest(string productName)
+        {
+            ProductName = productName;
+        }
+
+        public static void SendProductVersion(Version version)
+        {
+            Version = version;
+        }
     }
 }

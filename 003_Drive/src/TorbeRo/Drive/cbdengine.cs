@@ -468,7 +468,13 @@ namespace TorbeRo.Drive.Remote
         Delete,
         OperationDelete = Delete,
         Move,
-        OperationCopy = Move
+        OperationCopy = Move,
+        RestoreDir,
+        RestoreFile,
+        RestoreVersionInfo,
+        BackupNow,
+        Cleanup,
+        Verification
     }
 }
 
