@@ -27,7 +27,7 @@ namespace TorbeRo.Drive.UI.Dialogs
             pictureBox = new PictureBox { Location = new Point(12, 12), Size = new Size(32, 32), SizeMode = PictureBoxSizeMode.Zoom };
             lblMessage = new Label { Location = new Point(56, 12), Size = new Size(316, 40), Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
             progressBar = new ProgressBar { Location = new Point(56, 56), Size = new Size(316, 16), Style = ProgressBarStyle.Marquee, Visible = false, Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
-            txtDetails = new TextBox { Location = new Point(12, 80), Size = new Size(360, 90), Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right };
+            txtDetails = new TextBox { Location = new Point(12, 80), Size = new Size(360, 90), Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
             btnAction = new Button { Location = new Point(216, 180), Size = new Size(75, 23), Visible = false, DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
             btnClose = new Button { Text = "Close", Location = new Point(297, 180), Size = new Size(75, 23), DialogResult = DialogResult.OK, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
             animationTimer = new Timer { Interval = 500 };
@@ -103,6 +103,8 @@ namespace TorbeRo.Drive.UI.Dialogs
         {
             txtDetails.Visible = show;
             ClientSize = new Size(ClientSize.Width, show ? 215 : 120);
+            // Hidden buttons are not moved by their anchors, so both are placed here.
+            btnAction.Top = btnClose.Top = ClientSize.Height - 35;
         }
 
         /// <summary>
