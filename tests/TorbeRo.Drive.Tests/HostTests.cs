@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Threading;
 using TorbeRo.CbfsInterface.Cbfs;
@@ -53,7 +54,7 @@ namespace TorbeRo.Drive.Tests
             AppContext.SettingsFolder = Folder;
             ServiceSettings.Save(new ServiceSettings { ChannelType = "tcp" }, AppContext.OptionsFilePath);
             var accounts = new Accounts();
-            accounts.SettingsCollection.Add(new PhysicalFileSettings { ID = "acc1", Name = "Local", Path = Folder + "/store", SGSettings = new SGSettings { ServiceUrl = Folder + "/store" } });
+            accounts.SettingsCollection.Add(new PhysicalFileSettings { ID = "acc1", Name = "Local", Path = Folder + "/store" });
             Accounts.Save(accounts, AppContext.AccountsFilePath);
             var drives = new MappedDrives();
             drives.MappedDriveCollection.Add(new MappedDriveSettings { ID = StartupDrive, AccountID = "acc1", DriveLetter = "X", Path = "/", MountAtStartup = true });
@@ -100,7 +101,8 @@ namespace TorbeRo.Drive.Tests
             AlarmDispatcher.Instance.DisconnectFromRemote();
             m_host.Stop();
             m_thread.Join(10000);
-            IChannel channel = ChannelServices.GetChannel(AppContext.ServerPortName);
+            RemotingServices.Disconnect((MarshalByRefObject)typeof(RemoteSessionHost).GetProperty("Server", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_host));
+            IChannel channel = ChannelServices.GetChannel(AppContext.ServerPortName + "_" + CurrentUser.Sid);
             if (channel != null)
             {
                 ChannelServices.UnregisterChannel(channel);
