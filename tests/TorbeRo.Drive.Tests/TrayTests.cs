@@ -82,16 +82,19 @@ namespace TorbeRo.Drive.Tests
 
         /// <summary>
         /// Presses a visible button, by its caption, of whichever window shows it, and waits for
-        /// that window to close.
+        /// that window to close unless it is told the window stays.
         /// </summary>
-        public static void Press(string caption)
+        public static void Press(string caption, bool closes = true)
         {
             Button button = WaitFor(() => Application.OpenForms.Cast<Form>().SelectMany(All).OfType<Button>()
                 .FirstOrDefault(b => b.Visible && b.Enabled && b.Text.Replace("&", string.Empty) == caption));
             Assert.NotNull(button);
             Form window = Run(button.FindForm);
             Post(button.PerformClick);
-            WaitFor(() => window.IsDisposed || !window.Visible ? window : null);
+            if (closes)
+            {
+                WaitFor(() => window.IsDisposed || !window.Visible ? window : null);
+            }
         }
 
         public static void CloseWindows()
@@ -193,7 +196,7 @@ namespace TorbeRo.Drive.Tests
     public class TrayStartTests : SettingsFolder
     {
         [Fact]
-        public void Unlicensed_NoHost_ShowsTheActivationBannerAndCancelExits()
+        public void Unlicensed_NoHost_ShowsTheActivationBannerWhichRefusesATrialAndCancelExits()
         {
             ServiceSettings.Save(new ServiceSettings { ChannelType = "tcp" }, AppContext.OptionsFilePath);
             AlarmDispatcher.Instance.DisconnectFromRemote();
@@ -206,6 +209,16 @@ namespace TorbeRo.Drive.Tests
                 Assert.True(banner != null, "no banner");
                 // The register page shows its name, e-mail and key boxes one under another.
                 Assert.NotNull(TrayUi.WaitFor(() => TrayUi.All(banner).OfType<TextBox>().Where(t => t.Visible && t.Width > 50).Select(t => t.PointToScreen(System.Drawing.Point.Empty).Y).Distinct().Count() == 3 ? banner : null));
+                // The licence server refuses a trial, and the banner stays.
+                TrayUi.Run(() =>
+                {
+                    TabControl pages = TrayUi.All(banner).OfType<TabControl>().First();
+                    pages.SelectedIndex = 1;
+                    return TrayUi.All(pages.SelectedTab).OfType<TextBox>().First().Text = "user@example.com";
+                });
+                TrayUi.Press("Start Trial", false);
+                TrayUi.Press("OK");
+                Assert.True(TrayUi.Run(() => banner.Visible));
                 TrayUi.Press("Cancel");
                 Assert.Equal(1, TrayUi.WaitFor(() => exitCode == -1 ? null : (object)exitCode));
             }

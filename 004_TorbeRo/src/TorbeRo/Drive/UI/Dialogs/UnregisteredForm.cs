@@ -31,6 +31,9 @@ namespace TorbeRo.Drive.UI.Dialogs
             tabPages.BringToFront();
             ClientSize = new System.Drawing.Size(460, 380);
             tabPages.SelectedIndexChanged += (s, e) => UpdateButton();
+            // Mono closes a modal form as soon as a button sets its result, before the click
+            // handler runs; only a completed operation closes this one with OK.
+            btnOK.DialogResult = DialogResult.None;
             btnOK.Click += btnOK_Click;
             UpdateButton();
         }

@@ -73,6 +73,7 @@ namespace TorbeRo.Drive.UI.Dialogs
             // None keeps the form open when OK is pressed; only a successful registration sets OK
             // and closes it.
             this.DialogResult = DialogResult.None;
+            this.btnOK.DialogResult = DialogResult.None;
             this.mbsOptions1.TestComplited += new EventHandler(this.mbsOptions_ConnectionComplited);
             this.mbsOptions1.Init();
             // OK starts disabled until the options control reports valid input; its Changed event
