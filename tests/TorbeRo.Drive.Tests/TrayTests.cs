@@ -266,10 +266,11 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
-        public void MountedDrives_MountAndUnmountThroughTheHost()
+        public void MountedDrives_MountAndUnmountThroughTheHostWithABalloon()
         {
             m_fixture.Click(m_fixture.DriveMenu("Y"), "Mount");
             Assert.True(HostFixture.WaitFor(HostFixture.OtherDrive, DriveStatus.Mounted));
+            Assert.NotNull(TrayUi.WaitFor(() => m_tray.notifyIcon.BalloonTipText.Contains("Drive Y") ? m_tray : null));
             m_fixture.Click(m_fixture.DriveMenu("Y"), "Unmount");
             Assert.True(HostFixture.WaitFor(HostFixture.OtherDrive, DriveStatus.NotStarted));
         }
