@@ -5,6 +5,7 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Serialization.Formatters;
+using System.Threading.Tasks;
 using TorbeRo.CbfsInterface.Cbfs;
 using TorbeRo.Client.Options;
 using TorbeRo.Drive.Options;
@@ -21,6 +22,7 @@ public partial class AlarmDispatcher
 	private readonly object m_sync = new object();
 	private IRemoteServer m_server;
 	private EventsProxy m_events;
+	private Task m_relay = Task.FromResult(0);
 
 	public event MessageArrivedEvent MessageArrived;
 	public event DriveStatusChangedEvent DriveStatusChanged;
@@ -69,8 +71,10 @@ public partial class AlarmDispatcher
 			RegisterClientChannel();
 			var server = (IRemoteServer)Activator.GetObject(typeof(IRemoteServer), ServerUrl);
 			var events = new EventsProxy();
-			events.MessageArrived += OnMessageArrived;
-			events.DriveStatusChanged += OnDriveStatusChanged;
+			// The host's calls return at once: the events reach the subscribers in order on another
+			// thread, so a window that waits on the host can still take them.
+			events.MessageArrived += (message, force) => Relay(() => OnMessageArrived(message, force));
+			events.DriveStatusChanged += (id, status) => Relay(() => OnDriveStatusChanged(id, status));
 			events.AttachClient(server);
 			m_server = server;
 			m_events = events;
@@ -210,6 +214,14 @@ public partial class AlarmDispatcher
 		foreach (MappedDriveSettings drive in AppContext.MappedDriveSettings.MappedDriveCollection)
 		{
 			OnDriveStatusChanged(drive.ID, GetMappedDriveInfo(drive.ID).DriveStatus);
+		}
+	}
+
+	private void Relay(Action raise)
+	{
+		lock (m_sync)
+		{
+			m_relay = m_relay.ContinueWith(t => raise());
 		}
 	}
 

@@ -16,21 +16,35 @@ public static class AppConfiguration
 		get { return AppContext.SettingsFolder + "\\Client.xml"; }
 	}
 
-	public static ClientSettings Settings
-	{
-		get { return s_settings ?? (s_settings = Load()); }
-	}
-
 	/// <summary>
-	/// The client's log file, in the chosen log folder or in the settings folder's Logs.
+	/// The settings; the log folder is the settings folder's Logs until one is chosen.
 	/// </summary>
-	public static string LogFilePath
+	public static ClientSettings Settings
 	{
 		get
 		{
-			string folder = String.IsNullOrEmpty(Settings.Logging.LogFolder) ? AppContext.SettingsFolder + "\\Logs" : Settings.Logging.LogFolder;
-			return Path.Combine(folder, "Client.log");
+			if (s_settings == null)
+			{
+				s_settings = Load();
+				if (s_settings.Logging == null)
+				{
+					s_settings.Logging = new LogSettings();
+				}
+				if (String.IsNullOrEmpty(s_settings.Logging.LogFolder))
+				{
+					s_settings.Logging.LogFolder = AppContext.SettingsFolder + "\\Logs";
+				}
+			}
+			return s_settings;
 		}
+	}
+
+	/// <summary>
+	/// The client's log file in the chosen log folder.
+	/// </summary>
+	public static string LogFilePath
+	{
+		get { return Path.Combine(Settings.Logging.LogFolder, "Client.log"); }
 	}
 
 	public static Icon TrayIcon()

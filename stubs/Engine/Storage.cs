@@ -87,6 +87,16 @@ public class CloudConnection
         }
         if (string.IsNullOrEmpty(folder))
         {
+            // Only a local folder (a rooted path or file: URI) stands in for a service address.
+            string service = GetServiceUrl(settings);
+            Uri serviceUri;
+            if (!string.IsNullOrEmpty(service) && (Path.IsPathRooted(service) || (Uri.TryCreate(service, UriKind.Absolute, out serviceUri) && serviceUri.IsFile)))
+            {
+                folder = service;
+            }
+        }
+        if (string.IsNullOrEmpty(folder))
+        {
             throw new ArgumentException("The account names no storage folder.");
         }
         Uri uri;
@@ -95,6 +105,36 @@ public class CloudConnection
             folder = uri.LocalPath;
         }
         return folder;
+    }
+
+    /// <summary>The service address the account's own settings give (endpoint, server or path).</summary>
+    private static string GetServiceUrl(Settings settings)
+    {
+        if (settings is S3SettingsBase)
+        {
+            return ((S3SettingsBase)settings).ServicePoint;
+        }
+        if (settings is OpenStackSettings)
+        {
+            return ((OpenStackSettings)settings).AuthEndpoint;
+        }
+        if (settings is AzureSettings)
+        {
+            return ((AzureSettings)settings).ServicePoint;
+        }
+        if (settings is FtpSettings)
+        {
+            return ((FtpSettings)settings).FtpServer;
+        }
+        if (settings is SFTPSettings)
+        {
+            return ((SFTPSettings)settings).SFTPServer;
+        }
+        if (settings is PhysicalFileSettings)
+        {
+            return ((PhysicalFileSettings)settings).Path;
+        }
+        return null;
     }
 
     internal string ToLocal(string path)

@@ -65,6 +65,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
 			// The handler stays attached to the singleton dispatcher for the life of the control.
 			AlarmDispatcher.Instance.DriveStatusChanged += new DriveStatusChangedEvent(Instance_DriveStatusChanged);
+			dataGridView.DataBindingComplete += (s, e) => ArrangeColumns();
 
 			btnUseAllUsersMode.Visible = false;
 		}
@@ -222,7 +223,18 @@ namespace TorbeRo.Drive.UI.Controls.Options
 			}
 
 			dataGridView.DataSource = m_dataSource;
+			ArrangeColumns();
+			// Column 1 is the volume label column, so rows are listed by label.
+			if(dataGridView.Columns.Count > 4)
+				dataGridView.Sort(dataGridView.Columns[1], ListSortDirection.Ascending);
+		}
 
+		/// <summary>
+		/// Also runs once the grid has bound its data: under Mono the table's columns are
+		/// generated only then, after DataSource is set.
+		/// </summary>
+		private void ArrangeColumns()
+		{
 			// The four designer columns are bound to CloudImage, Path, DriveLetter and Enabled.
 			// The other table columns are generated after them, so indices 4 to 8 are Settings,
 			// CloudType, IsAllUsers, SharedImage and IsBroken. The handlers read these cells by
@@ -237,8 +249,6 @@ namespace TorbeRo.Drive.UI.Controls.Options
 				dataGridView.Columns[7].Width = dataGridView.Columns[1].Width;
 				dataGridView.Columns[7].Visible = !AppContext.Instance.ActiveDirectoryGateway;
 				dataGridView.Columns[8].Visible = false;
-				// Column 1 is the volume label column, so rows are listed by label.
-				dataGridView.Sort(dataGridView.Columns[1], ListSortDirection.Ascending);
 			}
 		}
 

@@ -11,7 +11,7 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
     {
         protected readonly System.Windows.Forms.TextBox txtAccessKey;
         protected readonly System.Windows.Forms.TextBox txtSecretKey;
-        private readonly System.Windows.Forms.CheckBox chkUseIamRole;
+        protected readonly System.Windows.Forms.CheckBox chkUseIamRole;
 
         public S3Options()
         {

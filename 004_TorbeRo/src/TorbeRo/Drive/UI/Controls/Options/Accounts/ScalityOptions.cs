@@ -14,6 +14,8 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
         public ScalityOptions()
         {
             txtServicePoint = AddTextRow("Service point:", 2, false);
+            // The machine's IAM role is Amazon's; the row it took holds the endpoint.
+            chkUseIamRole.Visible = false;
         }
 
         public override bool IsValid
