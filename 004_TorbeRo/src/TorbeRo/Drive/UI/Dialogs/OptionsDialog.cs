@@ -17,7 +17,7 @@ namespace TorbeRo.Drive.UI.Dialogs
         public OptionsDialog()
         {
             Text = AppContext.GetProductName() + " Options";
-            ClientSize = new System.Drawing.Size(520, 480);
+            ClientSize = new System.Drawing.Size(560, 560);
             tabGeneral.Text = "Accounts";
             AddPage(tabGeneral, new AccountsOptions());
             AddPage("Mapped Drives", new MappedDrives());
@@ -26,8 +26,8 @@ namespace TorbeRo.Drive.UI.Dialogs
             AddPage("Encryption", new EncryptionOptions());
             AddPage("Upload Rules", new RulesOptions());
             AddPage("Diagnostic", new DiagnosticOptions());
-            // The backup service's page belongs to managed builds, whose accounts carry its sign-in.
-            if (AppContext.IsManagedMode || AppContext.Config.MbsSettings != null)
+            // The backup service's page belongs to managed builds (their accounts carry its sign-in).
+            if (AppContext.IsManagedMode)
             {
                 AddPage("Backup Service", new MBSOptions());
             }

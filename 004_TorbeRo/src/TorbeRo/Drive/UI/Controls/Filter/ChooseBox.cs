@@ -44,7 +44,7 @@ namespace TorbeRo.Drive.UI.Controls.Filter
 
         public ChooseBox()
         {
-            m_button = new Button { Text = "...", Dock = DockStyle.Right, Width = 26 };
+            m_button = new Button { Text = "...", Dock = DockStyle.Right, Width = 30 };
             m_text = new TextBox { Dock = DockStyle.Fill, ReadOnly = true };
             m_button.Click += (s, e) => Edit();
             m_text.TextChanged += (s, e) => OnTextChanged(e);
