@@ -3,8 +3,37 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using TorbeRo.Base;
 using TorbeRo.Client;
 using TorbeRo.Client.Options;
+
+/// <summary>Counts each storage request by kind (as the host's traffic report reads them) and whether it succeeded.</summary>
+internal static class StorageRequest
+{
+    public static T Run<T>(string kind, Func<T> call)
+    {
+        try
+        {
+            T result = call();
+            TrafficStatistics.Instance.AddRequest(kind, true);
+            return result;
+        }
+        catch
+        {
+            TrafficStatistics.Instance.AddRequest(kind, false);
+            throw;
+        }
+    }
+
+    public static void Run(string kind, Action call)
+    {
+        Run<object>(kind, () =>
+        {
+            call();
+            return null;
+        });
+    }
+}
 
 /// <summary>What a storage provider supports.</summary>
 public class CloudFeatures
@@ -126,12 +155,15 @@ public class CloudConnection
     /// <summary>An existing folder; throws DirectoryNotFoundException otherwise.</summary>
     public CloudFolder Di(string path)
     {
-        CloudFolder folder = new CloudFolder(this, path);
-        if (!folder.IsExisting)
+        return StorageRequest.Run("HEAD", () =>
         {
-            throw new DirectoryNotFoundException(path);
-        }
-        return folder;
+            CloudFolder folder = new CloudFolder(this, path);
+            if (!folder.IsExisting)
+            {
+                throw new DirectoryNotFoundException(path);
+            }
+            return folder;
+        });
     }
 
     /// <summary>A folder object, whether or not it exists.</summary>
@@ -143,16 +175,19 @@ public class CloudConnection
     /// <summary>An existing file; throws FileNotFoundException, or ArgumentException when the path is a folder.</summary>
     public FileSource GetFile(string path)
     {
-        FileSource file = new RangeFileSource(this, path);
-        if (Directory.Exists(file.LocalPath))
+        return StorageRequest.Run("HEAD", () =>
         {
-            throw new ArgumentException(FileSource.NotAFileMessage);
-        }
-        if (!file.cR())
-        {
-            throw new FileNotFoundException(path);
-        }
-        return file;
+            FileSource file = new RangeFileSource(this, path);
+            if (Directory.Exists(file.LocalPath))
+            {
+                throw new ArgumentException(FileSource.NotAFileMessage);
+            }
+            if (!file.cR())
+            {
+                throw new FileNotFoundException(path);
+            }
+            return file;
+        });
     }
 
     public FileSource Dj(string path)
@@ -257,11 +292,14 @@ public abstract class CloudFolderBase
     public void dq(CloudFolder target, string newName, CancelNotifierAdapter cancel)
     {
         Check(cancel);
-        string newPath = target.DC().TrimEnd('/') + "/" + (newName ?? this.Name);
-        string local = this.Connection.ToLocal(newPath);
-        Directory.CreateDirectory(Path.GetDirectoryName(local));
-        this.MoveLocal(this.LocalPath, local);
-        this.path = CloudConnection.Normalize(newPath);
+        StorageRequest.Run("COPY", () =>
+        {
+            string newPath = target.DC().TrimEnd('/') + "/" + (newName ?? this.Name);
+            string local = this.Connection.ToLocal(newPath);
+            Directory.CreateDirectory(Path.GetDirectoryName(local));
+            this.MoveLocal(this.LocalPath, local);
+            this.path = CloudConnection.Normalize(newPath);
+        });
     }
 
     internal static void Check(CancelNotifierAdapter cancel)
@@ -358,24 +396,27 @@ public class CloudFolder : CloudFolderBase
     public override void Create(FolderCreateOptions options)
     {
         Check(options);
-        Directory.CreateDirectory(this.LocalPath);
+        StorageRequest.Run("PUT", () => Directory.CreateDirectory(this.LocalPath));
     }
 
     /// <summary>Creates the folder.</summary>
     public void Da(CancelNotifierAdapter cancel)
     {
         Check(cancel);
-        Directory.CreateDirectory(this.LocalPath);
+        StorageRequest.Run("PUT", () => Directory.CreateDirectory(this.LocalPath));
     }
 
     public override void cT(CancelNotifierAdapter cancel)
     {
         Check(cancel);
-        if (!this.cR())
+        StorageRequest.Run("DELETE", () =>
         {
-            throw new DirectoryNotFoundException(this.DC());
-        }
-        Directory.Delete(this.LocalPath, true);
+            if (!this.cR())
+            {
+                throw new DirectoryNotFoundException(this.DC());
+            }
+            Directory.Delete(this.LocalPath, true);
+        });
     }
 
     protected override void MoveLocal(string source, string target)
@@ -408,17 +449,30 @@ public class CloudFolder : CloudFolderBase
     /// <summary>The direct children of the folder.</summary>
     public IEnumerable<CloudFolderBase> dS(CancelNotifierAdapter cancel)
     {
-        if (!this.cR())
+        string[][] listed = StorageRequest.Run("LIST", () =>
         {
-            throw new DirectoryNotFoundException(this.DC());
-        }
+            if (!this.cR())
+            {
+                throw new DirectoryNotFoundException(this.DC());
+            }
+            return new[]
+            {
+                Directory.GetDirectories(this.LocalPath).OrderBy(d => d, StringComparer.Ordinal).ToArray(),
+                Directory.GetFiles(this.LocalPath).OrderBy(f => f, StringComparer.Ordinal).ToArray()
+            };
+        });
+        return this.Children(listed[0], listed[1], cancel);
+    }
+
+    private IEnumerable<CloudFolderBase> Children(string[] folders, string[] files, CancelNotifierAdapter cancel)
+    {
         string prefix = this.DC().TrimEnd('/') + "/";
-        foreach (string dir in Directory.GetDirectories(this.LocalPath).OrderBy(d => d, StringComparer.Ordinal))
+        foreach (string dir in folders)
         {
             Check(cancel);
             yield return new CloudFolder(this.Connection, prefix + Path.GetFileName(dir));
         }
-        foreach (string file in Directory.GetFiles(this.LocalPath).OrderBy(f => f, StringComparer.Ordinal))
+        foreach (string file in files)
         {
             Check(cancel);
             yield return new RangeFileSource(this.Connection, prefix + Path.GetFileName(file));
@@ -505,20 +559,26 @@ public class FileSource : CloudFolderBase
     public override void Create(FolderCreateOptions options)
     {
         Check(options);
-        Directory.CreateDirectory(Path.GetDirectoryName(this.LocalPath));
-        using (File.Open(this.LocalPath, FileMode.OpenOrCreate, FileAccess.Write))
+        StorageRequest.Run("PUT", () =>
         {
-        }
+            Directory.CreateDirectory(Path.GetDirectoryName(this.LocalPath));
+            using (File.Open(this.LocalPath, FileMode.OpenOrCreate, FileAccess.Write))
+            {
+            }
+        });
     }
 
     public override void cT(CancelNotifierAdapter cancel)
     {
         Check(cancel);
-        if (!this.cR())
+        StorageRequest.Run("DELETE", () =>
         {
-            throw new FileNotFoundException(this.DC());
-        }
-        File.Delete(this.LocalPath);
+            if (!this.cR())
+            {
+                throw new FileNotFoundException(this.DC());
+            }
+            File.Delete(this.LocalPath);
+        });
     }
 
     protected override void MoveLocal(string source, string target)
@@ -533,30 +593,39 @@ public class FileSource : CloudFolderBase
     /// <summary>Opens the content for reading.</summary>
     public Stream C()
     {
-        return new FileStream(this.LocalPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+        return StorageRequest.Run<Stream>("GET", () =>
+        {
+            var stream = new FileStream(this.LocalPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+            TrafficCounter.Inbound.Add(stream.Length);
+            return stream;
+        });
     }
 
     /// <summary>Uploads the stream as the file's content.</summary>
     public void Ep(Stream content, DateTime modified, CancelNotifierAdapter cancel)
     {
         Check(cancel);
-        Directory.CreateDirectory(Path.GetDirectoryName(this.LocalPath));
-        string temp = this.LocalPath + ".upload";
-        using (FileStream target = new FileStream(temp, FileMode.Create, FileAccess.Write))
+        StorageRequest.Run("PUT", () =>
         {
-            byte[] buffer = new byte[65536];
-            int read;
-            while ((read = content.Read(buffer, 0, buffer.Length)) > 0)
+            Directory.CreateDirectory(Path.GetDirectoryName(this.LocalPath));
+            string temp = this.LocalPath + ".upload";
+            using (FileStream target = new FileStream(temp, FileMode.Create, FileAccess.Write))
             {
-                Check(cancel);
-                target.Write(buffer, 0, read);
+                byte[] buffer = new byte[65536];
+                int read;
+                while ((read = content.Read(buffer, 0, buffer.Length)) > 0)
+                {
+                    Check(cancel);
+                    target.Write(buffer, 0, read);
+                    TrafficCounter.Outbound.Add(read);
+                }
             }
-        }
-        this.MoveLocal(temp, this.LocalPath);
-        if (modified != default(DateTime))
-        {
-            File.SetLastWriteTimeUtc(this.LocalPath, modified.Kind == DateTimeKind.Local ? modified.ToUniversalTime() : modified);
-        }
+            this.MoveLocal(temp, this.LocalPath);
+            if (modified != default(DateTime))
+            {
+                File.SetLastWriteTimeUtc(this.LocalPath, modified.Kind == DateTimeKind.Local ? modified.ToUniversalTime() : modified);
+            }
+        });
     }
 
     /// <summary>Subscribes to multipart upload-id changes; a local upload is never multipart.</summary>
@@ -577,9 +646,13 @@ public class Ks : FileSource
     public Stream cp(long offset, long length, CancelNotifierAdapter cancel, bool unused)
     {
         Check(cancel);
-        FileStream stream = new FileStream(this.LocalPath, FileMode.Open, FileAccess.Read, FileShare.Read);
-        stream.Seek(offset, SeekOrigin.Begin);
-        return stream;
+        return StorageRequest.Run<Stream>("GET", () =>
+        {
+            FileStream stream = new FileStream(this.LocalPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+            stream.Seek(offset, SeekOrigin.Begin);
+            TrafficCounter.Inbound.Add(Math.Max(0, Math.Min(length, stream.Length - offset)));
+            return stream;
+        });
     }
 }
 
