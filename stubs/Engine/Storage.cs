@@ -56,6 +56,7 @@ public class CloudConnection
 {
     private readonly string root;
     private readonly StorageProvider provider;
+    private readonly HashSet<string> movedFrom = new HashSet<string>(StringComparer.Ordinal);
 
     public CloudConnection(string rootFolder)
     {
@@ -135,6 +136,15 @@ public class CloudConnection
             throw new UnauthorizedAccessException(path);
         }
         return full;
+    }
+
+    /// <summary>Records (or takes back) that an item left a folder; true when the record was added or taken.</summary>
+    internal bool MovedFrom(string folder, bool record)
+    {
+        lock (this.movedFrom)
+        {
+            return record ? this.movedFrom.Add(folder) : this.movedFrom.Remove(folder);
+        }
     }
 
     internal static string Normalize(string path)
@@ -298,6 +308,7 @@ public abstract class CloudFolderBase
             string local = this.Connection.ToLocal(newPath);
             Directory.CreateDirectory(Path.GetDirectoryName(local));
             this.MoveLocal(this.LocalPath, local);
+            this.Connection.MovedFrom(this.aUv.DC(), true);
             this.path = CloudConnection.Normalize(newPath);
         });
     }
@@ -435,11 +446,12 @@ public class CloudFolder : CloudFolderBase
     }
 
     /// <summary>
-    /// Removes the folder once it holds no files (an object store keeps no empty prefixes); true when it is gone.
+    /// A folder whose items were all moved away is gone, as an object store keeps no empty prefix: it is removed
+    /// and true returned. A folder nothing left (an empty one) stays, to be renamed itself.
     /// </summary>
     public bool fn()
     {
-        if (this.cR() && Directory.GetFiles(this.LocalPath, "*", SearchOption.AllDirectories).Length == 0)
+        if (this.Connection.MovedFrom(this.DC(), false) && this.cR() && Directory.GetFiles(this.LocalPath, "*", SearchOption.AllDirectories).Length == 0)
         {
             Directory.Delete(this.LocalPath, true);
         }
@@ -449,6 +461,8 @@ public class CloudFolder : CloudFolderBase
     /// <summary>The direct children of the folder.</summary>
     public IEnumerable<CloudFolderBase> dS(CancelNotifierAdapter cancel)
     {
+        // Only items moved away after this listing count for fn().
+        this.Connection.MovedFrom(this.DC(), false);
         string[][] listed = StorageRequest.Run("LIST", () =>
         {
             if (!this.cR())
