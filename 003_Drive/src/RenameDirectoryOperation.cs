@@ -94,10 +94,11 @@ internal class RenameDirectoryOperation : OperationBase, IFileOperation, IOperat
 				}
 			}
 		}
-		// Once the children are moved the source folder is renamed only when fn() is false.
+		// Once the children are moved the source folder is moved itself only when fn() is false,
+		// into the new parent under the new name (cs would keep the old parent).
 		if (!folder.fn())
 		{
-			folder.cs(newName, this);
+			folder.dq(((OperationParameters)this.GetRequest()).GetSession().fo(newParent, true), newName, this);
 		}
 	}
 
