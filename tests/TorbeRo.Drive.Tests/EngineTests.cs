@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using TorbeRo.CbfsInterface.Cbfs;
+using TorbeRo.Client.Options;
+using TorbeRo.Drive.DatabaseCache;
+using TorbeRo.Drive.Options;
+using Xunit;
+using Attr = TorbeRo.CbfsInterface.Cbfs.Win32.FileAttributes;
+
+namespace TorbeRo.Drive.Tests
+{
+    /// <summary>
+    /// A drive over a local-folder account, made the way the host makes it, and driven through its
+    /// file-system callbacks as the driver would.
+    /// </summary>
+    public class EngineTests : SettingsFolder
+    {
+        private readonly string m_bucket;
+        private DriveFile m_drive;
+
+        public EngineTests()
+        {
+            m_bucket = Path.Combine(Folder, "store", "bucket");
+            Directory.CreateDirectory(m_bucket);
+            DatabaseCacheSetting.dbFolderName = Path.Combine(Folder, "db");
+        }
+
+        public override void Dispose()
+        {
+            if (m_drive != null && m_drive.DriveStatus == DriveStatus.Mounted)
+            {
+                m_drive.Unmount();
+            }
+            base.Dispose();
+        }
+
+        private FileSystemBase Mount()
+        {
+            var account = new S3Settings { ID = "7f0a1b2c-0000-4000-8000-000000000001", SGSettings = new SGSettings { ServiceUrl = Path.Combine(Folder, "store") } };
+            var drives = new MappedDrives();
+            drives.CacheOptions.FileCacheDirectory = Path.Combine(Folder, "cache");
+            var settings = new MappedDriveSettings { ID = "3f2a9c1e-1111-4222-8333-444455556666", AccountID = account.ID, Path = "bucket", VolumeLabel = "Local", DriveLetter = "X" };
+            drives.MappedDriveCollection.Add(settings);
+            m_drive = new DriveFile(ClientCreateHelper.Create(account), settings.Path, new DriveSettings(drives, settings),
+                uint.Parse(settings.SerialNumber, System.Globalization.NumberStyles.AllowHexSpecifier), settings.VolumeLabel, settings);
+            m_drive.Mount("X", new MountOptions());
+            return m_drive.Root;
+        }
+
+        private string Stored(string name)
+        {
+            return Path.Combine(m_bucket, name);
+        }
+
+        private static List<string> List(FileSystemBase fs, string folder)
+        {
+            var names = new List<string>();
+            IEnumerator<CacheValue> e = fs.EnumerateChildren(folder, "*");
+            while (e.MoveNext())
+            {
+                names.Add(e.Current.GetName());
+            }
+            return names;
+        }
+
+        private static string Read(FileSystemBase fs, string path)
+        {
+            IFileHandle h = fs.OpenFile(path, 3, 0);
+            var buffer = new byte[4096];
+            int n = h.Read(buffer, buffer.Length, 0);
+            h.Close();
+            return Encoding.UTF8.GetString(buffer, 0, n);
+        }
+
+        private static void Write(FileSystemBase fs, string path, string text)
+        {
+            var h = (IFileHandle)fs.CreateFile(path, 2, Attr.Archive, 0);
+            byte[] data = Encoding.UTF8.GetBytes(text);
+            h.Write(data, data.Length, 0);
+            h.Close();
+        }
+
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+            {
+                Thread.Sleep(100);
+            }
+            return condition();
+        }
+
+        [Fact]
+        public void MountAndUnmount_ChangeStatusAndRegisterTheDrive()
+        {
+            Mount();
+            Assert.Equal(DriveStatus.Mounted, m_drive.DriveStatus);
+            Assert.Contains(m_drive, MountRegistry.GetMounter().GetMountings());
+            Assert.Equal("Local", m_drive.Label);
+            Assert.True(m_drive.Quota.Total > 0);
+            m_drive.Unmount();
+            Assert.Equal(DriveStatus.Unmounted, m_drive.DriveStatus);
+        }
+
+        [Fact]
+        public void List_EscapesAndReadsNames()
+        {
+            File.WriteAllText(Stored("q?x.txt"), "odd");
+            Directory.CreateDirectory(Stored("docs"));
+            FileSystemBase fs = Mount();
+            Assert.Equal(new[] { "docs", "q%3Fx.txt" }, List(fs, "\\").OrderBy(n => n));
+            Assert.Equal("odd", Read(fs, "\\q%3Fx.txt"));
+            Assert.Throws<FileNotFoundException>(() => fs.OpenFile("\\missing.txt", 3, 0));
+        }
+
+        [Fact]
+        public void WrittenFile_IsUploadedAndReadsBack()
+        {
+            FileSystemBase fs = Mount();
+            Write(fs, "\\a%3Fb.txt", "hello");
+            Assert.True(WaitFor(() => File.Exists(Stored("a?b.txt")) && File.ReadAllText(Stored("a?b.txt")) == "hello"));
+            Assert.Equal("hello", Read(fs, "\\a%3Fb.txt"));
+        }
+
+        [Fact]
+        public void Folders_CreateTestEmptyAndRemove()
+        {
+            FileSystemBase fs = Mount();
+            fs.CreateDirectory("\\made", 1, Attr.Directory, 0);
+            Assert.True(Directory.Exists(Stored("made")));
+            Assert.True(fs.Exists("\\made"));
+            fs.RemoveDirectory("\\made");
+            Assert.False(Directory.Exists(Stored("made")));
+        }
+
+        [Fact]
+        public void RenameAndMove_FilesAndFolders()
+        {
+            File.WriteAllText(Stored("a.txt"), "alpha");
+            Directory.CreateDirectory(Stored("docs"));
+            Directory.CreateDirectory(Stored("box"));
+            FileSystemBase fs = Mount();
+            fs.Rename("\\a.txt", "\\docs\\b.txt");
+            Assert.Equal("alpha", File.ReadAllText(Stored("docs/b.txt")));
+            fs.Copy("\\docs", "\\box\\papers");
+            Assert.True(File.Exists(Stored("box/papers/b.txt")));
+            Assert.False(Directory.Exists(Stored("docs")));
+            Assert.Equal(new[] { "b.txt" }, List(fs, "\\box\\papers"));
+        }
+
+        [Fact]
+        public void Delete_RemovesTheStoredFile()
+        {
+            File.WriteAllText(Stored("a.txt"), "alpha");
+            FileSystemBase fs = Mount();
+            fs.Delete("\\a.txt");
+            Assert.False(File.Exists(Stored("a.txt")));
+            Assert.DoesNotContain("a.txt", List(fs, "\\"));
+        }
+
+        [Fact]
+        public void PendingUpload_IsKeptInTheCacheDatabaseAndRunsOnTheNextMount()
+        {
+            Directory.CreateDirectory(Stored("pending.txt"));
+            FileSystemBase fs = Mount();
+            Write(fs, "\\pending.txt", "later");
+            Thread.Sleep(4000);
+            m_drive.Unmount();
+            Directory.Delete(Stored("pending.txt"));
+
+            fs = Mount();
+            Assert.Contains("pending.txt", List(fs, "\\"));
+            Assert.True(WaitFor(() => File.Exists(Stored("pending.txt")) && File.ReadAllText(Stored("pending.txt")) == "later"));
+        }
+
+        [Fact]
+        public void Quota_OfTheBackupDestinationLimitsWrites()
+        {
+            const long MiB = 1024 * 1024;
+            FileSystemBase fs = Mount();
+            m_drive.SetBackupDestination(new TorbeRo.Drive.WebService.MBS.BackupDestination { SpaceLimit = 300 * MiB, UsedSpace = 200 * MiB });
+            Assert.Equal(100 * MiB / 512, m_drive.Quota.Avalible);
+            var h = (IFileHandle)fs.CreateFile("\\big.bin", 2, Attr.Archive, 0);
+            Assert.Throws<IOException>(() => h.SetEndOfFile(150 * MiB));
+        }
+
+        [Fact]
+        public void Settings_SaveLoadAndBadFileBackup()
+        {
+            var accounts = new Accounts();
+            accounts.SettingsCollection.Add(new S3Settings { Name = "s3" });
+            accounts.ProxySettings.Address = "proxy.local";
+            Accounts.Save(accounts, AppContext.AccountsFilePath);
+            Accounts loaded = Accounts.Load(AppContext.AccountsFilePath);
+            Assert.IsType<S3Settings>(loaded.SettingsCollection.Single());
+            Assert.Equal("proxy.local", loaded.ProxySettings.Address);
+
+            File.WriteAllText(AppContext.MappedDrivesFilePath, "<not settings");
+            Assert.Empty(MappedDrives.Load(AppContext.MappedDrivesFilePath).MappedDriveCollection);
+            Assert.Single(Directory.GetFiles(Folder, "MappedDrives.xml.*.bak"));
+        }
+    }
+}
