@@ -20,6 +20,17 @@ namespace TorbeRo.Drive.Tests
             return (int)typeof(RemoteSessionHost).Assembly.EntryPoint.Invoke(null, new object[] { args });
         }
 
+        /// <summary>
+        /// Runs the host and returns what it added to its log.
+        /// </summary>
+        private static string HostLog(Action run)
+        {
+            string log = AppContext.CommonDataFolder + "\\DriveHost" + AppContext.DateSuffix;
+            int before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+            run();
+            return File.ReadAllText(log).Substring(before);
+        }
+
         [Fact]
         public void WrongSwitches_PrintHelpAndFail()
         {
@@ -30,8 +41,42 @@ namespace TorbeRo.Drive.Tests
         [Fact]
         public void SingleUser_StopsAtTheLicenceGate()
         {
-            Assert.Equal(1, RunHost("/singleuser"));
-            Assert.Contains("License check failed", File.ReadAllText(TorbeRo.Base.TordaFenLogger.LogFileName));
+            Assert.Contains("License check failed", HostLog(() => Assert.Equal(1, RunHost("/singleuser"))));
+        }
+
+        [Fact]
+        public void SecondInstance_Exits()
+        {
+            bool alreadyRunning;
+            using (InstanceLock.Create(AppContext.MachineName + "_" + CurrentUser.Sid, out alreadyRunning, true))
+            {
+                var start = new System.Diagnostics.ProcessStartInfo("mono", "\"" + typeof(RemoteSessionHost).Assembly.Location + "\" /singleuser") { UseShellExecute = false };
+                Assert.Contains("Host is already running.", HostLog(() =>
+                {
+                    using (var host = System.Diagnostics.Process.Start(start))
+                    {
+                        Assert.True(host.WaitForExit(30000));
+                        Assert.Equal(1, host.ExitCode);
+                    }
+                }));
+            }
+        }
+
+        [Fact]
+        public void MissingDriver_Exits()
+        {
+            string cab = Path.Combine(AppContext.InstallationFolder, "Drivers", "cbfs.cab");
+            string marker = Path.Combine(AppContext.InstallationFolder, "cbfs.installed");
+            File.Move(cab, cab + ".away");
+            File.Delete(marker);
+            try
+            {
+                Assert.Contains("Driver is not installed.", HostLog(() => Assert.Equal(1, RunHost("/singleuser"))));
+            }
+            finally
+            {
+                File.Move(cab + ".away", cab);
+            }
         }
     }
 
@@ -54,10 +99,12 @@ namespace TorbeRo.Drive.Tests
             ServiceSettings.Save(new ServiceSettings { ChannelType = "tcp" }, AppContext.OptionsFilePath);
             var accounts = new Accounts();
             accounts.SettingsCollection.Add(new PhysicalFileSettings { ID = "acc1", Name = "Local", Path = Folder + "/store", SGSettings = new SGSettings { ServiceUrl = Folder + "/store" } });
+            accounts.SettingsCollection.Add(new PhysicalFileSettings { ID = "acc2", Name = "Other", Path = Folder + "/store", SGSettings = new SGSettings { ServiceUrl = Folder + "/store" } });
             Accounts.Save(accounts, AppContext.AccountsFilePath);
             var drives = new MappedDrives();
             drives.MappedDriveCollection.Add(new MappedDriveSettings { ID = StartupDrive, AccountID = "acc1", DriveLetter = "X", Path = "/", MountAtStartup = true });
             drives.MappedDriveCollection.Add(new MappedDriveSettings { ID = OtherDrive, AccountID = "acc1", DriveLetter = "Y", Path = "/docs", MountAtStartup = false });
+            drives.MappedDriveCollection.Add(new MappedDriveSettings { AccountID = "acc2", DriveLetter = "Z", Path = "/", MountAtStartup = false });
             MappedDrives.Save(drives, AppContext.MappedDrivesFilePath);
             AppContext.Reload();
 
@@ -161,6 +208,25 @@ namespace TorbeRo.Drive.Tests
             var server = (IRemoteServer)Activator.GetObject(typeof(IRemoteServer), AlarmDispatcher.ServerUrl);
             Assert.False(server.IsLicensed);
             Assert.Equal(LicenseState.Unlicensed, server.TrialStatus.State);
+        }
+
+        [Fact]
+        public void Operations_AreListedAndCancelled()
+        {
+            var server = (IRemoteServer)Activator.GetObject(typeof(IRemoteServer), AlarmDispatcher.ServerUrl);
+            var queue = TorbeRo.Client.Command.CommandQueue.CommandQueueCollection.Instance.CreateQueue();
+            queue.Add(new CommandQueueItem(new RestoreFile { Name = "a.txt", BSSettings = AppContext.UserConfig.GetById("acc1") }));
+            queue.ReportBytes(10);
+            OperationInfo operation = server.GetOperationsList().Single(o => o.CommandType == OperationType.RestoreFile);
+            server.CancelOperation(operation);
+            Assert.DoesNotContain(server.GetOperationsList(), o => o.CommandType == OperationType.RestoreFile);
+        }
+
+        [Fact]
+        public void RemoveMappedDriveByAccount_SavesTheRemainingDrives()
+        {
+            AlarmDispatcher.Instance.RemoveDriveFromConfig(AppContext.UserConfig.GetById("acc2"), MappedDrives.Load(AppContext.MappedDrivesFilePath));
+            Assert.DoesNotContain(MappedDrives.Load(AppContext.MappedDrivesFilePath).MappedDriveCollection, d => d.AccountID == "acc2");
         }
 
         [Fact]
