@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using TorbeRo.Client.Options;
+using TorbeRo.Drive.UI.Dialogs;
+using Xunit;
+
+namespace TorbeRo.Drive.Tests
+{
+    /// <summary>
+    /// The UI library's screens, opened on the display (the tests run under xvfb-run).
+    /// </summary>
+    public class UiTests : SettingsFolder
+    {
+        private static IEnumerable<Control> All(Control root)
+        {
+            foreach (Control c in root.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c))
+                {
+                    yield return d;
+                }
+            }
+        }
+
+        private static T Find<T>(Control root, string name) where T : Control
+        {
+            return All(root).OfType<T>().First(c => c.Name == name);
+        }
+
+        /// <summary>
+        /// Answers every message box that opens with the given button, keeping their texts.
+        /// </summary>
+        private static Timer Answer(string button, List<string> texts = null)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                {
+                    if (texts != null)
+                    {
+                        texts.AddRange(All(box).Select(c => c.Text));
+                    }
+                    All(box).OfType<Button>().First(b => b.Text.Replace("&", string.Empty) == button).PerformClick();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static OptionsDialog OpenOptionsWithThreadCount(int threads)
+        {
+            var options = new OptionsDialog();
+            options.Show();
+            TabControl tabs = All(options).OfType<TabControl>().First();
+            tabs.SelectedIndex = 2;
+            Find<NumericUpDown>(tabs.TabPages[2], "numThreadCount").Value = threads;
+            return options;
+        }
+
+        [Fact]
+        public void Options_OkSavesThePages()
+        {
+            using (Answer("No"))
+            using (OptionsDialog options = OpenOptionsWithThreadCount(7))
+            {
+                Find<Button>(options, "btnOK").PerformClick();
+            }
+            AppContext.Reload();
+            Assert.Equal(7, AppContext.MappedDriveSettings.QueueSettings.ThreadCount);
+        }
+
+        [Fact]
+        public void Options_CancelSavesNothing()
+        {
+            using (OptionsDialog options = OpenOptionsWithThreadCount(7))
+            {
+                Find<Button>(options, "btnCancel").PerformClick();
+            }
+            Assert.False(File.Exists(AppContext.MappedDrivesFilePath));
+        }
+
+        [Fact]
+        public void AccountEditors_LoadAndSaveTheirSettings()
+        {
+            var accounts = new Settings[]
+            {
+                new AzureSettings { Name = "Azure", Account = "account1", SharedKey = "key1" },
+                new FtpSettings { Name = "Ftp", FtpServer = "ftp.local", UserName = "user1", Password = "pass1" },
+                new OpenStackSettings { Name = "Swift", UserName = "user2", ApiKey = "key2", AuthEndpoint = "https://keystone.local/v2.0", AuthType = OpenStackSettings.AuthTypes.Keystone_v2_0, Tenant = "tenant2" },
+                new S3Settings { Name = "S3", AWSKey = "key3", AWSSecret = "secret3" },
+            };
+            foreach (Settings account in accounts)
+            {
+                string name = account.Name;
+                using (var editor = new EditStorageAccount { AccountSettings = account })
+                {
+                    editor.Show();
+                    Assert.Equal(name, Find<TextBox>(editor, "txtName").Text);
+                    Find<TextBox>(editor, "txtName").Text = name + " edited";
+                    Find<Button>(editor, "btnOK").PerformClick();
+                    Assert.Equal(DialogResult.OK, editor.DialogResult);
+                    Assert.Equal(name + " edited", editor.AccountSettings.Name);
+                }
+            }
+            Assert.Equal("key1", ((AzureSettings)accounts[0]).SharedKey);
+            Assert.Equal("tenant2", ((OpenStackSettings)accounts[2]).Tenant);
+        }
+
+        [Fact]
+        public void About_OffersThePurchaseWhenUnlicensed()
+        {
+            using (var about = new About())
+            {
+                about.Show();
+                Assert.True(Find<LinkLabel>(about, "linkBuyProduct").Visible);
+                Assert.StartsWith("Build", Find<Label>(about, "lblVersion").Text);
+            }
+        }
+
+        [Fact]
+        public void Activation_RegisterIsRefused()
+        {
+            var texts = new List<string>();
+            using (Answer("OK", texts))
+            using (var banner = new UnregisteredForm())
+            {
+                banner.Show();
+                Find<TextBox>(banner, "txtUserName").Text = "Tester";
+                Find<TextBox>(banner, "txtEmail").Text = "tester@example.com";
+                Find<TextBox>(banner, "txtRegisterKey").Text = "ABCD-1234";
+                Find<Button>(banner, "btnOK").PerformClick();
+            }
+            Assert.NotEmpty(texts);
+            Assert.False(LicenseManager<LicenseService>.IsLicenseValid());
+        }
+
+        [Fact]
+        public void SmallDialogs_ReturnTheirValues()
+        {
+            using (var mfa = new SpecifyMFA())
+            {
+                mfa.Show();
+                Find<TextBox>(mfa, "codeTextBox").Text = "123456";
+                Assert.Equal("123456", mfa.GetCode());
+            }
+            using (var types = new SelectFileTypesDialog { Filter = new SyncFilter { FilterType = FilterTypes.IncludeFiles, Filters = new List<string> { "*.jpg" } } })
+            {
+                types.Show();
+                Assert.Equal(new[] { "*.jpg" }, types.Filter.Filters);
+            }
+            using (var advanced = new MappedDriveAdvancedOptionsDialog())
+            {
+                advanced.SetSettings(new TorbeRo.Drive.Options.MappedDriveSettings());
+                advanced.Show();
+                All(advanced).OfType<CheckBox>().First(c => c.Text.Contains("compression")).Checked = true;
+                Find<Button>(advanced, "btnOK").PerformClick();
+                Assert.True(advanced.GetSettings().UseCompression);
+            }
+        }
+    }
+}
