@@ -92,6 +92,24 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
             set { txtName.Text = value; }
         }
 
+        /// <summary>
+        /// Valid when none of the given boxes (null ones skipped) is empty; otherwise the first
+        /// empty one is the invalid control and the message the error.
+        /// </summary>
+        protected bool RequireFilled(string errorMessage, params Control[] fields)
+        {
+            foreach (Control field in fields)
+            {
+                if (field != null && field.Text.Trim().Length == 0)
+                {
+                    m_errorMessage = errorMessage;
+                    m_invalidControl = field;
+                    return false;
+                }
+            }
+            return true;
+        }
+
         protected virtual Settings CreateNewSettings()
         {
             return null;

@@ -36,14 +36,7 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
         {
             get
             {
-                Control empty = DisplayName.Length == 0 ? txtName : txtUserName.Text.Trim().Length == 0 ? txtUserName : txtApiKey.Text.Trim().Length == 0 ? txtApiKey : null;
-                if (empty != null)
-                {
-                    m_errorMessage = "Specify the display name, the user name and the API key.";
-                    m_invalidControl = empty;
-                    return false;
-                }
-                return true;
+                return RequireFilled("Specify the display name, the user name and the API key.", txtName, txtUserName, txtApiKey);
             }
         }
 

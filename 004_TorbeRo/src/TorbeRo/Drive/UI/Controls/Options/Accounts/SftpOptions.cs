@@ -45,15 +45,7 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
         {
             get
             {
-                Control empty = DisplayName.Length == 0 ? txtName : txtServer.Text.Trim().Length == 0 ? txtServer : txtUserName.Text.Trim().Length == 0 ? txtUserName
-                    : chkUseKey.Checked && txtKeyFile.Text.Trim().Length == 0 ? txtKeyFile : null;
-                if (empty != null)
-                {
-                    m_errorMessage = "Specify the display name, the server, the user name and the key file when a key is used.";
-                    m_invalidControl = empty;
-                    return false;
-                }
-                return true;
+                return RequireFilled("Specify the display name, the server, the user name and the key file when a key is used.", txtName, txtServer, txtUserName, chkUseKey.Checked ? txtKeyFile : null);
             }
         }
 

@@ -29,14 +29,7 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
         {
             get
             {
-                Control empty = DisplayName.Length == 0 ? txtName : txtUserName.Text.Trim().Length == 0 ? txtUserName : txtApiKey.Text.Trim().Length == 0 ? txtApiKey : txtEndpoint.Text.Trim().Length == 0 ? txtEndpoint : null;
-                if (empty != null)
-                {
-                    m_errorMessage = "Specify the display name, the user name, the API key and the endpoint.";
-                    m_invalidControl = empty;
-                    return false;
-                }
-                return true;
+                return RequireFilled("Specify the display name, the user name, the API key and the endpoint.", txtName, txtUserName, txtApiKey, txtEndpoint);
             }
         }
 
