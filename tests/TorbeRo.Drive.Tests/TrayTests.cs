@@ -296,6 +296,8 @@ namespace TorbeRo.Drive.Tests
         [Fact]
         public void CheckForUpdates_ReportsTheServiceCannotBeReached()
         {
+            FieldInfo running = typeof(TrayApplicationContext).GetField("updateChecker", BindingFlags.NonPublic | BindingFlags.Instance);
+            TrayUi.WaitFor(() => running.GetValue(m_tray) == null ? m_tray : null);
             Assert.NotNull(Opens<ErrorForm>("Check for updates"));
         }
 
