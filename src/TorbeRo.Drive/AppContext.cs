@@ -211,12 +211,11 @@ public partial class AppContext
 	}
 
 	/// <summary>
-	/// Options are read through this class when used, so the changed values apply from here on;
-	/// a running host reads them again when it restarts.
+	/// Nothing to push in this process: options are read through this class where they are used,
+	/// and a running host reads them again when it restarts.
 	/// </summary>
 	public static void ApplyOptions()
 	{
-		s_options = Options;
 	}
 
 	public static void Save()
