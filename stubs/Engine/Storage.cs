@@ -102,8 +102,8 @@ public class CloudConnection
         return this.provider;
     }
 
-    /// <summary>The local folder an account keeps its objects in: a file-system account's path, an S3
-    /// account's rooted service point, else its gateway service URL or bucket path.</summary>
+    /// <summary>The local folder an account keeps its objects in: its gateway service URL or bucket path,
+    /// else its own local endpoint or path.</summary>
     public static string GetRootFolder(Settings settings)
     {
         if (settings == null)
@@ -111,11 +111,7 @@ public class CloudConnection
             throw new ArgumentNullException("settings");
         }
         SGSettings sg = settings.SGSettings;
-        string folder = settings is PhysicalFileSettings ? ((PhysicalFileSettings)settings).Path : settings is S3SettingsBase ? ((S3SettingsBase)settings).ServicePoint : null;
-        if (string.IsNullOrEmpty(folder) || !Path.IsPathRooted(folder))
-        {
-            folder = sg == null ? null : sg.ServiceUrl;
-        }
+        string folder = sg == null ? null : sg.ServiceUrl;
         if (string.IsNullOrEmpty(folder) && sg != null)
         {
             folder = sg.BucketName;
