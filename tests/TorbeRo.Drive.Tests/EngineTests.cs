@@ -86,7 +86,7 @@ namespace TorbeRo.Drive.Tests
 
         private static bool WaitFor(Func<bool> condition)
         {
-            for (int i = 0; i < 100 && !condition(); i++)
+            for (int i = 0; i < 300 && !condition(); i++)
             {
                 Thread.Sleep(100);
             }

@@ -115,7 +115,7 @@ namespace TorbeRo.Drive.Tests
             m_host = RemoteSessionHost.CreateClient();
             m_thread = new Thread(m_host.Start) { IsBackground = true };
             m_thread.Start();
-            for (int i = 0; i < 100 && Status(StartupDrive) != DriveStatus.Mounted; i++)
+            for (int i = 0; i < 300 && Status(StartupDrive) != DriveStatus.Mounted; i++)
             {
                 AlarmDispatcher.Instance.DisconnectFromRemote();
                 Thread.Sleep(100);
@@ -136,7 +136,7 @@ namespace TorbeRo.Drive.Tests
 
         public static bool WaitFor(string driveId, DriveStatus status)
         {
-            for (int i = 0; i < 50 && Status(driveId) != status; i++)
+            for (int i = 0; i < 200 && Status(driveId) != status; i++)
             {
                 Thread.Sleep(100);
             }

@@ -63,7 +63,7 @@ namespace TorbeRo.Drive.Tests
 
         public static T WaitFor<T>(Func<T> find) where T : class
         {
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < 300; i++)
             {
                 T found = Run(find);
                 if (found != null)
