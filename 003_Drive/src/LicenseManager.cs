@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Xml.Serialization;
 using TorbeRo.Base.Licensing;
 
 /// <summary>
@@ -51,30 +49,12 @@ public partial class LicenseSettings
 
 	public void Save()
 	{
-		Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-		using (var stream = new FileStream(FilePath, FileMode.Create, FileAccess.Write, FileShare.Read))
-		{
-			new XmlSerializer(typeof(LicenseSettings)).Serialize(stream, this);
-		}
+		XmlSettingsFile.Save(this, FilePath);
 	}
 
 	private static LicenseSettings Load()
 	{
-		try
-		{
-			if (File.Exists(FilePath))
-			{
-				using (var stream = new FileStream(FilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
-				{
-					return (LicenseSettings)new XmlSerializer(typeof(LicenseSettings)).Deserialize(stream);
-				}
-			}
-		}
-		catch (Exception ex)
-		{
-			Log.Error2("Failed to read licence settings", ex);
-		}
-		return new LicenseSettings();
+		return XmlSettingsFile.Load<LicenseSettings>(FilePath, "Failed to read licence settings") ?? new LicenseSettings();
 	}
 }
 

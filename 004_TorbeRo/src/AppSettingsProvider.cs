@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml.Serialization;
 using TorbeRo.Base.StructBase;
 
 /// <summary>
@@ -44,30 +42,12 @@ public class AppSettingsProvider
 		{
 			return;
 		}
-		Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-		using (var stream = new FileStream(FilePath, FileMode.Create, FileAccess.Write, FileShare.Read))
-		{
-			new XmlSerializer(typeof(AppSettingsStore)).Serialize(stream, m_store);
-		}
+		XmlSettingsFile.Save(m_store, FilePath);
 	}
 
 	private static AppSettingsStore Load()
 	{
-		try
-		{
-			if (File.Exists(FilePath))
-			{
-				using (var stream = new FileStream(FilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
-				{
-					return (AppSettingsStore)new XmlSerializer(typeof(AppSettingsStore)).Deserialize(stream);
-				}
-			}
-		}
-		catch (Exception ex)
-		{
-			AppLogger.Error2("Failed to read UI settings", ex);
-		}
-		return new AppSettingsStore { HttpHeaders = HttpHeaderCatalog.CreateDefault() };
+		return XmlSettingsFile.Load<AppSettingsStore>(FilePath, "Failed to read UI settings") ?? new AppSettingsStore { HttpHeaders = HttpHeaderCatalog.CreateDefault() };
 	}
 }
 

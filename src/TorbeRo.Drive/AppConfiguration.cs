@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Xml.Serialization;
 using TorbeRo.Drive.Options;
 
 /// <summary>
@@ -54,30 +53,12 @@ public static class AppConfiguration
 
 	public static void SaveSettings()
 	{
-		Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-		using (var stream = new FileStream(FilePath, FileMode.Create, FileAccess.Write, FileShare.Read))
-		{
-			new XmlSerializer(typeof(ClientSettings)).Serialize(stream, Settings);
-		}
+		XmlSettingsFile.Save(Settings, FilePath);
 	}
 
 	private static ClientSettings Load()
 	{
-		try
-		{
-			if (File.Exists(FilePath))
-			{
-				using (var stream = new FileStream(FilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
-				{
-					return (ClientSettings)new XmlSerializer(typeof(ClientSettings)).Deserialize(stream);
-				}
-			}
-		}
-		catch (Exception ex)
-		{
-			Log.Error2("Failed to read client settings", ex);
-		}
-		return new ClientSettings();
+		return XmlSettingsFile.Load<ClientSettings>(FilePath, "Failed to read client settings") ?? new ClientSettings();
 	}
 }
 

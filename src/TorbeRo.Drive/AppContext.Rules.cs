@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Xml.Serialization;
 using TorbeRo.Client.Options;
 using TorbeRo.Client.Options.UploadRules;
@@ -63,27 +62,14 @@ namespace TorbeRo.Drive.Options
 		public static UploadRuleSet Load(String fileName)
 		{
 			var set = new UploadRuleSet();
-			try
+			RulesFile file = XmlSettingsFile.Load<RulesFile>(fileName, "Failed to read upload rules") ?? new RulesFile();
+			foreach (AccountRules account in file.AccountRules)
 			{
-				if (File.Exists(fileName))
+				foreach (BaseRules rule in account.Rules)
 				{
-					using (var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
-					{
-						var file = (RulesFile)new XmlSerializer(typeof(RulesFile)).Deserialize(stream);
-						foreach (AccountRules account in file.AccountRules)
-						{
-							foreach (BaseRules rule in account.Rules)
-							{
-								rule.AccountID = account.AccountID;
-								set.m_rules.Add(rule);
-							}
-						}
-					}
+					rule.AccountID = account.AccountID;
+					set.m_rules.Add(rule);
 				}
-			}
-			catch (Exception ex)
-			{
-				Log.Error2("Failed to read upload rules", ex);
 			}
 			return set;
 		}
@@ -101,11 +87,7 @@ namespace TorbeRo.Drive.Options
 				}
 				account.Rules.Add(rule);
 			}
-			Directory.CreateDirectory(Path.GetDirectoryName(fileName));
-			using (var stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.Read))
-			{
-				new XmlSerializer(typeof(RulesFile)).Serialize(stream, file);
-			}
+			XmlSettingsFile.Save(file, fileName);
 		}
 
 		[XmlRoot("UploadRules")]

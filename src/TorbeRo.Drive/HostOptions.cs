@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml.Serialization;
 using TorbeRo.Client.Options;
 using TorbeRo.Client.Options.UploadRules;
 
@@ -22,30 +20,12 @@ namespace TorbeRo.Drive.Options
 		/// </summary>
 		public static UserSetting Load(String fileName)
 		{
-			try
-			{
-				if (File.Exists(fileName))
-				{
-					using (var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
-					{
-						return (UserSetting)new XmlSerializer(typeof(UserSetting)).Deserialize(stream);
-					}
-				}
-			}
-			catch (Exception ex)
-			{
-				Log.Error2("Failed to read user settings", ex);
-			}
-			return null;
+			return XmlSettingsFile.Load<UserSetting>(fileName, "Failed to read user settings");
 		}
 
 		public static void Save(UserSetting target, String fileName)
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(fileName));
-			using (var stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.Read))
-			{
-				new XmlSerializer(typeof(UserSetting)).Serialize(stream, target);
-			}
+			XmlSettingsFile.Save(target, fileName);
 		}
 	}
 
@@ -71,21 +51,7 @@ namespace TorbeRo.Drive.Options
 		/// </summary>
 		public static UploadRules Load(String fileName)
 		{
-			try
-			{
-				if (File.Exists(fileName))
-				{
-					using (var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
-					{
-						return (UploadRules)new XmlSerializer(typeof(UploadRules)).Deserialize(stream);
-					}
-				}
-			}
-			catch (Exception ex)
-			{
-				Log.Error2("Failed to read upload rules", ex);
-			}
-			return new UploadRules();
+			return XmlSettingsFile.Load<UploadRules>(fileName, "Failed to read upload rules") ?? new UploadRules();
 		}
 	}
 

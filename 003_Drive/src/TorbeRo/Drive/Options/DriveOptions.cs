@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Xml.Serialization;
 using TorbeRo.Base.Encryption;
 using TorbeRo.Drive.WebService.MBS;
@@ -89,30 +88,12 @@ namespace TorbeRo.Drive.Options
 
 		public static ProductConfig Load(String fileName)
 		{
-			try
-			{
-				if (File.Exists(fileName))
-				{
-					using (var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
-					{
-						return (ProductConfig)new XmlSerializer(typeof(ProductConfig)).Deserialize(stream);
-					}
-				}
-			}
-			catch (Exception ex)
-			{
-				Log.Error2("Failed to read product config", ex);
-			}
-			return new ProductConfig();
+			return XmlSettingsFile.Load<ProductConfig>(fileName, "Failed to read product config") ?? new ProductConfig();
 		}
 
 		public static void Save(ProductConfig target, String fileName)
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(fileName));
-			using (var stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.Read))
-			{
-				new XmlSerializer(typeof(ProductConfig)).Serialize(stream, target);
-			}
+			XmlSettingsFile.Save(target, fileName);
 		}
 	}
 
