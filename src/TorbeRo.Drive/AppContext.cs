@@ -163,14 +163,11 @@ public partial class AppContext
 	}
 
 	/// <summary>
-	/// Folder of the drives' cache databases, the base of a drive's cache file name.
-	/// </summary>
-	/// <summary>
 	/// Folder of the drives' cache databases as the host sets it.
 	/// </summary>
 	public static string CacheDatabaseFolder
 	{
-		get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CacheDb"); }
+		get { return CommonDataFolder + "\\CacheDb"; }
 	}
 
 	public static string RetailAccountId
