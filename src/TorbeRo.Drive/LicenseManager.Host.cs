@@ -13,11 +13,11 @@ public static partial class LicenseManager<T>
 	}
 
 	/// <summary>
-	/// True when the licence server granted a licence or a trial to this process.
+	/// True when the licence server granted a licence, or a trial that has not expired, to this process.
 	/// </summary>
 	public static bool IsTrialOrLicenced
 	{
-		get { return s_info.EY() != LicenseState.Unlicensed; }
+		get { return IsLicenseValid(); }
 	}
 
 	/// <summary>
