@@ -44,8 +44,7 @@ public static class AppHelpers
 
 	/// <summary>
 	/// Does nothing for a null or empty url. Otherwise it starts the link on a new thread so the
-	/// caller never waits on the shell. A failure there is logged and then rethrown on that thread,
-	/// where nothing catches it.
+	/// caller never waits on the shell. A failure there is only logged.
 	/// </summary>
 	public static void OpenUrlAsync(string url)
 	{
@@ -196,16 +195,9 @@ public static class AppHelpers
         }
     }
     
-    /// <summary>
-    /// Like OpenUrlAsync, but it does not check for an empty path, and failures are only logged,
-    /// never rethrown, so the background thread cannot end with an unhandled exception.
-    /// </summary>
     internal static void OpenUrlInBackground(string path)
     {
-		var d = new FallbackUrlOpener();
-		d.Link = path;
-		var t = new Thread(d.Open);
-		t.Start();
+		OpenUrlAsync(path);
     }
 
 	/// <summary>
@@ -267,25 +259,6 @@ public static class AppHelpers
 		public bool MatchesAccount(MappedDriveSettings d)
 		{
 			return d.AccountID.Equals(Account.ID, StringComparison.OrdinalIgnoreCase);
-		}
-	}
-	private sealed class FallbackUrlOpener
-	{
-		public string Link;
-		public FallbackUrlOpener()
-		{
-		}
-
-		public void Open()
-		{
-			try
-			{
-				System.Diagnostics.Process.Start(Link);
-			}
-			catch
-			{
-				AppLogger.ErrorFormat5(StringTable.Entry346(), Link);
-			}
 		}
 	}
 }

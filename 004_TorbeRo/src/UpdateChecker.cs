@@ -118,8 +118,7 @@ public class UpdateChecker
     private void OpenDownloadPage()
     {
         string text = StringTable.Entry348() + StringTable.Entry349() + Uri.EscapeDataString(AppContext.GetProductName());
-        // Name and email are appended only when the stored email is null or empty, so the email
-        // added is itself empty.
+        // Name and email are appended only when an email is stored.
         if (!string.IsNullOrEmpty(LicenseSettings.Instance.UserEmail))
         {
             string userName = LicenseSettings.Instance.UserName;

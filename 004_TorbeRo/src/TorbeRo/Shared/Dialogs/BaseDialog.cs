@@ -36,8 +36,7 @@ namespace TorbeRo.Shared.Dialogs
             // The designer has no icon store, so the icon check runs only at run time.
             if (!IsDesignMode)
             {
-                // Requires IconStore to be set up before any dialog is built; otherwise
-                // construction throws.
+                // Uses the product's icon when IconStore holds none.
                 if (IconStore.GetAppIcon() == null)
                     IconStore.SetAppIcon(TorbeRo.Drive.Product.Resources.MainIcon);
                 if (IconStore.GetAppIcon() == null)
