@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Microsoft.Win32;
 using TorbeRo.Drive.DatabaseCache;
 using TorbeRo.Drive.Options;
 
@@ -25,25 +24,6 @@ partial class SettingsLoader
 
         if (new Version(accounts.Version) > typeof(Accounts).Assembly.GetName().Version)
             throw new NotSupportedException(accounts.Version);
-    }
-}
-
-/// <summary>
-/// The gateway endpoint the installer wrote for the machine.
-/// </summary>
-internal static class ActiveDirectoryGatewayEndpointHelper
-{
-    private const string ValueName = "ActiveDirectoryGatewayEndpoint";
-
-    /// <summary>
-    /// The endpoint, or null when the registry holds none.
-    /// </summary>
-    public static string GetValue()
-    {
-        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\" + AppContext.PublisherSettingsFolder + @"\" + AppContext.ProductSettingsFolder))
-        {
-            return key == null ? null : key.GetValue(ValueName) as string;
-        }
     }
 }
 

@@ -84,7 +84,7 @@ internal static class Program
                     string gateway;
                     try
                     {
-                        gateway = ActiveDirectoryEndpoint.LoadEndpointInformation();
+                        gateway = ActiveDirectoryGatewayEndpointHelper.GetValue();
                     }
                     catch (Exception ex)
                     {
