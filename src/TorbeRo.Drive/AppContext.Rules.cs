@@ -6,20 +6,20 @@ using TorbeRo.Client.Options.UploadRules;
 using TorbeRo.Drive.Options;
 
 /// <summary>
-/// The upload rules the options window edits, kept in the settings folder.
+/// The upload rules the options window edits, kept in the settings folder (the host reads the same file).
 /// </summary>
 public partial class AppContext
 {
-	private static UploadRuleSet s_rules;
+	private static UploadRules s_rules;
 
 	public static string UploadRulesFilePath
 	{
-		get { return SettingsFolder + "\\UploadRules.xml"; }
+		get { return SettingsFolder + "\\" + UploadRulesFileName; }
 	}
 
-	public static UploadRuleSet CommonRules
+	public static UploadRules CommonRules
 	{
-		get { return s_rules ?? (s_rules = UploadRuleSet.Load(UploadRulesFilePath)); }
+		get { return s_rules ?? (s_rules = UploadRules.Load(UploadRulesFilePath)); }
 	}
 
 	/// <summary>
@@ -32,7 +32,7 @@ public partial class AppContext
 
 	public static void SaveRules()
 	{
-		UploadRuleSet.Save(CommonRules, UploadRulesFilePath);
+		UploadRules.Save(CommonRules, UploadRulesFilePath);
 		AppSettingsProvider.Instance.Save();
 	}
 }
@@ -43,7 +43,7 @@ namespace TorbeRo.Drive.Options
 	/// The rules of every account in one list (each rule names its account); the file groups them
 	/// by account.
 	/// </summary>
-	public class UploadRuleSet
+	public class UploadRules
 	{
 		private readonly RulesCollection m_rules = new RulesCollection();
 
@@ -59,9 +59,9 @@ namespace TorbeRo.Drive.Options
 			return result;
 		}
 
-		public static UploadRuleSet Load(String fileName)
+		public static UploadRules Load(String fileName)
 		{
-			var set = new UploadRuleSet();
+			var set = new UploadRules();
 			RulesFile file = XmlSettingsFile.Load<RulesFile>(fileName, "Failed to read upload rules") ?? new RulesFile();
 			foreach (AccountRules account in file.AccountRules)
 			{
@@ -74,7 +74,7 @@ namespace TorbeRo.Drive.Options
 			return set;
 		}
 
-		public static void Save(UploadRuleSet target, String fileName)
+		public static void Save(UploadRules target, String fileName)
 		{
 			var file = new RulesFile();
 			foreach (BaseRules rule in target.m_rules)

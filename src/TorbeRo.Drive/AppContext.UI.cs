@@ -177,7 +177,7 @@ public partial class AppContext
 
 	public static string GetThrottlingLogFolderName() { return "Throttling"; }
 
-	public static string GetLicenseFile() { return SettingsFolder + "\\License.xml"; }
+	public static string GetLicenseFile() { return LicenseSettings.FilePath; }
 
 	public static string GetCloudLicenseInfoFile() { return SettingsFolder + "\\CloudLicense.xml"; }
 
