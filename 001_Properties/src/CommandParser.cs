@@ -14,15 +14,11 @@ public class CommandParser
 
 	private readonly List<CommandOption> m_options = new List<CommandOption>();
 
-	public CommandParser()
-	{
-		SaveTxtInHelp = true;
-	}
-
 	public string Description { get; set; }
 
 	/// <summary>
-	/// When true (the default), parsing an empty argument list prints the description.
+	/// When true, parsing an empty argument list prints the description. Off by default: the
+	/// commands print their whole help, description included, for an empty argument list.
 	/// </summary>
 	public bool SaveTxtInHelp { get; set; }
 
