@@ -122,6 +122,15 @@ namespace TorbeRo.Drive.Tests
             }
         }
 
+        /// <summary>
+        /// The host's mounted drive, whose callbacks the driver calls.
+        /// </summary>
+        public FileSystemBase Drive(string driveId)
+        {
+            object manager = typeof(RemoteSessionHost).GetField("driveManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_host);
+            return ((System.Collections.Generic.Dictionary<string, DriveBase>)typeof(MappedDriveManager).GetField("_driveMap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager))[driveId].Root;
+        }
+
         public static DriveStatus Status(string driveId)
         {
             try
@@ -201,7 +210,7 @@ namespace TorbeRo.Drive.Tests
         [Fact]
         public void UnknownDrive_IsReportedNotStarted()
         {
-            Assert.Equal(DriveStatus.NotStarted, HostFixture.Status("no-such-drive"));
+            Assert.Equal(DriveStatus.NotStarted, AlarmDispatcher.Instance.GetDriveInfo("no-such-drive").DriveStatus);
         }
 
         [Fact]
@@ -232,13 +241,16 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
-        public void TrafficAndBandwidth_Answer()
+        public void Traffic_CountsTheBytesADriveReadUntilReset()
         {
-            Assert.NotNull(AlarmDispatcher.Instance.GetTrafficDetails());
+            File.WriteAllText(m_fixture.Folder + "/store/traffic.txt", "twelve bytes");
             AlarmDispatcher.Instance.ResetStatistics();
-            var server = (IRemoteServer)Activator.GetObject(typeof(IRemoteServer), AlarmDispatcher.ServerUrl);
-            server.ApplySettingBandwidth();
-            Assert.NotNull(server.GetOperationsList());
+            IFileHandle file = m_fixture.Drive(HostFixture.StartupDrive).OpenFile("\\traffic.txt", 3, 0);
+            file.Read(new byte[64], 64, 0);
+            file.Close();
+            Assert.Equal(12, AlarmDispatcher.Instance.GetTrafficDetails().Inbound);
+            AlarmDispatcher.Instance.ResetStatistics();
+            Assert.Equal(0, AlarmDispatcher.Instance.GetTrafficDetails().Inbound);
         }
     }
 }
