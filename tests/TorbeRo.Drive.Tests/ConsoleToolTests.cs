@@ -28,7 +28,7 @@ namespace TorbeRo.Drive.Tests
             return output.ToString();
         }
 
-        private static string Run(params string[] args)
+        internal static string Run(params string[] args)
         {
             int exitCode;
             string output = Run(out exitCode, args);
@@ -174,6 +174,24 @@ namespace TorbeRo.Drive.Tests
             Assert.Equal(3128, proxy.Port);
             Assert.True(proxy.UseAuthentication);
             Assert.Equal("p", proxy.Password);
+        }
+    }
+
+    /// <summary>
+    /// The console tool's drive commands against a running host.
+    /// </summary>
+    public class ConsoleToolHostTests : IClassFixture<HostFixture>
+    {
+        public ConsoleToolHostTests(HostFixture fixture)
+        {
+            AppContext.SettingsFolder = fixture.Folder;
+        }
+
+        [Fact]
+        public void Drives_MountAndUnmountThroughTheHost()
+        {
+            Assert.Contains("Drive Y is mounted.", ConsoleToolTests.Run("/mount", "Y"));
+            Assert.Contains("Drive Y is unmounted.", ConsoleToolTests.Run("/unmount", "Y"));
         }
     }
 }
