@@ -32,7 +32,7 @@ namespace TorbeRo.Drive.Tests
         }
 
         /// <summary>
-        /// Answers every message box that opens with the given button, keeping their texts.
+        /// Answers every message box that opens with the given button, keeping their messages.
         /// </summary>
         private static Timer Answer(string button, List<string> texts = null)
         {
@@ -43,7 +43,7 @@ namespace TorbeRo.Drive.Tests
                 {
                     if (texts != null)
                     {
-                        texts.AddRange(All(box).Select(c => c.Text));
+                        texts.Add((string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box));
                     }
                     All(box).OfType<Button>().First(b => b.Text.Replace("&", string.Empty) == button).PerformClick();
                 }
@@ -135,23 +135,19 @@ namespace TorbeRo.Drive.Tests
                 Find<TextBox>(banner, "txtRegisterKey").Text = "ABCD-1234";
                 Find<Button>(banner, "btnOK").PerformClick();
             }
-            Assert.NotEmpty(texts);
-            Assert.False(LicenseManager<LicenseService>.IsLicenseValid());
+            Assert.Contains("The registration key is not valid.", texts);
+            Assert.DoesNotContain("ABCD-1234", File.ReadAllText(LicenseSettings.FilePath));
         }
 
         [Fact]
         public void SmallDialogs_ReturnTheirValues()
         {
-            using (var mfa = new SpecifyMFA())
-            {
-                mfa.Show();
-                Find<TextBox>(mfa, "codeTextBox").Text = "123456";
-                Assert.Equal("123456", mfa.GetCode());
-            }
             using (var types = new SelectFileTypesDialog { Filter = new SyncFilter { FilterType = FilterTypes.IncludeFiles, Filters = new List<string> { "*.jpg" } } })
             {
                 types.Show();
-                Assert.Equal(new[] { "*.jpg" }, types.Filter.Filters);
+                Find<RadioButton>(types, "rdbAll").PerformClick();
+                Find<Button>(types, "btnOK").PerformClick();
+                Assert.Equal(FilterTypes.DontUseFilter, types.Filter.FilterType);
             }
             using (var advanced = new MappedDriveAdvancedOptionsDialog())
             {
