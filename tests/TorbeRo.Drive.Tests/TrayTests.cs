@@ -347,9 +347,11 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
-        public void Help_ShowsTheHelpOrSaysTheViewerIsMissing()
+        public void Help_SaysTheViewerIsMissing()
         {
             m_fixture.Click(m_tray.mainMenu.Items, "Help");
+            Form box = TrayUi.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm"));
+            Assert.StartsWith("The help viewer could not load.", (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
             TrayUi.Press("OK");
         }
 
