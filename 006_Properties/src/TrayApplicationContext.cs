@@ -854,6 +854,7 @@ public class TrayApplicationContext : ApplicationContext
 		}
 
 		this.diagnosticForm = new TorbeRo.Drive.UI.Dialogs.Diagnostic();
+		this.diagnosticForm.ShowLinkToLog = false;
 		this.diagnosticForm.StartPosition = FormStartPosition.CenterScreen;
 		this.diagnosticForm.ShowInTaskbar = true;
 		this.diagnosticForm.Show();

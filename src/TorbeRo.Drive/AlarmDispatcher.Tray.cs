@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using TorbeRo.Drive.Options;
 
 /// <summary>
@@ -17,9 +18,12 @@ public partial class AlarmDispatcher
 {
 	private InformationCode m_lastInfoCode = InformationCode.NoError;
 	private bool m_connectTried;
+	private readonly object m_watchSync = new object();
+	private Timer m_watchdog;
 
 	/// <summary>
-	/// Raised when a connection attempt ends differently from the one before.
+	/// Raised when a connection attempt ends differently from the one before: the tray's first
+	/// attempt starts a watchdog that checks the host again every few seconds.
 	/// </summary>
 	public event EventHandler HealtchChanged;
 
@@ -47,17 +51,49 @@ public partial class AlarmDispatcher
 		}
 		catch (Exception ex)
 		{
-			Log.Error2("Unable to connect to the host", ex);
+			if (m_lastInfoCode == InformationCode.NoError)
+			{
+				Log.Error2("Unable to connect to the host", ex);
+			}
 			code = InformationCode.ServiceUnavailable;
 		}
 		bool changed = m_connectTried && code != m_lastInfoCode;
 		m_connectTried = true;
 		m_lastInfoCode = code;
-		if (changed && HealtchChanged != null)
+		if (changed)
 		{
-			HealtchChanged(this, EventArgs.Empty);
+			Raise(() => HealtchChanged?.Invoke(this, EventArgs.Empty));
+		}
+		if (m_watchdog == null)
+		{
+			m_context = SynchronizationContext.Current;
+			m_watchdog = new Timer(state => CheckHost(), null, 2000, 2000);
 		}
 		return code == InformationCode.NoError;
+	}
+
+	/// <summary>
+	/// The watchdog's check: a host that no longer answers is let go, then reached again.
+	/// </summary>
+	private void CheckHost()
+	{
+		if (!Monitor.TryEnter(m_watchSync))
+		{
+			return;
+		}
+		try
+		{
+			if (UserLogged())
+			{
+				Server.GetTrafficDetails();
+			}
+		}
+		catch (Exception)
+		{
+			DisconnectFromRemote();
+		}
+		TryConnectToRemote();
+		Monitor.Exit(m_watchSync);
 	}
 
 	/// <summary>

@@ -5,6 +5,7 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Runtime.Serialization.Formatters;
+using System.Threading;
 using System.Threading.Tasks;
 using TorbeRo.CbfsInterface.Cbfs;
 using TorbeRo.Client.Options;
@@ -23,6 +24,7 @@ public partial class AlarmDispatcher
 	private IRemoteServer m_server;
 	private EventsProxy m_events;
 	private Task m_relay = Task.FromResult(0);
+	private SynchronizationContext m_context;
 
 	public event MessageArrivedEvent MessageArrived;
 	public event DriveStatusChangedEvent DriveStatusChanged;
@@ -72,7 +74,8 @@ public partial class AlarmDispatcher
 			var server = (IRemoteServer)Activator.GetObject(typeof(IRemoteServer), ServerUrl);
 			var events = new EventsProxy();
 			// The host's calls return at once: the events reach the subscribers in order on another
-			// thread, so a window that waits on the host can still take them.
+			// thread, or on the tray's UI thread once it connected, so a window that waits on the
+			// host can still take them.
 			events.MessageArrived += (message, force) => Relay(() => OnMessageArrived(message, force));
 			events.DriveStatusChanged += (id, status) => Relay(() => OnDriveStatusChanged(id, status));
 			events.AttachClient(server);
@@ -221,8 +224,22 @@ public partial class AlarmDispatcher
 	{
 		lock (m_sync)
 		{
-			m_relay = m_relay.ContinueWith(t => raise());
+			m_relay = m_relay.ContinueWith(t => Raise(raise));
 		}
+	}
+
+	/// <summary>
+	/// Raises an event on the thread of the tray's synchronization context, if it connected.
+	/// </summary>
+	private void Raise(Action raise)
+	{
+		SynchronizationContext context = m_context;
+		if (context == null)
+		{
+			raise();
+			return;
+		}
+		context.Post(state => raise(), null);
 	}
 
 	private void OnMessageArrived(AlarmMessage message, bool forceMessage)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting;
 using System.Threading;
 using System.Windows.Forms;
 using TorbeRo.CbfsInterface.Cbfs;
@@ -111,11 +112,15 @@ namespace TorbeRo.Drive.Tests
 
         /// <summary>
         /// Drops the host-event handlers of trays that have exited and forgets their connection
-        /// attempts, so the next tray starts as in a new process (the program has one tray).
+        /// attempts and watchdog, so the next tray starts as in a new process (the program has
+        /// one tray).
         /// </summary>
         public static void DetachTrays()
         {
             typeof(AlarmDispatcher).GetField("m_connectTried", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(AlarmDispatcher.Instance, false);
+            FieldInfo watchdog = typeof(AlarmDispatcher).GetField("m_watchdog", BindingFlags.NonPublic | BindingFlags.Instance);
+            ((IDisposable)watchdog.GetValue(AlarmDispatcher.Instance))?.Dispose();
+            watchdog.SetValue(AlarmDispatcher.Instance, null);
             foreach (string name in new[] { "HealtchChanged", "MessageArrived", "DriveStatusChanged" })
             {
                 FieldInfo field = typeof(AlarmDispatcher).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
@@ -270,7 +275,8 @@ namespace TorbeRo.Drive.Tests
         {
             m_fixture.Click(m_fixture.DriveMenu("Y"), "Mount");
             Assert.True(HostFixture.WaitFor(HostFixture.OtherDrive, DriveStatus.Mounted));
-            Assert.NotNull(TrayUi.WaitFor(() => m_tray.notifyIcon.BalloonTipText.Contains("Drive Y") ? m_tray : null));
+            // The balloon is a window of the tray's UI thread, where it is drawn.
+            Assert.NotNull(TrayUi.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "BalloonWindow" && f.Text.Contains("Drive Y") && !f.InvokeRequired)));
             m_fixture.Click(m_fixture.DriveMenu("Y"), "Unmount");
             Assert.True(HostFixture.WaitFor(HostFixture.OtherDrive, DriveStatus.NotStarted));
         }
@@ -284,9 +290,27 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
-        public void Options_OpensTheOptionsDialog()
+        public void OptionsAndDiagnostic_CloseOnOkCancelAndEscape()
         {
-            Assert.NotNull(Opens<OptionsDialog>("Options"));
+            foreach (string menuItem in new[] { "Options", "Diagnostic" })
+            {
+                foreach (string end in new[] { "OK", "Cancel", "Escape" })
+                {
+                    m_fixture.Click(m_tray.mainMenu.Items, menuItem);
+                    Form window = TrayUi.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && (f is OptionsDialog || f is Diagnostic)));
+                    // The tray's diagnostic window has no link to open another one.
+                    Assert.False(TrayUi.Run(() => window is Diagnostic && TrayUi.All(window).OfType<LinkLabel>().Any(l => l.Visible)));
+                    if (end == "Escape")
+                    {
+                        TrayUi.Post(() => { Message key = Message.Create(window.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero); window.PreProcessMessage(ref key); });
+                    }
+                    else
+                    {
+                        TrayUi.Press(end);
+                    }
+                    Assert.NotNull(TrayUi.WaitFor(() => window.Visible ? null : window));
+                }
+            }
         }
 
         [Fact]
@@ -313,12 +337,6 @@ namespace TorbeRo.Drive.Tests
             FieldInfo running = typeof(TrayApplicationContext).GetField("updateChecker", BindingFlags.NonPublic | BindingFlags.Instance);
             TrayUi.WaitFor(() => running.GetValue(m_tray) == null ? m_tray : null);
             Assert.NotNull(Opens<ErrorForm>("Check for updates"));
-        }
-
-        [Fact]
-        public void Diagnostic_OpensTheDiagnosticWindow()
-        {
-            Assert.NotNull(Opens<Diagnostic>("Diagnostic"));
         }
 
         [Fact]
@@ -369,6 +387,34 @@ namespace TorbeRo.Drive.Tests
             m_fixture.Click(m_tray.trayMenu.Items, "Start");
             TrayUi.Press("Yes");
             Assert.NotNull(TrayUi.WaitFor(() => m_tray.serviceMenuItem.Enabled ? null : m_tray.serviceMenuItem));
+        }
+    }
+
+    public class TrayWatchdogTests : IClassFixture<TrayFixture>
+    {
+        private readonly TrayFixture m_fixture;
+
+        public TrayWatchdogTests(TrayFixture fixture)
+        {
+            m_fixture = fixture;
+            AppContext.SettingsFolder = fixture.Folder;
+        }
+
+        [Fact]
+        public void HostStopAndStart_BringTheTrayToItsHealthHandler()
+        {
+            var host = (MarshalByRefObject)typeof(RemoteSessionHost).GetProperty("Server", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(typeof(HostFixture).GetField("m_host", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_fixture));
+            FieldInfo state = typeof(TrayApplicationContext).GetField("currentState", BindingFlags.NonPublic | BindingFlags.Instance);
+            m_fixture.Enter("StatusState");
+            RemotingServices.Disconnect(host);
+            // Unlicensed, with the host gone, the licence check shows its banner.
+            Assert.NotNull(TrayUi.OpenForm<UnregisteredForm>());
+            TrayUi.Press("Cancel");
+            m_fixture.Enter("ActiveState");
+            RemotingServices.Marshal(host, AppContext.ServerPortName);
+            // With the host back, it finds no licence and enters the status state.
+            Assert.NotNull(TrayUi.WaitFor(() => state.GetValue(m_fixture.Tray) == m_fixture.State("StatusState") ? m_fixture : null));
         }
     }
 

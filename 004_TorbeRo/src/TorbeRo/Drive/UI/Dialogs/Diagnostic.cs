@@ -22,6 +22,10 @@ namespace TorbeRo.Drive.UI.Dialogs
             diagnosticOptions.BringToFront();
             ClientSize = new System.Drawing.Size(420, 300);
             btnOK.Click += btnOK_Click;
+            // Shown modeless (the tray), the window closes once OK or Cancel ended it.
+            EventHandler closeWhenEnded = (s, e) => { if (!Modal && DialogResult != DialogResult.None) Close(); };
+            btnOK.Click += closeWhenEnded;
+            btnCancel.Click += closeWhenEnded;
             Load += (s, e) => diagnosticOptions.Init();
         }
 

@@ -33,6 +33,10 @@ namespace TorbeRo.Drive.UI.Dialogs
             }
             btnApply.Enabled = false;
             FormClosed += OptionsDialog_FormClosed;
+            // Shown modeless (the tray), the window closes once OK or Cancel ended it.
+            EventHandler closeWhenEnded = (s, e) => { if (!Modal && DialogResult != DialogResult.None) Close(); };
+            btnOK.Click += closeWhenEnded;
+            btnCancel.Click += closeWhenEnded;
         }
 
         /// <summary>
