@@ -112,6 +112,30 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
+        public void AccountEditors_KeepRefusedInputOpen()
+        {
+            var account = new S3Settings { Name = "S3", AWSKey = "key3", AWSSecret = "secret3" };
+            using (Answer("OK"))
+            {
+                foreach (EditStorageAccount editor in new[] { new AddStorageAccount(), new EditStorageAccount { AccountSettings = account } })
+                using (editor)
+                {
+                    bool keptOpen = false;
+                    Find<TextBox>(editor, "txtName").Text = string.Empty;
+                    editor.Shown += (s, e) =>
+                    {
+                        Find<Button>(editor, "btnOK").PerformClick();
+                        editor.BeginInvoke(new Action(() => { keptOpen = editor.Visible; editor.Close(); }));
+                    };
+                    editor.ShowDialog();
+                    Assert.True(keptOpen);
+                }
+            }
+            Assert.Empty(AppContext.UserConfig.SettingsCollection);
+            Assert.Equal("S3", account.Name);
+        }
+
+        [Fact]
         public void About_OffersThePurchaseWhenUnlicensed()
         {
             using (var about = new About())

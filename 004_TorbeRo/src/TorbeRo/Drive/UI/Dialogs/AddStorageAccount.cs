@@ -62,10 +62,10 @@ namespace TorbeRo.Drive.UI.Dialogs
 
         protected override void btnOK_Click(object sender, EventArgs e)
         {
-            // Apply must run first so AccountSettings holds the user's edits before it is saved.
-            m_accountOptionsControl.Apply();
-
-            m_accountSettings = m_accountOptionsControl.AccountSettings;
+            // The editor's checks and Apply run first; refused input keeps the dialog open.
+            base.btnOK_Click(sender, e);
+            if (DialogResult != DialogResult.OK)
+                return;
 
             // The account is added only if absent, so confirming again does not list it twice.
             if (!AppContext.GetCurrent().SettingsCollection.Contains(m_accountSettings))

@@ -27,6 +27,9 @@ namespace TorbeRo.Drive.UI.Dialogs
             optionsPanel.BringToFront();
             ClientSize = new Size(420, 440);
             Text = "Storage Account";
+            // Mono closes a modal form as soon as a button sets its result, before the click
+            // handler runs; OK closes the editor only once its checks pass.
+            btnOK.DialogResult = DialogResult.None;
             // Subclasses wire OK to their own override in their designer code.
             if (GetType() == typeof(EditStorageAccount))
             {
@@ -71,7 +74,6 @@ namespace TorbeRo.Drive.UI.Dialogs
         {
             if (!m_accountOptionsControl.IsValid)
             {
-                DialogResult = DialogResult.None;
                 if (!string.IsNullOrEmpty(m_accountOptionsControl.ErrorMessage))
                 {
                     MessageBoxHelper.ShowWarning(this, m_accountOptionsControl.ErrorMessage, Text);
@@ -81,6 +83,7 @@ namespace TorbeRo.Drive.UI.Dialogs
             }
             m_accountOptionsControl.Apply();
             m_accountSettings = m_accountOptionsControl.AccountSettings;
+            DialogResult = DialogResult.OK;
         }
     }
 }
