@@ -136,6 +136,24 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
+        public void RulesPage_ShowsTheSelectedRulesPanel()
+        {
+            var account = new S3Settings { Name = "S3", AWSKey = "key3", AWSSecret = "secret3" };
+            AppContext.UserConfig.SettingsCollection.Add(account);
+            AppContext.CommonRules.Rules.Add(new TorbeRo.Client.Options.UploadRules.HttpHeadersRules { AccountID = account.ID });
+            using (var options = new OptionsDialog())
+            {
+                options.Show();
+                TabControl tabs = All(options).OfType<TabControl>().First();
+                tabs.SelectedIndex = 5;
+                Find<ListView>(tabs.SelectedTab, "lvRules").Items[0].Selected = true;
+                Panel rule = Find<Panel>(tabs.SelectedTab, "panelRules");
+                Assert.True(Find<Control>(rule, "setHttpHeader").Visible);
+                Assert.InRange(rule.Bottom, Find<Label>(tabs.SelectedTab, "lblRuleDescription").Bottom, rule.Parent.ClientSize.Height);
+            }
+        }
+
+        [Fact]
         public void About_OffersThePurchaseWhenUnlicensed()
         {
             using (var about = new About())

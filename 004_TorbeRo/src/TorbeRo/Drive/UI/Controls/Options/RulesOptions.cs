@@ -42,6 +42,9 @@ namespace TorbeRo.Drive.UI.Controls.Options
         #region Constructor
         public RulesOptions()
         {
+            // The page's own height, set before its controls anchor to the bottom: the base's is
+            // too short for the rule description and panel.
+            Size = new System.Drawing.Size(400, 452);
             InitializeComponent();
 
             clmnFirst.Text = "";
