@@ -25,7 +25,7 @@ namespace TorbeRo.Drive.UI.Dialogs
             optionsPanel = new Panel { Dock = DockStyle.Fill, Name = "optionsPanel" };
             Controls.Add(optionsPanel);
             optionsPanel.BringToFront();
-            ClientSize = new Size(420, 440);
+            ClientSize = new Size(420, 484);
             Text = "Storage Account";
             // Mono closes a modal form as soon as a button sets its result, before the click
             // handler runs; OK closes the editor only once its checks pass.

@@ -51,6 +51,8 @@ namespace TorbeRo.Drive.UI.Controls.Filter
             Controls.Add(m_text);
             Controls.Add(m_button);
             Size = new Size(250, 21);
+            // Under 22 px high the button draws no text.
+            MinimumSize = new Size(0, 22);
         }
 
         public string DialogTitle { get; set; }

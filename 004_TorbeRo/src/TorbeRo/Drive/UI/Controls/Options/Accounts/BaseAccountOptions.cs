@@ -213,7 +213,6 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
         {
             using (var dialog = new ImportSettings())
             {
-                dialog.CloudType = AccountCloudType;
                 if (!string.IsNullOrEmpty(m_nameOfExplorerFreeForImport))
                 {
                     dialog.NameOfExplorerFree = m_nameOfExplorerFreeForImport;
@@ -222,6 +221,7 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
                 {
                     dialog.NameOfExplorerPro = m_nameofExplorerProForImport;
                 }
+                dialog.CloudType = AccountCloudType;
                 if (dialog.ShowDialog(this) != DialogResult.OK || dialog.ImportedSettings == null)
                 {
                     return;
