@@ -112,6 +112,48 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
+        public void AccountEditors_KeepRefusedInputOpen()
+        {
+            var account = new S3Settings { Name = "S3", AWSKey = "key3", AWSSecret = "secret3" };
+            using (Answer("OK"))
+            {
+                foreach (EditStorageAccount editor in new[] { new AddStorageAccount(), new EditStorageAccount { AccountSettings = account } })
+                using (editor)
+                {
+                    bool keptOpen = false;
+                    Find<TextBox>(editor, "txtName").Text = string.Empty;
+                    editor.Shown += (s, e) =>
+                    {
+                        Find<Button>(editor, "btnOK").PerformClick();
+                        editor.BeginInvoke(new Action(() => { keptOpen = editor.Visible; editor.Close(); }));
+                    };
+                    editor.ShowDialog();
+                    Assert.True(keptOpen);
+                }
+            }
+            Assert.Empty(AppContext.UserConfig.SettingsCollection);
+            Assert.Equal("S3", account.Name);
+        }
+
+        [Fact]
+        public void RulesPage_ShowsTheSelectedRulesPanel()
+        {
+            var account = new S3Settings { Name = "S3", AWSKey = "key3", AWSSecret = "secret3" };
+            AppContext.UserConfig.SettingsCollection.Add(account);
+            AppContext.CommonRules.Rules.Add(new TorbeRo.Client.Options.UploadRules.HttpHeadersRules { AccountID = account.ID });
+            using (var options = new OptionsDialog())
+            {
+                options.Show();
+                TabControl tabs = All(options).OfType<TabControl>().First();
+                tabs.SelectedIndex = 5;
+                Find<ListView>(tabs.SelectedTab, "lvRules").Items[0].Selected = true;
+                Panel rule = Find<Panel>(tabs.SelectedTab, "panelRules");
+                Assert.True(Find<Control>(rule, "setHttpHeader").Visible);
+                Assert.InRange(rule.Bottom, Find<Label>(tabs.SelectedTab, "lblRuleDescription").Bottom, rule.Parent.ClientSize.Height);
+            }
+        }
+
+        [Fact]
         public void About_OffersThePurchaseWhenUnlicensed()
         {
             using (var about = new About())
