@@ -31,14 +31,6 @@ internal class MountRegistry : IOperationHandler
     return instance;
   }
 
-  public DriveFile[] GetMountings()
-  {
-    lock (this.drives)
-    {
-      return this.drives.ToArray();
-    }
-  }
-
   public void AddMounting(DriveFile drive)
   {
     lock (this.drives)

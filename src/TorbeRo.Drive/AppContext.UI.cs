@@ -90,9 +90,6 @@ public partial class AppContext
 
 	public static string AllUsersMappedDrivesSettingsPath { get { return MappedDrivesFilePath; } }
 
-	/// <summary>The settings files are plain XML here: no key.</summary>
-	public static string HmacKey { get { return null; } }
-
 	/// <summary>
 	/// Saves the drives, so the host finds a drive it is asked to mount.
 	/// </summary>

@@ -245,12 +245,6 @@ public abstract class DriveBase : CancellationHandle, IPersistenceOptions, IDisp
         get { return DefaultSectorSize; }
     }
 
-    /// <summary>The timeout the last callback asked for, in milliseconds (-1: none).</summary>
-    public int CallbackTimeout
-    {
-        get { return this.callbackTimeout; }
-    }
-
     public FileSystemBase Root
     {
         get { return this.GetRoot; }
@@ -264,16 +258,6 @@ public abstract class DriveBase : CancellationHandle, IPersistenceOptions, IDisp
     public uint SerialNumber
     {
         get { return this.GetVersionNumber(); }
-    }
-
-    public string FileSystemName
-    {
-        get { return this.GetProviderName; }
-    }
-
-    public QuotaInfo Quota
-    {
-        get { return this.GetQuota(); }
     }
 
     protected abstract FileSystemBase GetRoot { get; }

@@ -117,8 +117,6 @@ namespace TorbeRo.Client
 
     public class AuthResult
     {
-        public string AccessToken { get; set; }
-
         public string RefreshToken { get; set; }
     }
 

@@ -130,11 +130,6 @@ namespace TorbeRo.Client.Command
             this.operationId = id;
         }
 
-        public string GetOperationId()
-        {
-            return this.operationId;
-        }
-
         public virtual void Cancel()
         {
             if (this.cancelled)

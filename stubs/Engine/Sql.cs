@@ -38,6 +38,18 @@ public class DatabaseOpenException : Exception
     public string Title { get; private set; }
 }
 
+/// <summary>A SQLite error as the maker's library raises it: its result code in ErrorCode (8: read-only).</summary>
+public class SQLiteException : Exception
+{
+    public SQLiteException(SqliteException inner)
+        : base(inner.Message, inner)
+    {
+        this.ErrorCode = (int)inner.ErrorCode;
+    }
+
+    public int ErrorCode { get; private set; }
+}
+
 public abstract class SchemaProvider
 {
     public abstract bool TableExists(SqlDatabase database, string table);
@@ -288,7 +300,14 @@ public abstract class SqlDatabase : IDisposable
         {
             using (SqliteCommand command = this.CreateCommand(sql, parameters))
             {
-                return command.ExecuteNonQuery();
+                try
+                {
+                    return command.ExecuteNonQuery();
+                }
+                catch (SqliteException ex)
+                {
+                    throw new SQLiteException(ex);
+                }
             }
         }
     }
@@ -299,7 +318,14 @@ public abstract class SqlDatabase : IDisposable
         {
             using (SqliteCommand command = this.CreateCommand(sql, parameters))
             {
-                return command.ExecuteScalar();
+                try
+                {
+                    return command.ExecuteScalar();
+                }
+                catch (SqliteException ex)
+                {
+                    throw new SQLiteException(ex);
+                }
             }
         }
     }
@@ -315,9 +341,16 @@ public abstract class SqlDatabase : IDisposable
         {
             using (SqliteCommand command = this.CreateCommand(sql, parameters))
             {
-                using (SqliteDataReader reader = command.ExecuteReader())
+                try
                 {
-                    callback(reader);
+                    using (SqliteDataReader reader = command.ExecuteReader())
+                    {
+                        callback(reader);
+                    }
+                }
+                catch (SqliteException ex)
+                {
+                    throw new SQLiteException(ex);
                 }
             }
         }

@@ -82,11 +82,6 @@ public class CloudConnection
 
     public Settings Settings { get; private set; }
 
-    public string RootFolder
-    {
-        get { return this.root; }
-    }
-
     public StorageProvider Provider
     {
         get { return this.provider; }

@@ -71,7 +71,7 @@ namespace TorbeRo.Client.Command.CommandQueue
         }
     }
 
-    /// <summary>A queue of work items; it reports added items, their progress and status, and bytes moved.</summary>
+    /// <summary>A queue of work items; it reports added items and bytes moved (nothing here reports progress or status).</summary>
     public class CommandQueueItemFramework
     {
         private readonly List<ICommandQueueItem> items = new List<ICommandQueueItem>();
@@ -101,19 +101,9 @@ namespace TorbeRo.Client.Command.CommandQueue
             ItemAdded?.Invoke(this, new CommandQueueItemEventArgs(item));
         }
 
-        public void ReportProgress(ICommandQueueItem item)
-        {
-            ItemProgressChanged?.Invoke(this, new CommandQueueItemEventArgs(item));
-        }
-
         public void ReportBytes(long bytes)
         {
             BytesChanged?.Invoke(this, new OperationProgressEventArgs(bytes));
-        }
-
-        public void ReportStatus()
-        {
-            ItemStatusChange?.Invoke(this, EventArgs.Empty);
         }
     }
 }

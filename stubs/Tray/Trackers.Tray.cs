@@ -1,4 +1,4 @@
-// The usage trackers' member forms the tray program calls.
+// Stand-in for the maker's usage trackers (TorbeRo.Base): the member forms the tray program calls; nothing is sent.
 using System;
 
 namespace TorbeRo.Base

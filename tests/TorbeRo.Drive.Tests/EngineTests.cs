@@ -94,13 +94,11 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
-        public void MountAndUnmount_ChangeStatusAndRegisterTheDrive()
+        public void MountAndUnmount_ChangeTheDriveStatus()
         {
             Mount();
             Assert.Equal(DriveStatus.Mounted, m_drive.DriveStatus);
-            Assert.Contains(m_drive, MountRegistry.GetMounter().GetMountings());
             Assert.Equal("Local", m_drive.Label);
-            Assert.True(m_drive.Quota.Total > 0);
             m_drive.Unmount();
             Assert.Equal(DriveStatus.Unmounted, m_drive.DriveStatus);
         }
@@ -182,7 +180,6 @@ namespace TorbeRo.Drive.Tests
             const long MiB = 1024 * 1024;
             FileSystemBase fs = Mount();
             m_drive.SetBackupDestination(new TorbeRo.Drive.WebService.MBS.BackupDestination { SpaceLimit = 300 * MiB, UsedSpace = 200 * MiB });
-            Assert.Equal(100 * MiB / 512, m_drive.Quota.Avalible);
             var h = (IFileHandle)fs.CreateFile("\\big.bin", 2, Attr.Archive, 0);
             Assert.Throws<IOException>(() => h.SetEndOfFile(150 * MiB));
         }

@@ -1,3 +1,4 @@
+// Stand-in for the vendor's version service client (TorbeRo.Drive.UI.WebServices): the service can't be had, so every query is refused.
 using System;
 
 namespace TorbeRo.Drive.UI.WebServices
