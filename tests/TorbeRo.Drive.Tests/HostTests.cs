@@ -199,12 +199,13 @@ namespace TorbeRo.Drive.Tests
                 Assert.True(HostFixture.WaitFor(HostFixture.OtherDrive, DriveStatus.Mounted));
                 AlarmDispatcher.Instance.Unmount(HostFixture.OtherDrive);
                 Assert.True(HostFixture.WaitFor(HostFixture.OtherDrive, DriveStatus.NotStarted));
+                // The events reach the subscribers on another thread, after the calls return.
+                Assert.True(SpinWait.SpinUntil(() => statuses.Contains(DriveStatus.Mounted), 10000));
             }
             finally
             {
                 AlarmDispatcher.Instance.DriveStatusChanged -= handler;
             }
-            Assert.Contains(DriveStatus.Mounted, statuses);
         }
 
         [Fact]
