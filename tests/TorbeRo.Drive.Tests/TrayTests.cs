@@ -282,6 +282,29 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
+        public void OptionsMappedDrives_MountShowsTheHostsError()
+        {
+            Version version;
+            DriverInstaller.EnableUserModeDriver(AppContext.InstallationFolder, out version);
+            m_fixture.Click(m_tray.mainMenu.Items, "Options");
+            Form options = TrayUi.OpenForm<OptionsDialog>();
+            TrayUi.Run(() => TrayUi.All(options).OfType<TabControl>().First().SelectedIndex = 1);
+            TrayUi.Run(() =>
+            {
+                DataGridView grid = TrayUi.All(options).OfType<DataGridView>().First(g => g.Columns.Contains("clmDriveLetter"));
+                return grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["clmDriveLetter"].Value == "Z:").Cells[1];
+            });
+            // While the page is open, the host loses the account of drive Z.
+            Accounts accounts = Accounts.Load(AppContext.AccountsFilePath);
+            accounts.SettingsCollection.RemoveAll(a => a.ID == "acc2");
+            Accounts.Save(accounts, AppContext.AccountsFilePath);
+            TrayUi.Press("Mount", false);
+            Form box = TrayUi.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm"));
+            Assert.Contains("acc2", (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+            TrayUi.Press("OK");
+        }
+
+        [Fact]
         public void MountedDrives_ExploreReportsThatNoDriveLetterOpensHere()
         {
             m_fixture.Click(m_fixture.DriveMenu("X"), "Explore");

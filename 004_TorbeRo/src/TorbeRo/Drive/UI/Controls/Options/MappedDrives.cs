@@ -528,6 +528,8 @@ namespace TorbeRo.Drive.UI.Controls.Options
 			finally
 			{
 				System.Threading.Thread.Sleep(1000);
+				// The host's messages are posted to this thread: they are handled while the flag is set.
+				Application.DoEvents();
 				m_MountingByButton = false;
 				AlarmDispatcher.Instance.MessageArrived -= Instance_ServiceMessageArrived;
 			}			
