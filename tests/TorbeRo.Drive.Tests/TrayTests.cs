@@ -302,6 +302,7 @@ namespace TorbeRo.Drive.Tests
             Form box = TrayUi.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm"));
             Assert.Contains("acc2", (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
             TrayUi.Press("OK");
+            TrayUi.Press("Cancel");
         }
 
         [Fact]
