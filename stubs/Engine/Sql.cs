@@ -296,38 +296,12 @@ public abstract class SqlDatabase : IDisposable
 
     public int ExecuteNonQuery(string sql, params object[] parameters)
     {
-        lock (this.sync)
-        {
-            using (SqliteCommand command = this.CreateCommand(sql, parameters))
-            {
-                try
-                {
-                    return command.ExecuteNonQuery();
-                }
-                catch (SqliteException ex)
-                {
-                    throw new SQLiteException(ex);
-                }
-            }
-        }
+        return this.Run(sql, parameters, command => command.ExecuteNonQuery());
     }
 
     public object ExecuteScalar(string sql, params object[] parameters)
     {
-        lock (this.sync)
-        {
-            using (SqliteCommand command = this.CreateCommand(sql, parameters))
-            {
-                try
-                {
-                    return command.ExecuteScalar();
-                }
-                catch (SqliteException ex)
-                {
-                    throw new SQLiteException(ex);
-                }
-            }
-        }
+        return this.Run(sql, parameters, command => command.ExecuteScalar());
     }
 
     public object ExecuteScalar(ParameterizedQuery query)
@@ -337,16 +311,26 @@ public abstract class SqlDatabase : IDisposable
 
     public void ExecuteReader(string sql, QueryCallback callback, params object[] parameters)
     {
+        this.Run(sql, parameters, command =>
+        {
+            using (SqliteDataReader reader = command.ExecuteReader())
+            {
+                callback(reader);
+            }
+            return 0;
+        });
+    }
+
+    /// <summary>Runs one command under the lock; a SQLite error is raised as the maker's SQLiteException.</summary>
+    private T Run<T>(string sql, object[] parameters, Func<SqliteCommand, T> run)
+    {
         lock (this.sync)
         {
             using (SqliteCommand command = this.CreateCommand(sql, parameters))
             {
                 try
                 {
-                    using (SqliteDataReader reader = command.ExecuteReader())
-                    {
-                        callback(reader);
-                    }
+                    return run(command);
                 }
                 catch (SqliteException ex)
                 {
