@@ -82,6 +82,15 @@ namespace TorbeRo.Drive.Tests
         }
 
         /// <summary>
+        /// The text of the message box shown, which Mono draws itself rather than in a control.
+        /// </summary>
+        public static string MessageText()
+        {
+            Form box = WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm"));
+            return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+        }
+
+        /// <summary>
         /// Presses a visible button, by its caption, of whichever window shows it, and waits for
         /// that window to close unless it is told the window stays.
         /// </summary>
@@ -299,8 +308,7 @@ namespace TorbeRo.Drive.Tests
             accounts.SettingsCollection.RemoveAll(a => a.ID == "acc2");
             Accounts.Save(accounts, AppContext.AccountsFilePath);
             TrayUi.Press("Mount", false);
-            Form box = TrayUi.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm"));
-            Assert.Contains("acc2", (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+            Assert.Contains("acc2", TrayUi.MessageText());
             TrayUi.Press("OK");
             TrayUi.Press("Cancel");
         }
@@ -392,8 +400,7 @@ namespace TorbeRo.Drive.Tests
         public void Help_SaysTheViewerIsMissing()
         {
             m_fixture.Click(m_tray.mainMenu.Items, "Help");
-            Form box = TrayUi.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm"));
-            Assert.StartsWith("The help viewer could not load.", (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+            Assert.StartsWith("The help viewer could not load.", TrayUi.MessageText());
             TrayUi.Press("OK");
         }
 
