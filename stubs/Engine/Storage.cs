@@ -658,19 +658,28 @@ public class FileSource : CloudFolderBase
         StorageRequest.Run("PUT", () =>
         {
             Directory.CreateDirectory(Path.GetDirectoryName(this.LocalPath));
-            string temp = this.LocalPath + ".upload";
-            using (FileStream target = new FileStream(temp, FileMode.Create, FileAccess.Write))
+            // The content is written outside the bucket, so a listing never shows an upload in progress
+            // or one that failed.
+            string temp = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".upload");
+            try
             {
-                byte[] buffer = new byte[65536];
-                int read;
-                while ((read = content.Read(buffer, 0, buffer.Length)) > 0)
+                using (FileStream target = new FileStream(temp, FileMode.Create, FileAccess.Write))
                 {
-                    Check(cancel);
-                    target.Write(buffer, 0, read);
-                    TrafficCounter.Outbound.Add(read);
+                    byte[] buffer = new byte[65536];
+                    int read;
+                    while ((read = content.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        Check(cancel);
+                        target.Write(buffer, 0, read);
+                        TrafficCounter.Outbound.Add(read);
+                    }
                 }
+                this.MoveLocal(temp, this.LocalPath);
             }
-            this.MoveLocal(temp, this.LocalPath);
+            finally
+            {
+                File.Delete(temp);
+            }
             if (modified != default(DateTime))
             {
                 File.SetLastWriteTimeUtc(this.LocalPath, modified.Kind == DateTimeKind.Local ? modified.ToUniversalTime() : modified);

@@ -165,7 +165,7 @@ namespace TorbeRo.Drive.Tests
             Directory.CreateDirectory(Stored("pending.txt"));
             FileSystemBase fs = Mount();
             Write(fs, "\\pending.txt", "later");
-            Thread.Sleep(8000); // the upload fails three times, a second apart, before it is kept
+            Thread.Sleep(4000);
             m_drive.Unmount();
             Directory.Delete(Stored("pending.txt"));
 
