@@ -195,9 +195,15 @@ public static class AppHelpers
         }
     }
     
+    /// <summary>
+    /// Like OpenUrlAsync, failures are only logged, but it does not check for an empty path.
+    /// </summary>
     internal static void OpenUrlInBackground(string path)
     {
-		OpenUrlAsync(path);
+		var d = new FallbackUrlOpener();
+		d.Link = path;
+		var t = new Thread(d.Open);
+		t.Start();
     }
 
 	/// <summary>
@@ -259,6 +265,25 @@ public static class AppHelpers
 		public bool MatchesAccount(MappedDriveSettings d)
 		{
 			return d.AccountID.Equals(Account.ID, StringComparison.OrdinalIgnoreCase);
+		}
+	}
+	private sealed class FallbackUrlOpener
+	{
+		public string Link;
+		public FallbackUrlOpener()
+		{
+		}
+
+		public void Open()
+		{
+			try
+			{
+				System.Diagnostics.Process.Start(Link);
+			}
+			catch
+			{
+				AppLogger.ErrorFormat5(StringTable.Entry346(), Link);
+			}
 		}
 	}
 }

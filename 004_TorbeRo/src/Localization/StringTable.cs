@@ -184,6 +184,7 @@ namespace Localization
         public static string Entry343() { return "Upload rule"; }
         public static string Entry344() { return "Removing drive {0} from the configuration."; }
         public static string Entry345() { return "Cannot open {0}."; }
+        public static string Entry346() { return "Cannot open the link {0}."; }
         public static string Entry347() { return "TorbeRo.Drive.UI"; }
         public static string Entry348() { return "https://example.com/download"; }
         public static string Entry349() { return "?product="; }
