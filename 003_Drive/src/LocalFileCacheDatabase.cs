@@ -818,7 +818,7 @@ public class LocalFileCacheDatabase : SqlDatabase
         {
           try 
           {
-            this.TargetDatabase.ExecuteStatement(new ParameterizedQuery(StringTable.Text103(), new object[] { DbValueConverter.ToStringValue(reader.GetValue(reader.GetOrdinal(StringTable.Text140()))), DbValueConverter.ToInt32(reader.GetValue(reader.GetOrdinal(StringTable.Text040()))), DbValueConverter.ToStringValue(reader.GetValue(reader.GetOrdinal(StringTable.Text041()))) }));
+            this.TargetDatabase.ExecuteStatement(new ParameterizedQuery(StringTable.Text103(), new object[] { DbValueConverter.ToStringValue(reader.GetValue(reader.GetOrdinal(StringTable.Text140()))), DbValueConverter.ToInt32(reader.GetValue(reader.GetOrdinal(StringTable.Text040()))), DbValueConverter.ToStringValue(reader.GetValue(reader.GetOrdinal(StringTable.Text041()))), DbValueConverter.ToInt64(reader.GetValue(reader.GetOrdinal("ExpansionSize"))) }));
           } 
           catch (Exception ex) 
           {

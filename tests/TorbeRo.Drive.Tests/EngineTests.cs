@@ -159,19 +159,40 @@ namespace TorbeRo.Drive.Tests
             Assert.DoesNotContain("a.txt", List(fs, "\\"));
         }
 
+        /// <summary>The storage refuses the upload (a folder stands at its name) until the drive is unmounted.</summary>
+        private void LeavePendingUpload(string name)
+        {
+            Directory.CreateDirectory(Stored(name));
+            FileSystemBase fs = Mount();
+            Write(fs, "\\" + name, "later");
+            Thread.Sleep(4000);
+            m_drive.Unmount();
+            Directory.Delete(Stored(name));
+        }
+
+        private void AssertUploadedOnMount(string name)
+        {
+            FileSystemBase fs = Mount();
+            Assert.Contains(name, List(fs, "\\"));
+            Assert.True(WaitFor(() => File.Exists(Stored(name)) && File.ReadAllText(Stored(name)) == "later"));
+            Assert.Equal("later", Read(fs, "\\" + name));
+        }
+
         [Fact]
         public void PendingUpload_IsKeptInTheCacheDatabaseAndRunsOnTheNextMount()
         {
-            Directory.CreateDirectory(Stored("pending.txt"));
-            FileSystemBase fs = Mount();
-            Write(fs, "\\pending.txt", "later");
-            Thread.Sleep(4000);
-            m_drive.Unmount();
-            Directory.Delete(Stored("pending.txt"));
+            LeavePendingUpload("pending.txt");
+            AssertUploadedOnMount("pending.txt");
+        }
 
-            fs = Mount();
-            Assert.Contains("pending.txt", List(fs, "\\"));
-            Assert.True(WaitFor(() => File.Exists(Stored("pending.txt")) && File.ReadAllText(Stored("pending.txt")) == "later"));
+        [Fact]
+        public void PendingUpload_SurvivesTheCacheDatabaseBackupAndReplace()
+        {
+            LeavePendingUpload("restart.txt");
+            string db = Directory.GetFiles(Path.Combine(Folder, "db"), "*.db", SearchOption.AllDirectories).Single();
+            new LocalFileCacheDatabase(db).BackupAndReplace();
+            Assert.Single(Directory.GetFiles(Path.GetDirectoryName(db), Path.GetFileName(db) + ".*.bak"));
+            AssertUploadedOnMount("restart.txt");
         }
 
         [Fact]
