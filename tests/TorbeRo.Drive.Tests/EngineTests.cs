@@ -174,7 +174,9 @@ namespace TorbeRo.Drive.Tests
         {
             FileSystemBase fs = Mount();
             Assert.Contains(name, List(fs, "\\"));
-            Assert.True(WaitFor(() => File.Exists(Stored(name)) && File.ReadAllText(Stored(name)) == "later"));
+            // Read once the uploaded version has left the content cache, so the read goes to the storage.
+            Assert.True(WaitFor(() => File.Exists(Stored(name)) && File.ReadAllText(Stored(name)) == "later"
+                && Directory.GetFiles(Path.Combine(Folder, "cache"), "*.si0", SearchOption.AllDirectories).Length == 0));
             Assert.Equal("later", Read(fs, "\\" + name));
         }
 
