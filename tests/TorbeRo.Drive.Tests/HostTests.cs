@@ -123,6 +123,14 @@ namespace TorbeRo.Drive.Tests
         }
 
         /// <summary>
+        /// The object the host serves over remoting.
+        /// </summary>
+        public MarshalByRefObject Server
+        {
+            get { return (MarshalByRefObject)typeof(RemoteSessionHost).GetProperty("Server", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_host); }
+        }
+
+        /// <summary>
         /// The host's mounted drive, whose callbacks the driver calls.
         /// </summary>
         public FileSystemBase Drive(string driveId)
@@ -157,7 +165,7 @@ namespace TorbeRo.Drive.Tests
             AlarmDispatcher.Instance.DisconnectFromRemote();
             m_host.Stop();
             m_thread.Join(10000);
-            RemotingServices.Disconnect((MarshalByRefObject)typeof(RemoteSessionHost).GetProperty("Server", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_host));
+            RemotingServices.Disconnect(Server);
             IChannel channel = ChannelServices.GetChannel(AppContext.ServerPortName + "_" + CurrentUser.Sid);
             if (channel != null)
             {

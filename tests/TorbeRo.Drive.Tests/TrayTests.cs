@@ -436,8 +436,7 @@ namespace TorbeRo.Drive.Tests
         [Fact]
         public void HostStopAndStart_BringTheTrayToItsHealthHandler()
         {
-            var host = (MarshalByRefObject)typeof(RemoteSessionHost).GetProperty("Server", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(typeof(HostFixture).GetField("m_host", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_fixture));
+            MarshalByRefObject host = m_fixture.Server;
             FieldInfo state = typeof(TrayApplicationContext).GetField("currentState", BindingFlags.NonPublic | BindingFlags.Instance);
             m_fixture.Enter("StatusState");
             RemotingServices.Disconnect(host);
