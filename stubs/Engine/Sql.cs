@@ -63,7 +63,7 @@ public class SqliteSchemaProvider : SchemaProvider
     }
 }
 
-/// <summary>The open connection of a database; disposing it keeps the shared connection open.</summary>
+/// <summary>The open connection of a database; disposing it lets go of the file unless a transaction or command still uses it.</summary>
 public class DbConnectionScope : IDisposable
 {
     private readonly SqlDatabase database;
@@ -80,6 +80,7 @@ public class DbConnectionScope : IDisposable
 
     public void Dispose()
     {
+        this.database.Release();
     }
 }
 
@@ -163,7 +164,8 @@ public static class DbValueConverter
 }
 
 /// <summary>
-/// A SQLite database file with one shared connection. Open creates a missing file from
+/// A SQLite database file with one shared connection, opened for each command or transaction and
+/// closed after it, so the file is not held between uses. Open creates a missing file from
 /// GetCreateStatements, otherwise CreateDatabaseIfMissing reads the file's schema version.
 /// </summary>
 public abstract class SqlDatabase : IDisposable
@@ -172,6 +174,7 @@ public abstract class SqlDatabase : IDisposable
     private string filePath;
     private SqliteConnection connection;
     private SqliteTransaction transaction;
+    private int running;
     private int databaseVersion = -1;
 
     protected abstract SchemaProvider GetSchemaProvider();
@@ -273,6 +276,7 @@ public abstract class SqlDatabase : IDisposable
         {
             this.transaction.Dispose();
             this.transaction = null;
+            this.Release();
             System.Threading.Monitor.Exit(this.sync);
         }
     }
@@ -326,16 +330,38 @@ public abstract class SqlDatabase : IDisposable
     {
         lock (this.sync)
         {
-            using (SqliteCommand command = this.CreateCommand(sql, parameters))
+            this.running++;
+            try
             {
-                try
+                using (SqliteCommand command = this.CreateCommand(sql, parameters))
                 {
-                    return run(command);
+                    try
+                    {
+                        return run(command);
+                    }
+                    catch (SqliteException ex)
+                    {
+                        throw new SQLiteException(ex);
+                    }
                 }
-                catch (SqliteException ex)
-                {
-                    throw new SQLiteException(ex);
-                }
+            }
+            finally
+            {
+                this.running--;
+                this.Release();
+            }
+        }
+    }
+
+    /// <summary>Closes the shared connection once no transaction or command uses it.</summary>
+    internal void Release()
+    {
+        lock (this.sync)
+        {
+            if (this.transaction == null && this.running == 0 && this.connection != null)
+            {
+                this.connection.Dispose();
+                this.connection = null;
             }
         }
     }

@@ -192,7 +192,11 @@ namespace TorbeRo.Drive.Tests
         {
             LeavePendingUpload("restart.txt");
             string db = Directory.GetFiles(Path.Combine(Folder, "db"), "*.db", SearchOption.AllDirectories).Single();
-            new LocalFileCacheDatabase(db).BackupAndReplace();
+            // As LoadOnStart recovers, the same database object is written to after the replace.
+            var database = new LocalFileCacheDatabase(db);
+            database.BackupAndReplace();
+            database.UpdateUsedSizeInSession(7);
+            Assert.Equal(7, new LocalFileCacheDatabase(db).ReadUsedSize());
             Assert.Single(Directory.GetFiles(Path.GetDirectoryName(db), Path.GetFileName(db) + ".*.bak"));
             AssertUploadedOnMount("restart.txt");
         }
