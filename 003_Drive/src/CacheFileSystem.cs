@@ -370,10 +370,29 @@ internal class CachedFileElement : ITimedFile
     this.AddVersion(file);
   }
 
+  /// <summary>Reads the cached content; once the version has left the cache after its upload, the storage is read.</summary>
   public int Read(byte[] buffer, int count, long position)
   {
     VirtualFile2 current = this.Current;
-    return current == null ? 0 : current.Read(buffer, count, position);
+    try
+    {
+      if (current != null)
+      {
+        return current.Read(buffer, count, position);
+      }
+    }
+    catch (Exception) when (this.C(current.Path()) == null)
+    {
+      // The version was deleted after its upload while it was read.
+    }
+    if (this.cache.Owner == null)
+    {
+      return 0;
+    }
+    using (IWriteStream source = this.cache.Owner.GetOperationCreator().OpenWriteStream(this.virtualPath))
+    {
+      return source.WriteBlock(buffer, count, position);
+    }
   }
 
   /// <summary>Writes into the version being changed; growth of the data is reported as not yet transferred.</summary>
@@ -450,11 +469,18 @@ internal class CachedFileElement : ITimedFile
   public FileMetadata GetMetadata()
   {
     VirtualFile2 current = this.Current;
-    if (current != null)
+    try
     {
-      FileMetadata metadata = current.GetFolder();
-      metadata.Attributes = this.attributes;
-      return metadata;
+      if (current != null)
+      {
+        FileMetadata metadata = current.GetFolder();
+        metadata.Attributes = this.attributes;
+        return metadata;
+      }
+    }
+    catch (Exception) when (this.C(current.Path()) == null)
+    {
+      // The version left the cache while it was read: its metadata was kept as uploaded.
     }
     if (this.uploaded != null)
     {

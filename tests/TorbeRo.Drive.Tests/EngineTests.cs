@@ -202,6 +202,49 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
+        public void Read_WhileTheUploadEnds_GivesTheWholeContent()
+        {
+            FileSystemBase fs = Mount();
+            var data = new byte[200 * 1024];
+            new Random().NextBytes(data);
+            int wrong = 0;
+            for (int i = 0; i < 20; i++)
+            {
+                string name = "f" + i + ".bin";
+                var w = (IFileHandle)fs.CreateFile("\\" + name, 2, Attr.Archive, 0);
+                w.Write(data, data.Length, 0);
+                w.Close();
+                DateTime stop = DateTime.MaxValue;
+                ThreadStart readAgain = () =>
+                {
+                    var buffer = new byte[data.Length + 1];
+                    while (DateTime.UtcNow < stop)
+                    {
+                        try
+                        {
+                            IFileHandle h = fs.OpenFile("\\" + name, 3, 0);
+                            if (h.Read(buffer, buffer.Length, 0) != data.Length || !buffer.Take(data.Length).SequenceEqual(data))
+                            {
+                                Interlocked.Increment(ref wrong);
+                            }
+                            h.Close();
+                        }
+                        catch (Exception)
+                        {
+                            Interlocked.Increment(ref wrong);
+                        }
+                    }
+                };
+                Thread[] readers = { new Thread(readAgain), new Thread(readAgain) };
+                Array.ForEach(readers, t => t.Start());
+                Assert.True(WaitFor(() => File.Exists(Stored(name)) && new FileInfo(Stored(name)).Length == data.Length));
+                stop = DateTime.UtcNow.AddMilliseconds(300);
+                Array.ForEach(readers, t => t.Join());
+            }
+            Assert.Equal(0, wrong);
+        }
+
+        [Fact]
         public void Quota_OfTheBackupDestinationLimitsWrites()
         {
             const long MiB = 1024 * 1024;
