@@ -190,8 +190,10 @@ class MappedDriveCommands2 : CommandBase
 
         if (driveLetterNew.IsSpecified)
         {
-            // The new letter is neither checked against existing drive roots nor against other
-            // mappings.
+            // The new letter gets the same root check as add.
+            if (DriveLetterChecker.IsRootDirectoryExists(driveLetterNew.Value))
+                throw new Exception(Messages.SystemDriveIsNotAllowed);
+
             curDrive.DriveLetter = driveLetterNew.Value.ToUpper().Trim();
         }
 
