@@ -117,7 +117,15 @@ public class LocalFileCacheDatabase : SqlDatabase
       operationNameIds = new Dictionary<string, int>();
       Log.Debug3(StringTable.Text050());
       ParameterizedQuery query = new ParameterizedQuery(StringTable.Text051());
-      ExecuteReader(query, new QueryCallback(ReadOperationNameId));
+      try
+      {
+        ExecuteReader(query, new QueryCallback(ReadOperationNameId));
+      }
+      catch
+      {
+        operationNameIds = null;
+        throw;
+      }
     }
     return operationNameIds;
   }
