@@ -147,6 +147,7 @@ abstract class OperationBase : CommandBase, ITrackedOperation, IOperation
             catch (OperationCanceledException ex)
             {
                 this.RaiseOperationFinished(true, ex, base.GetState());
+                return;
             }
             catch (Exception ex)
             {
