@@ -264,16 +264,23 @@ partial class OperationScheduler
     /// <summary>
     /// Disables cache database notifications first, then asks every registered operation to cancel,
     /// starting from the newest id. Cancelling an operation may lead to Unregister removing it from
-    /// the list during the loop. Walking the index backwards means those removals do not shift the
-    /// entries still to be visited.
+    /// the list during the loop. The operations are copied under the lock first, so those removals
+    /// do not affect the entries still to be visited.
     /// </summary>
     public void CancelAll()
     {
         this.NotificationsEnabled = false;     //Stop notifications to the cache database
-        //Attempt to Cancel all operations
-        for (int i = this.ExecutingOperation.Keys.Count - 1; i >= 0; i--)
+        IOperation[] ops;
+        lock (QueueListLock)
         {
-            IOperation op = this.ExecutingOperation[this.ExecutingOperation.Keys[i]];
+            ops = new IOperation[this.ExecutingOperation.Count];
+            this.ExecutingOperation.Values.CopyTo(ops, 0);
+        }
+
+        //Attempt to Cancel all operations
+        for (int i = ops.Length - 1; i >= 0; i--)
+        {
+            IOperation op = ops[i];
             op.Cancel();
         }
     }
