@@ -81,7 +81,7 @@ internal class SegmentBuffer
 			{
 				var bytes = new byte[bytesToWrite];
 				Buffer.BlockCopy(data, start, bytes, 0, bytesToWrite);
-				this.blocks.RemoveAt(blockIndex);
+				this.blocks.RemoveRange(blockIndex, this.blocks.Count - blockIndex);
 				this.blocks.Add(new Segment(curOffset, bytes));
 				this.size = (int)(pos + bytesToWrite);
 				return bytes.Length;
@@ -97,7 +97,7 @@ internal class SegmentBuffer
 				Buffer.BlockCopy(curBlock.Data, 0, bytes, 0, affectedDataStart);
 				Buffer.BlockCopy(data, start, bytes, affectedDataStart, bytesToWrite);
 
-				this.blocks.RemoveAt(blockIndex);
+				this.blocks.RemoveRange(blockIndex, this.blocks.Count - blockIndex);
 				this.blocks.Add(new Segment(curBlock.Offset, bytes));
 				this.size = (int)(pos + bytesToWrite);
 				return bytesToWrite;
