@@ -193,7 +193,7 @@ namespace TorbeRo.Drive.DatabaseCache {
                 if (ex.GetType().Name == "SQLiteException") {
                     // Error code 8 is checked through reflection, so that this file needs no
                     // compile-time SQLite reference. Only this code gets a backup-and-replace
-                    // retry. Any other SQLite error is swallowed and leaves the cache active.
+                    // retry. Any other SQLite error is logged and turns the cache off.
                     if ((int)ex.GetType().GetProperty("ErrorCode").GetValue(ex, null) == 8) {
                         Log.Error2(string.Format("Database {0} cache is busy.", DbFileName), ex);
                         try {
@@ -207,6 +207,10 @@ namespace TorbeRo.Drive.DatabaseCache {
 
                             _isActive = false;
                         }
+                    }
+                    else {
+                        Log.ErrorFormat4("Loading error database cache: {0}\r{1}.", ex.Message, ex.StackTrace);
+                        _isActive = false;
                     }
                 }
                 else {
