@@ -776,6 +776,7 @@ namespace TorbeRo.Drive.Options
 			newDriveSettings.UseRRS = this.UseRRS;
 			newDriveSettings.UseIA = this.UseIA;
 			newDriveSettings.UseSSE = this.UseSSE;
+			newDriveSettings.UseS3Accelerate = this.UseS3Accelerate;
 			newDriveSettings.VisibleInCurrentSessionOnly = this.VisibleInCurrentSessionOnly;
 			newDriveSettings.VolumeLabel = this.VolumeLabel;
 			newDriveSettings.CbfsFileCacheEnabled = this.CbfsFileCacheEnabled;
