@@ -55,6 +55,9 @@ namespace TorbeRo.Drive.Utils
         /// </summary>
         public static event EventHandler<DriveConfigEventArgs> MountMappedDrive;
 
+        [ThreadStatic]
+        private static bool destinationListFailed;
+
         /// <summary>
         /// Get list of destinations from MBS
         /// </summary>
@@ -79,6 +82,7 @@ namespace TorbeRo.Drive.Utils
                 "Get Destination List: Email '{0}', Password '{1}')",
                 mbsSetting.UserEmail,
                 (string.IsNullOrEmpty(mbsSetting.UserPassword) ? "missing" : "present"));
+            destinationListFailed = false;
             try
             {
                 List<BackupDestination> toReturn = new List<BackupDestination>();
@@ -121,7 +125,8 @@ namespace TorbeRo.Drive.Utils
             {
                 Log.ErrorFormat5("Error in Get Destinations, {0}", ex);
                 // Any service or parse failure gives an empty list rather than an exception.
-                // UpdateSettings then treats every local account as missing and removes them all.
+                // UpdateSettings then skips its update and keeps the local accounts.
+                destinationListFailed = true;
                 return new List<BackupDestination>();
             }
         }
@@ -163,6 +168,11 @@ namespace TorbeRo.Drive.Utils
                 throw new ArgumentNullException("Mapped drive is empty");
             }
             var destList = GetDestinationList(accounts.MbsSettings);
+            if (destinationListFailed)
+            {
+                Log.Warn3("Update settings skipped: destination list is unavailable");
+                return;
+            }
             UpdateSettings(accounts, mappedDrives, destList, UseSSL);
         }
 
@@ -647,29 +657,34 @@ namespace TorbeRo.Drive.Utils
             var azureSetting = localSource as AzureSettings;
             if (azureSetting != null)
             {
-                // This rewrites the local service point to the remote endpoint before comparing.
-                // It can also flip UseSSL, and it throws when both endpoints are missing.
-                SetUseSSl(azureSetting.UseSSL, endPointHTTPS, endPointHTTP, ref localSource);
+                // This throws when both endpoints are missing.
+                if (String.IsNullOrEmpty(endPointHTTP) && String.IsNullOrEmpty(endPointHTTPS))
+                {
+                    throw new ArgumentException(String.Format("Destination Service Points not set for setting id {0}.", localSource.ID));
+                }
 
                 if (azureSetting.UseSSL)
                 {
-                    return azureSetting.ServicePoint.Equals(endPointHTTPS, StringComparison.InvariantCultureIgnoreCase);
+                    return String.Equals(azureSetting.ServicePoint, endPointHTTPS, StringComparison.InvariantCultureIgnoreCase);
                 }
 
-                return azureSetting.ServicePoint.Equals(endPointHTTP, StringComparison.InvariantCultureIgnoreCase);
+                return String.Equals(azureSetting.ServicePoint, endPointHTTP, StringComparison.InvariantCultureIgnoreCase);
             }
 
             var s3setting = localSource as S3SettingsBase;
             if (s3setting != null)
             {
-                SetUseSSl(s3setting.UseSSL, endPointHTTPS, endPointHTTP, ref localSource);
+                if (String.IsNullOrEmpty(endPointHTTP) && String.IsNullOrEmpty(endPointHTTPS))
+                {
+                    throw new ArgumentException(String.Format("Destination Service Points not set for setting id {0}.", localSource.ID));
+                }
 
                 if (s3setting.UseSSL)
                 {
-                    return s3setting.ServicePoint.Equals(endPointHTTPS, StringComparison.InvariantCultureIgnoreCase);
+                    return String.Equals(s3setting.ServicePoint, endPointHTTPS, StringComparison.InvariantCultureIgnoreCase);
                 }
 
-                return s3setting.ServicePoint.Equals(endPointHTTP, StringComparison.InvariantCultureIgnoreCase);
+                return String.Equals(s3setting.ServicePoint, endPointHTTP, StringComparison.InvariantCultureIgnoreCase);
             }
             
             return null;
