@@ -88,6 +88,8 @@ internal class VirtualFile2 : IVersionState, IFileInfo, IFileStreamSource
     }
     public void SetVersionNumber(long value)
     {
+        this.ThrowIfDeleted();
+        ThrowIfValid();
         using (System.IO.FileStream stream = new System.IO.FileStream(this.Path(), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write))
         {
             // The stored value becomes the new length minus the current length minus the previous
