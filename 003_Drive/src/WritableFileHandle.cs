@@ -74,6 +74,7 @@ internal class WritableFileHandle : FileHandleBase, IFileHandle, IDisposable
             Log.Error3(string.Format(StringTable.Text010, fileSize));
             throw ErrorFactory.DiskFull();
         }
+        ((CachedFileElement)this.writableFile).Transferred -= this.OnTransferred;
         ((CachedFileElement)this.writableFile).Transferred += this.OnTransferred;
         this.writableFile.SetLength(fileSize);
         this.provider.UpdateSize(this.GetPath, fileSize);
