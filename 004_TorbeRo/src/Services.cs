@@ -95,7 +95,7 @@ public partial class ServiceMonitor
 		return m_previousServiceStatus;
 	}
 
-	public void StopService()
+	public virtual void StopService()
 	{
 		try
 		{
@@ -260,6 +260,27 @@ internal class ProcessServiceMonitor : ServiceMonitor
 		catch (Exception exception)
 		{
 			AppLogger.Error2(StringTable.Entry302(), exception);
+		}
+	}
+
+	public override void StopService()
+	{
+		try
+		{
+			AppLogger.Info3(StringTable.Entry296());
+			foreach (Process p in Process.GetProcessesByName(Path.GetFileNameWithoutExtension(AppContext.GetServiceExecutablePath())))
+			{
+				if (!p.HasExited)
+				{
+					p.Kill();
+					p.WaitForExit();
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			AppLogger.Error2(StringTable.Entry297(), ex);
+			throw;
 		}
 	}
 
