@@ -15,7 +15,11 @@ public class StepNumericUpDown : System.Windows.Forms.NumericUpDown
 
         public override void UpButton()
         {
-            Increment = Value;
+            // At zero or below the previous increment is kept, so the value can still rise.
+            if (Value > 0)
+            {
+                Increment = Value;
+            }
             base.UpButton();
         }
 
