@@ -217,7 +217,7 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
             // TextChanged calls made during loading.
             btnTest.Enabled = Email.Length > 0 && Password.Length > 0;
 
-            updateLink.Visible = btnTest.Enabled;
+            updateLink.Enabled = btnTest.Enabled;
         }
 
         protected override void OnChanged()
@@ -338,7 +338,7 @@ namespace TorbeRo.Drive.UI.Controls.Options.Accounts
         {
             // Connects only when the destination panel is shown, since the results go into that
             // grid.
-            if (pHSpace.Visible)
+            if (pHSpace.Visible && !Worker.IsBusy)
             {
                 Worker.RunWorkerAsync(new ConnectionSettings()
                 {
