@@ -202,7 +202,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
         /// </summary>
         private void m_chkUseForAccounts_CheckedChanged(object sender, EventArgs e)
         {
-            if (m_skipOnChanged)
+            if (m_skipOnChanged || m_cloudAccounts == null)
                 return;
 
             var disabledDrivers = new StringBuilder();
