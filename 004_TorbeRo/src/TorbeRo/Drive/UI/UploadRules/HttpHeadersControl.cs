@@ -193,6 +193,14 @@ namespace TorbeRo.Drive.UI.UploadRules
 
                 if (DialogResult.OK == dlg.ShowDialog(this))
                 {
+                    if (this.m_headers.ContainsKey(dlg.HttpHeader) && !ReferenceEquals(this.m_headers[dlg.HttpHeader], value))
+                    {
+                        MessageBoxHelper.ShowWarning(this, ResID.strHeaderAlreadyExist, AppContext.GetAppName());
+                        return;
+                    }
+
+                    this.m_headers.Remove(this.lvHttpHeaders.SelectedItems[0].Text);
+                    this.lvHttpHeaders.SelectedItems[0].Tag = dlg.HttpValue;
                     this.lvHttpHeaders.SelectedItems[0].Text = dlg.HttpHeader;
                     this.lvHttpHeaders.SelectedItems[0].SubItems[1].Text = dlg.HttpValue.Value;
                     this.m_headers[dlg.HttpHeader] = dlg.HttpValue;
