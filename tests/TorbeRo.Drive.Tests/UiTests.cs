@@ -154,6 +154,18 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
+        public void RuleDialog_EditsAStoredCompressionRule()
+        {
+            var account = new S3Settings { Name = "S3", AWSKey = "key3", AWSSecret = "secret3" };
+            using (var dialog = new TorbeRo.Drive.UI.UploadRules.RuleDialog())
+            {
+                dialog.SelectedAccount = CloudInstanceFactory.Create(account);
+                dialog.Rule = new TorbeRo.Client.Options.UploadRules.CompressionRules { AccountID = account.ID };
+                Assert.NotNull(Find<ComboBox>(dialog, "cmbAction").SelectedItem);
+            }
+        }
+
+        [Fact]
         public void About_OffersThePurchaseWhenUnlicensed()
         {
             using (var about = new About())

@@ -74,10 +74,16 @@ namespace TorbeRo.Drive.UI.UploadRules {
             set {
                 m_rule = value;
                 m_onInit = true;
-                // Only HttpHeaders is in the list, so for a CompressionRules rule Find returns
-                // null and SelectedItem stays unchanged.
+                // SelectedAccount lists only HttpHeaders, so a Compression item is added here when
+                // an existing CompressionRules rule is edited.
                 if (m_rule is CompressionRules) {
-                    cmbAction.SelectedItem = ((List<ActionItem>)cmbAction.DataSource).Find(new ActionItem(RuleType.Compression).Match);
+                    var actions = (List<ActionItem>)cmbAction.DataSource;
+                    if (actions.Find(new ActionItem(RuleType.Compression).Match) == null) {
+                        actions = new List<ActionItem>(actions);
+                        actions.Add(new ActionItem(RuleType.Compression));
+                        cmbAction.DataSource = actions;
+                    }
+                    cmbAction.SelectedItem = actions.Find(new ActionItem(RuleType.Compression).Match);
                 } else if (m_rule is HttpHeadersRules) {
                     cmbAction.SelectedItem = ((List<ActionItem>) cmbAction.DataSource).Find(new ActionItem(RuleType.HttpHeaders).Match);
                     m_http.Headers = ((HttpHeadersRules) m_rule).Headers;
