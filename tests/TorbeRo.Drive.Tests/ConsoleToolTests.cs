@@ -128,8 +128,9 @@ namespace TorbeRo.Drive.Tests
             Run("/addaccount", "-name", "azure", "-type", "Azure", "-accesskey", "account", "-secretkey", "key");
             Run("/addaccount", "-name", "google", "-type", "GoogleBlob", "-accesskey", "AK", "-secretkey", "SK");
             Run("/addaccount", "-name", "swift", "-type", "Swift", "-accesskey", "user", "-secretkey", "key");
+            Run("/addaccount", "-name", "numergy", "-type", "Numergy", "-accesskey", "AK", "-secretkey", "SK");
             AppContext.Reload();
-            Assert.Equal(new[] { typeof(AzureSettings), typeof(GoogleSettings), typeof(OpenStackSettings) },
+            Assert.Equal(new[] { typeof(AzureSettings), typeof(GoogleSettings), typeof(OpenStackSettings), typeof(NumergySettings) },
                 AppContext.UserConfig.SettingsCollection.Select(s => s.GetType()));
         }
 

@@ -490,10 +490,9 @@ namespace TorbeRo.Drive.UI.Utils
                         UiSpecificText = GetTextForContainers()
                     });
 
-                    // This entry imports through the Scality (S3) path but sets
-                    // SetCmdOpenStackSettings as its command-line handler. That handler casts to
-                    // OpenStackSettings, so the cast succeeds only if NumergySettings derives from
-                    // OpenStackSettings.
+                    // This entry imports through the Scality (S3) path and sets
+                    // SetCmdS3Settings as its command-line handler, which casts to
+                    // S3SettingsBase like the other S3-compatible entries.
                     m_storagesResources.Add(CloudType.Numergy, new StorageResources
                     {
                         CloudType = CloudType.Numergy,
@@ -503,7 +502,7 @@ namespace TorbeRo.Drive.UI.Utils
                         Image16 = Resources.numergy16,
                         Image32 = Resources.numergy32,
                         ImportAccountSettings = (xmlNode, masterPassword) => ImportScalitySettings(xmlNode, masterPassword, typeof(NumergySettings)),
-                        SetCmdAccountSettings = SetCmdOpenStackSettings,
+                        SetCmdAccountSettings = SetCmdS3Settings,
                         UiSpecificText = GetTextForContainers()
                     });
 
@@ -868,7 +867,7 @@ namespace TorbeRo.Drive.UI.Utils
         /// </summary>
         public static Settings ImportGoogleSettings(XmlNode xmlNode, string masterPassword, Type settingsType)
         {
-            var settings = new GoogleSettings();
+            var settings = (GoogleSettings)Activator.CreateInstance(settingsType);
 
             settings.Name = xmlNode["Name"].InnerText;
             settings.AccessKey = xmlNode["AccessKey"].InnerText;
