@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
@@ -6,6 +7,8 @@ using System.Windows.Media.Imaging;
 
 public static class WpfInterop
 {
+    [DllImport("gdi32.dll")]
+    private static extern bool DeleteObject(IntPtr hObject);
     /// <summary>
     /// False maps to Collapsed, not Hidden, so the element also gives up its layout space.
     /// </summary>
@@ -25,6 +28,8 @@ public static class WpfInterop
         System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(image);
         IntPtr hBitmap = bitmap.GetHbitmap();
         ImageSource source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+        DeleteObject(hBitmap);
+        bitmap.Dispose();
         wpfImage.Source = source;
         // Pixel size becomes the size in WPF units; with Stretch.Fill the picture fills exactly
         // that box.
@@ -42,7 +47,10 @@ public static class WpfInterop
 
     public static ImageSource BitmapToImageSource(System.Drawing.Bitmap bitmap)
     {
-        return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+        IntPtr hBitmap = bitmap.GetHbitmap();
+        ImageSource source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+        DeleteObject(hBitmap);
+        return source;
     }
 
     public static WindowState ToWindowState(System.Windows.Forms.FormWindowState state)
