@@ -50,9 +50,10 @@ class MbsSessionRegistry
             _mapAgents.TryGetValue(settingsId, out listener);
             if (listener != null)
             {
-                // The session's timer keeps running after removal. Only the Ended handler is
-                // detached.
+                // The Ended handler is detached and the session's timer and drive subscription
+                // are released.
                 listener.RemoveEndedHandler(OnListenerStopped);
+                listener.Stop();
                 _mapAgents.Remove(settingsId);
             }
         }
@@ -83,6 +84,8 @@ class MbsKeepAliveSession
 
     protected System.Timers.Timer timer;
     private event EventHandler<SessionEventArgs> Ended;
+    private readonly object timerLock = new object();
+    private bool closed;
 
 	public void AddEndedHandler(EventHandler<SessionEventArgs> handler)
 	{
@@ -92,6 +95,17 @@ class MbsKeepAliveSession
 	public void RemoveEndedHandler(EventHandler<SessionEventArgs> handler)
 	{
 		Ended -= handler;
+	}
+
+	public void Stop()
+	{
+		Session.Stopped -= OnDriveStopped;
+		lock (timerLock)
+		{
+			closed = true;
+			timer.Close();
+			timer.Dispose();
+		}
 	}
 
 	public DriveFile Session
@@ -137,10 +151,17 @@ class MbsKeepAliveSession
 	/// </summary>
 	private void OnStopped(long totalOperations)
 	{
-		timer.Close();
-		timer.Dispose();
+		lock (timerLock)
+		{
+			if (closed)
+			{
+				return;
+			}
+			timer.Close();
+			timer.Dispose();
 
-		StartTimerWithInterval(Interval6Hours);
+			StartTimerWithInterval(Interval6Hours);
+		}
 
 		// A period with no operations is not reported, but the next timer is still scheduled.
 		if (totalOperations == 0)
