@@ -117,7 +117,7 @@ public class CacheDirectoryRegistry
     /// true only when the matching cache's limit is below its used size plus sizeToClear. A zero
     /// size or no matching cache returns false.
     /// </summary>
-    public bool CanFitInCache(string path, long sizeToClear)
+    public bool ExceedsCacheLimit(string path, long sizeToClear)
     {
         if (0 == sizeToClear) return false;
 

@@ -275,7 +275,7 @@ internal abstract class CachedFileSystemBase
   /// Deletes the item remotely, then drops it from the parent listing, marks the name as loaded at
   /// the current time so it is not fetched again, and returns its size to the quota.
   /// </summary>
-  public void TouchItem(string c, CancellationHandle d)
+  public void DeleteFile(string c, CancellationHandle d)
   {
     var parentPath = this.GetParentPath(c);
     var name = GetName(c);
@@ -315,7 +315,7 @@ internal abstract class CachedFileSystemBase
   /// Removes a folder remotely, then drops its cache entry and marks its name in the parent as
   /// known and loaded.
   /// </summary>
-  public void RemoveItem(string c, CancellationHandle d)
+  public void DeleteFolder(string c, CancellationHandle d)
   {
     var parentPath = this.GetParentPath(c);
     var name = GetName(c);

@@ -158,7 +158,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     {
       request.SetMaxSize(d);
     }
-    var operation = new DeleteOperation2(cloudFileSystem.GetOwner(), request);
+    var operation = new DeleteFolderOperation(cloudFileSystem.GetOwner(), request);
     if (!d.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);

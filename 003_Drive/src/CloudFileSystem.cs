@@ -301,12 +301,12 @@ public class CloudFileSystem : FileSystemBase, IPathMapper
 
     public void Delete(string path)
     {
-        this.provider.TouchItem(path, this.driveSystem);
+        this.provider.DeleteFile(path, this.driveSystem);
     }
 
     public void RemoveDirectory(string path)
     {
-        this.provider.RemoveItem(path, this.driveSystem);
+        this.provider.DeleteFolder(path, this.driveSystem);
     }
 
     public void Reset()

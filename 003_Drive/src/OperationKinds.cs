@@ -6,7 +6,7 @@ public interface OperationQuery : IOperation
 {
 }
 
-/// <summary>Deletes a folder (DeleteOperation2).</summary>
+/// <summary>Deletes a folder (DeleteFolderOperation).</summary>
 public interface DeleteOperation : IOperation
 {
 }

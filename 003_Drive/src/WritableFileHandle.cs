@@ -67,9 +67,9 @@ internal class WritableFileHandle : FileHandleBase, IFileHandle, IDisposable
     public void SetEndOfFile(long fileSize)
     {
         this.Open();
-        // A true result from CanFitInCache is treated as the disk-full case and throws before the
-        // length changes.
-        if (CacheDirectoryRegistry.Instance.CanFitInCache(((CachedFileElement)this.writableFile).CacheFolder, fileSize))
+        // A size over the cache folder's limit is the disk-full case and throws before the length
+        // changes.
+        if (CacheDirectoryRegistry.Instance.ExceedsCacheLimit(((CachedFileElement)this.writableFile).CacheFolder, fileSize))
         {
             Log.Error3(string.Format(StringTable.Text010, fileSize));
             throw ErrorFactory.DiskFull();

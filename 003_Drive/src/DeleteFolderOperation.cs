@@ -1,9 +1,9 @@
 /// <summary>
 /// Deletes the remote folder at the mapped remote path. It starts in Queued.
 /// </summary>
-class DeleteOperation2 : OperationBase, DeleteOperation, IOperation
+class DeleteFolderOperation : OperationBase, DeleteOperation, IOperation
 {
-    public DeleteOperation2(DriveFile drive, OperationParameters parameters)
+    public DeleteFolderOperation(DriveFile drive, OperationParameters parameters)
         : base(drive,parameters)
     {
         this.SetInitialState();
