@@ -53,7 +53,7 @@ internal class CacheEntry : FolderCacheEntry
     operation.AddStateChanged(handler);
     try
     {
-      if (!MountRegistry.A().A(operation, ListTimeout, null))
+      if (!MountRegistry.GetMounter().RunAndWait(operation, ListTimeout, null))
       {
         throw ErrorFactory.M();
       }

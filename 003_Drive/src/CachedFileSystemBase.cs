@@ -143,7 +143,7 @@ internal abstract class CachedFileSystemBase
     // Timeout is given in the units MountRegistry expects; the same value is used by every remote
     // wait below except creation and rename.
     const int timeout = 18000000;
-    if (MountRegistry.A().A((IOperation) fetchOperation, timeout, d))
+    if (MountRegistry.GetMounter().RunAndWait((IOperation) fetchOperation, timeout, d))
     {
       if (fetchedItem != null)
       {
@@ -213,7 +213,7 @@ internal abstract class CachedFileSystemBase
         // this timeout.
         IOperation operation = downloadFactory.CreateDownload(c, null);
         const int timeout = 30000;
-        if (MountRegistry.A().A(operation, timeout, e))
+        if (MountRegistry.GetMounter().RunAndWait(operation, timeout, e))
         {
           // Re-entering the monitor already held by this thread is allowed and has no further
           // effect.
@@ -285,7 +285,7 @@ internal abstract class CachedFileSystemBase
     const int timeout = 18000000;
     // On failure the cache is left untouched and the exception is raised before anything is
     // changed.
-    if (!MountRegistry.A().A((IOperation) query, timeout, d))
+    if (!MountRegistry.GetMounter().RunAndWait((IOperation) query, timeout, d))
     {
       throw ErrorFactory.M();
     }
@@ -323,7 +323,7 @@ internal abstract class CachedFileSystemBase
     var parentKey = new CacheKey(parentPath, StringTable.Text181);
     var operation = this.GetMetadataFactory().CreateRecordQuery(c, null);
     const int timeout = 18000000;
-    if (MountRegistry.A().A((IOperation) operation, timeout, d))
+    if (MountRegistry.GetMounter().RunAndWait((IOperation) operation, timeout, d))
     {
       lock (SyncLock)
       {
@@ -369,7 +369,7 @@ internal abstract class CachedFileSystemBase
       EventHandler<FlagEventArgs> resultHandler = (sender, e) => result = e.Flag;
       operation.AddDataReceived(resultHandler);
       const int timeout = 18000000;
-      if (MountRegistry.A().A((IOperation) operation, timeout, d))
+      if (MountRegistry.GetMounter().RunAndWait((IOperation) operation, timeout, d))
       {
         operation.RemoveDataReceived(resultHandler);
         return result;
@@ -388,7 +388,7 @@ internal abstract class CachedFileSystemBase
     var moveFactory = this.GetMoveFactory();
     var operation = moveFactory.CreateAsyncOperation(c, d, null, null);
     const int timeout = 18000000;
-    if (!MountRegistry.A().A((IOperation) operation, timeout, e))
+    if (!MountRegistry.GetMounter().RunAndWait((IOperation) operation, timeout, e))
     {
       throw ErrorFactory.M();
     }
@@ -493,7 +493,7 @@ internal abstract class CachedFileSystemBase
       const int timeout = -1;
       // Timeout -1 means the wait has no limit; the cancellation handle receives the same value.
       e.C(timeout);
-      if (!MountRegistry.A().A((IOperation) operation, timeout, e))
+      if (!MountRegistry.GetMounter().RunAndWait((IOperation) operation, timeout, e))
       {
         throw new TimeoutException(string.Format(StringTable.Text183(), (object) c));
       }
@@ -507,7 +507,7 @@ internal abstract class CachedFileSystemBase
     var uploadFactory = this.GetUploadFactory();
     IOperation operation = uploadFactory.CreateUpload(c, d, null, null);
     operation.AddProgressChanged(this.OnUploadFinished);
-    MountRegistry.A().by(operation);
+    MountRegistry.GetMounter().Handle(operation);
   }
 
   /// <summary>

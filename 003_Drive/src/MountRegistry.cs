@@ -21,11 +21,6 @@ internal class MountRegistry : IOperationHandler
     this.scheduler = new OperationScheduler(this);
   }
 
-  public static MountRegistry A()
-  {
-    return instance;
-  }
-
   public static MountRegistry GetMounter()
   {
     return instance;
@@ -58,7 +53,7 @@ internal class MountRegistry : IOperationHandler
   }
 
   /// <summary>Subscribes to the suspension of queued operations.</summary>
-  public void A(EventHandler<EventArgs> handler)
+  public void AddSuspended(EventHandler<EventArgs> handler)
   {
     this.suspended += handler;
   }
@@ -67,7 +62,7 @@ internal class MountRegistry : IOperationHandler
   /// Runs the operation and waits up to the timeout (milliseconds, -1 for none). True when it finished
   /// without error in time; on timeout it is cancelled.
   /// </summary>
-  public bool A(IOperation operation, int timeout, CancellationHandle handle)
+  public bool RunAndWait(IOperation operation, int timeout, CancellationHandle handle)
   {
     Exception error = null;
     var done = new ManualResetEvent(false);
@@ -87,16 +82,10 @@ internal class MountRegistry : IOperationHandler
     this.Start(operation, true, null);
   }
 
-  /// <summary>Fires the operation in the background.</summary>
-  public void by(IOperation operation)
-  {
-    this.Start(operation, true, null);
-  }
-
   private void Start(IOperation operation, bool background, Action<Exception> finished)
   {
     this.scheduler.Register(operation);
-    PendingOperationRegistry.A().Add(operation);
+    PendingOperationRegistry.GetInstance().Add(operation);
     ThreadPool.QueueUserWorkItem(state => this.Run(operation, background, finished));
   }
 
@@ -128,7 +117,7 @@ internal class MountRegistry : IOperationHandler
       Thread.Sleep(RetryDelay);
       operation.Retry();
     }
-    PendingOperationRegistry.A().Remove(operation);
+    PendingOperationRegistry.GetInstance().Remove(operation);
     try
     {
       if (error == null || !background)
@@ -168,8 +157,7 @@ internal class PendingOperation
     get { return this.operation; }
   }
 
-  /// <summary>The operation id.</summary>
-  public long A()
+  public long GetId()
   {
     return this.operation.GetId().Value;
   }
@@ -181,7 +169,7 @@ internal class PendingOperationRegistry
   private static readonly PendingOperationRegistry instance = new PendingOperationRegistry();
   private readonly List<PendingOperation> pending = new List<PendingOperation>();
 
-  public static PendingOperationRegistry A()
+  public static PendingOperationRegistry GetInstance()
   {
     return instance;
   }
@@ -202,7 +190,7 @@ internal class PendingOperationRegistry
     }
   }
 
-  public PendingOperation[] h()
+  public PendingOperation[] GetPending()
   {
     lock (this.pending)
     {

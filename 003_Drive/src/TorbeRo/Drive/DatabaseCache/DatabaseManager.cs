@@ -69,7 +69,7 @@ namespace TorbeRo.Drive.DatabaseCache {
             WorkingDataFodler = workingDataFodler;
             // Suspending operations turns the cache off without going through the IsActive setter,
             // so the database object is kept.
-            MountRegistry.A().A(new EventHandler<EventArgs>(OperationManager_SuspendOperations));
+            MountRegistry.GetMounter().AddSuspended(new EventHandler<EventArgs>(OperationManager_SuspendOperations));
         }
 
 
@@ -368,7 +368,7 @@ namespace TorbeRo.Drive.DatabaseCache {
                     while (reader.Read()) {
                         // Skips a row whose id is already pending, so that a running operation is
                         // not queued twice.
-                        PendingOperation[] pendingOperations = PendingOperationRegistry.A().h().Where(pending => pending.A() == DbValueConverter.b(reader.GetValue(reader.GetOrdinal(StringTable.Text045())))).ToArray();
+                        PendingOperation[] pendingOperations = PendingOperationRegistry.GetInstance().GetPending().Where(pending => pending.GetId() == DbValueConverter.b(reader.GetValue(reader.GetOrdinal(StringTable.Text045())))).ToArray();
                         if (pendingOperations.Length == 0) {
                             var opInfo = GetOperationInfo(reader);
 
@@ -408,7 +408,7 @@ namespace TorbeRo.Drive.DatabaseCache {
 
                                     if (op != null) {
                                         ((TorbeRo.Client.Command.CommandBase)op).Fq(opInfo.Error);
-                                        MountRegistry.A().Handle(op);
+                                        MountRegistry.GetMounter().Handle(op);
                                     } else {
                                         SubmitFailedCommand(opInfo);
                                     }
@@ -446,7 +446,7 @@ namespace TorbeRo.Drive.DatabaseCache {
             opInfo.ErrorMessage = string.Format("Restore operation is not possible. {0}", errMessage);
             // Passes opInfo.Error, which is now built from the prefixed message set above.
             IOperation op = ((CachedOperationFactory)_folderManager).CreateErrorOperation(opInfo.OperationName, opInfo.VirtualPath, opInfo.ID, opInfo.Error);
-            MountRegistry.A().Handle(op);
+            MountRegistry.GetMounter().Handle(op);
         }
 
         /// <summary>
