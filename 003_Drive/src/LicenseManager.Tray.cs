@@ -9,7 +9,7 @@ public partial class LicenseInfo
 }
 
 /// <summary>
-/// The licence checks the tray program (006) makes.
+/// The licence checks the tray program makes.
 /// </summary>
 public static partial class LicenseManager<T>
 {

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// The licence as the UI (004) reports it. LicenseValidOrUnknown, LicenseExpired and
+/// The licence as the UI reports it. LicenseValidOrUnknown, LicenseExpired and
 /// LicenseInvalid are the tray's names of IsValid, Expired and Unlicensed.
 /// </summary>
 public enum LicenseStatus
@@ -67,7 +67,7 @@ public partial class LicenseInfo
 }
 
 /// <summary>
-/// The licence checks the UI (004) makes.
+/// The licence checks the UI makes.
 /// </summary>
 public static partial class LicenseManager<T>
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// The members the tray program (006) calls.
+/// The members the tray program calls.
 /// </summary>
 public partial class ServiceMonitor
 {

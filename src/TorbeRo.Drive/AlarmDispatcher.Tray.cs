@@ -12,7 +12,7 @@ public enum InformationCode
 }
 
 /// <summary>
-/// The members the tray program (006) calls.
+/// The members the tray program calls.
 /// </summary>
 public partial class AlarmDispatcher
 {

@@ -4,7 +4,7 @@ using System.Reflection;
 using TorbeRo.Drive.Options;
 
 /// <summary>
-/// The members the tray program (006) reads, over the same store.
+/// The members the tray program reads, over the same store.
 /// </summary>
 public partial class AppContext
 {

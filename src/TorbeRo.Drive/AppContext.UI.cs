@@ -4,7 +4,7 @@ using TorbeRo.Drive.Options;
 using ProductResources = TorbeRo.Drive.Product.Resources;
 
 /// <summary>
-/// The names the UI (004) reads the facade by. Every member that means accounts, mapped drives,
+/// The names the UI reads the facade by. Every member that means accounts, mapped drives,
 /// service options or product configuration returns the one store of AppContext.cs.
 /// </summary>
 public partial class AppContext

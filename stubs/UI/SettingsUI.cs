@@ -1,4 +1,4 @@
-// Stand-in for the maker's account settings (TorbeRo.Client.Options): the members the account editors (004) read and write.
+// Stand-in for the maker's account settings (TorbeRo.Client.Options): the members the account editors read and write.
 using System;
 using System.Collections.Specialized;
 using System.Xml.Serialization;
