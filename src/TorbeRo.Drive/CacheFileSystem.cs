@@ -34,7 +34,7 @@ internal class CacheFileSystem : ICloudFileSystem
   }
 
   /// <summary>The cached files by path.</summary>
-  public IEnumerator<KeyValuePair<string, CachedFileElement>> a()
+  public IEnumerator<KeyValuePair<string, CachedFileElement>> GetFiles()
   {
     lock (this.files)
     {
@@ -43,13 +43,13 @@ internal class CacheFileSystem : ICloudFileSystem
   }
 
   /// <summary>The cache folder.</summary>
-  public string b()
+  public string GetFolder()
   {
     return this.folder;
   }
 
   /// <summary>The cached file at a path, or null.</summary>
-  public CachedFileElement a(string virtualPath)
+  public CachedFileElement GetFile(string virtualPath)
   {
     lock (this.files)
     {
@@ -85,7 +85,7 @@ internal class CacheFileSystem : ICloudFileSystem
 
   private CachedFileElement Get(string path)
   {
-    CachedFileElement element = this.a(path);
+    CachedFileElement element = this.GetFile(path);
     if (element == null)
     {
       throw ErrorFactory.FileNotFound();
@@ -116,7 +116,7 @@ internal class CacheFileSystem : ICloudFileSystem
   /// <summary>A writer for a file; a file not cached yet is cached from its remote content first.</summary>
   public IFileWriter OpenFile(string path)
   {
-    CachedFileElement element = this.a(path);
+    CachedFileElement element = this.GetFile(path);
     if (element == null && this.owner != null)
     {
       element = (CachedFileElement)this.CreateFile(path, FileAttributes.Archive);
@@ -128,7 +128,7 @@ internal class CacheFileSystem : ICloudFileSystem
   /// <summary>A reader over the cached content, or null when the file is not cached.</summary>
   public IWriteStream OpenWriter(string path)
   {
-    CachedFileElement element = this.a(path);
+    CachedFileElement element = this.GetFile(path);
     return element == null || !element.HasContent ? null : new ContentStreamWrapper(element);
   }
 
@@ -236,7 +236,7 @@ internal class CachedFileElement : ITimedFile
   /// <summary>Where the element's data lies: &lt;file cache directory&gt;\&lt;drive folder&gt;\&lt;id&gt;.</summary>
   public string CacheFolder
   {
-    get { return Path.Combine(this.cache.b(), this.B()); }
+    get { return Path.Combine(this.cache.GetFolder(), this.GetKey()); }
   }
 
   public bool HasContent
@@ -271,13 +271,13 @@ internal class CachedFileElement : ITimedFile
   }
 
   /// <summary>The id as text: the element's key in the cache database.</summary>
-  public string B()
+  public string GetKey()
   {
     return this.id.ToString();
   }
 
   /// <summary>Adds a version restored from the cache database, the index-th of the element.</summary>
-  public VirtualFile2 A(int version, string fileName, int index, bool create)
+  public VirtualFile2 RestoreVersion(int version, string fileName, int index, bool create)
   {
     VirtualFile2 file = VirtualFile2.Create(version, fileName, create);
     this.AddVersion(file);
@@ -285,7 +285,7 @@ internal class CachedFileElement : ITimedFile
   }
 
   /// <summary>The version kept in a data file, or null.</summary>
-  public VirtualFile2 C(string fileName)
+  public VirtualFile2 FindVersion(string fileName)
   {
     lock (this.versions)
     {
@@ -381,7 +381,7 @@ internal class CachedFileElement : ITimedFile
         return current.Read(buffer, count, position);
       }
     }
-    catch (Exception) when (this.C(current.Path()) == null)
+    catch (Exception) when (this.FindVersion(current.Path()) == null)
     {
       // The version was deleted after its upload while it was read.
     }
@@ -432,7 +432,7 @@ internal class CachedFileElement : ITimedFile
     {
       if (this.cache.Owner.DatabaseCache != null)
       {
-        this.cache.Owner.DatabaseCache.SaveFileVersionCache(this.B(), current);
+        this.cache.Owner.DatabaseCache.SaveFileVersionCache(this.GetKey(), current);
       }
       this.cache.Owner.ReportUpload(this.virtualPath, current);
     }
@@ -478,7 +478,7 @@ internal class CachedFileElement : ITimedFile
         return metadata;
       }
     }
-    catch (Exception) when (this.C(current.Path()) == null)
+    catch (Exception) when (this.FindVersion(current.Path()) == null)
     {
       // The version left the cache while it was read: its metadata was kept as uploaded.
     }
@@ -523,7 +523,7 @@ internal class CacheStreamReader : IWriteStream
   }
 
   /// <summary>Sets the encryption the content was uploaded with.</summary>
-  public void A(EncryptionSettings settings)
+  public void SetEncryption(EncryptionSettings settings)
   {
     this.encryption = settings;
   }

@@ -243,7 +243,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     var reader = new CacheStreamReader(cloudFileSystem.GetConnection, cloudFileSystem.ToVirtualPath(c), cloudFileSystem.DecompressesAndDecrypts, 65536);
     if (EncryptionSettings.IsEncryptionUsed(this.cloudFileSystem.GetEncryptionSettings))
     {
-      reader.A(cloudFileSystem.GetEncryptionSettings);
+      reader.SetEncryption(cloudFileSystem.GetEncryptionSettings);
     }
     return reader;
   }

@@ -287,21 +287,21 @@ namespace TorbeRo.Drive.DatabaseCache {
             // disk.
             var excepVersions = new List<string>();
 
-            var fileEnumerator = ((CacheFileSystem)_folderManager.FileSystem).a();
+            var fileEnumerator = ((CacheFileSystem)_folderManager.FileSystem).GetFiles();
             while (fileEnumerator.MoveNext()) {
                 KeyValuePair<string, CachedFileElement> kvpFile = fileEnumerator.Current;
                 // Starts at -1 so the first version read gets index 0. For example, three rows
                 // give 0, 1 and 2 in Version order.
                 int annotation = -1;
 
-                var sqlCmd = new ParameterizedQuery("select * from LocalFileCacheElementVersion where ParentElementID=? order by Version", new object[] { kvpFile.Value.B().ToLower() });
+                var sqlCmd = new ParameterizedQuery("select * from LocalFileCacheElementVersion where ParentElementID=? order by Version", new object[] { kvpFile.Value.GetKey().ToLower() });
                 CacheDatabase.A(sqlCmd, delegate(System.Data.Common.DbDataReader reader) {
                     if (reader.HasRows) {
                         while (reader.Read()) {
                             try {
                                 annotation++;
                                 VirtualFile2 localFileCacheElementVersion =
-                                    kvpFile.Value.A(
+                                    kvpFile.Value.RestoreVersion(
                                         DbValueConverter.A(reader.GetValue(reader.GetOrdinal("Version"))),
                                         DbValueConverter.d(reader.GetValue(reader.GetOrdinal("FileName"))),
                                         annotation, false);
@@ -323,7 +323,7 @@ namespace TorbeRo.Drive.DatabaseCache {
             }
 
             // Remove unsed files cashed data:
-            var files = Directory.GetFiles(((CacheFileSystem)_folderManager.FileSystem).b());
+            var files = Directory.GetFiles(((CacheFileSystem)_folderManager.FileSystem).GetFolder());
             if (files.Length > 0) {
                 // Every file in the cache folder that no version claims is deleted. If no version
                 // loaded at all, the whole folder is emptied.
@@ -456,11 +456,11 @@ namespace TorbeRo.Drive.DatabaseCache {
             if (!File.Exists(VersionFileName))
                 throw new Exception(string.Format("Version file not found in the directory file cache: '{0}'", VersionFileName));
 
-            var cacheFile = ((CacheFileSystem)_folderManager.FileSystem).a(VirtualPath);
+            var cacheFile = ((CacheFileSystem)_folderManager.FileSystem).GetFile(VirtualPath);
             if (cacheFile == null)
                 throw new Exception(string.Format("File not found in the cache: '{0}'", VirtualPath));
 
-            var cacheFileVersion = cacheFile.C(VersionFileName);
+            var cacheFileVersion = cacheFile.FindVersion(VersionFileName);
             if (cacheFileVersion == null)
                 throw new Exception(string.Format("Version file not found in the cache: '{0}'", VirtualPath));
 
