@@ -34,11 +34,6 @@ static class DriveLetterChecker
 	{
 		return Directory.Exists(driveLetter.Trim().TrimEnd(':', '\\') + ":\\");
 	}
-
-	public static bool A(string driveLetter)
-	{
-		return IsRootDirectoryExists(driveLetter);
-	}
 }
 
 /// <summary>

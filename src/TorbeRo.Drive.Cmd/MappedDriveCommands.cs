@@ -140,8 +140,8 @@ class MappedDriveCommands : CommandBase
             throw new Exception(Messages.bs());
         }
 
-        // The given letter is rejected when DriveLetterChecker.A returns true for it.
-        if (DriveLetterChecker.A(letter.c()))
+        // A letter whose root directory already exists is rejected.
+        if (DriveLetterChecker.IsRootDirectoryExists(letter.c()))
         {
             throw new Exception(Messages.bT());
         }
@@ -309,7 +309,7 @@ class MappedDriveCommands : CommandBase
         }
 
         // The same letter check as add, applied to the new letter when one is given.
-        if (newDevice.E() && DriveLetterChecker.A(newDevice.c()))
+        if (newDevice.E() && DriveLetterChecker.IsRootDirectoryExists(newDevice.c()))
         {
             throw new Exception(Messages.bT());
         }

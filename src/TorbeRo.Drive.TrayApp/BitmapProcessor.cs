@@ -9,7 +9,7 @@ internal static class BitmapProcessor
     /// <summary>
     /// A grey copy, for the icon of a tray that is stopped or disabled.
     /// </summary>
-    public static Bitmap A(Bitmap source)
+    public static Bitmap MakeGrayscale(Bitmap source)
     {
         return Draw(source, new ColorMatrix(new[]
         {

@@ -47,7 +47,7 @@ internal static class IconProvider
     {
         if (cachedIcon == null)
         {
-            var bitmap = BitmapProcessor.A(GetBaseIcon().ToBitmap());
+            var bitmap = BitmapProcessor.MakeGrayscale(GetBaseIcon().ToBitmap());
             var icon = IntPtr.Zero;
             icon = bitmap.GetHicon();
             cachedIcon = Icon.FromHandle(icon);

@@ -16,11 +16,6 @@ public class AppSettingsProvider
 		get { return s_instance ?? (s_instance = new AppSettingsProvider()); }
 	}
 
-	public static AppSettingsProvider A()
-	{
-		return Instance;
-	}
-
 	public static string FilePath
 	{
 		get { return AppContext.SettingsFolder + "\\UISettings.xml"; }
@@ -29,11 +24,6 @@ public class AppSettingsProvider
 	public AppSettingsStore Store
 	{
 		get { return m_store ?? (m_store = Load()); }
-	}
-
-	public AppSettingsStore a()
-	{
-		return Store;
 	}
 
 	public void Save()

@@ -181,7 +181,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
                 m_adAccount.SGSettings.UseWindowsAuthentication = true;
             }
 
-            AppSettingsProvider.A().a().AdvancedOptions.ThreadCount = (int) this.numThreadCount.Value;
+            AppSettingsProvider.Instance.Store.AdvancedOptions.ThreadCount = (int) this.numThreadCount.Value;
 
             if (!(AppContext.z() == ProductCommonMode.BearShare || AppContext.x().ActiveDirectoryGateway))
             {
