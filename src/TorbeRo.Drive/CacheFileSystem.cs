@@ -8,7 +8,7 @@ using FileAttributes = TorbeRo.CbfsInterface.Cbfs.Win32.FileAttributes;
 
 /// <summary>
 /// The local content cache of a drive: each file written through the drive is kept as version files
-/// (VirtualFile2) in the cache folder and uploaded when its handle is flushed.
+/// (VersionFile) in the cache folder and uploaded when its handle is flushed.
 /// </summary>
 internal class CacheFileSystem : ICloudFileSystem
 {
@@ -59,9 +59,9 @@ internal class CacheFileSystem : ICloudFileSystem
   }
 
   /// <summary>A new version file of an element; its handle is the version number.</summary>
-  internal VirtualFile2 NewVersionFile(int version)
+  internal VersionFile NewVersionFile(int version)
   {
-    return VirtualFile2.Create(version, Path.Combine(this.folder, Guid.NewGuid().ToString("N") + ".si0"), true);
+    return VersionFile.Create(version, Path.Combine(this.folder, Guid.NewGuid().ToString("N") + ".si0"), true);
   }
 
   public void Mount(CachedFileSystemBase fileSystem)
@@ -216,7 +216,7 @@ internal class CachedFileElement : ITimedFile
   private readonly CacheFileSystem cache;
   private readonly Guid id;
   private readonly DateTime created = DateTime.UtcNow;
-  private readonly List<VirtualFile2> versions = new List<VirtualFile2>();
+  private readonly List<VersionFile> versions = new List<VersionFile>();
   private string virtualPath;
   private FileAttributes attributes;
   private bool changed;
@@ -244,7 +244,7 @@ internal class CachedFileElement : ITimedFile
     get { return this.Current != null; }
   }
 
-  private VirtualFile2 Current
+  private VersionFile Current
   {
     get
     {
@@ -277,15 +277,15 @@ internal class CachedFileElement : ITimedFile
   }
 
   /// <summary>Adds a version restored from the cache database, the index-th of the element.</summary>
-  public VirtualFile2 RestoreVersion(int version, string fileName, int index, bool create)
+  public VersionFile RestoreVersion(int version, string fileName, int index, bool create)
   {
-    VirtualFile2 file = VirtualFile2.Create(version, fileName, create);
+    VersionFile file = VersionFile.Create(version, fileName, create);
     this.AddVersion(file);
     return file;
   }
 
   /// <summary>The version kept in a data file, or null.</summary>
-  public VirtualFile2 FindVersion(string fileName)
+  public VersionFile FindVersion(string fileName)
   {
     lock (this.versions)
     {
@@ -293,7 +293,7 @@ internal class CachedFileElement : ITimedFile
     }
   }
 
-  private void AddVersion(VirtualFile2 file)
+  private void AddVersion(VersionFile file)
   {
     file.Deleting += this.OnVersionDeleting;
     lock (this.versions)
@@ -306,7 +306,7 @@ internal class CachedFileElement : ITimedFile
   /// <summary>An uploaded version leaves the cache; its metadata is kept for the listing.</summary>
   private void OnVersionDeleting(object sender, ResultEventArgs e)
   {
-    var file = (VirtualFile2)sender;
+    var file = (VersionFile)sender;
     FileMetadata metadata = file.GetFolder();
     metadata.Attributes = this.attributes;
     lock (this.versions)
@@ -319,9 +319,9 @@ internal class CachedFileElement : ITimedFile
     }
   }
 
-  private VirtualFile2 Writable()
+  private VersionFile Writable()
   {
-    VirtualFile2 current = this.Current;
+    VersionFile current = this.Current;
     if (current == null && this.uploaded != null && this.cache.Owner != null)
     {
       // The content left the cache after its upload: it is read back before it is changed.
@@ -330,7 +330,7 @@ internal class CachedFileElement : ITimedFile
     }
     if (current == null || !this.changed)
     {
-      VirtualFile2 next = this.cache.NewVersionFile(this.nextVersion);
+      VersionFile next = this.cache.NewVersionFile(this.nextVersion);
       if (current != null)
       {
         using (Stream source = current.OpenRead2())
@@ -355,7 +355,7 @@ internal class CachedFileElement : ITimedFile
   /// <summary>Fills the cache from a remote reader.</summary>
   internal void Fill(IWriteStream source)
   {
-    VirtualFile2 file = this.cache.NewVersionFile(this.nextVersion);
+    VersionFile file = this.cache.NewVersionFile(this.nextVersion);
     byte[] buffer = new byte[65536];
     long offset = 0;
     using (source)
@@ -373,7 +373,7 @@ internal class CachedFileElement : ITimedFile
   /// <summary>Reads the cached content; once the version has left the cache after its upload, the storage is read.</summary>
   public int Read(byte[] buffer, int count, long position)
   {
-    VirtualFile2 current = this.Current;
+    VersionFile current = this.Current;
     try
     {
       if (current != null)
@@ -398,7 +398,7 @@ internal class CachedFileElement : ITimedFile
   /// <summary>Writes into the version being changed; growth of the data is reported as not yet transferred.</summary>
   public void WriteData(byte[] buffer, int count, long offset)
   {
-    VirtualFile2 file = this.Writable();
+    VersionFile file = this.Writable();
     long before = file.GetSize();
     file.Write(buffer, count, offset);
     long grown = file.GetSize() - before;
@@ -410,7 +410,7 @@ internal class CachedFileElement : ITimedFile
 
   public void SetLength(long length)
   {
-    VirtualFile2 file = this.Writable();
+    VersionFile file = this.Writable();
     long before = file.GetSize();
     file.SetVersionNumber(length);
     if (length != before)
@@ -427,7 +427,7 @@ internal class CachedFileElement : ITimedFile
       return;
     }
     this.changed = false;
-    VirtualFile2 current = this.Current;
+    VersionFile current = this.Current;
     if (this.cache.Owner != null && current != null)
     {
       if (this.cache.Owner.DatabaseCache != null)
@@ -455,7 +455,7 @@ internal class CachedFileElement : ITimedFile
   {
     lock (this.versions)
     {
-      foreach (VirtualFile2 file in this.versions)
+      foreach (VersionFile file in this.versions)
       {
         if (File.Exists(file.Path()))
         {
@@ -468,7 +468,7 @@ internal class CachedFileElement : ITimedFile
 
   public FileMetadata GetMetadata()
   {
-    VirtualFile2 current = this.Current;
+    VersionFile current = this.Current;
     try
     {
       if (current != null)

@@ -465,7 +465,7 @@ public class LocalFileCacheDatabase : SqlDatabase
   /// </summary>
   internal void SaveVersion(string virtualPath, IVersionState item) 
   {
-    VirtualFile2 file = (VirtualFile2)item;
+    VersionFile file = (VersionFile)item;
     try {
       var param = new ParameterizedQuery(StringTable.Text101(), new object[] { virtualPath, file.Handle(), file.Path() });
       // The cast assumes the scalar comes back as a long, which is what SQLite's count returns.
@@ -529,7 +529,7 @@ public class LocalFileCacheDatabase : SqlDatabase
         if (operationName == StringTable.Text046())
         {
           var op = (StateResult)((OperationBase)operation).GetParameters();
-          object operationIdObj = ExecuteScalar(StringTable.Text112(), new object[] { ((VirtualFile2)op.GetRemotePath()).Path() });
+          object operationIdObj = ExecuteScalar(StringTable.Text112(), new object[] { ((VersionFile)op.GetRemotePath()).Path() });
           if (operationIdObj != null)
           {
             operationID = DbValueConverter.ToInt32(operationIdObj);
@@ -538,7 +538,7 @@ public class LocalFileCacheDatabase : SqlDatabase
         else if (operationName == StringTable.Text109())
         {
           var op = (PathRequest)((OperationBase)operation).GetParameters();
-          object operationIdObj = ExecuteScalar(StringTable.Text112(), new object[] { ((VirtualFile2)op.GetRemotePath()).Path() });
+          object operationIdObj = ExecuteScalar(StringTable.Text112(), new object[] { ((VersionFile)op.GetRemotePath()).Path() });
           if (operationIdObj != null)
           {
             operationID = DbValueConverter.ToInt32(operationIdObj);

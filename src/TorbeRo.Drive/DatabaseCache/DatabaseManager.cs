@@ -300,7 +300,7 @@ namespace TorbeRo.Drive.DatabaseCache {
                         while (reader.Read()) {
                             try {
                                 annotation++;
-                                VirtualFile2 localFileCacheElementVersion =
+                                VersionFile localFileCacheElementVersion =
                                     kvpFile.Value.RestoreVersion(
                                         DbValueConverter.A(reader.GetValue(reader.GetOrdinal("Version"))),
                                         DbValueConverter.d(reader.GetValue(reader.GetOrdinal("FileName"))),
@@ -394,12 +394,12 @@ namespace TorbeRo.Drive.DatabaseCache {
                                             op = ((CachedOperationFactory)_folderManager).CreateSyncOperation(opInfo.VirtualPath, opInfo.NewVirtualPath, opInfo.ID);
                                             break;
                                         case "DownloadFile": {
-                                            VirtualFile2 cacheVersion = GetCacheVersion4Operation(opInfo.VirtualPath, opInfo.VersionFileName);
+                                            VersionFile cacheVersion = GetCacheVersion4Operation(opInfo.VirtualPath, opInfo.VersionFileName);
                                             op = ((CachedOperationFactory)_folderManager).CreateBuilder(opInfo.VirtualPath, cacheVersion, opInfo.ID);
                                             break;
                                         }
                                         case "UploadFile": {
-                                            VirtualFile2 cacheVersion = GetCacheVersion4Operation(opInfo.VirtualPath, opInfo.VersionFileName);
+                                            VersionFile cacheVersion = GetCacheVersion4Operation(opInfo.VirtualPath, opInfo.VersionFileName);
                                             op = ((CachedOperationFactory)_folderManager).CreateUpload(opInfo.VirtualPath, cacheVersion, opInfo.ID, opInfo.UploadID);
                                             break;
                                         }
@@ -452,7 +452,7 @@ namespace TorbeRo.Drive.DatabaseCache {
         /// <summary>
         /// Each check throws a message naming the part that is missing, so the caller can log it.
         /// </summary>
-        private VirtualFile2 GetCacheVersion4Operation(string VirtualPath, string VersionFileName) {
+        private VersionFile GetCacheVersion4Operation(string VirtualPath, string VersionFileName) {
             if (!File.Exists(VersionFileName))
                 throw new Exception(string.Format("Version file not found in the directory file cache: '{0}'", VersionFileName));
 

@@ -4,7 +4,7 @@ using System.IO;
 using System.Management;
 using App.Strings;
 
-internal class VirtualFile2 : IVersionState, IFileInfo, IFileStreamSource
+internal class VersionFile : IVersionState, IFileInfo, IFileStreamSource
 {
     private FileInfo fileInfo;
     private DateTime createdUtc;
@@ -28,7 +28,7 @@ internal class VirtualFile2 : IVersionState, IFileInfo, IFileStreamSource
     {
         this.path = value;
     }
-    private VirtualFile2(int fileHandle, string filePath, bool create)
+    private VersionFile(int fileHandle, string filePath, bool create)
     {
         if (string.IsNullOrEmpty(filePath))
         {
@@ -55,9 +55,9 @@ internal class VirtualFile2 : IVersionState, IFileInfo, IFileStreamSource
         this.modifiedUtc = now;
         lastWriteTimeUtc = now;
     }
-    public static VirtualFile2 Create(int fileHandle, string filePath, bool create = true)
+    public static VersionFile Create(int fileHandle, string filePath, bool create = true)
     {
-        return new VirtualFile2(fileHandle, filePath, create);
+        return new VersionFile(fileHandle, filePath, create);
     }
     public bool IsValid()
     {
