@@ -64,7 +64,7 @@ internal class CacheEntry : FolderCacheEntry
     }
     // Items created here and not yet on the storage stay listed; a cached file with content not
     // uploaded yet is listed over the storage's older copy.
-    var local = this.children.Where(p => p.Value is BG || p.Value is CachedFileElement).ToList();
+    var local = this.children.Where(p => p.Value is ListedItem || p.Value is CachedFileElement).ToList();
     this.children.Clear();
     foreach (CacheValue value in found)
     {
@@ -189,7 +189,7 @@ internal class CacheEntry : FolderCacheEntry
       LastAccessTime = now,
       LastWriteTime = now
     };
-    this.AddChild(new BG(metadata, p0));
+    this.AddChild(new ListedItem(metadata, p0));
   }
 
   public override CacheValue GetChild(string p0)
@@ -217,7 +217,7 @@ internal class CacheEntry : FolderCacheEntry
         return;
       }
       this.children.Remove(p0);
-      this.children[p1] = value == null ? null : new BG(value.GetMetadata(), p1);
+      this.children[p1] = value == null ? null : new ListedItem(value.GetMetadata(), p1);
     }
   }
 
@@ -263,12 +263,12 @@ internal class CacheEntry : FolderCacheEntry
 }
 
 /// <summary>A listed item made from metadata and a name.</summary>
-internal class BG : CacheValue
+internal class ListedItem : CacheValue
 {
   private readonly FileMetadata metadata;
   private readonly string name;
 
-  public BG(FileMetadata metadata, string name)
+  public ListedItem(FileMetadata metadata, string name)
   {
     this.metadata = metadata;
     this.name = name;

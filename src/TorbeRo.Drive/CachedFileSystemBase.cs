@@ -147,7 +147,7 @@ internal abstract class CachedFileSystemBase
     {
       if (fetchedItem != null)
       {
-        result = new BG(fetchedItem, name);
+        result = new ListedItem(fetchedItem, name);
         // The lock is taken again because another thread may have created or dropped the parent
         // entry while the fetch ran.
         lock (SyncLock)
@@ -521,7 +521,7 @@ internal abstract class CachedFileSystemBase
     {
       if (completed)
       {
-        var size = ((bq) upload).SetInitialState().GetRemotePath().GetCompressedSize();
+        var size = ((PutFileOperation) upload).SetInitialState().GetRemotePath().GetCompressedSize();
         ((CachedOperationFactory) this).ReleaseQuota(size);
       }
     }

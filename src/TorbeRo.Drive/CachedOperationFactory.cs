@@ -40,7 +40,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     {
       request.LoadType(request.GetOptions() | MetadataLoadType.OriginalSize);
     }
-    var operation = new bo(this.cloudFileSystem.GetOwner(), request);
+    var operation = new ListFolderOperation(this.cloudFileSystem.GetOwner(), request);
     return operation;
   }
 
@@ -63,7 +63,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     {
       request.LoadType(request.GetSession() | MetadataLoadType.OriginalSize);
     }
-    var operation = new bO(this.cloudFileSystem.GetOwner(), request);
+    var operation = new LoadMetadataOperation(this.cloudFileSystem.GetOwner(), request);
     return operation;
   }
 
@@ -138,7 +138,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     {
       request.SetMaxSize(d);
     }
-    var operation = new bn(cloudFileSystem.GetOwner(), request);
+    var operation = new DeleteFileOperation(cloudFileSystem.GetOwner(), request);
     // Only requests with no size limit are saved to the operation cache; the same rule applies in
     // every factory below.
     if (!d.HasValue)
@@ -188,7 +188,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     {
       ((OperationParameters) parameters).SetMaxSize(e);
     }
-    var operation = new bq(cloudFileSystem.GetOwner(), parameters);
+    var operation = new PutFileOperation(cloudFileSystem.GetOwner(), parameters);
     if (!e.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
@@ -207,7 +207,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     {
       ((OperationParameters) request).SetMaxSize(e);
     }
-    var operation = new bP(cloudFileSystem.GetOwner(), request);
+    var operation = new GetFileOperation(cloudFileSystem.GetOwner(), request);
     if (!e.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
@@ -228,7 +228,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     {
       ((OperationParameters) context).SetMaxSize(d);
     }
-    var operation = new bN(cloudFileSystem.GetOwner(), context);
+    var operation = new ReloadMetadataOperation(cloudFileSystem.GetOwner(), context);
     if (!d.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
@@ -261,7 +261,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection);
     parameters.SetEnabled(d);
 
-    var operation = new bm(cloudFileSystem.GetOwner(), parameters);
+    var operation = new IsDirectoryEmptyOperation(cloudFileSystem.GetOwner(), parameters);
     return operation;
   }
 
@@ -280,7 +280,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     {
       ((OperationParameters) parameters).SetMaxSize(e);
     }
-    var operation = new bp(cloudFileSystem.GetOwner(), parameters);
+    var operation = new RenameFileOperation(cloudFileSystem.GetOwner(), parameters);
 
     if (!e.HasValue)
     {
@@ -303,7 +303,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     {
       ((OperationParameters) parameters).SetMaxSize(e);
     }
-    var operation = new bQ(cloudFileSystem.GetOwner(), parameters);
+    var operation = new RenameDirectoryOperation(cloudFileSystem.GetOwner(), parameters);
     if (!e.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
