@@ -190,26 +190,20 @@ namespace TorbeRo.Drive.DatabaseCache {
                 Log.Info3("Database cache is load.");
             }
             catch (Exception ex) {
-                if (ex.GetType().Name == "SQLiteException") {
-                    // Error code 8 is checked through reflection, so that this file needs no
-                    // compile-time SQLite reference. Only this code gets a backup-and-replace
-                    // retry. Any other SQLite error is logged and turns the cache off.
-                    if ((int)ex.GetType().GetProperty("ErrorCode").GetValue(ex, null) == 8) {
-                        Log.Error2(string.Format("Database {0} cache is busy.", DbFileName), ex);
-                        try {
-                            ((SqlDatabase)CacheDatabase).B().Dispose();
-                            // The old connection is disposed first so the database file can be
-                            // backed up and replaced. The reload then starts from the replacement.
-                            CacheDatabase.BackupAndReplace();
-                            FillingMemoryCache();
-                        } catch (Exception exx) {
-                            Log.Error2(string.Format("Error use of the database.\rLook permissions to the directory database '{0}'", System.IO.Path.GetDirectoryName(DbFileName)), exx);
+                // Error code 8 is checked through reflection, so that this file needs no
+                // compile-time SQLite reference. Only this code gets a backup-and-replace
+                // retry. Any other error is logged and turns the cache off.
+                if (ex.GetType().Name == "SQLiteException" && (int)ex.GetType().GetProperty("ErrorCode").GetValue(ex, null) == 8) {
+                    Log.Error2(string.Format("Database {0} cache is busy.", DbFileName), ex);
+                    try {
+                        ((SqlDatabase)CacheDatabase).B().Dispose();
+                        // The old connection is disposed first so the database file can be
+                        // backed up and replaced. The reload then starts from the replacement.
+                        CacheDatabase.BackupAndReplace();
+                        FillingMemoryCache();
+                    } catch (Exception exx) {
+                        Log.Error2(string.Format("Error use of the database.\rLook permissions to the directory database '{0}'", System.IO.Path.GetDirectoryName(DbFileName)), exx);
 
-                            _isActive = false;
-                        }
-                    }
-                    else {
-                        Log.ErrorFormat4("Loading error database cache: {0}\r{1}.", ex.Message, ex.StackTrace);
                         _isActive = false;
                     }
                 }
