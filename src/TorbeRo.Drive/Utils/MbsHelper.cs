@@ -657,12 +657,6 @@ namespace TorbeRo.Drive.Utils
             var azureSetting = localSource as AzureSettings;
             if (azureSetting != null)
             {
-                // This throws when both endpoints are missing.
-                if (String.IsNullOrEmpty(endPointHTTP) && String.IsNullOrEmpty(endPointHTTPS))
-                {
-                    throw new ArgumentException(String.Format("Destination Service Points not set for setting id {0}.", localSource.ID));
-                }
-
                 if (azureSetting.UseSSL)
                 {
                     return String.Equals(azureSetting.ServicePoint, endPointHTTPS, StringComparison.InvariantCultureIgnoreCase);
@@ -674,11 +668,6 @@ namespace TorbeRo.Drive.Utils
             var s3setting = localSource as S3SettingsBase;
             if (s3setting != null)
             {
-                if (String.IsNullOrEmpty(endPointHTTP) && String.IsNullOrEmpty(endPointHTTPS))
-                {
-                    throw new ArgumentException(String.Format("Destination Service Points not set for setting id {0}.", localSource.ID));
-                }
-
                 if (s3setting.UseSSL)
                 {
                     return String.Equals(s3setting.ServicePoint, endPointHTTPS, StringComparison.InvariantCultureIgnoreCase);
