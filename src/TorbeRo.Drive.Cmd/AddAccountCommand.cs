@@ -101,14 +101,14 @@ class AddAccountCommand : CommandBase
         try
         {
             // The credentials are written to the shared settings object before
-            // MbsHelper.UpdateSettings runs, and AppContext.Y() runs only if that call succeeds.
-            AppContext.w().MbsSettings.UserEmail = mail.c();
-            AppContext.w().MbsSettings.UserPassword = pass.c();
+            // MbsHelper.UpdateSettings runs, and AppContext.Save() runs only if that call succeeds.
+            AppContext.UserConfig.MbsSettings.UserEmail = mail.c();
+            AppContext.UserConfig.MbsSettings.UserPassword = pass.c();
             // SSL is false unless the option is given; when it is given, its own value is used.
-            MbsHelper.UpdateSettings(AppContext.w(), AppContext.X(),
+            MbsHelper.UpdateSettings(AppContext.UserConfig, AppContext.MappedDriveSettings,
                 ssl.E() ? ssl.h() : false);
 
-            AppContext.Y();
+            AppContext.Save();
 
             // The same success message is printed for edit as well as add.
             WriteMessage(Resources.Account_is_successfully_created);

@@ -164,7 +164,7 @@ class MappedDriveCommands : CommandBase
 
         Settings accountSettings = null;
         // Account names are compared exactly, including case, and the first match wins.
-        foreach (Settings settings in AppContext.w().SettingsCollection)
+        foreach (Settings settings in AppContext.UserConfig.SettingsCollection)
         {
             if (settings.Name.Equals(account.c()))
             {
@@ -229,10 +229,10 @@ class MappedDriveCommands : CommandBase
             mds.UseS3Accelerate = s3Acc.h();
         }
 
-        // The drive is added to the collection and then AppContext.Y() runs; the ID printed
+        // The drive is added to the collection and then AppContext.Save() runs; the ID printed
         // afterwards is the one the new settings object holds.
-        AppContext.X().MappedDriveCollection.Add(mds);
-        AppContext.Y();
+        AppContext.MappedDriveSettings.MappedDriveCollection.Add(mds);
+        AppContext.Save();
 
         WriteFormattedMessage(Messages.bV(), new object[] { mds.DriveLetter });
         WriteFormattedMessage(Messages.bv(), new object[] { mds.ID });
@@ -416,7 +416,7 @@ class MappedDriveCommands : CommandBase
             mappedDriveSettings.SerialNumber = Guid.NewGuid().ToString(Messages.bX()).Substring(0, 8).ToUpper();
         }
 
-        AppContext.Y();
+        AppContext.Save();
 
         WriteFormattedMessage(Messages.bx(), new object[] { mappedDriveSettings.DriveLetter });
     }
@@ -465,7 +465,7 @@ class MappedDriveCommands : CommandBase
                     driveLetter = driveLetter.ToUpper().Trim();
 
                     MappedDriveSettings mds = null;
-                    foreach (MappedDriveSettings m in AppContext.X().MappedDriveCollection)
+                    foreach (MappedDriveSettings m in AppContext.MappedDriveSettings.MappedDriveCollection)
                     {
                         if (m.DriveLetter.Equals(driveLetter))
                         {
@@ -481,7 +481,7 @@ class MappedDriveCommands : CommandBase
                         throw new Exception(string.Format(Messages.bw(), driveLetter));
                     }
 
-                    AppContext.X().MappedDriveCollection.Remove(mds);
+                    AppContext.MappedDriveSettings.MappedDriveCollection.Remove(mds);
                     WriteFormattedMessage(Resources.strMappedDriveRemoved, new object[] { driveLetter });
                 }
                 catch (Exception ex)
@@ -490,7 +490,7 @@ class MappedDriveCommands : CommandBase
                 }
 
                 // The settings are saved after each drive is removed, not once at the end.
-                AppContext.Y();
+                AppContext.Save();
             }
         }
     }

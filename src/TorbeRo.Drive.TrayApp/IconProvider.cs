@@ -19,7 +19,7 @@ internal static class IconProvider
         try
         {
             return frames ?? (frames = IconConverter.ToIconArray(
-                new Bitmap(AppContext.b().ToBitmap(), new Size(16, 16)),
+                new Bitmap(AppContext.GetIcon().ToBitmap(), new Size(16, 16)),
                 FrameCount));
         }
         catch (Exception e)
@@ -36,7 +36,7 @@ internal static class IconProvider
 
     public static Icon GetBaseIcon()
     {
-        return AppContext.b();
+        return AppContext.GetIcon();
     }
 
     /// <summary>

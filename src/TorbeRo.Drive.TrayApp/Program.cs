@@ -126,7 +126,7 @@ internal static class Program
 
             // Falls back to the individual settings when no instance settings exist, so the proxy
             // is always applied before any network call below.
-            var productConfig = AppContext.t() ?? AppContext.w();
+            var productConfig = AppContext.NetSettings ?? AppContext.UserConfig;
             productConfig.ProxySettings.Apply();
             TordaFenLogger.LoggingLevel = AppContext.GetClientOptions().Logging.Level;
 

@@ -12,7 +12,7 @@ public class TrayIconAnimator
 {
     private Icon[] icons;
     private readonly Timer timer = new Timer();
-    private Icon idleIcon = AppContext.A() ? IconProvider.GetBaseIcon() : Resources.TordaFenDriveTray;
+    private Icon idleIcon = AppContext.IsCustomBranding() ? IconProvider.GetBaseIcon() : Resources.TordaFenDriveTray;
     private int currentIndex;
     private int currentCycle = 1;
     private int totalCycles;
@@ -27,7 +27,7 @@ public class TrayIconAnimator
         icons = new Icon[totalIcons];
         for (int i = 0; i < totalIcons; i++)
         {
-            if (AppContext.A())
+            if (AppContext.IsCustomBranding())
             {
                 icons.SetValue(IconProvider.GetFrames()[i], i);
             }

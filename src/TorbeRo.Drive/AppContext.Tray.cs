@@ -47,11 +47,6 @@ public partial class AppContext
 		return !string.IsNullOrEmpty(TorbeRo.Drive.Product.Resources.CustomCode);
 	}
 
-	public static bool A()
-	{
-		return IsCustomBranding();
-	}
-
 	public static string GetBrandName()
 	{
 		return TorbeRo.Drive.Product.Resources.CustomCode;
@@ -174,11 +169,6 @@ public partial class AppContext
 	public static Icon GetIcon()
 	{
 		return TorbeRo.Drive.Product.Resources.MainIcon;
-	}
-
-	public static Icon b()
-	{
-		return GetIcon();
 	}
 
 	public static Icon CloudDriveIcon

@@ -45,8 +45,6 @@ public partial class AppContext
 	/// <summary>The machine-wide store; this product keeps one store, the user's.</summary>
 	public static Accounts AllUsersAccounts { get { return null; } }
 
-	public static Accounts T() { return UserConfig; }
-
 	public static Accounts GetCurrent() { return UserConfig; }
 
 	public static Accounts GetAccounts() { return UserConfig; }
@@ -69,12 +67,6 @@ public partial class AppContext
 	public static MappedDrives CommonHelper { get { return MappedDriveSettings; } }
 
 	public static MappedDrives ProductHelper { get { return MappedDriveSettings; } }
-
-	public static MappedDrives u() { return MappedDriveSettings; }
-
-	public static MappedDrives v() { return MappedDriveSettings; }
-
-	public static MappedDrives V() { return MappedDriveSettings; }
 
 	public static MappedDrives GetProductOptions() { return MappedDriveSettings; }
 
@@ -100,16 +92,9 @@ public partial class AppContext
 	// Service options and product configuration.
 	public static ServiceSettings Instance { get { return Options; } }
 
-	public static ServiceSettings x() { return Options; }
-
 	public static ServiceSettings GetOptionsGateway() { return Options; }
 
 	public static ServiceSettings GetDesktopConfig() { return Options; }
-
-	public static ProductConfig ac() { return CurrentProductConfig; }
-
-	public static ProductCommonMode z() { return ProductCommonMode; }
-
 
 	public static ProductCommonMode GetProductCommonMode() { return ProductCommonMode; }
 
@@ -121,7 +106,7 @@ public partial class AppContext
 	/// <summary>
 	/// Saves accounts, drives and service options.
 	/// </summary>
-	public static void Z()
+	public static void SaveAll()
 	{
 		Save();
 		SaveOptions();
@@ -131,7 +116,7 @@ public partial class AppContext
 	/// A value encrypted with the master password, kept beside the accounts; empty when no master
 	/// password protects them.
 	/// </summary>
-	public static string aG()
+	public static string GetMasterPasswordCheck()
 	{
 		if (s_masterPasswordCheck == null)
 		{
@@ -140,7 +125,7 @@ public partial class AppContext
 		return s_masterPasswordCheck;
 	}
 
-	public static void B(string value)
+	public static void SetMasterPasswordCheck(string value)
 	{
 		s_masterPasswordCheck = value ?? string.Empty;
 		Directory.CreateDirectory(Path.GetDirectoryName(MasterPasswordFilePath));

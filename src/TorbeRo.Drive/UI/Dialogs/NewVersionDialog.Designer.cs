@@ -110,7 +110,7 @@ namespace TorbeRo.Drive.UI.Dialogs
         {
             InitializeComponent();
             MyInitializeComponent();
-            Message = string.Format(Properties.Resources.strNewVersionDownload, global::AppContext.D());
+            Message = string.Format(Properties.Resources.strNewVersionDownload, global::AppContext.ProductName);
         }
 
         /// <summary>

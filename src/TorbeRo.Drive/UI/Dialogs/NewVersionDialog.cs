@@ -10,7 +10,7 @@ namespace TorbeRo.Drive.UI.Dialogs
         /// </summary>
         private void MyInitializeComponent()
         {
-            Text = global::AppContext.D();
+            Text = global::AppContext.ProductName;
             ClientSize = new Size(384, 260);
             whatsNew.Text = "What's new:";
             whatsNew.Font = new Font(Font, FontStyle.Bold);

@@ -68,7 +68,7 @@ namespace TorbeRo.Drive.UI.Dialogs
             }
             try
             {
-                AppContext.Z();
+                AppContext.SaveAll();
             }
             catch (Exception ex)
             {

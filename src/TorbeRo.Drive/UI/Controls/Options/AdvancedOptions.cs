@@ -27,7 +27,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
             // setter would throw for large saved intervals.
             this.numFolderCacheRetention.Maximum = decimal.MaxValue;
 
-            if (AppContext.x().ActiveDirectoryGateway)
+            if (AppContext.Options.ActiveDirectoryGateway)
             {
                 this.lblEndpoint.Visible = this.txtEndpoint.Visible = this.lblEndpoint.Enabled = this.txtEndpoint.Enabled = true;
             }
@@ -36,7 +36,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
             // otherwise at the thread-count label's Y. For example, an endpoint label at Y=100
             // with height 20 gives Y=132.
             this.panMasterPassword.Location = new Point(0,
-                (AppContext.x().ActiveDirectoryGateway ? lblEndpoint.Location.Y : lblThreadCount.Location.Y) + (AppContext.x().ActiveDirectoryGateway ? lblEndpoint.Height + 12 : 0));
+                (AppContext.Options.ActiveDirectoryGateway ? lblEndpoint.Location.Y : lblThreadCount.Location.Y) + (AppContext.Options.ActiveDirectoryGateway ? lblEndpoint.Height + 12 : 0));
         }
 
         public override void Init()
@@ -73,23 +73,23 @@ namespace TorbeRo.Drive.UI.Controls.Options
                 this.chkFolderCacheRetention.Checked = false;
             }
 
-            if (AppContext.x().ActiveDirectoryGateway)
+            if (AppContext.Options.ActiveDirectoryGateway)
             {
-                m_adAccount = AppContext.T().GetADAccount();
-                txtEndpoint.Text = AppContext.x().ActiveDirectoryGatewayEndpoint;
+                m_adAccount = AppContext.UserConfig.GetADAccount();
+                txtEndpoint.Text = AppContext.Options.ActiveDirectoryGatewayEndpoint;
                 // No gateway account exists yet. One is created and added to the settings
                 // collection, pointing at the configured endpoint with Windows authentication.
                 if (m_adAccount == null)
                 {
                     m_adAccount = new S3Settings();
                     m_adAccount.Name = Properties.Resources.strADGatewayAccountName;
-                    AppContext.T().SettingsCollection.Add(m_adAccount);
-                    m_adAccount.SGSettings = m_adAccount.CreateSGSettingsObject(AppContext.x().ActiveDirectoryGatewayEndpoint);
+                    AppContext.UserConfig.SettingsCollection.Add(m_adAccount);
+                    m_adAccount.SGSettings = m_adAccount.CreateSGSettingsObject(AppContext.Options.ActiveDirectoryGatewayEndpoint);
                     m_adAccount.SGSettings.UseWindowsAuthentication = true;
                 }
             }
 
-            this.cbxProtect.Checked = !String.IsNullOrEmpty(AppContext.aG());
+            this.cbxProtect.Checked = !String.IsNullOrEmpty(AppContext.GetMasterPasswordCheck());
 
             if (this.cbxProtect.Checked)
             {
@@ -102,13 +102,13 @@ namespace TorbeRo.Drive.UI.Controls.Options
             }
 
 
-            if (AppContext.z() == ProductCommonMode.BearShare || AppContext.x().ActiveDirectoryGateway)
+            if (AppContext.ProductCommonMode == ProductCommonMode.BearShare || AppContext.Options.ActiveDirectoryGateway)
             {
-                numThreadCount.Value = AppContext.V().QueueSettings.ThreadCount;
+                numThreadCount.Value = AppContext.MappedDriveSettings.QueueSettings.ThreadCount;
             }
             else
             {
-                numThreadCount.Value = AppContext.u().QueueSettings.ThreadCount;
+                numThreadCount.Value = AppContext.MappedDriveSettings.QueueSettings.ThreadCount;
             }
 
             // From here on, user edits raise OnChanged again.
@@ -135,13 +135,13 @@ namespace TorbeRo.Drive.UI.Controls.Options
                 {
                     // Stores a fresh GUID encrypted with the master password. Init only checks
                     // that this stored value is non-empty to decide whether protection is on.
-                    AppContext.B(Settings.Encrypt(Guid.NewGuid().ToString(), txtMasterPassword.Text));
+                    AppContext.SetMasterPasswordCheck(Settings.Encrypt(Guid.NewGuid().ToString(), txtMasterPassword.Text));
                 }
             }
             else
             {
                 // An empty stored value is how Init recognises that protection is off.
-                AppContext.B(string.Empty);
+                AppContext.SetMasterPasswordCheck(string.Empty);
             }
 
             TimeSpan folderCacheExpirationTime;
@@ -158,7 +158,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
             }
 
             // Kept so the endpoint can be restored if saving fails below.
-            var oldEndpoint = AppContext.x().ActiveDirectoryGatewayEndpoint;
+            var oldEndpoint = AppContext.Options.ActiveDirectoryGatewayEndpoint;
 
             this.CacheOptions.FileCacheDirectory = txtFileCacheDirectory.Text;
             if (chkLimitSize.Checked)
@@ -172,9 +172,9 @@ namespace TorbeRo.Drive.UI.Controls.Options
             // Stored as milliseconds text. For example, 5 seconds becomes "5000".
             this.CacheOptions.FolderCacheExpirationTimeMilliseconds = folderCacheExpirationTime.TotalMilliseconds.ToString();
 
-            if (AppContext.x().ActiveDirectoryGateway)
+            if (AppContext.Options.ActiveDirectoryGateway)
             {
-                AppContext.x().ActiveDirectoryGatewayEndpoint = txtEndpoint.Text.Trim();
+                AppContext.Options.ActiveDirectoryGatewayEndpoint = txtEndpoint.Text.Trim();
                 // The settings object is rebuilt from the trimmed endpoint, so the account always
                 // matches what was saved.
                 m_adAccount.SGSettings = m_adAccount.CreateSGSettingsObject(txtEndpoint.Text.Trim());
@@ -183,24 +183,24 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
             AppSettingsProvider.Instance.Store.AdvancedOptions.ThreadCount = (int) this.numThreadCount.Value;
 
-            if (!(AppContext.z() == ProductCommonMode.BearShare || AppContext.x().ActiveDirectoryGateway))
+            if (!(AppContext.ProductCommonMode == ProductCommonMode.BearShare || AppContext.Options.ActiveDirectoryGateway))
             {
-                AppContext.u().QueueSettings.ThreadCount = (int)this.numThreadCount.Value;
+                AppContext.MappedDriveSettings.QueueSettings.ThreadCount = (int)this.numThreadCount.Value;
             }
             else
             {
-                AppContext.V().QueueSettings.ThreadCount = (int)this.numThreadCount.Value;
+                AppContext.MappedDriveSettings.QueueSettings.ThreadCount = (int)this.numThreadCount.Value;
             }
 
             try
             {
-                AppContext.Z();
+                AppContext.SaveAll();
             }
             catch (Exception ex)
             {
                 // Restores the previous endpoint in both the context and the text box. The failure
                 // is shown to the user, but Apply still clears the changed flag and returns true.
-                AppContext.x().ActiveDirectoryGatewayEndpoint = oldEndpoint;
+                AppContext.Options.ActiveDirectoryGatewayEndpoint = oldEndpoint;
                 txtEndpoint.Text = oldEndpoint;
 
                 AppLogger.Error2("Failed to save Active Directory Bridge endopint.", ex);
@@ -250,11 +250,11 @@ namespace TorbeRo.Drive.UI.Controls.Options
             get
             {
                 // Falls back to X() when not in Pro mode or when u() is null.
-                if (AppContext.ac().CommonMode == ProductCommonMode.Pro && AppContext.u() != null)
+                if (AppContext.CurrentProductConfig.CommonMode == ProductCommonMode.Pro && AppContext.MappedDriveSettings != null)
                 {
-                    return AppContext.u().CacheOptions;
+                    return AppContext.MappedDriveSettings.CacheOptions;
                 }
-                return AppContext.X().CacheOptions;
+                return AppContext.MappedDriveSettings.CacheOptions;
             }
         }
 
@@ -316,7 +316,7 @@ namespace TorbeRo.Drive.UI.Controls.Options
             get
             {
                 // A whitespace-only endpoint counts as missing.
-                if (AppContext.x().ActiveDirectoryGateway && string.IsNullOrEmpty(this.txtEndpoint.Text.Trim()))
+                if (AppContext.Options.ActiveDirectoryGateway && string.IsNullOrEmpty(this.txtEndpoint.Text.Trim()))
                 {
                     m_errorMessage = Properties.Resources.strEndpointIsNotSpecified;
                     m_invalidControl = this.txtEndpoint;

@@ -56,18 +56,14 @@ namespace TorbeRo.Drive.UI.Controls.Options
         {
             get
             {
-                if (AppContext.x().ActiveDirectoryGateway)
-                    return AppContext.V().Bandwidth;
+                if (AppContext.Options.ActiveDirectoryGateway)
+                    return AppContext.MappedDriveSettings.Bandwidth;
 
-                if (AppContext.ac().CommonMode == ProductCommonMode.Normal)
+                if (AppContext.CurrentProductConfig.CommonMode == ProductCommonMode.Normal)
                 {
-                    // Calls v() only when u() is null, before reading its Bandwidth.
-                    if (AppContext.u() == null)
-                        AppContext.v();
-
-                    return AppContext.u().Bandwidth;
+                    return AppContext.MappedDriveSettings.Bandwidth;
                 }
-                else return AppContext.X().Bandwidth;                    
+                else return AppContext.MappedDriveSettings.Bandwidth;                    
                 
             }
         }
