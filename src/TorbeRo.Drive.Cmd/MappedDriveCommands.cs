@@ -545,20 +545,20 @@ class MappedDriveCommands : CommandBase
 
 
                     // The controller's F() is called before each mount.
-                    AlarmDispatcher.A().F();
+                    AlarmDispatcher.Instance.ConnectToRemote();
                     CancellationTokenSource source = new CancellationTokenSource();
                     CancellationToken token = source.Token;
                     int timeout = 7000;
                     // The token is never cancelled, so it does not stop a hung mount. After 7000
                     // ms the wait gives up and an exception is thrown, but the task keeps running.
-                    Task task = Task.Factory.StartNew(() => { AlarmDispatcher.A().B(mds.ID); }, token);
+                    Task task = Task.Factory.StartNew(() => { AlarmDispatcher.Instance.MountMappedDrive(mds.ID); }, token);
 
                     if (!task.Wait(timeout, token))
                     {
                         throw new Exception(Messages.bY());
                     }
 
-                    MappedDriveInfo mdi = AlarmDispatcher.A().A(mds.ID);
+                    MappedDriveInfo mdi = AlarmDispatcher.Instance.GetMappedDriveInfo(mds.ID);
 
                     // The final status is read back after the wait: anything but dsMounted reports
                     // the generic message instead of success.
@@ -574,7 +574,7 @@ class MappedDriveCommands : CommandBase
                 {
                     // Mount failures are also sent to the controller as an error alarm, with false
                     // as the second argument, before being rethrown. Unmount failures are not.
-                    AlarmDispatcher.A().a(new AlarmMessage(ex.Message, AlarmMessageType.Error), false);
+                    AlarmDispatcher.Instance.ShowNotifyMessage(new AlarmMessage(ex.Message, AlarmMessageType.Error), false);
                     throw new Exception(ex.Message);
                 }
             }
@@ -630,19 +630,19 @@ class MappedDriveCommands : CommandBase
                     }
 
 
-                    AlarmDispatcher.A().F();
+                    AlarmDispatcher.Instance.ConnectToRemote();
                     CancellationTokenSource source = new CancellationTokenSource();
                     CancellationToken token = source.Token;
                     int timeout = 7000;
                     // This uses the same 7000 ms wait as mount. A timeout throws, while the
                     // unmount continues in the background.
-                    Task task = Task.Factory.StartNew(() => { AlarmDispatcher.A().C(mds.ID); }, token);
+                    Task task = Task.Factory.StartNew(() => { AlarmDispatcher.Instance.UnmountMappedDrive(mds.ID); }, token);
                     if (!task.Wait(timeout, token))
                     {
                         throw new Exception(Messages.bz());
                     }
 
-                    MappedDriveInfo mdi = AlarmDispatcher.A().A(mds.ID);
+                    MappedDriveInfo mdi = AlarmDispatcher.Instance.GetMappedDriveInfo(mds.ID);
 
                     string result = Messages.CA();
                     if (mdi.DriveStatus == Cbfs.DriveStatus.dsUnmounted)
@@ -692,7 +692,7 @@ class MappedDriveCommands : CommandBase
 
 
         // One token and one timeout are shared by every drive in this call.
-        AlarmDispatcher.A().F();
+        AlarmDispatcher.Instance.ConnectToRemote();
         CancellationTokenSource source = new CancellationTokenSource();
         CancellationToken token = source.Token;
         int timeout = 7000;
@@ -722,14 +722,14 @@ class MappedDriveCommands : CommandBase
                     bool remount = false;
                     string message = string.Empty;
 
-                    MappedDriveInfo mdi = AlarmDispatcher.A().A(mds.ID);
+                    MappedDriveInfo mdi = AlarmDispatcher.Instance.GetMappedDriveInfo(mds.ID);
                     // Only a drive that is not already unmounted is unmounted first and then
                     // remounted, so a drive that started unmounted stays unmounted.
                     if (mdi.DriveStatus != Cbfs.DriveStatus.dsUnmounted)
                     {
                         Task task =
                             Task.Factory.StartNew(
-                                () => { AlarmDispatcher.A().C(mds.ID); },
+                                () => { AlarmDispatcher.Instance.UnmountMappedDrive(mds.ID); },
                                 token
                                 );
                         if (!task.Wait(timeout, token))
@@ -741,7 +741,7 @@ class MappedDriveCommands : CommandBase
 
                     if (remount)
                     {
-                        mdi = AlarmDispatcher.A().A(mds.ID);
+                        mdi = AlarmDispatcher.Instance.GetMappedDriveInfo(mds.ID);
                         if (mdi.DriveStatus == Cbfs.DriveStatus.dsUnmounted)
                         {
                             message = string.Format(Messages.Ca(), mds.DriveLetter);
@@ -780,7 +780,7 @@ class MappedDriveCommands : CommandBase
                     {
                         Task task =
                             Task.Factory.StartNew(
-                                () => { AlarmDispatcher.A().B(mds.ID); },
+                                () => { AlarmDispatcher.Instance.MountMappedDrive(mds.ID); },
                                 token
                                 );
                         if (!task.Wait(timeout, token))
@@ -788,7 +788,7 @@ class MappedDriveCommands : CommandBase
                             throw new Exception(Messages.bY());
                         }
 
-                        mdi = AlarmDispatcher.A().A(mds.ID);
+                        mdi = AlarmDispatcher.Instance.GetMappedDriveInfo(mds.ID);
                         message = Messages.by();
                         if (mdi.DriveStatus == Cbfs.DriveStatus.dsMounted)
                         {

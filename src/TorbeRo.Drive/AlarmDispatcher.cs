@@ -84,11 +84,6 @@ public partial class AlarmDispatcher
 		}
 	}
 
-	public void F()
-	{
-		ConnectToRemote();
-	}
-
 	public void DisconnectFromRemote()
 	{
 		lock (m_sync)
@@ -132,22 +127,12 @@ public partial class AlarmDispatcher
 		return GetMappedDriveInfo(driveSettingsId);
 	}
 
-	public MappedDriveInfo A(string driveSettingsId)
-	{
-		return GetMappedDriveInfo(driveSettingsId);
-	}
-
 	public void MountMappedDrive(string driveSettingsId)
 	{
 		Server.MountDrive(AppContext.SettingsFolder, driveSettingsId);
 	}
 
 	public void Mount(string driveSettingsId)
-	{
-		MountMappedDrive(driveSettingsId);
-	}
-
-	public void B(string driveSettingsId)
 	{
 		MountMappedDrive(driveSettingsId);
 	}
@@ -172,11 +157,6 @@ public partial class AlarmDispatcher
 	}
 
 	public void Unmount(string driveSettingsId)
-	{
-		UnmountMappedDrive(driveSettingsId);
-	}
-
-	public void C(string driveSettingsId)
 	{
 		UnmountMappedDrive(driveSettingsId);
 	}
