@@ -55,45 +55,45 @@ class AddAccountCommand : CommandBase
     {
         CommandParser parser = new CommandParser();
 
-        parser.B(isNewAccount
+        parser.AddHeader(isNewAccount
                 ? Resources.strAddMBSAccountCommandHelp
                 : Resources.strEditMBSAccountCommandHelp);
 
         CommandOption mail = new CommandOption(Messages.Br(), Resources.AddMBSAccount_Run_email_Specify_user_email);
-        parser.A(mail);
+        parser.AddParam(mail);
 
         CommandOption pass = new CommandOption(Messages.aT(), Resources.AddMBSAccount_Run_password_Specify_password_for_user);
-        parser.A(pass);
+        parser.AddParam(pass);
 
         CommandOption ssl = new CommandOption(Messages.k(), Resources.strSslParameterDescription);
-        parser.A(ssl);
+        parser.AddParam(ssl);
 
         CommandOption showHelp = new CommandOption(Messages.L(), Resources.strAddAccountShowHelpParameterDescription);
-        showHelp.a().Add(Messages.l());
-        showHelp.a().Add(Messages.M());
-        showHelp.a().Add(Messages.m());
-        showHelp.a().Add(Messages.N());
-        parser.A(showHelp);
+        showHelp.Aliases.Add(Messages.l());
+        showHelp.Aliases.Add(Messages.M());
+        showHelp.Aliases.Add(Messages.m());
+        showHelp.Aliases.Add(Messages.N());
+        parser.AddParam(showHelp);
 
-        parser.A(false);
-        parser.A(args);
+        parser.PrintDescriptionWhenNoParamsSpecified = false;
+        parser.Parse(args);
 
 
-        if (args.Length == 0 || showHelp.E())
+        if (args.Length == 0 || showHelp.IsSpecified)
         {
-            Console.Write(parser.C());
+            Console.Write(parser.GetHelp());
             return;
         }
 
 
         // Both the e-mail and the password are required for add and edit alike; isNewAccount only
         // changes which help text is shown.
-        if (!mail.E())
+        if (!mail.IsSpecified)
         {
             throw new Exception(Resources.strUser_email_is_not_specified);
         }
 
-        if (!pass.E())
+        if (!pass.IsSpecified)
         {
             throw new Exception(Resources.strUser_password_is_not_specified);
         }
@@ -102,11 +102,11 @@ class AddAccountCommand : CommandBase
         {
             // The credentials are written to the shared settings object before
             // MbsHelper.UpdateSettings runs, and AppContext.Save() runs only if that call succeeds.
-            AppContext.UserConfig.MbsSettings.UserEmail = mail.c();
-            AppContext.UserConfig.MbsSettings.UserPassword = pass.c();
+            AppContext.UserConfig.MbsSettings.UserEmail = mail.SingleValue;
+            AppContext.UserConfig.MbsSettings.UserPassword = pass.SingleValue;
             // SSL is false unless the option is given; when it is given, its own value is used.
             MbsHelper.UpdateSettings(AppContext.UserConfig, AppContext.MappedDriveSettings,
-                ssl.E() ? ssl.h() : false);
+                ssl.IsSpecified ? ssl.IsSet : false);
 
             AppContext.Save();
 

@@ -43,8 +43,6 @@ public class CommandParser
 
 	public void AddParameter(CommandOption option) { AddParam(option); }
 
-	public void A(bool printDescription) { SaveTxtInHelp = printDescription; }
-
 	public void Parse(string[] args)
 	{
 		Parse(args, true);
@@ -246,15 +244,11 @@ public class CommandOption
 
 	public List<string> a() { return m_aliases; }
 
-	public void a(bool isParamsArray) { IsParamsArray = isParamsArray; }
-
 	public bool IsExists() { return m_specified; }
 
 	public bool E() { return m_specified; }
 
 	public string c() { return SingleValue; }
-
-	public bool h() { return IsSet; }
 
 	/// <summary>
 	/// True when the value is one of the given ones (ignoring case); otherwise false, and the

@@ -77,87 +77,87 @@ class MappedDriveCommands : CommandBase
     {
         CommandParser parser = new CommandParser();
 
-        parser.B(Resources.strAddMappedDriveCommandHelp);
+        parser.AddHeader(Resources.strAddMappedDriveCommandHelp);
 
         CommandOption letter = new CommandOption(Messages.E(), Resources.strDriveLetterDescription);
-        parser.A(letter);
+        parser.AddParam(letter);
 
         CommandOption account = new CommandOption(Messages.bj(), Messages.bK());
-        parser.A(account);
+        parser.AddParam(account);
 
         CommandOption path = new CommandOption(Messages.bk(), Messages.bL());
-        parser.A(path);
+        parser.AddParam(path);
 
         CommandOption mountDriveType = new CommandOption(Messages.I(),
             Resources.strMountDriveType,
             string.Format(Messages.K(), Messages.bl(), Messages.bM()));
-        parser.A(mountDriveType);
+        parser.AddParam(mountDriveType);
 
         CommandOption volumeLabel = new CommandOption(Messages.bm(), Resources.strVolumeLabel);
-        parser.A(volumeLabel);
+        parser.AddParam(volumeLabel);
 
         CommandOption mountOnStartup = new CommandOption(Messages.bN(), Resources.strMountDriveAsStartup);
-        parser.A(mountOnStartup);
+        parser.AddParam(mountOnStartup);
         
         CommandOption readOnly = new CommandOption(Messages.bn(), Resources.strMountDriveReadOnly);
-        parser.A(readOnly);
+        parser.AddParam(readOnly);
 
        
 
 
         CommandOption rrs = new CommandOption(Messages.bO(), Messages.bo());
-        parser.A(rrs);
+        parser.AddParam(rrs);
 
         CommandOption ia = new CommandOption(Messages.bP(), Messages.bp());
-        parser.A(ia);
+        parser.AddParam(ia);
 
         CommandOption sse = new CommandOption(Messages.bQ(), Messages.bq());
-        parser.A(sse);
+        parser.AddParam(sse);
         
         CommandOption s3Acc = new CommandOption(Messages.bR(), Messages.br());
-        parser.A(s3Acc);
+        parser.AddParam(s3Acc);
 
         CommandOption showHelp = new CommandOption(Messages.L(), Messages.bS());
-        showHelp.a().Add(Messages.l());
-        showHelp.a().Add(Messages.M());
-        showHelp.a().Add(Messages.m());
-        showHelp.a().Add(Messages.N());
-        parser.A(showHelp);
+        showHelp.Aliases.Add(Messages.l());
+        showHelp.Aliases.Add(Messages.M());
+        showHelp.Aliases.Add(Messages.m());
+        showHelp.Aliases.Add(Messages.N());
+        parser.AddParam(showHelp);
 
         // The argument is false, matching every other command parser in this file.
-        parser.A(false);
-        parser.A(args);
+        parser.PrintDescriptionWhenNoParamsSpecified = false;
+        parser.Parse(args);
 
 
-        if (args.Length == 0 || showHelp.E())
+        if (args.Length == 0 || showHelp.IsSpecified)
         {
-            Console.Write(parser.C());
+            Console.Write(parser.GetHelp());
             return;
         }
 
-        if (!letter.E())
+        if (!letter.IsSpecified)
         {
             throw new Exception(Messages.bs());
         }
 
         // A letter whose root directory already exists is rejected.
-        if (DriveLetterChecker.IsRootDirectoryExists(letter.c()))
+        if (DriveLetterChecker.IsRootDirectoryExists(letter.SingleValue))
         {
             throw new Exception(Messages.bT());
         }
 
-        if (!account.E())
+        if (!account.IsSpecified)
         {
             throw new Exception(Messages.bt());
         }
 
-        if (!path.E())
+        if (!path.IsSpecified)
         {
             throw new Exception(Messages.bU());
         }
 
         // Turning both rrs and ia on is rejected. Setting one on and the other off is allowed.
-        if (rrs.E() && rrs.h() && ia.E() && ia.h())
+        if (rrs.IsSpecified && rrs.IsSet && ia.IsSpecified && ia.IsSet)
         {
             throw new Exception(Messages.bu());
         }
@@ -166,7 +166,7 @@ class MappedDriveCommands : CommandBase
         // Account names are compared exactly, including case, and the first match wins.
         foreach (Settings settings in AppContext.UserConfig.SettingsCollection)
         {
-            if (settings.Name.Equals(account.c()))
+            if (settings.Name.Equals(account.SingleValue))
             {
                 accountSettings = settings;
                 break;
@@ -176,57 +176,57 @@ class MappedDriveCommands : CommandBase
 
         if (accountSettings == null)
         {
-            throw new Exception(string.Format(Resources.AccountWithNameNotFound, account.c()));
+            throw new Exception(string.Format(Resources.AccountWithNameNotFound, account.SingleValue));
         }
 
         MappedDriveSettings mds = new MappedDriveSettings();
         mds.AccountID = accountSettings.ID;
         // The letter is stored in upper case and trimmed, so later lookups can match it whatever
         // case the user typed.
-        mds.DriveLetter = letter.c().ToUpper().Trim();
-        mds.Path = path.c().Trim();
+        mds.DriveLetter = letter.SingleValue.ToUpper().Trim();
+        mds.Path = path.SingleValue.Trim();
 
-        if (mountOnStartup.E())
+        if (mountOnStartup.IsSpecified)
         {
-            mds.MountAtStartup = mountOnStartup.h();
+            mds.MountAtStartup = mountOnStartup.IsSet;
         }
 
-        if (volumeLabel.E())
+        if (volumeLabel.IsSpecified)
         {
-            mds.VolumeLabel = volumeLabel.c().Trim();
+            mds.VolumeLabel = volumeLabel.SingleValue.Trim();
         }
 
-        if (mountDriveType.E())
+        if (mountDriveType.IsSpecified)
         {
             // Any type value other than Messages.bl() selects a network share, including values
             // the help text does not list.
-            mds.MountAsNetworkShare = mountDriveType.c() != Messages.bl();
+            mds.MountAsNetworkShare = mountDriveType.SingleValue != Messages.bl();
         }
 
-        if (readOnly.E())
+        if (readOnly.IsSpecified)
         {
-            mds.ReadOnly = readOnly.h();
+            mds.ReadOnly = readOnly.IsSet;
         }
 
         // Only one of rrs and ia is applied: when rrs is given, ia is ignored even if it is also
         // present.
-        if (rrs.E())
+        if (rrs.IsSpecified)
         {
-            mds.UseRRS = rrs.h();
+            mds.UseRRS = rrs.IsSet;
         }
-        else if (ia.E())
+        else if (ia.IsSpecified)
         {
-            mds.UseIA = ia.h();
-        }
-
-        if (sse.E())
-        {
-            mds.UseSSE = sse.h();
+            mds.UseIA = ia.IsSet;
         }
 
-        if (s3Acc.E())
+        if (sse.IsSpecified)
         {
-            mds.UseS3Accelerate = s3Acc.h();
+            mds.UseSSE = sse.IsSet;
+        }
+
+        if (s3Acc.IsSpecified)
+        {
+            mds.UseS3Accelerate = s3Acc.IsSet;
         }
 
         // The drive is added to the collection and then AppContext.Save() runs; the ID printed
@@ -246,81 +246,81 @@ class MappedDriveCommands : CommandBase
     {
         CommandParser parser = new CommandParser();
 
-        parser.B(Resources.strEditMappedDriveCommandHelp);
+        parser.AddHeader(Resources.strEditMappedDriveCommandHelp);
 
         CommandOption letter = new CommandOption(Messages.E(), Resources.strDriveLetterDescription);
-        parser.A(letter);
+        parser.AddParam(letter);
 
         CommandOption newDevice = new CommandOption(Messages.bW(), Resources.strNewDriveLetterDescription);
-        parser.A(newDevice);
+        parser.AddParam(newDevice);
 
         CommandOption account = new CommandOption(Messages.bj(), Messages.bK());
-        parser.A(account);
+        parser.AddParam(account);
 
         CommandOption path = new CommandOption(Messages.bk(), Messages.bL());
-        parser.A(path);
+        parser.AddParam(path);
 
         CommandOption mountDriveType = new CommandOption(Messages.I(), 
             Resources.strMountDriveType, 
             string.Format(Messages.K(), Messages.bl(), Messages.bM()));
-        parser.A(mountDriveType);
+        parser.AddParam(mountDriveType);
 
         CommandOption volumeLabel = new CommandOption(Messages.bm(), Resources.strVolumeLabel);
-        parser.A(volumeLabel);
+        parser.AddParam(volumeLabel);
 
         CommandOption mountOnStartup = new CommandOption(Messages.bN(), Resources.strMountDriveAsStartup);
-        parser.A(mountOnStartup);
+        parser.AddParam(mountOnStartup);
 
         CommandOption readOnly = new CommandOption(Messages.bn(), Resources.strMountDriveReadOnly);
-        parser.A(readOnly);
+        parser.AddParam(readOnly);
 
         CommandOption rrs = new CommandOption(Messages.bO(), Messages.bo());
-        parser.A(rrs);
+        parser.AddParam(rrs);
 
         CommandOption ia = new CommandOption(Messages.bP(), Messages.bp());
-        parser.A(ia);
+        parser.AddParam(ia);
 
         CommandOption sse = new CommandOption(Messages.bQ(), Messages.bq());
-        parser.A(sse);
+        parser.AddParam(sse);
 
         CommandOption s3Acc = new CommandOption(Messages.bR(), Messages.br());
-        parser.A(s3Acc);
+        parser.AddParam(s3Acc);
 
         CommandOption showHelp = new CommandOption(Messages.L(), Messages.bS());
-        showHelp.a().Add(Messages.l());
-        showHelp.a().Add(Messages.M());
-        showHelp.a().Add(Messages.m());
-        showHelp.a().Add(Messages.N());
-        parser.A(showHelp);
+        showHelp.Aliases.Add(Messages.l());
+        showHelp.Aliases.Add(Messages.M());
+        showHelp.Aliases.Add(Messages.m());
+        showHelp.Aliases.Add(Messages.N());
+        parser.AddParam(showHelp);
 
-        parser.A(false);
-        parser.A(args);
+        parser.PrintDescriptionWhenNoParamsSpecified = false;
+        parser.Parse(args);
 
 
-        if (args.Length == 0 || showHelp.E())
+        if (args.Length == 0 || showHelp.IsSpecified)
         {
-            Console.Write(parser.C());
+            Console.Write(parser.GetHelp());
             return;
         }
 
-        if (!letter.E())
+        if (!letter.IsSpecified)
         {
             throw new Exception(Messages.bs());
         }
 
         // The same letter check as add, applied to the new letter when one is given.
-        if (newDevice.E() && DriveLetterChecker.IsRootDirectoryExists(newDevice.c()))
+        if (newDevice.IsSpecified && DriveLetterChecker.IsRootDirectoryExists(newDevice.SingleValue))
         {
             throw new Exception(Messages.bT());
         }
 
-        MappedDriveSettings mappedDriveSettings = SettingsLookup.FindMappedDrive(letter.c());
+        MappedDriveSettings mappedDriveSettings = SettingsLookup.FindMappedDrive(letter.SingleValue);
         if (mappedDriveSettings == null)
         {
-            throw new Exception(string.Format(Messages.bw(), letter.c().ToUpper()));
+            throw new Exception(string.Format(Messages.bw(), letter.SingleValue.ToUpper()));
         }
 
-        if ((rrs.E() && rrs.h()) && (ia.E() && ia.h()))
+        if ((rrs.IsSpecified && rrs.IsSet) && (ia.IsSpecified && ia.IsSet))
         {
             throw new Exception(Messages.bu());
         }
@@ -329,12 +329,12 @@ class MappedDriveCommands : CommandBase
         // the letter, label or flags keeps it.
         bool regenerateSerialNumber = false;
 
-        if (account.E())
+        if (account.IsSpecified)
         {
-            Settings newSettings = SettingsLookup.FindAccountByName(account.c());
+            Settings newSettings = SettingsLookup.FindAccountByName(account.SingleValue);
             if (newSettings == null)
             {
-                throw new Exception(string.Format(Resources.AccountWithNameNotFound, account.c()));
+                throw new Exception(string.Format(Resources.AccountWithNameNotFound, account.SingleValue));
             }
 
             if (mappedDriveSettings.AccountID != newSettings.ID)
@@ -344,69 +344,69 @@ class MappedDriveCommands : CommandBase
             }
         }
 
-        if (newDevice.E())
+        if (newDevice.IsSpecified)
         {
-            mappedDriveSettings.DriveLetter = newDevice.c().ToUpper().Trim();
+            mappedDriveSettings.DriveLetter = newDevice.SingleValue.ToUpper().Trim();
         }
 
         // Paths are compared ignoring case after trimming, so giving the same path again in
         // another case does not change the serial.
-        if (path.E() && !mappedDriveSettings.Path.Equals(path.c().Trim(), StringComparison.OrdinalIgnoreCase))
+        if (path.IsSpecified && !mappedDriveSettings.Path.Equals(path.SingleValue.Trim(), StringComparison.OrdinalIgnoreCase))
         {
             regenerateSerialNumber = true;
-            mappedDriveSettings.Path = path.c().Trim();
+            mappedDriveSettings.Path = path.SingleValue.Trim();
         }
 
        
-        if (mountOnStartup.E())
+        if (mountOnStartup.IsSpecified)
         {
-            mappedDriveSettings.MountAtStartup = mountOnStartup.h();
+            mappedDriveSettings.MountAtStartup = mountOnStartup.IsSet;
         }
 
-        if (volumeLabel.E())
+        if (volumeLabel.IsSpecified)
         {
-            mappedDriveSettings.VolumeLabel = volumeLabel.c().Trim();
+            mappedDriveSettings.VolumeLabel = volumeLabel.SingleValue.Trim();
         }
 
-        if (mountDriveType.E())
+        if (mountDriveType.IsSpecified)
         {
-            mappedDriveSettings.MountAsNetworkShare = mountDriveType.c() != Messages.bl();
+            mappedDriveSettings.MountAsNetworkShare = mountDriveType.SingleValue != Messages.bl();
         }
 
-        if (readOnly.E())
+        if (readOnly.IsSpecified)
         {
-            mappedDriveSettings.ReadOnly = readOnly.h();
+            mappedDriveSettings.ReadOnly = readOnly.IsSet;
         }
 
         // Turning one of rrs or ia on clears the other, so both are never stored on together.
         // Turning one off leaves the other as it was.
-        if (rrs.E())
+        if (rrs.IsSpecified)
         {
-            if (rrs.h())
+            if (rrs.IsSet)
             {
                 mappedDriveSettings.UseIA = false;
             }
 
-            mappedDriveSettings.UseRRS = rrs.h();
+            mappedDriveSettings.UseRRS = rrs.IsSet;
         }
-        else if (ia.E())
+        else if (ia.IsSpecified)
         {
-            if (ia.h())
+            if (ia.IsSet)
             {
                 mappedDriveSettings.UseRRS = false;
             }
 
-            mappedDriveSettings.UseIA = ia.h();
+            mappedDriveSettings.UseIA = ia.IsSet;
         }
 
-        if (sse.E())
+        if (sse.IsSpecified)
         {
-            mappedDriveSettings.UseSSE = sse.h();
+            mappedDriveSettings.UseSSE = sse.IsSet;
         }
 
-        if (s3Acc.E())
+        if (s3Acc.IsSpecified)
         {
-            mappedDriveSettings.UseS3Accelerate = s3Acc.h();
+            mappedDriveSettings.UseS3Accelerate = s3Acc.IsSet;
         }
 
         if (regenerateSerialNumber)
@@ -429,23 +429,23 @@ class MappedDriveCommands : CommandBase
     {
         CommandParser parser = new CommandParser();
 
-        parser.B(Resources.strRemoveMappedDriveCommandHelp);
+        parser.AddHeader(Resources.strRemoveMappedDriveCommandHelp);
 
         CommandOption showHelp = new CommandOption(Messages.L(), Resources.strRemoveMappedDriveShowHelpParameterDescription);
-        showHelp.a().Add(Messages.l());
-        showHelp.a().Add(Messages.M());
-        showHelp.a().Add(Messages.m());
-        showHelp.a().Add(Messages.N());
-        showHelp.a(true);
-        parser.A(showHelp);
+        showHelp.Aliases.Add(Messages.l());
+        showHelp.Aliases.Add(Messages.M());
+        showHelp.Aliases.Add(Messages.m());
+        showHelp.Aliases.Add(Messages.N());
+        showHelp.IsParamsArray = true;
+        parser.AddParam(showHelp);
 
-        parser.A(false);
-        parser.A(args);
+        parser.PrintDescriptionWhenNoParamsSpecified = false;
+        parser.Parse(args);
 
 
-        if (args.Length == 0 || showHelp.E())
+        if (args.Length == 0 || showHelp.IsSpecified)
         {
-            Console.Write(parser.C());
+            Console.Write(parser.GetHelp());
             return;
         }
 
@@ -503,23 +503,23 @@ class MappedDriveCommands : CommandBase
     {
         CommandParser parser = new CommandParser();
 
-        parser.B(Resources.strMountDriveCommandHelp);
+        parser.AddHeader(Resources.strMountDriveCommandHelp);
 
         CommandOption showHelp = new CommandOption(Messages.L(), Resources.strMountDriveShowHelpParameterDescription);
-        showHelp.a().Add(Messages.l());
-        showHelp.a().Add(Messages.M());
-        showHelp.a().Add(Messages.m());
-        showHelp.a().Add(Messages.N());
-        showHelp.a(true);
-        parser.A(showHelp);
+        showHelp.Aliases.Add(Messages.l());
+        showHelp.Aliases.Add(Messages.M());
+        showHelp.Aliases.Add(Messages.m());
+        showHelp.Aliases.Add(Messages.N());
+        showHelp.IsParamsArray = true;
+        parser.AddParam(showHelp);
 
-        parser.A(false);
-        parser.A(args);
+        parser.PrintDescriptionWhenNoParamsSpecified = false;
+        parser.Parse(args);
 
 
-        if (args.Length == 0 || showHelp.E())
+        if (args.Length == 0 || showHelp.IsSpecified)
         {
-            Console.Write(parser.C());
+            Console.Write(parser.GetHelp());
             return;
         }
 
@@ -589,23 +589,23 @@ class MappedDriveCommands : CommandBase
     {
         CommandParser parser = new CommandParser();
 
-        parser.B(Resources.strUnmountDriveCommandHelp);
+        parser.AddHeader(Resources.strUnmountDriveCommandHelp);
 
         CommandOption showHelp = new CommandOption(Messages.L(), Resources.strUnmountDriveShowHelpParameterDescription);
-        showHelp.a().Add(Messages.l());
-        showHelp.a().Add(Messages.M());
-        showHelp.a().Add(Messages.m());
-        showHelp.a().Add(Messages.N());
-        showHelp.a(true);
-        parser.A(showHelp);
+        showHelp.Aliases.Add(Messages.l());
+        showHelp.Aliases.Add(Messages.M());
+        showHelp.Aliases.Add(Messages.m());
+        showHelp.Aliases.Add(Messages.N());
+        showHelp.IsParamsArray = true;
+        parser.AddParam(showHelp);
 
-        parser.A(false);
-        parser.A(args);
+        parser.PrintDescriptionWhenNoParamsSpecified = false;
+        parser.Parse(args);
 
 
-        if (args.Length == 0 || showHelp.E())
+        if (args.Length == 0 || showHelp.IsSpecified)
         {
-            Console.Write(parser.C());
+            Console.Write(parser.GetHelp());
             return;
         }
 
@@ -668,23 +668,23 @@ class MappedDriveCommands : CommandBase
     {
         CommandParser parser = new CommandParser();
 
-        parser.B(Resources.strClearDriveCacheCommandHelp);
+        parser.AddHeader(Resources.strClearDriveCacheCommandHelp);
 
         CommandOption showHelp = new CommandOption(Messages.L(), Messages.bS());
-        showHelp.a().Add(Messages.l());
-        showHelp.a().Add(Messages.M());
-        showHelp.a().Add(Messages.m());
-        showHelp.a().Add(Messages.N());
-        showHelp.a(true);
-        parser.A(showHelp);
+        showHelp.Aliases.Add(Messages.l());
+        showHelp.Aliases.Add(Messages.M());
+        showHelp.Aliases.Add(Messages.m());
+        showHelp.Aliases.Add(Messages.N());
+        showHelp.IsParamsArray = true;
+        parser.AddParam(showHelp);
 
-        parser.A(false);
-        parser.A(args);
+        parser.PrintDescriptionWhenNoParamsSpecified = false;
+        parser.Parse(args);
 
 
-        if (args.Length == 0 || showHelp.E())
+        if (args.Length == 0 || showHelp.IsSpecified)
         {
-            Console.Write(parser.C());
+            Console.Write(parser.GetHelp());
             return;
         }
 
