@@ -180,7 +180,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection);
     parameters.State(d);
     parameters.EncryptionEnabled = cloudFileSystem.UsesSse;
-    parameters.Password = f;
+    parameters.UploadId = f;
     ((ICancelable) parameters).A(C.A(cloudFileSystem.GetConnection.A(), parameters));
     ((EncryptionContext) parameters).Settings = cloudFileSystem.GetEncryptionSettings;
     parameters.Changed(cloudFileSystem.UsesCompression);
@@ -273,7 +273,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection);
     parameters.SetRemotePath(d);
     parameters.EncryptionEnabled = cloudFileSystem.UsesSse;
-    parameters.Password = f;
+    parameters.UploadId = f;
     ((ICancelable) parameters).A(C.A(cloudFileSystem.GetConnection.A(), parameters));
     ((EncryptionContext) parameters).Settings = cloudFileSystem.GetEncryptionSettings;
     if (e.HasValue)

@@ -27,37 +27,37 @@ public interface UploadOperation : IOperation
 }
 
 /// <summary>Multipart upload state of an operation: upload id and its change event.</summary>
-internal interface Kb
+internal interface IMultipartUpload
 {
-    string Co();
-    void CP(string value);
-    void Cp(EventHandler<lK> handler);
-    void CQ(EventHandler<lK> handler);
-    void Cq(lK args);
+    string GetUploadId();
+    void SetUploadId(string value);
+    void AddUploadIdChanged(EventHandler<UploadIdEventArgs> handler);
+    void RemoveUploadIdChanged(EventHandler<UploadIdEventArgs> handler);
+    void RaiseUploadIdChanged(UploadIdEventArgs args);
 }
 
 /// <summary>Multipart upload state of an operation: flag and the two saved data blocks.</summary>
-internal interface KB
+internal interface IMultipartUploadData
 {
-    bool CR();
-    void Cr(bool value);
-    byte[] CS();
-    void Cs(byte[] value);
-    byte[] CT();
-    void Ct(byte[] value);
+    bool GetFlag();
+    void SetFlag(bool value);
+    byte[] GetFirstData();
+    void SetFirstData(byte[] value);
+    byte[] GetSecondData();
+    void SetSecondData(byte[] value);
 }
 
 /// <summary>Carries a new multipart upload id.</summary>
-public class lK : EventArgs
+public class UploadIdEventArgs : EventArgs
 {
     private readonly string uploadId;
 
-    public lK(string uploadId)
+    public UploadIdEventArgs(string uploadId)
     {
         this.uploadId = uploadId;
     }
 
-    public string A()
+    public string GetUploadId()
     {
         return this.uploadId;
     }
@@ -69,19 +69,9 @@ public class EncryptionContext : OperationParameters
     public bool EncryptionEnabled { get; set; }
 
     /// <summary>The multipart upload id to resume.</summary>
-    public string Password { get; set; }
+    public string UploadId { get; set; }
 
     public EncryptionSettings Settings { get; set; }
-
-    public string A()
-    {
-        return this.Password;
-    }
-
-    public void a(string value)
-    {
-        this.Password = value;
-    }
 }
 
 /// <summary>The cache and transfer settings a drive is mounted with.</summary>

@@ -7,16 +7,16 @@ using TorbeRo.Client.Command;
 using TorbeRo.Drive.Providers;
 
 /// <summary>
-/// Uploads a local file to a remote path and reports range progress through the Kb interfaces.
+/// Uploads a local file to a remote path and reports multipart upload id changes through IMultipartUpload.
 /// </summary>
-internal class PutFileOperation : OperationBase, UploadOperation, IOperation, Kb, KB
+internal class PutFileOperation : OperationBase, UploadOperation, IOperation, IMultipartUpload, IMultipartUploadData
 {
 	/// <summary>
 	/// Size of current file in bytes
 	/// </summary>
 	private long fileSize;
 
-	private EventHandler<lK> rangeChanged;
+	private EventHandler<UploadIdEventArgs> uploadIdChanged;
 
 	private bool flag;
 
@@ -52,7 +52,7 @@ internal class PutFileOperation : OperationBase, UploadOperation, IOperation, Kb
 		{
 			string path = base.GetRemotePath();
 			FileSource file = ((OperationParameters)this.SetInitialState()).GetSession().DI(path, true);
-			file.A(new EventHandler<lK>(this.OnRangeChanged));
+			file.A(new EventHandler<UploadIdEventArgs>(this.OnUploadIdChanged));
 			DateTime modified = this.SetInitialState().GetRemotePath().GetModifiedDate();
 			using (Stream stream = this.SetInitialState().GetRemotePath().OpenStream())
 			{
@@ -113,83 +113,83 @@ internal class PutFileOperation : OperationBase, UploadOperation, IOperation, Kb
 		}
 	}
 
-	public string Co()
+	public string GetUploadId()
 	{
-		return this.SetInitialState().A();
+		return this.SetInitialState().UploadId;
 	}
 
-	public void CP(string value)
+	public void SetUploadId(string value)
 	{
-		this.SetInitialState().a(value);
+		this.SetInitialState().UploadId = value;
 	}
 
-	public void Cp(EventHandler<lK> handler)
+	public void AddUploadIdChanged(EventHandler<UploadIdEventArgs> handler)
 	{
-		EventHandler<lK> eventHandler = this.rangeChanged;
-		EventHandler<lK> eventHandler2;
+		EventHandler<UploadIdEventArgs> eventHandler = this.uploadIdChanged;
+		EventHandler<UploadIdEventArgs> eventHandler2;
 		do
 		{
 			eventHandler2 = eventHandler;
-			EventHandler<lK> value2 = (EventHandler<lK>)Delegate.Combine(eventHandler2, handler);
-			eventHandler = Interlocked.CompareExchange<EventHandler<lK>>(ref this.rangeChanged, value2, eventHandler2);
+			EventHandler<UploadIdEventArgs> value2 = (EventHandler<UploadIdEventArgs>)Delegate.Combine(eventHandler2, handler);
+			eventHandler = Interlocked.CompareExchange<EventHandler<UploadIdEventArgs>>(ref this.uploadIdChanged, value2, eventHandler2);
 		}
 		while (eventHandler != eventHandler2);
 	}
 
-	public void CQ(EventHandler<lK> handler)
+	public void RemoveUploadIdChanged(EventHandler<UploadIdEventArgs> handler)
 	{
-		EventHandler<lK> eventHandler = this.rangeChanged;
-		EventHandler<lK> eventHandler2;
+		EventHandler<UploadIdEventArgs> eventHandler = this.uploadIdChanged;
+		EventHandler<UploadIdEventArgs> eventHandler2;
 		do
 		{
 			eventHandler2 = eventHandler;
-			EventHandler<lK> value2 = (EventHandler<lK>)Delegate.Remove(eventHandler2, handler);
-			eventHandler = Interlocked.CompareExchange<EventHandler<lK>>(ref this.rangeChanged, value2, eventHandler2);
+			EventHandler<UploadIdEventArgs> value2 = (EventHandler<UploadIdEventArgs>)Delegate.Remove(eventHandler2, handler);
+			eventHandler = Interlocked.CompareExchange<EventHandler<UploadIdEventArgs>>(ref this.uploadIdChanged, value2, eventHandler2);
 		}
 		while (eventHandler != eventHandler2);
 	}
 
-	public void Cq(lK args)
+	public void RaiseUploadIdChanged(UploadIdEventArgs args)
 	{
-		if (this.rangeChanged != null)
+		if (this.uploadIdChanged != null)
 		{
-			this.rangeChanged(this, args);
+			this.uploadIdChanged(this, args);
 		}
 	}
 
-	private void OnRangeChanged(object sender, lK args)
+	private void OnUploadIdChanged(object sender, UploadIdEventArgs args)
 	{
-		// The range value is stored before forwarding so listeners see the updated state.
-		this.CP(args.A());
-		this.Cq(args);
+		// The upload id is stored before forwarding so listeners see the updated state.
+		this.SetUploadId(args.GetUploadId());
+		this.RaiseUploadIdChanged(args);
 	}
 
-	public bool CR()
+	public bool GetFlag()
 	{
 		return this.flag;
 	}
 
-	public void Cr(bool value)
+	public void SetFlag(bool value)
 	{
 		this.flag = value;
 	}
 
-	public byte[] CS()
+	public byte[] GetFirstData()
 	{
 		return this.firstData;
 	}
 
-	public void Cs(byte[] value)
+	public void SetFirstData(byte[] value)
 	{
 		this.firstData = value;
 	}
 
-	public byte[] CT()
+	public byte[] GetSecondData()
 	{
 		return this.secondData;
 	}
 
-	public void Ct(byte[] value)
+	public void SetSecondData(byte[] value)
 	{
 		this.secondData = value;
 	}

@@ -5,11 +5,11 @@ using TorbeRo.Client.Command;
 using TorbeRo.Drive.Providers;
 
 /// <summary>
-/// Moves or renames one remote file; the range and data members back the Kb/KB interfaces.
+/// Moves or renames one remote file; the upload id and data members back IMultipartUpload and IMultipartUploadData.
 /// </summary>
-internal class RenameFileOperation : OperationBase, IDescribedOperation, IOperation, Kb, KB
+internal class RenameFileOperation : OperationBase, IDescribedOperation, IOperation, IMultipartUpload, IMultipartUploadData
 {
-	private EventHandler<lK> rangeChanged;
+	private EventHandler<UploadIdEventArgs> uploadIdChanged;
 
 	private bool flag;
 
@@ -81,76 +81,76 @@ internal class RenameFileOperation : OperationBase, IDescribedOperation, IOperat
 		}
 	}
 
-	public string Co()
+	public string GetUploadId()
 	{
-		return this.GetRequest().A();
+		return this.GetRequest().UploadId;
 	}
 
-	public void CP(string value)
+	public void SetUploadId(string value)
 	{
-		this.GetRequest().a(value);
+		this.GetRequest().UploadId = value;
 	}
 
-	public void Cp(EventHandler<lK> handler)
+	public void AddUploadIdChanged(EventHandler<UploadIdEventArgs> handler)
 	{
-		EventHandler<lK> eventHandler = this.rangeChanged;
-		EventHandler<lK> eventHandler2;
+		EventHandler<UploadIdEventArgs> eventHandler = this.uploadIdChanged;
+		EventHandler<UploadIdEventArgs> eventHandler2;
 		do
 		{
 			eventHandler2 = eventHandler;
-			EventHandler<lK> value2 = (EventHandler<lK>)Delegate.Combine(eventHandler2, handler);
-			eventHandler = Interlocked.CompareExchange<EventHandler<lK>>(ref this.rangeChanged, value2, eventHandler2);
+			EventHandler<UploadIdEventArgs> value2 = (EventHandler<UploadIdEventArgs>)Delegate.Combine(eventHandler2, handler);
+			eventHandler = Interlocked.CompareExchange<EventHandler<UploadIdEventArgs>>(ref this.uploadIdChanged, value2, eventHandler2);
 		}
 		while (eventHandler != eventHandler2);
 	}
 
-	public void CQ(EventHandler<lK> handler)
+	public void RemoveUploadIdChanged(EventHandler<UploadIdEventArgs> handler)
 	{
-		EventHandler<lK> eventHandler = this.rangeChanged;
-		EventHandler<lK> eventHandler2;
+		EventHandler<UploadIdEventArgs> eventHandler = this.uploadIdChanged;
+		EventHandler<UploadIdEventArgs> eventHandler2;
 		do
 		{
 			eventHandler2 = eventHandler;
-			EventHandler<lK> value2 = (EventHandler<lK>)Delegate.Remove(eventHandler2, handler);
-			eventHandler = Interlocked.CompareExchange<EventHandler<lK>>(ref this.rangeChanged, value2, eventHandler2);
+			EventHandler<UploadIdEventArgs> value2 = (EventHandler<UploadIdEventArgs>)Delegate.Remove(eventHandler2, handler);
+			eventHandler = Interlocked.CompareExchange<EventHandler<UploadIdEventArgs>>(ref this.uploadIdChanged, value2, eventHandler2);
 		}
 		while (eventHandler != eventHandler2);
 	}
 
-	public void Cq(lK args)
+	public void RaiseUploadIdChanged(UploadIdEventArgs args)
 	{
-		if (this.rangeChanged != null)
+		if (this.uploadIdChanged != null)
 		{
-			this.rangeChanged(this, args);
+			this.uploadIdChanged(this, args);
 		}
 	}
 
-	public bool CR()
+	public bool GetFlag()
 	{
 		return this.flag;
 	}
 
-	public void Cr(bool value)
+	public void SetFlag(bool value)
 	{
 		this.flag = value;
 	}
 
-	public byte[] CS()
+	public byte[] GetFirstData()
 	{
 		return this.firstData;
 	}
 
-	public void Cs(byte[] value)
+	public void SetFirstData(byte[] value)
 	{
 		this.firstData = value;
 	}
 
-	public byte[] CT()
+	public byte[] GetSecondData()
 	{
 		return this.secondData;
 	}
 
-	public void Ct(byte[] value)
+	public void SetSecondData(byte[] value)
 	{
 		this.secondData = value;
 	}
