@@ -24,13 +24,13 @@ internal abstract class CachedFileSystemBase
 
   protected abstract IOperationFactory GetFetchFactory();
 
-  protected abstract IOperationQueryFactory GetMetadataFactory();
+  protected abstract IDeleteOperationFactory GetDeleteFactory();
 
   public abstract IUploadFactory GetUploadFactory();
 
-  public abstract IBuilderProvider GetReadFactory();
+  public abstract IDownloadFactory GetReadFactory();
 
-  public abstract IDownloadFactory GetEmptyFolderFactory();
+  public abstract IFolderCreateFactory GetEmptyFolderFactory();
 
   public abstract IWriteStreamProvider GetOperationCreator();
 
@@ -143,7 +143,7 @@ internal abstract class CachedFileSystemBase
     // Timeout is given in the units MountRegistry expects; the same value is used by every remote
     // wait below except creation and rename.
     const int timeout = 18000000;
-    if (MountRegistry.GetMounter().RunAndWait((IOperation) fetchOperation, timeout, d))
+    if (MountRegistry.GetMounter().RunAndWait(fetchOperation, timeout, d))
     {
       if (fetchedItem != null)
       {
@@ -178,13 +178,13 @@ internal abstract class CachedFileSystemBase
   /// when a folder entry already exists at the path or the parent already lists a child with this
   /// name.
   /// </summary>
-  public void CreateFileInCache(string c, FileAttributes d, CancellationHandle e)
+  public void CreateFolder(string c, FileAttributes d, CancellationHandle e)
   {
     var parentPath = this.GetParentPath(c);
     var name = GetName(c);
     var parentKey = new CacheKey(parentPath, StringTable.Text181);
     var itemKey = new CacheKey(c, StringTable.Text181);
-    var downloadFactory = this.GetEmptyFolderFactory();
+    var folderFactory = this.GetEmptyFolderFactory();
     lock (SyncLock)
     {
       if (Store.Lookup(itemKey) != null)
@@ -202,7 +202,7 @@ internal abstract class CachedFileSystemBase
       }
       // Without remote support the file exists only in the cache until uploaded; its own entry is
       // registered with sync enabled.
-      if (downloadFactory == null)
+      if (folderFactory == null)
       {
         entry.CreateChildFile(name, d);
         Store.Query(c, StringTable.Text181, SyncMode.Enabled);
@@ -211,7 +211,7 @@ internal abstract class CachedFileSystemBase
       {
         // The remote call is awaited while SyncLock is held, so other cache users block for up to
         // this timeout.
-        IOperation operation = downloadFactory.CreateDownload(c, null);
+        IOperation operation = folderFactory.CreateNewFolder(c, null);
         const int timeout = 30000;
         if (MountRegistry.GetMounter().RunAndWait(operation, timeout, e))
         {
@@ -280,12 +280,12 @@ internal abstract class CachedFileSystemBase
     var parentPath = this.GetParentPath(c);
     var name = GetName(c);
     var key = new CacheKey(parentPath, StringTable.Text181);
-    // CreateQuery reserves the quota for the item's cached size before the request is sent.
-    var query = this.GetMetadataFactory().CreateQuery(c, null);
+    // CreateFileDelete reserves the quota for the item's cached size before the request is sent.
+    var operation = this.GetDeleteFactory().CreateFileDelete(c, null);
     const int timeout = 18000000;
     // On failure the cache is left untouched and the exception is raised before anything is
     // changed.
-    if (!MountRegistry.GetMounter().RunAndWait((IOperation) query, timeout, d))
+    if (!MountRegistry.GetMounter().RunAndWait(operation, timeout, d))
     {
       throw ErrorFactory.M();
     }
@@ -321,9 +321,9 @@ internal abstract class CachedFileSystemBase
     var name = GetName(c);
     var itemKey = new CacheKey(c, StringTable.Text181);
     var parentKey = new CacheKey(parentPath, StringTable.Text181);
-    var operation = this.GetMetadataFactory().CreateRecordQuery(c, null);
+    var operation = this.GetDeleteFactory().CreateFolderDelete(c, null);
     const int timeout = 18000000;
-    if (MountRegistry.GetMounter().RunAndWait((IOperation) operation, timeout, d))
+    if (MountRegistry.GetMounter().RunAndWait(operation, timeout, d))
     {
       lock (SyncLock)
       {
@@ -369,7 +369,7 @@ internal abstract class CachedFileSystemBase
       EventHandler<FlagEventArgs> resultHandler = (sender, e) => result = e.Flag;
       operation.AddDataReceived(resultHandler);
       const int timeout = 18000000;
-      if (MountRegistry.GetMounter().RunAndWait((IOperation) operation, timeout, d))
+      if (MountRegistry.GetMounter().RunAndWait(operation, timeout, d))
       {
         operation.RemoveDataReceived(resultHandler);
         return result;
@@ -386,9 +386,9 @@ internal abstract class CachedFileSystemBase
     this.GetParentPath(c);
     this.GetParentPath(d);
     var moveFactory = this.GetMoveFactory();
-    var operation = moveFactory.CreateAsyncOperation(c, d, null, null);
+    var operation = moveFactory.CreateFileMove(c, d, null, null);
     const int timeout = 18000000;
-    if (!MountRegistry.GetMounter().RunAndWait((IOperation) operation, timeout, e))
+    if (!MountRegistry.GetMounter().RunAndWait(operation, timeout, e))
     {
       throw ErrorFactory.M();
     }
@@ -462,8 +462,8 @@ internal abstract class CachedFileSystemBase
       var folderKey = new CacheKey(c, StringTable.Text181);
       lock (SyncLock)
       {
-        var downloadFactory = this.GetEmptyFolderFactory();
-        if (downloadFactory == null)
+        var folderFactory = this.GetEmptyFolderFactory();
+        if (folderFactory == null)
         {
           var folderEntry = Store.Lookup(folderKey);
           if (folderEntry != null)
@@ -489,11 +489,11 @@ internal abstract class CachedFileSystemBase
     if (needsRemoteCopy)
     {
       var moveFactory = this.GetMoveFactory();
-      var operation = moveFactory.CreateSyncOperation(c, d, null);
+      var operation = moveFactory.CreateFolderMove(c, d, null);
       const int timeout = -1;
       // Timeout -1 means the wait has no limit; the cancellation handle receives the same value.
       e.C(timeout);
-      if (!MountRegistry.GetMounter().RunAndWait((IOperation) operation, timeout, e))
+      if (!MountRegistry.GetMounter().RunAndWait(operation, timeout, e))
       {
         throw new TimeoutException(string.Format(StringTable.Text183(), (object) c));
       }

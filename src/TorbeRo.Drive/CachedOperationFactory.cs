@@ -8,7 +8,7 @@ using TorbeRo.Drive.Tasks;
 // ReSharper disable RedundantToStringCall
 // ReSharper disable ArrangeThisQualifier
 
-internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFactory, IOperationFactory, IOperationQueryFactory, IUploadFactory, IBuilderProvider, IDownloadFactory, IWriteStreamProvider, IProgressOperationFactory, IOperationFactoryProvider, IErrorOperationFactory
+internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFactory, IOperationFactory, IDeleteOperationFactory, IUploadFactory, IDownloadFactory, IFolderCreateFactory, IWriteStreamProvider, IProgressOperationFactory, IOperationFactoryProvider, IErrorOperationFactory
 {
   private readonly CloudFileSystem cloudFileSystem;
 
@@ -72,7 +72,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     return this;
   }
 
-  protected override IOperationQueryFactory GetMetadataFactory()
+  protected override IDeleteOperationFactory GetDeleteFactory()
   {
     return this;
   }
@@ -82,7 +82,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     return this;
   }
 
-  public override IBuilderProvider GetReadFactory()
+  public override IDownloadFactory GetReadFactory()
   {
     return this;
   }
@@ -91,7 +91,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
   /// Allow empty folder test.
   /// </summary>
   /// <returns>This factory, or null if empty folder creation is not supported</returns>
-  public override IDownloadFactory GetEmptyFolderFactory()
+  public override IFolderCreateFactory GetEmptyFolderFactory()
   {
     // Null tells callers that the drive cannot create empty items remotely, so creation and
     // same-folder renames stay local.
@@ -115,7 +115,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
   /// <summary>
   /// Reserves quota for the item's cached size before the request exists, even if it is never sent.
   /// </summary>
-  public OperationQuery CreateQuery(string c, long? d = null)
+  public FileDeleteOperation CreateFileDelete(string c, long? d = null)
   {
     var parentPath = DirectoryAccess.GetParentPath(c, '\\');
 
@@ -148,7 +148,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     return operation;
   }
 
-  public DeleteOperation CreateRecordQuery(string c, long? d = null)
+  public DeleteOperation CreateFolderDelete(string c, long? d = null)
   {
     var request = new ItemRequest();
     request.SetRemotePath(c);
@@ -196,7 +196,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     return operation;
   }
 
-  public CreateOperation CreateBuilder(string c, IFileStreamSource d, long? e = null)
+  public DownloadOperation CreateDownload(string c, IFileStreamSource d, long? e = null)
   {
     var request = new PathRequest();
     ((OperationParameters) request).SetRemotePath(c);
@@ -215,7 +215,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     return operation;
   }
 
-  public DownloadOperation CreateDownload(string c, long? d = null)
+  public FolderCreateOperation CreateNewFolder(string c, long? d = null)
   {
     var context = new EncryptionContext();
     ((OperationParameters) context).SetRemotePath(c);
@@ -228,7 +228,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     {
       ((OperationParameters) context).SetMaxSize(d);
     }
-    var operation = new ReloadMetadataOperation(cloudFileSystem.GetOwner(), context);
+    var operation = new CreateFolderOperation(cloudFileSystem.GetOwner(), context);
     if (!d.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
@@ -265,7 +265,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     return operation;
   }
 
-  public IDescribedOperation CreateAsyncOperation(string c, string d, long? e = null, string f = null)
+  public IDescribedOperation CreateFileMove(string c, string d, long? e = null, string f = null)
   {
     var parameters = new TextResult();
     ((OperationParameters) parameters).SetRemotePath(c);
@@ -289,7 +289,7 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     return operation;
   }
 
-  public IFileOperation CreateSyncOperation(string c, string d, long? e = null)
+  public IFileOperation CreateFolderMove(string c, string d, long? e = null)
   {
     var parameters = new TextResult();
     ((OperationParameters) parameters).SetRemotePath(c);

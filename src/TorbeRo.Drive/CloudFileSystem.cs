@@ -243,7 +243,7 @@ public class CloudFileSystem : FileSystemBase, IPathMapper
 
     public IFileHandle CreateDirectory(string path, uint creationDisposition, FileAttributes creationAttributes, uint desiredAccess)
     {
-        this.provider.CreateFileInCache(path, creationAttributes, this.driveSystem);
+        this.provider.CreateFolder(path, creationAttributes, this.driveSystem);
         return new EmptyFileHandle(null);
     }
 

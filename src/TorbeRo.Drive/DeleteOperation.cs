@@ -5,7 +5,7 @@ using TorbeRo.Drive.Providers;
 /// <summary>
 /// Команда на удаление какой-либо сущности из облака.
 /// </summary>
-internal class DeleteFileOperation : OperationBase, OperationQuery, IOperation
+internal class DeleteFileOperation : OperationBase, FileDeleteOperation, IOperation
 {
 	public DeleteFileOperation(DriveFile drive, OperationParameters parameters)
 		: base(drive, parameters)

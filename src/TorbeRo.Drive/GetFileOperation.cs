@@ -8,7 +8,7 @@ using TorbeRo.Drive.Providers;
 /// <summary>
 /// Downloads one remote file into either the request's stream target or a local file path.
 /// </summary>
-internal class GetFileOperation : OperationBase, CreateOperation, IOperation
+internal class GetFileOperation : OperationBase, DownloadOperation, IOperation
 {
 	public GetFileOperation(DriveFile drive, PathRequest parameters)
 		: base(drive, parameters)

@@ -2,7 +2,7 @@ using System;
 using TorbeRo.Base.Encryption;
 
 /// <summary>Deletes a file (DeleteFileOperation).</summary>
-public interface OperationQuery : IOperation
+public interface FileDeleteOperation : IOperation
 {
 }
 
@@ -12,12 +12,12 @@ public interface DeleteOperation : IOperation
 }
 
 /// <summary>Downloads a file (GetFileOperation).</summary>
-public interface CreateOperation : IOperation
+public interface DownloadOperation : IOperation
 {
 }
 
-/// <summary>Creates a folder (ReloadMetadataOperation).</summary>
-public interface DownloadOperation : IOperation
+/// <summary>Creates a folder (CreateFolderOperation).</summary>
+public interface FolderCreateOperation : IOperation
 {
 }
 

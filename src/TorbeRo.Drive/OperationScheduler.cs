@@ -307,12 +307,12 @@ partial class OperationScheduler
 
         if (newOp is IProgressOperation)
         {
-            if (original is DownloadOperation)
+            if (original is FolderCreateOperation)
             {
                 return PathRelationHelper.IsSamePath(newOpOriginalPath, oldOpOriginalPath);
             }
 
-            if (original is OperationQuery)
+            if (original is FileDeleteOperation)
             {
                 return PathRelationHelper.IsChildPath(newOpOriginalPath, oldOpOriginalPath);
             }
@@ -358,9 +358,9 @@ partial class OperationScheduler
             return (original is UploadOperation) && PathRelationHelper.IsChildPath(newOpOriginalPath, oldOpOriginalPath);
         }
 
-        if (newOp is DownloadOperation)
+        if (newOp is FolderCreateOperation)
         {
-            if (original is DownloadOperation)
+            if (original is FolderCreateOperation)
             {
                 switch (PathRelationHelper.ComparePaths(newOpOriginalPath, oldOpOriginalPath, StringComparison.OrdinalIgnoreCase))
                 {
@@ -373,7 +373,7 @@ partial class OperationScheduler
                 }
             }
 
-            if (original is OperationQuery)
+            if (original is FileDeleteOperation)
             {
                 return PathRelationHelper.ComparePaths(newOpOriginalPath, oldOpOriginalPath, StringComparison.OrdinalIgnoreCase) == CacheRecordState.Pending;
             }
@@ -428,9 +428,9 @@ partial class OperationScheduler
             return (original is UploadOperation) && PathRelationHelper.IsSamePath(newOpOriginalPath, oldOpOriginalPath);
         }
 
-        if (newOp is OperationQuery)
+        if (newOp is FileDeleteOperation)
         {
-            if (original is CreateOperation)
+            if (original is DownloadOperation)
             {
                 return PathRelationHelper.IsSamePath(newOpOriginalPath, oldOpOriginalPath);
             }
@@ -469,17 +469,17 @@ partial class OperationScheduler
 
         if (newOp is DeleteOperation)
         {
-            if (original is DownloadOperation)
+            if (original is FolderCreateOperation)
             {
                 return PathRelationHelper.IsSamePath(newOpOriginalPath, oldOpOriginalPath);
             }
 
-            if ((original is OperationQuery) || (original is DeleteOperation))
+            if ((original is FileDeleteOperation) || (original is DeleteOperation))
             {
                 return PathRelationHelper.IsChildPath(newOpOriginalPath, oldOpOriginalPath);
             }
 
-            if (original is CreateOperation)
+            if (original is DownloadOperation)
             {
                 return PathRelationHelper.IsChildPath(newOpOriginalPath, oldOpOriginalPath);
             }
@@ -519,7 +519,7 @@ partial class OperationScheduler
 
         if (newOp is INotifyingOperation)
         {
-            if (original is DownloadOperation)
+            if (original is FolderCreateOperation)
             {
                 return PathRelationHelper.IsSamePath(newOpOriginalPath, oldOpOriginalPath);
             }
@@ -550,7 +550,7 @@ partial class OperationScheduler
             return false;
         }
 
-        if (newOp is CreateOperation)
+        if (newOp is DownloadOperation)
         {
             if (original is IDescribedOperation)
             {
@@ -571,12 +571,12 @@ partial class OperationScheduler
         {
             newOpDestPath = ((IDescribedOperation)newOp).GetLabel();
 
-            if (original is DownloadOperation)
+            if (original is FolderCreateOperation)
             {
                 return PathRelationHelper.IsParentPath(newOpDestPath, oldOpOriginalPath);
             }
 
-            if (original is OperationQuery)
+            if (original is FileDeleteOperation)
             {
                 return PathRelationHelper.IsSamePath(newOpDestPath, oldOpOriginalPath);
             }
@@ -594,7 +594,7 @@ partial class OperationScheduler
                 }
             }
 
-            if (original is CreateOperation)
+            if (original is DownloadOperation)
             {
                 return PathRelationHelper.IsSamePath(newOpOriginalPath, oldOpOriginalPath) || PathRelationHelper.IsSamePath(newOpDestPath, oldOpOriginalPath);
             }
@@ -656,7 +656,7 @@ partial class OperationScheduler
         {
             newOpDestPath = ((IFileOperation)newOp).GetPath();
 
-            if (original is DownloadOperation)
+            if (original is FolderCreateOperation)
             {
                 if (PathRelationHelper.IsSamePath(newOpOriginalPath, oldOpOriginalPath))
                 {
@@ -666,7 +666,7 @@ partial class OperationScheduler
                 return PathRelationHelper.ComparePaths(newOpDestPath, oldOpOriginalPath, StringComparison.OrdinalIgnoreCase) == CacheRecordState.Stale;
             }
 
-            if (original is OperationQuery)
+            if (original is FileDeleteOperation)
             {
                 if (PathRelationHelper.IsChildPath(newOpOriginalPath, oldOpOriginalPath))
                 {
@@ -709,7 +709,7 @@ partial class OperationScheduler
                 return false;
             }
 
-            if (original is CreateOperation)
+            if (original is DownloadOperation)
             {
                 if (PathRelationHelper.IsSamePath(newOpOriginalPath, oldOpOriginalPath))
                 {
@@ -823,12 +823,12 @@ partial class OperationScheduler
 
         if (newOp is UploadOperation)
         {
-            if (original is DownloadOperation)
+            if (original is FolderCreateOperation)
             {
                 return PathRelationHelper.ComparePaths(newOpOriginalPath, oldOpOriginalPath, StringComparison.OrdinalIgnoreCase) == CacheRecordState.Stale;
             }
 
-            if (original is OperationQuery)
+            if (original is FileDeleteOperation)
             {
                 return PathRelationHelper.IsSamePath(newOpOriginalPath, oldOpOriginalPath);
             }
@@ -845,7 +845,7 @@ partial class OperationScheduler
                 }
             }
 
-            if (original is CreateOperation)
+            if (original is DownloadOperation)
             {
                 return PathRelationHelper.IsSamePath(newOpOriginalPath, oldOpOriginalPath);
             }
@@ -884,7 +884,7 @@ partial class OperationScheduler
 
         if (newOp is IOperationCompletable)
         {
-            if ((original is DownloadOperation) || (original is OperationQuery) || (original is DeleteOperation) || (original is UploadOperation))
+            if ((original is FolderCreateOperation) || (original is FileDeleteOperation) || (original is DeleteOperation) || (original is UploadOperation))
             {
                 return PathRelationHelper.IsSamePath(newOpOriginalPath, oldOpOriginalPath);
             }

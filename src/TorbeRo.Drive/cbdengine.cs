@@ -173,9 +173,9 @@ internal interface IUploadFactory
     UploadOperation CreateUpload(string path, IFileInfo fileInfo, long? size = null, string uploadId = null);
 }
 
-internal interface IDownloadFactory
+internal interface IFolderCreateFactory
 {
-    DownloadOperation CreateDownload(string path, long? size = null);
+    FolderCreateOperation CreateNewFolder(string path, long? size = null);
 }
 
 internal interface IProgressOperationFactory
@@ -248,15 +248,15 @@ internal interface IStreamOperationFactory
     INotifyingOperation CreateStreamOperation(string path, string name);
 }
 
-internal interface IOperationQueryFactory
+internal interface IDeleteOperationFactory
 {
-    OperationQuery CreateQuery(string path, long? size = null);
-    DeleteOperation CreateRecordQuery(string path, long? size = null);
+    FileDeleteOperation CreateFileDelete(string path, long? size = null);
+    DeleteOperation CreateFolderDelete(string path, long? size = null);
 }
 
-internal interface IBuilderProvider
+internal interface IDownloadFactory
 {
-    CreateOperation CreateBuilder(string path, IFileStreamSource source, long? size = null);
+    DownloadOperation CreateDownload(string path, IFileStreamSource source, long? size = null);
 }
 
 internal interface IWriteStreamProvider
@@ -266,8 +266,8 @@ internal interface IWriteStreamProvider
 
 internal interface IOperationFactoryProvider
 {
-    IDescribedOperation CreateAsyncOperation(string sourcePath, string targetPath, long? size = null, string label = null);
-    IFileOperation CreateSyncOperation(string sourcePath, string targetPath, long? size = null);
+    IDescribedOperation CreateFileMove(string sourcePath, string targetPath, long? size = null, string label = null);
+    IFileOperation CreateFolderMove(string sourcePath, string targetPath, long? size = null);
 }
 
 internal enum SyncMode

@@ -373,23 +373,23 @@ namespace TorbeRo.Drive.DatabaseCache {
                                 if (CacheDatabase.GetOperationNameIds().Keys.Contains(opInfo.OperationName)) {
                                     switch (opInfo.OperationName) {
                                         case "CreateFolder":
-                                            op = ((CachedOperationFactory)_folderManager).CreateDownload(opInfo.VirtualPath, opInfo.ID);
+                                            op = ((CachedOperationFactory)_folderManager).CreateNewFolder(opInfo.VirtualPath, opInfo.ID);
                                             break;
                                         case "DeleteFile":
-                                            op = ((CachedOperationFactory)_folderManager).CreateQuery(opInfo.VirtualPath, opInfo.ID);
+                                            op = ((CachedOperationFactory)_folderManager).CreateFileDelete(opInfo.VirtualPath, opInfo.ID);
                                             break;
                                         case "DeleteFolder":
-                                            op = ((CachedOperationFactory)_folderManager).CreateRecordQuery(opInfo.VirtualPath, opInfo.ID);
+                                            op = ((CachedOperationFactory)_folderManager).CreateFolderDelete(opInfo.VirtualPath, opInfo.ID);
                                             break;
                                         case "MoveFile":
-                                            op = ((CachedOperationFactory)_folderManager).CreateAsyncOperation(opInfo.VirtualPath, opInfo.NewVirtualPath, opInfo.ID, opInfo.UploadID);
+                                            op = ((CachedOperationFactory)_folderManager).CreateFileMove(opInfo.VirtualPath, opInfo.NewVirtualPath, opInfo.ID, opInfo.UploadID);
                                             break;
                                         case "MoveFolder":
-                                            op = ((CachedOperationFactory)_folderManager).CreateSyncOperation(opInfo.VirtualPath, opInfo.NewVirtualPath, opInfo.ID);
+                                            op = ((CachedOperationFactory)_folderManager).CreateFolderMove(opInfo.VirtualPath, opInfo.NewVirtualPath, opInfo.ID);
                                             break;
                                         case "DownloadFile": {
                                             VersionFile cacheVersion = GetCacheVersion4Operation(opInfo.VirtualPath, opInfo.VersionFileName);
-                                            op = ((CachedOperationFactory)_folderManager).CreateBuilder(opInfo.VirtualPath, cacheVersion, opInfo.ID);
+                                            op = ((CachedOperationFactory)_folderManager).CreateDownload(opInfo.VirtualPath, cacheVersion, opInfo.ID);
                                             break;
                                         }
                                         case "UploadFile": {

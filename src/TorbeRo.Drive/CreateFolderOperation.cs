@@ -2,9 +2,9 @@ using App.Strings;
 using TorbeRo.Client.Command;
 using TorbeRo.Drive.Providers;
 
-internal class ReloadMetadataOperation : OperationBase, DownloadOperation, IOperation
+internal class CreateFolderOperation : OperationBase, FolderCreateOperation, IOperation
 {
-	public ReloadMetadataOperation(DriveFile drive, EncryptionContext parameters)
+	public CreateFolderOperation(DriveFile drive, EncryptionContext parameters)
 		: base(drive, parameters)
 	{
 		base.SetInitialState();
