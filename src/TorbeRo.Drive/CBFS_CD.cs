@@ -284,7 +284,7 @@ public class StateResult : EncryptionContext
     /// <summary>
     /// Despite the name, this returns the changed flag.
     /// </summary>
-    public new bool GetMaxSize()
+    public bool GetMaxSize()
     {
         return changed;
     }

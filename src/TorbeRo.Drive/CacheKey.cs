@@ -12,25 +12,25 @@ internal class CacheKey
   /// </summary>
   private class CacheKeyComparer : IEqualityComparer<CacheKey>
   {
-    public bool Equals(CacheKey b, CacheKey c)
+    public bool Equals(CacheKey x, CacheKey y)
     {
-      if (b == null && c == null)
+      if (x == null && y == null)
       {
         return true;
       }
-      if (b == null || c == null)
+      if (x == null || y == null)
       {
         return false;
       }
-      return string.Compare(b.Name, c.Name, StringComparison.OrdinalIgnoreCase) == 0 &&
-             string.Compare(b.Path, c.Path, StringComparison.OrdinalIgnoreCase) == 0;
+      return string.Compare(x.Name, y.Name, StringComparison.OrdinalIgnoreCase) == 0 &&
+             string.Compare(x.Path, y.Path, StringComparison.OrdinalIgnoreCase) == 0;
     }
 
-    public int GetHashCode(CacheKey b)
+    public int GetHashCode(CacheKey key)
     {
       // The separator keeps pairs such as ("ab","c") and ("a","bc") from producing the same
       // string.
-      return (b.Name.ToLowerInvariant() + StringTable.Text187() + b.Path.ToLowerInvariant()).GetHashCode();
+      return (key.Name.ToLowerInvariant() + StringTable.Text187() + key.Path.ToLowerInvariant()).GetHashCode();
     }
   }
 
@@ -43,18 +43,18 @@ internal class CacheKey
   /// <summary>
   /// Both parts are required; a null Path or Name throws.
   /// </summary>
-  public CacheKey(string b, string c)
+  public CacheKey(string path, string name)
   {
-    if (b == null)
+    if (path == null)
     {
       throw new ArgumentNullException(StringTable.Text184());
     }
-    if (c == null)
+    if (name == null)
     {
       throw new ArgumentNullException(StringTable.Text185());
     }
-    this.Path = b;
-    this.Name = c;
+    this.Path = path;
+    this.Name = name;
   }
 
   public string Path

@@ -43,19 +43,19 @@ internal abstract class CachedFileSystemBase
   /// check leaves nothing mounted. The file system is mounted only after both fields are set,
   /// because mounting and SetFolderManager hand out this half-built instance.
   /// </summary>
-  protected CachedFileSystemBase(ILogStore c, ICloudFileSystem d, IDatabaseCache e)
+  protected CachedFileSystemBase(ILogStore store, ICloudFileSystem fileSystem, IDatabaseCache databaseCache)
   {
-    if ( e == null )
+    if ( databaseCache == null )
     {
       throw new ArgumentNullException(StringTable.Text179());
     }
-    this.DatabaseCache = e;
-    if ( c == null )
+    this.DatabaseCache = databaseCache;
+    if ( store == null )
     {
       throw new ArgumentNullException(StringTable.Text180());
     }
-    this.Store = c;
-    this.FileSystem = d;
+    this.Store = store;
+    this.FileSystem = fileSystem;
     this.FileSystem.Mount(this);
     this.DatabaseCache.SetFolderManager(this);
   }
@@ -64,15 +64,15 @@ internal abstract class CachedFileSystemBase
   /// <summary>
   ///   Lists the specified source.
   /// </summary>
-  /// <param name="c">Folder to list</param>
-  /// <param name="d">Name or wildcard mask.</param>
-  public IEnumerator<CacheValue> EnumerateItems(string c, string d)
+  /// <param name="folderPath">Folder to list</param>
+  /// <param name="mask">Name or wildcard mask.</param>
+  public IEnumerator<CacheValue> EnumerateItems(string folderPath, string mask)
   {
     // A mask with no '*' or '?' names a single item, so it is resolved by GetItem and yields zero
     // or one value instead of a folder listing.
-    if (d.IndexOfAny(new[] {'*', '?'}) == -1)
+    if (mask.IndexOfAny(new[] {'*', '?'}) == -1)
     {
-      var item = this.GetItem(PathBuilder.a(c, d), null);
+      var item = this.GetItem(PathBuilder.a(folderPath, mask), null);
       if (item == null)
       {
         return new List<CacheValue>(0).GetEnumerator();
@@ -80,7 +80,7 @@ internal abstract class CachedFileSystemBase
       return SingleValue<CacheValue>.Single(item);
     }
     var scope = this.GetOperationScope();
-    var key = new CacheKey(c, d);
+    var key = new CacheKey(folderPath, mask);
     lock (SyncLock)
     {
       // An entry cached for this exact mask is used first; failing that, the folder's full listing
@@ -88,21 +88,21 @@ internal abstract class CachedFileSystemBase
       var entry = Store.Lookup(key);
       if ( entry != null )
       {
-        return entry.EnumerateChildren(d, scope);
+        return entry.EnumerateChildren(mask, scope);
       }
-      var folderKey = new CacheKey(c, StringTable.Text181);
-      if ( d != StringTable.Text181 )
+      var folderKey = new CacheKey(folderPath, StringTable.Text181);
+      if ( mask != StringTable.Text181 )
       {
         entry = Store.Lookup(folderKey);
         if ( entry != null )
         {
-          return entry.EnumerateChildren(d, scope);
+          return entry.EnumerateChildren(mask, scope);
         }
       }
       // On a miss Query creates the entry with sync disabled; its children are produced on demand
       // through the operation scope.
-      entry = Store.Query(c, d, SyncMode.Disabled);
-      return entry.EnumerateChildren(d, scope);
+      entry = Store.Query(folderPath, mask, SyncMode.Disabled);
+      return entry.EnumerateChildren(mask, scope);
     }
   }
 
@@ -112,10 +112,10 @@ internal abstract class CachedFileSystemBase
   /// remotely and adds it to that listing. Returns null on timeout, cancellation or when the remote
   /// item is not found.
   /// </summary>
-  public CacheValue GetItem(string c, CancellationHandle d)
+  public CacheValue GetItem(string path, CancellationHandle handle)
   {
-    var parentPath = this.GetParentPath(c);
-    var name = GetName(c);
+    var parentPath = this.GetParentPath(path);
+    var name = GetName(path);
     var key = new CacheKey(parentPath, StringTable.Text181);
     lock (SyncLock)
     {
@@ -130,7 +130,7 @@ internal abstract class CachedFileSystemBase
     CacheValue result = null;
     FileMetadata fetchedItem = null;
     var fetchFactory = this.GetFetchFactory();
-    var fetchOperation = fetchFactory.CreateOperation(c);
+    var fetchOperation = fetchFactory.CreateOperation(path);
     EventHandler<RequestEventArgs> completionHandler = null;
     // The handler unsubscribes itself so that the operation keeps no reference to this call after
     // it finishes.
@@ -143,7 +143,7 @@ internal abstract class CachedFileSystemBase
     // Timeout is given in the units MountRegistry expects; the same value is used by every remote
     // wait below except creation and rename.
     const int timeout = 18000000;
-    if (MountRegistry.GetMounter().RunAndWait(fetchOperation, timeout, d))
+    if (MountRegistry.GetMounter().RunAndWait(fetchOperation, timeout, handle))
     {
       if (fetchedItem != null)
       {
@@ -174,16 +174,16 @@ internal abstract class CachedFileSystemBase
 
 
   /// <summary>
-  /// Creates a file in the cache and, when the drive can create empty items, remotely first. Throws
+  /// Creates a folder in the cache and, when the drive can create empty items, remotely first. Throws
   /// when a folder entry already exists at the path or the parent already lists a child with this
   /// name.
   /// </summary>
-  public void CreateFolder(string c, FileAttributes d, CancellationHandle e)
+  public void CreateFolder(string path, FileAttributes attributes, CancellationHandle handle)
   {
-    var parentPath = this.GetParentPath(c);
-    var name = GetName(c);
+    var parentPath = this.GetParentPath(path);
+    var name = GetName(path);
     var parentKey = new CacheKey(parentPath, StringTable.Text181);
-    var itemKey = new CacheKey(c, StringTable.Text181);
+    var itemKey = new CacheKey(path, StringTable.Text181);
     var folderFactory = this.GetEmptyFolderFactory();
     lock (SyncLock)
     {
@@ -200,27 +200,27 @@ internal abstract class CachedFileSystemBase
       {
         throw ErrorFactory.j();
       }
-      // Without remote support the file exists only in the cache until uploaded; its own entry is
-      // registered with sync enabled.
+      // Without remote support the folder exists only in the cache; its own entry is registered with
+      // sync enabled.
       if (folderFactory == null)
       {
-        entry.CreateChildFile(name, d);
-        Store.Query(c, StringTable.Text181, SyncMode.Enabled);
+        entry.CreateChildFile(name, attributes);
+        Store.Query(path, StringTable.Text181, SyncMode.Enabled);
       }
       else
       {
         // The remote call is awaited while SyncLock is held, so other cache users block for up to
         // this timeout.
-        IOperation operation = folderFactory.CreateNewFolder(c, null);
+        IOperation operation = folderFactory.CreateNewFolder(path, null);
         const int timeout = 30000;
-        if (MountRegistry.GetMounter().RunAndWait(operation, timeout, e))
+        if (MountRegistry.GetMounter().RunAndWait(operation, timeout, handle))
         {
           // Re-entering the monitor already held by this thread is allowed and has no further
           // effect.
           lock (SyncLock)
           {
-            entry.CreateChildFile(name, d);
-            Store.Query(c, StringTable.Text181, SyncMode.Automatic);
+            entry.CreateChildFile(name, attributes);
+            Store.Query(path, StringTable.Text181, SyncMode.Automatic);
           }
         }
         else
@@ -236,10 +236,10 @@ internal abstract class CachedFileSystemBase
   /// Adds a file created locally to its parent's listing, creating that listing when absent. A name
   /// already present throws, but only when the listing existed beforehand.
   /// </summary>
-  public void AddFileEntry(string c, FileAttributes d, FileElementInfo e = null)
+  public void AddFileEntry(string path, FileAttributes attributes, FileElementInfo elementInfo = null)
   {
-    var parentPath = this.GetParentPath(c);
-    var name = GetName(c);
+    var parentPath = this.GetParentPath(path);
+    var name = GetName(path);
     var key = new CacheKey(parentPath, StringTable.Text181);
     FolderCacheEntry entry = null;
     lock (SyncLock)
@@ -248,7 +248,7 @@ internal abstract class CachedFileSystemBase
       if (entry == null)
       {
         var createdEntry = Store.Query(parentPath, StringTable.Text181, SyncMode.Disabled);
-        var createdFile = this.FileSystem.CreateFile(c, d, e);
+        var createdFile = this.FileSystem.CreateFile(path, attributes, elementInfo);
         createdEntry.AddChildItem(createdFile);
         return;
       }
@@ -256,36 +256,36 @@ internal abstract class CachedFileSystemBase
       {
         throw ErrorFactory.J();
       }
-      var file = this.FileSystem.CreateFile(c, d, e);
+      var file = this.FileSystem.CreateFile(path, attributes, elementInfo);
       entry.AddChildItem(file);
     }
   }
 
-  public IFileWriter GetFileItem(string c)
+  public IFileWriter GetFileItem(string path)
   {
-    return FileSystem.OpenFile(c);
+    return FileSystem.OpenFile(path);
   }
 
-  public IWriteStream OpenStream(string c)
+  public IWriteStream OpenStream(string path)
   {
-    return FileSystem.OpenWriter(c);
+    return FileSystem.OpenWriter(path);
   }
 
   /// <summary>
   /// Deletes the item remotely, then drops it from the parent listing, marks the name as loaded at
   /// the current time so it is not fetched again, and returns its size to the quota.
   /// </summary>
-  public void DeleteFile(string c, CancellationHandle d)
+  public void DeleteFile(string path, CancellationHandle handle)
   {
-    var parentPath = this.GetParentPath(c);
-    var name = GetName(c);
+    var parentPath = this.GetParentPath(path);
+    var name = GetName(path);
     var key = new CacheKey(parentPath, StringTable.Text181);
     // CreateFileDelete reserves the quota for the item's cached size before the request is sent.
-    var operation = this.GetDeleteFactory().CreateFileDelete(c, null);
+    var operation = this.GetDeleteFactory().CreateFileDelete(path, null);
     const int timeout = 18000000;
     // On failure the cache is left untouched and the exception is raised before anything is
     // changed.
-    if (!MountRegistry.GetMounter().RunAndWait(operation, timeout, d))
+    if (!MountRegistry.GetMounter().RunAndWait(operation, timeout, handle))
     {
       throw ErrorFactory.M();
     }
@@ -302,28 +302,28 @@ internal abstract class CachedFileSystemBase
       }
       if (this is CachedOperationFactory && folderEntry != null)
       {
-        var itemName = PathSplitter.B(c, '\\');
+        var itemName = PathSplitter.B(path, '\\');
         // Size is negated before being handed to ReleaseQuota. A 4096-byte item yields -4096.
         var size = folderEntry.GetChildSize(itemName) * -1L;
         ((CachedOperationFactory) this).ReleaseQuota(size);
       }
     }
-    this.FileSystem.DeleteFile(c);
+    this.FileSystem.DeleteFile(path);
   }
 
   /// <summary>
   /// Removes a folder remotely, then drops its cache entry and marks its name in the parent as
   /// known and loaded.
   /// </summary>
-  public void DeleteFolder(string c, CancellationHandle d)
+  public void DeleteFolder(string path, CancellationHandle handle)
   {
-    var parentPath = this.GetParentPath(c);
-    var name = GetName(c);
-    var itemKey = new CacheKey(c, StringTable.Text181);
+    var parentPath = this.GetParentPath(path);
+    var name = GetName(path);
+    var itemKey = new CacheKey(path, StringTable.Text181);
     var parentKey = new CacheKey(parentPath, StringTable.Text181);
-    var operation = this.GetDeleteFactory().CreateFolderDelete(c, null);
+    var operation = this.GetDeleteFactory().CreateFolderDelete(path, null);
     const int timeout = 18000000;
-    if (MountRegistry.GetMounter().RunAndWait(operation, timeout, d))
+    if (MountRegistry.GetMounter().RunAndWait(operation, timeout, handle))
     {
       lock (SyncLock)
       {
@@ -346,9 +346,9 @@ internal abstract class CachedFileSystemBase
   /// Answers from the folder entry's IsLoaded flag when it holds a value; otherwise asks the remote
   /// side, telling it whether the parent listing is cached.
   /// </summary>
-  public bool IsItemCached(string c, CancellationHandle d)
+  public bool IsItemCached(string path, CancellationHandle handle)
   {
-    var key = new CacheKey(c, StringTable.Text181);
+    var key = new CacheKey(path, StringTable.Text181);
     lock (SyncLock)
     {
       var entry = Store.Lookup(key);
@@ -361,15 +361,15 @@ internal abstract class CachedFileSystemBase
         }
       }
       var result = false;
-      var parentPath = this.GetParentPath(c);
+      var parentPath = this.GetParentPath(path);
       var parentKey = new CacheKey(parentPath, StringTable.Text181);
       var parentEntry = Store.Lookup(parentKey);
-      var operation = this.GetFolderListingFactory().CreateProgressOperation(c, parentEntry != null);
+      var operation = this.GetFolderListingFactory().CreateProgressOperation(path, parentEntry != null);
       // The last reported flag wins; false is returned when the operation reports nothing.
       EventHandler<FlagEventArgs> resultHandler = (sender, e) => result = e.Flag;
       operation.AddDataReceived(resultHandler);
       const int timeout = 18000000;
-      if (MountRegistry.GetMounter().RunAndWait(operation, timeout, d))
+      if (MountRegistry.GetMounter().RunAndWait(operation, timeout, handle))
       {
         operation.RemoveDataReceived(resultHandler);
         return result;
@@ -381,65 +381,65 @@ internal abstract class CachedFileSystemBase
   /// <summary>
   /// The parent path calls only validate both paths and throw before any remote work is started.
   /// </summary>
-  public void MoveItem(string c, string d, CancellationHandle e)
+  public void MoveItem(string oldPath, string newPath, CancellationHandle handle)
   {
-    this.GetParentPath(c);
-    this.GetParentPath(d);
+    this.GetParentPath(oldPath);
+    this.GetParentPath(newPath);
     var moveFactory = this.GetMoveFactory();
-    var operation = moveFactory.CreateFileMove(c, d, null, null);
+    var operation = moveFactory.CreateFileMove(oldPath, newPath, null, null);
     const int timeout = 18000000;
-    if (!MountRegistry.GetMounter().RunAndWait(operation, timeout, e))
+    if (!MountRegistry.GetMounter().RunAndWait(operation, timeout, handle))
     {
       throw ErrorFactory.M();
     }
     // The cache follows the remote move only after it has succeeded.
-    this.CommitMove(c, d);
+    this.CommitMove(oldPath, newPath);
   }
 
-  private void CommitMove(string c, string d)
+  private void CommitMove(string oldPath, string newPath)
   {
-    var sourceParent = this.GetParentPath(c);
-    var name = GetName(c);
-    var targetName = GetName(d);
-    var targetParent = this.GetParentPath(d);
+    var sourceParent = this.GetParentPath(oldPath);
+    var name = GetName(oldPath);
+    var targetName = GetName(newPath);
+    var targetParent = this.GetParentPath(newPath);
 
     lock (SyncLock)
     {
       Store.Record(sourceParent, name, targetParent, targetName, false);
-      FileSystem.RenameFile(c, d);
+      FileSystem.RenameFile(oldPath, newPath);
     }
   }
 
-  private void CommitRename(string c, string d)
+  private void CommitRename(string oldPath, string newPath)
   {
     lock (SyncLock)
     {
-      Store.Remove(c, d);
-      FileSystem.MoveFile(c, d);
+      Store.Remove(oldPath, newPath);
+      FileSystem.MoveFile(oldPath, newPath);
     }
   }
 
-  public void UpdateSize(string c, long d)
+  public void UpdateSize(string path, long size)
   {
-    var parentPath = this.GetParentPath(c);
-    var name = GetName(c);
+    var parentPath = this.GetParentPath(path);
+    var name = GetName(path);
     var key = new CacheKey(parentPath, StringTable.Text181);
     lock (SyncLock)
     {
       var entry = Store.Lookup(key);
-      entry?.SetChildSize(name, d);
+      entry?.SetChildSize(name, size);
     }
   }
 
-  public void UpdateAttributesAndTimes(string c, FileAttributes d, DateTime e, DateTime f, DateTime g)
+  public void UpdateAttributesAndTimes(string path, FileAttributes attributes, DateTime creationTime, DateTime lastAccessTime, DateTime lastWriteTime)
   {
-    var parentPath = this.GetParentPath(c);
-    var name = GetName(c);
+    var parentPath = this.GetParentPath(path);
+    var name = GetName(path);
     var key = new CacheKey(parentPath, StringTable.Text181);
     lock (SyncLock)
     {
       var entry = Store.Lookup(key);
-      entry?.SetChildMetadata(name, d, e, f, g);
+      entry?.SetChildMetadata(name, attributes, creationTime, lastAccessTime, lastWriteTime);
     }
   }
 
@@ -449,17 +449,17 @@ internal abstract class CachedFileSystemBase
   /// cannot be created remotely. Every other case is first done remotely, waiting without a time
   /// limit.
   /// </summary>
-  public void RenameItem(string c, string d, CancellationHandle e)
+  public void RenameItem(string oldPath, string newPath, CancellationHandle handle)
   {
     var needsRemoteCopy = true;
-    var sourceParent = this.GetParentPath(c);
-    var targetParent = this.GetParentPath(d);
-    var targetName = GetName(d);
+    var sourceParent = this.GetParentPath(oldPath);
+    var targetParent = this.GetParentPath(newPath);
+    var targetName = GetName(newPath);
     // Parent folders are compared without regard to case.
     if (string.Compare(sourceParent, targetParent, StringComparison.OrdinalIgnoreCase) == 0)
     {
       var parentKey = new CacheKey(sourceParent, StringTable.Text181);
-      var folderKey = new CacheKey(c, StringTable.Text181);
+      var folderKey = new CacheKey(oldPath, StringTable.Text181);
       lock (SyncLock)
       {
         var folderFactory = this.GetEmptyFolderFactory();
@@ -471,7 +471,7 @@ internal abstract class CachedFileSystemBase
             bool? loaded = folderEntry.IsLoaded;
             // An unknown load state is resolved by IsItemCached, which may do a remote call while
             // SyncLock is held.
-            loaded = new bool?(loaded ?? IsItemCached(folderKey.Path, e));
+            loaded = new bool?(loaded ?? IsItemCached(folderKey.Path, handle));
             if (loaded.Value)
             {
               needsRemoteCopy = false;
@@ -489,23 +489,23 @@ internal abstract class CachedFileSystemBase
     if (needsRemoteCopy)
     {
       var moveFactory = this.GetMoveFactory();
-      var operation = moveFactory.CreateFolderMove(c, d, null);
+      var operation = moveFactory.CreateFolderMove(oldPath, newPath, null);
       const int timeout = -1;
       // Timeout -1 means the wait has no limit; the cancellation handle receives the same value.
-      e.C(timeout);
-      if (!MountRegistry.GetMounter().RunAndWait(operation, timeout, e))
+      handle.C(timeout);
+      if (!MountRegistry.GetMounter().RunAndWait(operation, timeout, handle))
       {
-        throw new TimeoutException(string.Format(StringTable.Text183(), (object) c));
+        throw new TimeoutException(string.Format(StringTable.Text183(), (object) oldPath));
       }
     }
-    this.CommitRename(c, d);
+    this.CommitRename(oldPath, newPath);
   }
 
   [Obsolete("Reimplement reporting the 'submit upload' functionality")]
-  internal void ReportUpload(string c, IFileInfo d)
+  internal void ReportUpload(string path, IFileInfo fileInfo)
   {
     var uploadFactory = this.GetUploadFactory();
-    IOperation operation = uploadFactory.CreateUpload(c, d, null, null);
+    IOperation operation = uploadFactory.CreateUpload(path, fileInfo, null, null);
     operation.AddProgressChanged(this.OnUploadFinished);
     MountRegistry.GetMounter().Handle(operation);
   }
@@ -513,10 +513,10 @@ internal abstract class CachedFileSystemBase
   /// <summary>
   /// Updates the quota and the parent listing when an upload reports progress or completion.
   /// </summary>
-  private void OnUploadFinished(object c, CompletionEventArgs d)
+  private void OnUploadFinished(object sender, CompletionEventArgs args)
   {
-    var upload = (UploadOperation) c;
-    var completed = (d.Error() == null) && !d.Succeeded();
+    var upload = (UploadOperation) sender;
+    var completed = (args.Error() == null) && !args.Succeeded();
     if (this is CachedOperationFactory)
     {
       if (completed)
@@ -550,37 +550,37 @@ internal abstract class CachedFileSystemBase
   /// Paths must be non-empty and start with the root separator. The root is its own parent, and a
   /// top-level item's parent is the root, as an empty prefix is mapped back to it.
   /// </summary>
-  private string GetParentPath(string c)
+  private string GetParentPath(string path)
   {
-    if (string.IsNullOrEmpty(c))
+    if (string.IsNullOrEmpty(path))
     {
       throw new ArgumentOutOfRangeException(StringTable.Text020);
     }
-    if (!c.StartsWith(StringTable.Text019))
+    if (!path.StartsWith(StringTable.Text019))
     {
       throw new ArgumentOutOfRangeException(StringTable.Text021);
     }
-    if (c == StringTable.Text019)
+    if (path == StringTable.Text019)
     {
-      return c;
+      return path;
     }
-    var parent = c.Substring(0, c.LastIndexOf(StringTable.Text019));
+    var parent = path.Substring(0, path.LastIndexOf(StringTable.Text019));
     return parent == string.Empty ? StringTable.Text019 : parent;
   }
 
   /// <summary>
   /// Returns the text after the last backslash; applies the same checks as GetParentPath.
   /// </summary>
-  private string GetName(string c)
+  private string GetName(string path)
   {
-    if (string.IsNullOrEmpty(c))
+    if (string.IsNullOrEmpty(path))
     {
       throw new ArgumentOutOfRangeException(StringTable.Text020);
     }
-    if (!c.StartsWith(StringTable.Text019))
+    if (!path.StartsWith(StringTable.Text019))
     {
       throw new ArgumentOutOfRangeException(StringTable.Text021);
     }
-    return c.Substring(c.LastIndexOf('\\') + 1);
+    return path.Substring(path.LastIndexOf('\\') + 1);
   }
 }

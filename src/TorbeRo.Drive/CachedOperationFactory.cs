@@ -12,26 +12,26 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
 {
   private readonly CloudFileSystem cloudFileSystem;
 
-  public CachedOperationFactory(CloudFileSystem c, ILogStore d, ICloudFileSystem e, IDatabaseCache f) : base(d, e, f)
+  public CachedOperationFactory(CloudFileSystem cloudFileSystem, ILogStore store, ICloudFileSystem fileSystem, IDatabaseCache databaseCache) : base(store, fileSystem, databaseCache)
   {
-    if ( c == null )
+    if ( cloudFileSystem == null )
     {
       throw new ArgumentNullException(StringTable.Text001);
     }
-    this.cloudFileSystem = c;
+    this.cloudFileSystem = cloudFileSystem;
   }
 
   /// <summary>
   /// Builds a folder listing request; the modified-date and original-size flags are added only when
   /// the drive stores those values.
   /// </summary>
-  public INotifyingOperation CreateStreamOperation(string c, string d)
+  public INotifyingOperation CreateStreamOperation(string path, string mask)
   {
     var request = new ListRequest();
     ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection);
-    ((OperationParameters) request).SetRemotePath(c);
+    ((OperationParameters) request).SetRemotePath(path);
     ((OperationParameters) request).SetOptions(this.cloudFileSystem);
-    request.SetRemotePath(d);
+    request.SetRemotePath(mask);
     if ( cloudFileSystem.UsesLastModified )
     {
       request.LoadType(request.GetOptions() | MetadataLoadType.OriginalModifiedDate);
@@ -49,11 +49,11 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     return this;
   }
 
-  public IOperationCompletable CreateOperation(string c)
+  public IOperationCompletable CreateOperation(string path)
   {
     var request = new MetadataRequest();
     ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection);
-    request.SetRemotePath(c);
+    request.SetRemotePath(path);
     request.SetOptions(cloudFileSystem);
     if (this.cloudFileSystem.UsesLastModified)
     {
@@ -115,9 +115,9 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
   /// <summary>
   /// Reserves quota for the item's cached size before the request exists, even if it is never sent.
   /// </summary>
-  public FileDeleteOperation CreateFileDelete(string c, long? d = null)
+  public FileDeleteOperation CreateFileDelete(string path, long? operationId = null)
   {
-    var parentPath = DirectoryAccess.GetParentPath(c, '\\');
+    var parentPath = DirectoryAccess.GetParentPath(path, '\\');
 
     var key = new CacheKey(parentPath, StringTable.Text181);
     lock (SyncLock)
@@ -125,122 +125,122 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
       var entry = Store.Lookup(key);
       if (entry != null)
       {
-        var name = PathSplitter.B(c, '\\');
+        var name = PathSplitter.B(path, '\\');
         var size = entry.GetChildSize(name);
         this.AdjustQuota(size * -1L);
       }
     }
     var request = new ItemRequest();
-    request.SetRemotePath(c);
+    request.SetRemotePath(path);
     request.SetOptions(cloudFileSystem);
     ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection);
-    if (d.HasValue)
+    if (operationId.HasValue)
     {
-      request.SetMaxSize(d);
+      request.SetOperationId(operationId);
     }
     var operation = new DeleteFileOperation(cloudFileSystem.GetOwner(), request);
-    // Only requests with no size limit are saved to the operation cache; the same rule applies in
-    // every factory below.
-    if (!d.HasValue)
+    // Only new requests, with no operation id yet, are saved to the operation cache; the same rule
+    // applies in every factory below.
+    if (!operationId.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
     }
     return operation;
   }
 
-  public DeleteOperation CreateFolderDelete(string c, long? d = null)
+  public DeleteOperation CreateFolderDelete(string path, long? operationId = null)
   {
     var request = new ItemRequest();
-    request.SetRemotePath(c);
+    request.SetRemotePath(path);
     request.SetOptions(cloudFileSystem);
     ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection);
-    if (d.HasValue)
+    if (operationId.HasValue)
     {
-      request.SetMaxSize(d);
+      request.SetOperationId(operationId);
     }
     var operation = new DeleteFolderOperation(cloudFileSystem.GetOwner(), request);
-    if (!d.HasValue)
+    if (!operationId.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
     }
     return operation;
   }
 
-  public UploadOperation CreateUpload(string c, IFileInfo d, long? e = null, string f = null)
+  public UploadOperation CreateUpload(string path, IFileInfo fileInfo, long? operationId = null, string uploadId = null)
   {
     // Upload space is checked against the file's size before the request is built, when a backup
     // session exists.
     if (cloudFileSystem.GetBackupSession != null)
     {
-      cloudFileSystem.GetBackupSession.EnsureSpaceAvailable(d.GetSize(), false);
+      cloudFileSystem.GetBackupSession.EnsureSpaceAvailable(fileInfo.GetSize(), false);
     }
     var parameters = new StateResult();
-    ((OperationParameters) parameters).SetRemotePath(c);
+    ((OperationParameters) parameters).SetRemotePath(path);
     ((OperationParameters) parameters).SetOptions(cloudFileSystem);
     ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection);
-    parameters.State(d);
+    parameters.State(fileInfo);
     parameters.EncryptionEnabled = cloudFileSystem.UsesSse;
-    parameters.UploadId = f;
+    parameters.UploadId = uploadId;
     ((ICancelable) parameters).A(C.A(cloudFileSystem.GetConnection.A(), parameters));
     ((EncryptionContext) parameters).Settings = cloudFileSystem.GetEncryptionSettings;
     parameters.Changed(cloudFileSystem.UsesCompression);
-    if (e.HasValue)
+    if (operationId.HasValue)
     {
-      ((OperationParameters) parameters).SetMaxSize(e);
+      ((OperationParameters) parameters).SetOperationId(operationId);
     }
     var operation = new PutFileOperation(cloudFileSystem.GetOwner(), parameters);
-    if (!e.HasValue)
+    if (!operationId.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
     }
     return operation;
   }
 
-  public DownloadOperation CreateDownload(string c, IFileStreamSource d, long? e = null)
+  public DownloadOperation CreateDownload(string path, IFileStreamSource source, long? operationId = null)
   {
     var request = new PathRequest();
-    ((OperationParameters) request).SetRemotePath(c);
+    ((OperationParameters) request).SetRemotePath(path);
     ((OperationParameters) request).SetOptions(cloudFileSystem);
     ((OperationParameters) request).SetSession(cloudFileSystem.GetConnection);
-    request.Parent(d);
-    if (e.HasValue)
+    request.Parent(source);
+    if (operationId.HasValue)
     {
-      ((OperationParameters) request).SetMaxSize(e);
+      ((OperationParameters) request).SetOperationId(operationId);
     }
     var operation = new GetFileOperation(cloudFileSystem.GetOwner(), request);
-    if (!e.HasValue)
+    if (!operationId.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
     }
     return operation;
   }
 
-  public FolderCreateOperation CreateNewFolder(string c, long? d = null)
+  public FolderCreateOperation CreateNewFolder(string path, long? operationId = null)
   {
     var context = new EncryptionContext();
-    ((OperationParameters) context).SetRemotePath(c);
+    ((OperationParameters) context).SetRemotePath(path);
     ((OperationParameters) context).SetOptions(cloudFileSystem);
     ((OperationParameters) context).SetSession(cloudFileSystem.GetConnection);
     context.EncryptionEnabled = cloudFileSystem.UsesSse;
     ((ICancelable) context).A(C.A(cloudFileSystem.GetConnection.A(), context));
     context.Settings = cloudFileSystem.GetEncryptionSettings;
-    if (d.HasValue)
+    if (operationId.HasValue)
     {
-      ((OperationParameters) context).SetMaxSize(d);
+      ((OperationParameters) context).SetOperationId(operationId);
     }
     var operation = new CreateFolderOperation(cloudFileSystem.GetOwner(), context);
-    if (!d.HasValue)
+    if (!operationId.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
     }
     return operation;
   }
 
-  public IWriteStream OpenWriteStream(string c)
+  public IWriteStream OpenWriteStream(string path)
   {
     // The reader uses a 65536-byte buffer; encryption settings are applied only when encryption is
     // in use.
-    var reader = new CacheStreamReader(cloudFileSystem.GetConnection, cloudFileSystem.ToVirtualPath(c), cloudFileSystem.DecompressesAndDecrypts, 65536);
+    var reader = new CacheStreamReader(cloudFileSystem.GetConnection, cloudFileSystem.ToVirtualPath(path), cloudFileSystem.DecompressesAndDecrypts, 65536);
     if (EncryptionSettings.IsEncryptionUsed(this.cloudFileSystem.GetEncryptionSettings))
     {
       reader.SetEncryption(cloudFileSystem.GetEncryptionSettings);
@@ -253,102 +253,102 @@ internal class CachedOperationFactory : CachedFileSystemBase, IStreamOperationFa
     return this;
   }
 
-  public IProgressOperation CreateProgressOperation(string c, bool d)
+  public IProgressOperation CreateProgressOperation(string path, bool treatMissingAsEmpty)
   {
     var parameters = new ExtendedOperationParameters();
-    parameters.SetRemotePath(c);
+    parameters.SetRemotePath(path);
     parameters.SetOptions(cloudFileSystem);
     ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection);
-    parameters.SetEnabled(d);
+    parameters.SetEnabled(treatMissingAsEmpty);
 
     var operation = new IsDirectoryEmptyOperation(cloudFileSystem.GetOwner(), parameters);
     return operation;
   }
 
-  public IDescribedOperation CreateFileMove(string c, string d, long? e = null, string f = null)
+  public IDescribedOperation CreateFileMove(string sourcePath, string targetPath, long? operationId = null, string uploadId = null)
   {
     var parameters = new TextResult();
-    ((OperationParameters) parameters).SetRemotePath(c);
+    ((OperationParameters) parameters).SetRemotePath(sourcePath);
     ((OperationParameters) parameters).SetOptions(cloudFileSystem);
     ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection);
-    parameters.SetRemotePath(d);
+    parameters.SetRemotePath(targetPath);
     parameters.EncryptionEnabled = cloudFileSystem.UsesSse;
-    parameters.UploadId = f;
+    parameters.UploadId = uploadId;
     ((ICancelable) parameters).A(C.A(cloudFileSystem.GetConnection.A(), parameters));
     ((EncryptionContext) parameters).Settings = cloudFileSystem.GetEncryptionSettings;
-    if (e.HasValue)
+    if (operationId.HasValue)
     {
-      ((OperationParameters) parameters).SetMaxSize(e);
+      ((OperationParameters) parameters).SetOperationId(operationId);
     }
     var operation = new RenameFileOperation(cloudFileSystem.GetOwner(), parameters);
 
-    if (!e.HasValue)
+    if (!operationId.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
     }
     return operation;
   }
 
-  public IFileOperation CreateFolderMove(string c, string d, long? e = null)
+  public IFileOperation CreateFolderMove(string sourcePath, string targetPath, long? operationId = null)
   {
     var parameters = new TextResult();
-    ((OperationParameters) parameters).SetRemotePath(c);
+    ((OperationParameters) parameters).SetRemotePath(sourcePath);
     ((OperationParameters) parameters).SetOptions(cloudFileSystem);
     ((OperationParameters) parameters).SetSession(cloudFileSystem.GetConnection);
-    parameters.SetRemotePath(d);
+    parameters.SetRemotePath(targetPath);
     parameters.EncryptionEnabled = cloudFileSystem.UsesSse;
     ((ICancelable) parameters).A(C.A(cloudFileSystem.GetConnection.A(), parameters));
     ((EncryptionContext) parameters).Settings = cloudFileSystem.GetEncryptionSettings;
-    if (e.HasValue)
+    if (operationId.HasValue)
     {
-      ((OperationParameters) parameters).SetMaxSize(e);
+      ((OperationParameters) parameters).SetOperationId(operationId);
     }
     var operation = new RenameDirectoryOperation(cloudFileSystem.GetOwner(), parameters);
-    if (!e.HasValue)
+    if (!operationId.HasValue)
     {
       cloudFileSystem.GetCacheDatabase().SaveOperationCache(operation, null);
     }
     return operation;
   }
 
-  public IOperationDetails CreateErrorOperation(string c, string d, long? e, Exception f)
+  public IOperationDetails CreateErrorOperation(string operationName, string path, long? operationId, Exception error)
   {
     var parameters = new OperationParameters();
-    parameters.SetRemotePath(d);
+    parameters.SetRemotePath(path);
     parameters.SetOptions(cloudFileSystem);
     parameters.SetSession(cloudFileSystem.GetConnection);
-    parameters.SetMaxSize(e);
-    var operation = new FailedOperation(cloudFileSystem.GetOwner(), parameters, c, f);
+    parameters.SetOperationId(operationId);
+    var operation = new FailedOperation(cloudFileSystem.GetOwner(), parameters, operationName, error);
     ((ICancelNotifier) operation).WasCancelled += this.OnOperationCancelled;
     return operation;
   }
 
-  private void OnOperationCancelled(object c, EventArgs d)
+  private void OnOperationCancelled(object sender, EventArgs e)
   {
-    this.DatabaseCache.RemoveOperation((IOperation) c);
+    this.DatabaseCache.RemoveOperation((IOperation) sender);
   }
 
   /// <summary>
-  /// Does nothing without a backup session. Otherwise checks space, then adds c to the reserved
-  /// size, so a negative c lowers the reservation.
+  /// Does nothing without a backup session. Otherwise checks space, then adds size to the reserved
+  /// size, so a negative size lowers the reservation.
   /// </summary>
-  public void AdjustQuota(long c)
+  public void AdjustQuota(long size)
   {
     if (this.cloudFileSystem.GetBackupSession == null)
     {
       return;
     }
-    this.cloudFileSystem.GetBackupSession.EnsureSpaceAvailable(c, true);
+    this.cloudFileSystem.GetBackupSession.EnsureSpaceAvailable(size, true);
     var quota = this.cloudFileSystem.GetBackupSession;
-    quota.SetReservedSize(quota.GetReservedSize() + c);
+    quota.SetReservedSize(quota.GetReservedSize() + size);
   }
 
-  public void ReleaseQuota(long c)
+  public void ReleaseQuota(long size)
   {
     if (this.cloudFileSystem.GetBackupSession == null)
     {
       return;
     }
-    this.cloudFileSystem.GetBackupSession.ReserveSpace(c);
+    this.cloudFileSystem.GetBackupSession.ReserveSpace(size);
   }
 }

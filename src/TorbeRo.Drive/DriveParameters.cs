@@ -7,7 +7,7 @@ public class OperationParameters : ICancelable
     private CloudConnection session;
     private string fullKeyName;
     private IPathMapper options;
-    private long? maxSize;
+    private long? operationId;
 
     public CloudConnection GetSession()
     {
@@ -40,16 +40,17 @@ public class OperationParameters : ICancelable
     }
 
     /// <summary>
-    /// When set, OperationBase uses this as the operation id.
+    /// The id of an operation restored from the cache database; when set, OperationBase uses it as
+    /// the operation id.
     /// </summary>
-    internal long? GetMaxSize()
+    internal long? GetOperationId()
     {
-        return maxSize;
+        return operationId;
     }
 
-    internal void SetMaxSize(long? value)
+    internal void SetOperationId(long? value)
     {
-        maxSize = value;
+        operationId = value;
     }
 
     public OperationParameters()

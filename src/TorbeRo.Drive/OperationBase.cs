@@ -54,12 +54,12 @@ abstract class OperationBase : CommandBase, ITrackedOperation, IOperation
         }
         this.Drive = drive;
 
-        // A MaxSize on the parameters becomes the id value; otherwise the next generated id is
+        // An operation id on the parameters becomes the id value; otherwise the next generated id is
         // used. The id string is also passed to the base command.
-        long? maxSize = parameters.GetMaxSize();
-        if (maxSize.HasValue)
+        long? operationId = parameters.GetOperationId();
+        if (operationId.HasValue)
         {
-            this.id = new OperationId(parameters.GetMaxSize().Value);
+            this.id = new OperationId(parameters.GetOperationId().Value);
         }
         else
         {

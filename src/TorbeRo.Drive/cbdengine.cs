@@ -170,22 +170,22 @@ internal interface IOperationFactory
 
 internal interface IUploadFactory
 {
-    UploadOperation CreateUpload(string path, IFileInfo fileInfo, long? size = null, string uploadId = null);
+    UploadOperation CreateUpload(string path, IFileInfo fileInfo, long? operationId = null, string uploadId = null);
 }
 
 internal interface IFolderCreateFactory
 {
-    FolderCreateOperation CreateNewFolder(string path, long? size = null);
+    FolderCreateOperation CreateNewFolder(string path, long? operationId = null);
 }
 
 internal interface IProgressOperationFactory
 {
-    IProgressOperation CreateProgressOperation(string path, bool recursive);
+    IProgressOperation CreateProgressOperation(string path, bool treatMissingAsEmpty);
 }
 
 internal interface IErrorOperationFactory
 {
-    IOperationDetails CreateErrorOperation(string path, string name, long? size, Exception error);
+    IOperationDetails CreateErrorOperation(string operationName, string path, long? operationId, Exception error);
 }
 
 internal interface ILogStore
@@ -245,18 +245,18 @@ internal interface ICloudFileSystem
 
 internal interface IStreamOperationFactory
 {
-    INotifyingOperation CreateStreamOperation(string path, string name);
+    INotifyingOperation CreateStreamOperation(string path, string mask);
 }
 
 internal interface IDeleteOperationFactory
 {
-    FileDeleteOperation CreateFileDelete(string path, long? size = null);
-    DeleteOperation CreateFolderDelete(string path, long? size = null);
+    FileDeleteOperation CreateFileDelete(string path, long? operationId = null);
+    DeleteOperation CreateFolderDelete(string path, long? operationId = null);
 }
 
 internal interface IDownloadFactory
 {
-    DownloadOperation CreateDownload(string path, IFileStreamSource source, long? size = null);
+    DownloadOperation CreateDownload(string path, IFileStreamSource source, long? operationId = null);
 }
 
 internal interface IWriteStreamProvider
@@ -266,8 +266,8 @@ internal interface IWriteStreamProvider
 
 internal interface IOperationFactoryProvider
 {
-    IDescribedOperation CreateFileMove(string sourcePath, string targetPath, long? size = null, string label = null);
-    IFileOperation CreateFolderMove(string sourcePath, string targetPath, long? size = null);
+    IDescribedOperation CreateFileMove(string sourcePath, string targetPath, long? operationId = null, string uploadId = null);
+    IFileOperation CreateFolderMove(string sourcePath, string targetPath, long? operationId = null);
 }
 
 internal enum SyncMode
