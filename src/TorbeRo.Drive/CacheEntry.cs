@@ -32,15 +32,15 @@ internal class CacheEntry : FolderCacheEntry
   }
 
   /// <summary>Lists the folder remotely when its listing is missing or expired, then yields the children matching the mask.</summary>
-  public override IEnumerator<CacheValue> EnumerateChildren(string p0, IStreamOperationFactory p1)
+  public override IEnumerator<CacheValue> EnumerateChildren(string mask, IStreamOperationFactory factory)
   {
     lock (this.SyncObject)
     {
       if (!this.listed || this.IsExpired)
       {
-        this.Load(p1);
+        this.Load(factory);
       }
-      Regex filter = ToRegex(p0);
+      Regex filter = ToRegex(mask);
       return this.children.Values.Where(v => v != null && filter.IsMatch(v.GetName())).ToList().GetEnumerator();
     }
   }
@@ -91,133 +91,133 @@ internal class CacheEntry : FolderCacheEntry
     return new Regex("^" + Regex.Escape(mask).Replace("\\*", ".*").Replace("\\?", ".") + "$", RegexOptions.IgnoreCase);
   }
 
-  public override bool TryGetChild(string p0, out CacheValue p1)
+  public override bool TryGetChild(string name, out CacheValue child)
   {
     lock (this.SyncObject)
     {
-      return this.children.TryGetValue(p0, out p1);
+      return this.children.TryGetValue(name, out child);
     }
   }
 
-  public override void AddChild(CacheValue p0)
+  public override void AddChild(CacheValue child)
   {
     lock (this.SyncObject)
     {
-      this.children[p0.GetName()] = p0;
+      this.children[child.GetName()] = child;
     }
   }
 
-  public override void AddChildItem(CacheValue p0)
+  public override void AddChildItem(CacheValue child)
   {
-    this.AddChild(p0);
+    this.AddChild(child);
   }
 
-  public override void SetChildSize(string p0, long p1)
+  public override void SetChildSize(string name, long size)
   {
-    CacheValue child = this.GetChild(p0);
+    CacheValue child = this.GetChild(name);
     if (child != null)
     {
-      child.GetMetadata().Size = p1;
-      child.GetMetadata().StoredSize = p1;
+      child.GetMetadata().Size = size;
+      child.GetMetadata().StoredSize = size;
     }
   }
 
-  public override void SetChildMetadata(string p0, FileAttributes p1, DateTime p2, DateTime p3, DateTime p4)
+  public override void SetChildMetadata(string name, FileAttributes attributes, DateTime creationTime, DateTime lastAccessTime, DateTime lastWriteTime)
   {
-    CacheValue child = this.GetChild(p0);
+    CacheValue child = this.GetChild(name);
     if (child == null)
     {
       return;
     }
     FileMetadata metadata = child.GetMetadata();
-    if (p1 != 0)
+    if (attributes != 0)
     {
-      metadata.Attributes = p1;
+      metadata.Attributes = attributes;
     }
-    if (p2 != DateTime.MinValue)
+    if (creationTime != DateTime.MinValue)
     {
-      metadata.CreationTime = p2;
+      metadata.CreationTime = creationTime;
     }
-    if (p3 != DateTime.MinValue)
+    if (lastAccessTime != DateTime.MinValue)
     {
-      metadata.LastAccessTime = p3;
+      metadata.LastAccessTime = lastAccessTime;
     }
-    if (p4 != DateTime.MinValue)
+    if (lastWriteTime != DateTime.MinValue)
     {
-      metadata.LastWriteTime = p4;
+      metadata.LastWriteTime = lastWriteTime;
     }
   }
 
-  public override void InvalidateChild(string p0)
+  public override void InvalidateChild(string name)
   {
     lock (this.SyncObject)
     {
-      this.children.Remove(p0);
+      this.children.Remove(name);
     }
   }
 
   /// <summary>Records that the name is known at the given time; with loaded true and no item, it is known to be absent.</summary>
-  public override void SetChildLoaded(bool p0, string p1, DateTime p2)
+  public override void SetChildLoaded(bool loaded, string name, DateTime modifiedTime)
   {
     lock (this.SyncObject)
     {
-      if (p0 && !this.children.ContainsKey(p1))
+      if (loaded && !this.children.ContainsKey(name))
       {
-        this.children[p1] = null;
+        this.children[name] = null;
       }
-      else if (!p0 && this.children.ContainsKey(p1) && this.children[p1] == null)
+      else if (!loaded && this.children.ContainsKey(name) && this.children[name] == null)
       {
-        this.children.Remove(p1);
+        this.children.Remove(name);
       }
-      this.ModifiedTime = p2;
+      this.ModifiedTime = modifiedTime;
     }
   }
 
-  public override void AddChildFileLegacy(string p0, FileAttributes p1)
+  public override void AddChildFileLegacy(string name, FileAttributes attributes)
   {
-    this.CreateChildFile(p0, p1);
+    this.CreateChildFile(name, attributes);
   }
 
-  public override void CreateChildFile(string p0, FileAttributes p1)
+  public override void CreateChildFile(string name, FileAttributes attributes)
   {
     DateTime now = DateTime.UtcNow;
     var metadata = new FileMetadata
     {
-      Folder = (p1 & FileAttributes.Directory) != 0,
-      Attributes = p1,
+      Folder = (attributes & FileAttributes.Directory) != 0,
+      Attributes = attributes,
       CreationTime = now,
       LastAccessTime = now,
       LastWriteTime = now
     };
-    this.AddChild(new ListedItem(metadata, p0));
+    this.AddChild(new ListedItem(metadata, name));
   }
 
-  public override CacheValue GetChild(string p0)
+  public override CacheValue GetChild(string name)
   {
     CacheValue value;
-    this.TryGetChild(p0, out value);
+    this.TryGetChild(name, out value);
     return value;
   }
 
-  public override void ReplaceChild(string p0, CacheValue p1)
+  public override void ReplaceChild(string name, CacheValue child)
   {
     lock (this.SyncObject)
     {
-      this.children[p0] = p1;
+      this.children[name] = child;
     }
   }
 
-  public override void RenameChild(string p0, string p1)
+  public override void RenameChild(string oldName, string newName)
   {
     lock (this.SyncObject)
     {
       CacheValue value;
-      if (!this.children.TryGetValue(p0, out value))
+      if (!this.children.TryGetValue(oldName, out value))
       {
         return;
       }
-      this.children.Remove(p0);
-      this.children[p1] = value == null ? null : new ListedItem(value.GetMetadata(), p1);
+      this.children.Remove(oldName);
+      this.children[newName] = value == null ? null : new ListedItem(value.GetMetadata(), newName);
     }
   }
 
@@ -231,11 +231,11 @@ internal class CacheEntry : FolderCacheEntry
   }
 
   /// <summary>Replaces the child with a new item when one is given; a finished upload keeps the cached item.</summary>
-  public override void UpdateChildInfo(string p0, CacheValue p1, bool p2)
+  public override void UpdateChildInfo(string name, CacheValue child, bool completed)
   {
-    if (p1 != null)
+    if (child != null)
     {
-      this.ReplaceChild(p0, p1);
+      this.ReplaceChild(name, child);
     }
   }
 
@@ -255,9 +255,9 @@ internal class CacheEntry : FolderCacheEntry
     }
   }
 
-  public override long GetChildSize(string p0)
+  public override long GetChildSize(string name)
   {
-    CacheValue child = this.GetChild(p0);
+    CacheValue child = this.GetChild(name);
     return child == null ? 0L : child.GetMetadata().Size;
   }
 }

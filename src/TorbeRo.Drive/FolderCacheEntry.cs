@@ -14,40 +14,40 @@ internal abstract class FolderCacheEntry
   private SyncMode kind;
   private readonly object syncObject = new object();
 
-  public abstract IEnumerator<CacheValue> EnumerateChildren(string p0, IStreamOperationFactory p1);
+  public abstract IEnumerator<CacheValue> EnumerateChildren(string mask, IStreamOperationFactory factory);
 
-  public abstract bool TryGetChild(string p0, out CacheValue p1);
+  public abstract bool TryGetChild(string name, out CacheValue child);
 
-  public abstract void AddChild(CacheValue p0);
+  public abstract void AddChild(CacheValue child);
 
-  public abstract void SetChildSize(string p0, long p1);
+  public abstract void SetChildSize(string name, long size);
 
-  public abstract void SetChildMetadata(string p0, FileAttributes p1, DateTime p2, DateTime p3, DateTime p4);
+  public abstract void SetChildMetadata(string name, FileAttributes attributes, DateTime creationTime, DateTime lastAccessTime, DateTime lastWriteTime);
 
-  public abstract void InvalidateChild(string p0);
+  public abstract void InvalidateChild(string name);
 
-  public abstract void SetChildLoaded(bool p0, string p1, DateTime p2);
+  public abstract void SetChildLoaded(bool loaded, string name, DateTime modifiedTime);
 
   [Obsolete("Use CreateNewFile(INamedFsItemInformation item) instead" )]
-  public abstract void AddChildFileLegacy(string p0, FileAttributes p1);
+  public abstract void AddChildFileLegacy(string name, FileAttributes attributes);
 
-  public abstract void AddChildItem(CacheValue p0);
+  public abstract void AddChildItem(CacheValue child);
 
-  public abstract void CreateChildFile(string p0, FileAttributes p1);
+  public abstract void CreateChildFile(string name, FileAttributes attributes);
 
-  public abstract CacheValue GetChild(string p0);
+  public abstract CacheValue GetChild(string name);
 
-  public abstract void ReplaceChild(string p0, CacheValue p1);
+  public abstract void ReplaceChild(string name, CacheValue child);
 
-  public abstract void RenameChild(string p0, string p1);
+  public abstract void RenameChild(string oldName, string newName);
 
   public abstract void ClearChildren();
 
-  public abstract void UpdateChildInfo(string p0, CacheValue p1, bool p2);
+  public abstract void UpdateChildInfo(string name, CacheValue child, bool completed);
 
   public abstract bool? IsLoaded { get; }
 
-  public abstract long GetChildSize(string p0);
+  public abstract long GetChildSize(string name);
 
   public static TimeSpan Expiry
   {
