@@ -262,9 +262,9 @@ public static class AppHelpers
 		/// The comparison is ordinal and ignores case. A null AccountID on a drive would throw
 		/// here.
 		/// </summary>
-		public bool MatchesAccount(MappedDriveSettings d)
+		public bool MatchesAccount(MappedDriveSettings drive)
 		{
-			return d.AccountID.Equals(Account.ID, StringComparison.OrdinalIgnoreCase);
+			return drive.AccountID.Equals(Account.ID, StringComparison.OrdinalIgnoreCase);
 		}
 	}
 	private sealed class FallbackUrlOpener

@@ -13,19 +13,19 @@ internal static class AppLog
     /// The logger is resolved once, when the class is first used, and every method writes through
     /// it.
     /// </summary>
-    private static readonly TordaFenLogger g = TordaFenLogger.GetLogger(MessageTable.LoggerName());
+    private static readonly TordaFenLogger logger = TordaFenLogger.GetLogger(MessageTable.LoggerName());
 
-    public static void Debug7(object level)
+    public static void Debug7(object message)
     {
-        g.Debug(level);
+        logger.Debug(message);
     }
 
     /// <summary>
     /// The exception is passed separately from the message rather than formatted into it.
     /// </summary>
-    public static void Debug6(object level, Exception t)
+    public static void Debug6(object message, Exception exception)
     {
-        g.Debug(level, t);
+        logger.Debug(message, exception);
     }
 
     /// <summary>
@@ -34,171 +34,171 @@ internal static class AppLog
     /// </summary>
     public static void Debug2(string format, params object[] args)
     {
-        g.DebugFormat(format, args);
+        logger.DebugFormat(format, args);
     }
 
-    public static void Debug5(string t, object level)
+    public static void Debug5(string format, object arg0)
     {
-        g.DebugFormat(t, level);
+        logger.DebugFormat(format, arg0);
     }
 
-    public static void Debug4(string t, object level, object arg1)
+    public static void Debug4(string format, object arg0, object arg1)
     {
-        g.DebugFormat(t, level, arg1);
+        logger.DebugFormat(format, arg0, arg1);
     }
 
-    public static void Debug3(string t, object level, object arg1, object arg2)
+    public static void Debug3(string format, object arg0, object arg1, object arg2)
     {
-        g.DebugFormat(t, level, arg1, arg2);
+        logger.DebugFormat(format, arg0, arg1, arg2);
     }
 
     /// <summary>
     /// The provider controls how numbers and dates are formatted, so output can follow a chosen
     /// culture instead of the default one.
     /// </summary>
-    public static void Debug8(IFormatProvider provider, string t, params object[] args)
+    public static void Debug8(IFormatProvider provider, string format, params object[] args)
     {
-        g.DebugFormat(provider, t, args);
+        logger.DebugFormat(provider, format, args);
     }
 
-    public static void Info7(object level)
+    public static void Info7(object message)
     {
-        g.Info(level);
+        logger.Info(message);
     }
 
-    public static void Info6(object level, Exception t)
+    public static void Info6(object message, Exception exception)
     {
-        g.Info(level, t);
+        logger.Info(message, exception);
     }
 
     public static void Info2(string format, params object[] args)
     {
-        g.InfoFormat(format, args);
+        logger.InfoFormat(format, args);
     }
 
-    public static void Info5(string t, object level)
+    public static void Info5(string format, object arg0)
     {
-        g.InfoFormat(t, level);
+        logger.InfoFormat(format, arg0);
     }
 
-    public static void Info4(string t, object level, object arg1)
+    public static void Info4(string format, object arg0, object arg1)
     {
-        g.InfoFormat(t, level, arg1);
+        logger.InfoFormat(format, arg0, arg1);
     }
 
-    public static void Info3(string t, object level, object arg1, object arg2)
+    public static void Info3(string format, object arg0, object arg1, object arg2)
     {
-        g.InfoFormat(t, level, arg1, arg2);
+        logger.InfoFormat(format, arg0, arg1, arg2);
     }
 
-    public static void Info8(IFormatProvider provider, string t, params object[] args)
+    public static void Info8(IFormatProvider provider, string format, params object[] args)
     {
-        g.InfoFormat(provider, t, args);
+        logger.InfoFormat(provider, format, args);
     }
 
-    public static void Warn7(object level)
+    public static void Warn7(object message)
     {
-        g.Warn(level);
+        logger.Warn(message);
     }
 
-    public static void Warn6(object level, Exception t)
+    public static void Warn6(object message, Exception exception)
     {
-        g.Warn(level, t);
+        logger.Warn(message, exception);
     }
 
     public static void Warn2(string format, params object[] args)
     {
-        g.WarnFormat(format, args);
+        logger.WarnFormat(format, args);
     }
 
-    public static void Warn5(string t, object level)
+    public static void Warn5(string format, object arg0)
     {
-        g.WarnFormat(t, level);
+        logger.WarnFormat(format, arg0);
     }
 
-    public static void Warn4(string t, object level, object arg1)
+    public static void Warn4(string format, object arg0, object arg1)
     {
-        g.WarnFormat(t, level, arg1);
+        logger.WarnFormat(format, arg0, arg1);
     }
 
-    public static void Warn3(string t, object level, object arg1, object arg2)
+    public static void Warn3(string format, object arg0, object arg1, object arg2)
     {
-        g.WarnFormat(t, level, arg1, arg2);
+        logger.WarnFormat(format, arg0, arg1, arg2);
     }
 
-    public static void Warn8(IFormatProvider provider, string t, params object[] args)
+    public static void Warn8(IFormatProvider provider, string format, params object[] args)
     {
-        g.WarnFormat(provider, t, args);
+        logger.WarnFormat(provider, format, args);
     }
 
-    public static void Error7(object level)
+    public static void Error7(object message)
     {
-        g.Error(level);
+        logger.Error(message);
     }
 
-    public static void Error6(object level, Exception t)
+    public static void Error6(object message, Exception exception)
     {
-        g.Error(level, t);
+        logger.Error(message, exception);
     }
 
     public static void Error2(string format, params object[] args)
     {
-        g.ErrorFormat(format, args);
+        logger.ErrorFormat(format, args);
     }
 
-    public static void Error5(string t, object level)
+    public static void Error5(string format, object arg0)
     {
-        g.ErrorFormat(t, level);
+        logger.ErrorFormat(format, arg0);
     }
 
-    public static void Error4(string t, object level, object arg1)
+    public static void Error4(string format, object arg0, object arg1)
     {
-        g.ErrorFormat(t, level, arg1);
+        logger.ErrorFormat(format, arg0, arg1);
     }
 
-    public static void Error3(string t, object level, object arg1, object arg2)
+    public static void Error3(string format, object arg0, object arg1, object arg2)
     {
-        g.ErrorFormat(t, level, arg1, arg2);
+        logger.ErrorFormat(format, arg0, arg1, arg2);
     }
 
-    public static void Error8(IFormatProvider provider, string t, params object[] args)
+    public static void Error8(IFormatProvider provider, string format, params object[] args)
     {
-        g.ErrorFormat(provider, t, args);
+        logger.ErrorFormat(provider, format, args);
     }
 
-    public static void Fatal7(object level)
+    public static void Fatal7(object message)
     {
-        g.Fatal(level);
+        logger.Fatal(message);
     }
 
-    public static void Fatal6(object level, Exception t)
+    public static void Fatal6(object message, Exception exception)
     {
-        g.Fatal(level, t);
+        logger.Fatal(message, exception);
     }
 
     public static void Fatal2(string format, params object[] args)
     {
-        g.FatalFormat(format, args);
+        logger.FatalFormat(format, args);
     }
 
-    public static void Fatal5(string t, object level)
+    public static void Fatal5(string format, object arg0)
     {
-        g.FatalFormat(t, level);
+        logger.FatalFormat(format, arg0);
     }
 
-    public static void Fatal4(string t, object level, object arg1)
+    public static void Fatal4(string format, object arg0, object arg1)
     {
-        g.FatalFormat(t, level, arg1);
+        logger.FatalFormat(format, arg0, arg1);
     }
 
-    public static void Fatal3(string t, object level, object arg1, object arg2)
+    public static void Fatal3(string format, object arg0, object arg1, object arg2)
     {
-        g.FatalFormat(t, level, arg1, arg2);
+        logger.FatalFormat(format, arg0, arg1, arg2);
     }
 
-    public static void Fatal8(IFormatProvider provider, string t, params object[] args)
+    public static void Fatal8(IFormatProvider provider, string format, params object[] args)
     {
-        g.FatalFormat(provider, t, args);
+        logger.FatalFormat(provider, format, args);
     }
 
     /// <summary>
@@ -206,26 +206,26 @@ internal static class AppLog
     /// </summary>
     public static bool IsDebugEnabled()
     {
-        return g.IsDebugEnabled;
+        return logger.IsDebugEnabled;
     }
 
     public static bool IsInfoEnabled()
     {
-        return g.IsInfoEnabled;
+        return logger.IsInfoEnabled;
     }
 
     public static bool IsWarnEnabled()
     {
-        return g.IsWarnEnabled;
+        return logger.IsWarnEnabled;
     }
 
     public static bool IsErrorEnabled()
     {
-        return g.IsErrorEnabled;
+        return logger.IsErrorEnabled;
     }
 
     public static bool IsFatalEnabled()
     {
-        return g.IsFatalEnabled;
+        return logger.IsFatalEnabled;
     }
 }

@@ -13,75 +13,75 @@ public class AuthHelpers
     /// <summary>
     /// Only a ListingClient yields names; any other client gets an empty array.
     /// </summary>
-    public static string[] ApplyServiceUrl(IStorageClient a, string l)
+    public static string[] ApplyServiceUrl(IStorageClient client, string serviceUrl)
     {
-        if (a is ListingClient)
+        if (client is ListingClient)
         {
             // A service URL that is already set is kept; the argument only fills an empty one, and
             // only when settings exist.
-            if (a.A().SGSettings != null && string.IsNullOrEmpty(a.A().SGSettings.ServiceUrl))
+            if (client.A().SGSettings != null && string.IsNullOrEmpty(client.A().SGSettings.ServiceUrl))
             {
-                a.A().SGSettings.ServiceUrl = l;
+                client.A().SGSettings.ServiceUrl = serviceUrl;
             }
 
-            return ((ListingClient) a).E();
+            return ((ListingClient) client).E();
         }
 
 
         return new string[0];
     }
 
-    public static string[] ListContainers(OpenStackSettings a, string l, ICancelable m = null)
+    public static string[] ListContainers(OpenStackSettings settings, string region, ICancelable cancel = null)
     {
         // The cast throws InvalidCastException if these settings build a client other than
         // OpenStackClient.
-        var lq = (OpenStackClient)StorageHelpers.CreateClient(a);
+        var client = (OpenStackClient)StorageHelpers.CreateClient(settings);
 
-        return lq.A(l, m);
+        return client.A(region, cancel);
     }
 
-    public static void SetSessionValues(string a, string l, bool m, bool n)
+    public static void SetSessionValues(string userName, string password, bool remember, bool useWindowsAuthentication)
     {
-        SessionManager.A(a, l, m, n);
+        SessionManager.A(userName, password, remember, useWindowsAuthentication);
     }
 
-    public static bool RevokeGoogleToken(Settings a)
+    public static bool RevokeGoogleToken(Settings settings)
     {
         // With no refresh token nothing is revoked, the settings stay unchanged, and false is
         // returned.
-        if (string.IsNullOrEmpty(((IGoogleSettings) a).RefreshToken)) return false;
+        if (string.IsNullOrEmpty(((IGoogleSettings) settings).RefreshToken)) return false;
 
-        IGoogleAuthClient dg = new GoogleAuthClient();
+        IGoogleAuthClient authClient = new GoogleAuthClient();
 
         // The token and e-mail are cleared only after this call returns, so if it throws, the
         // settings keep them.
-        dg.EH(((IGoogleSettings) a).RefreshToken, null);
+        authClient.EH(((IGoogleSettings) settings).RefreshToken, null);
 
-        ((IGoogleSettings) a).RefreshToken = null;
-        ((IGoogleSettings) a).ServiceAccountEMail = null;
+        ((IGoogleSettings) settings).RefreshToken = null;
+        ((IGoogleSettings) settings).ServiceAccountEMail = null;
 
         return true;
     }
 
-    public static AuthResult RequestAccessToken(string a, string l, string m)
+    public static AuthResult RequestAccessToken(string clientId, string clientSecret, string code)
     {
         // An empty third argument is rejected before any auth client is created.
-        if (string.IsNullOrEmpty(m)) throw new Status403Exception(MessageTable.AccessDeniedText());
-        IGoogleAuthClient dg = new GoogleAuthClient();
+        if (string.IsNullOrEmpty(code)) throw new Status403Exception(MessageTable.AccessDeniedText());
+        IGoogleAuthClient authClient = new GoogleAuthClient();
 
-        return dg.Ei(a, l, m, null);
+        return authClient.Ei(clientId, clientSecret, code, null);
     }
 
-    public static void ExecuteOperation(IStorageClient a, ICancelable l = null)
+    public static void ExecuteOperation(IStorageClient client, ICancelable cancel = null)
     {
-        ((TorbeRo.Client.IOperation) a).gI(l);
+        ((TorbeRo.Client.IOperation) client).gI(cancel);
     }
 
-    public static void CopyTokenFromEvent(Settings a, EventArgs l)
+    public static void CopyTokenFromEvent(Settings settings, EventArgs args)
     {
         // Throws InvalidCastException if the event arguments are not TokenEventArgs.
-        var m = (TokenEventArgs) l;
-        ((IGoogleSettings) a).RefreshToken = m.A().RefreshToken;
-        ((IGoogleSettings) a).ServiceAccountEMail = m.A().EMail;
+        var tokenArgs = (TokenEventArgs) args;
+        ((IGoogleSettings) settings).RefreshToken = tokenArgs.A().RefreshToken;
+        ((IGoogleSettings) settings).ServiceAccountEMail = tokenArgs.A().EMail;
     }
 }

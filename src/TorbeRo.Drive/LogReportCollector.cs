@@ -87,48 +87,48 @@ public class LogReportCollector : ClientReleaseTracer
 	/// </summary>
 	protected override IEnumerable<ClientReleaseTracer.EnvironmentReportFileData> CollectReportFiles()
 	{
-		List<ClientReleaseTracer.EnvironmentReportFileData> b = new List<ClientReleaseTracer.EnvironmentReportFileData>();
+		List<ClientReleaseTracer.EnvironmentReportFileData> files = new List<ClientReleaseTracer.EnvironmentReportFileData>();
 
-		AppLoadEnv(TordaFenLogger.LogFileName, b);
-		AppLoadEnv(TordaFenLogger.LogFileName + StringTable.Entry340(), b);
+		AppLoadEnv(TordaFenLogger.LogFileName, files);
+		AppLoadEnv(TordaFenLogger.LogFileName + StringTable.Entry340(), files);
 
-		AppLoadEnv(AppContext.GetServiceLogFile(), b);
-		AppLoadEnv(AppContext.GetServiceLogFile() + StringTable.Entry340(), b);
+		AppLoadEnv(AppContext.GetServiceLogFile(), files);
+		AppLoadEnv(AppContext.GetServiceLogFile() + StringTable.Entry340(), files);
 
-		string nk = Path.Combine(Path.GetDirectoryName(TordaFenLogger.LogFileName), AppContext.GetThrottlingLogFolderName());
-		AppLoadEnv(nk, b);
-		AppLoadEnv(nk + StringTable.Entry340(), b);
+		string throttlingFolder = Path.Combine(Path.GetDirectoryName(TordaFenLogger.LogFileName), AppContext.GetThrottlingLogFolderName());
+		AppLoadEnv(throttlingFolder, files);
+		AppLoadEnv(throttlingFolder + StringTable.Entry340(), files);
 
-		nk = Path.Combine(Path.GetDirectoryName(AppContext.GetServiceLogFile()), AppContext.GetThrottlingLogFolderName());
-		AppLoadEnv(nk, b);
-		AppLoadEnv(nk + StringTable.Entry340(), b);
+		throttlingFolder = Path.Combine(Path.GetDirectoryName(AppContext.GetServiceLogFile()), AppContext.GetThrottlingLogFolderName());
+		AppLoadEnv(throttlingFolder, files);
+		AppLoadEnv(throttlingFolder + StringTable.Entry340(), files);
 
 		foreach (string fileName in Load(AppContext.GetClientLogFile(), null, false))
 		{
-			AppLoadEnv(fileName, b);
+			AppLoadEnv(fileName, files);
 		}
 
 		foreach (string fileName in Load(AppContext.GetClientArchiveLogFile(), StringTable.Entry341(), false))
 		{
-			AppLoadEnv(fileName, b);
+			AppLoadEnv(fileName, files);
 		}
 
 		foreach (string fileName in Load(AppContext.GetBandwidthLogFile(), null, true))
 		{
-			AppLoadEnv(fileName, b);
+			AppLoadEnv(fileName, files);
 		}
 
 		foreach (string fileName in Load(AppContext.GetBandwidthArchiveLogFile(), StringTable.Entry341(), true))
 		{
-			AppLoadEnv(fileName, b);
+			AppLoadEnv(fileName, files);
 		}
 
-		AppLoadEnv(AppContext.GetLicenseFile(), b);
-		AppLoadEnv(AppContext.GetCloudLicenseInfoFile(), b);
-		AppLoadEnv(AppContext.GetMbsLicenseFile(), b);
-		AppLoadEnv(AppContext.GetPartnerIdFile(), b);
+		AppLoadEnv(AppContext.GetLicenseFile(), files);
+		AppLoadEnv(AppContext.GetCloudLicenseInfoFile(), files);
+		AppLoadEnv(AppContext.GetMbsLicenseFile(), files);
+		AppLoadEnv(AppContext.GetPartnerIdFile(), files);
 
-		return b;
+		return files;
 	}
 
 	private void AppLoadEnv(string fileName, List<ClientReleaseTracer.EnvironmentReportFileData> collection)

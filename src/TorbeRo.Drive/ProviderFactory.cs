@@ -18,52 +18,52 @@ public class ProviderFactory
     /// The second argument may be EncryptionOptions, KeyOptions or neither. The option it is not
     /// stays null. Returns null when the settings match no provider family.
     /// </summary>
-    public static StorageProvider CreateProvider(Settings a, object l)
+    public static StorageProvider CreateProvider(Settings settings, object options)
     {
-        StorageProvider b = null;
+        StorageProvider provider = null;
 
-        var k = l as EncryptionOptions;
-        var c = l as KeyOptions;
+        var encryptionOptions = options as EncryptionOptions;
+        var keyOptions = options as KeyOptions;
 
         try
         {
-            if (a is S3SettingsBase || a is WalrusSettings || a is DunkelSettings || a is ScalitySettings)
+            if (settings is S3SettingsBase || settings is WalrusSettings || settings is DunkelSettings || settings is ScalitySettings)
             {
-                var cl = new S3Provider();
-                var q = new ServerSideEncryptionOptions();
+                var s3Provider = new S3Provider();
+                var sseOptions = new ServerSideEncryptionOptions();
                 // AES-256 server-side encryption is used only when encryption options are given
                 // and B() is true.
-                q.A(k != null && k.B() ? ServerSideEncryption.Aes256 : ServerSideEncryption.None);
-                ((S3ClientBase) cl).A(q);
+                sseOptions.A(encryptionOptions != null && encryptionOptions.B() ? ServerSideEncryption.Aes256 : ServerSideEncryption.None);
+                ((S3ClientBase) s3Provider).A(sseOptions);
                 // Missing key options pass an empty string, not null.
-                cl.A(c == null ? string.Empty : c.A());
+                s3Provider.A(keyOptions == null ? string.Empty : keyOptions.A());
 
-                b = cl;
+                provider = s3Provider;
             }
 
-            if (a is AzureSettings)
+            if (settings is AzureSettings)
             {
                 // The Azure provider receives neither encryption nor key options.
-                var cj = new AzureProvider();
+                var azureProvider = new AzureProvider();
 
-                b = cj;
+                provider = azureProvider;
             }
 
-            if (a is GoogleSettings)
+            if (settings is GoogleSettings)
             {
-                var ci = new GoogleStorageProvider();
-                ci.A(c == null ? string.Empty : c.A());
+                var googleProvider = new GoogleStorageProvider();
+                googleProvider.A(keyOptions == null ? string.Empty : keyOptions.A());
 
-                b = ci;
+                provider = googleProvider;
             }
         }
         catch (Exception e)
         {
             // Logs with the settings name, then rethrows with the original stack trace.
-            AppLog.Error6(MessageTable.LogPrefix() + a.Name, e);
+            AppLog.Error6(MessageTable.LogPrefix() + settings.Name, e);
             throw;
         }
 
-        return b;
+        return provider;
     }
 }
