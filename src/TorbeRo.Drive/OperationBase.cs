@@ -54,12 +54,12 @@ abstract class OperationBase : CommandBase, ITrackedOperation, IOperation
         }
         this.Drive = drive;
 
-        // An operation id on the parameters becomes the id value; otherwise the next generated id is
-        // used. The id string is also passed to the base command.
+        // An operation id on the parameters becomes the id value; otherwise the next generated id
+        // is used. The id string is also passed to the base command.
         long? operationId = parameters.GetOperationId();
         if (operationId.HasValue)
         {
-            this.id = new OperationId(parameters.GetOperationId().Value);
+            this.id = new OperationId(operationId.Value);
         }
         else
         {
