@@ -292,6 +292,14 @@ internal abstract class CachedFileSystemBase
     lock (SyncLock)
     {
       var folderEntry = Store.Lookup(key);
+      // The size is read while the listing still holds the child.
+      if (this is CachedOperationFactory && folderEntry != null)
+      {
+        var itemName = PathSplitter.B(path, '\\');
+        // Size is negated before being handed to ReleaseQuota. A 4096-byte item yields -4096.
+        var size = folderEntry.GetChildSize(itemName) * -1L;
+        ((CachedOperationFactory) this).ReleaseQuota(size);
+      }
       if (folderEntry != null)
       {
         folderEntry.InvalidateChild(name);
@@ -299,13 +307,6 @@ internal abstract class CachedFileSystemBase
       if (folderEntry != null)
       {
         folderEntry.SetChildLoaded(true, name, DateTime.UtcNow);
-      }
-      if (this is CachedOperationFactory && folderEntry != null)
-      {
-        var itemName = PathSplitter.B(path, '\\');
-        // Size is negated before being handed to ReleaseQuota. A 4096-byte item yields -4096.
-        var size = folderEntry.GetChildSize(itemName) * -1L;
-        ((CachedOperationFactory) this).ReleaseQuota(size);
       }
     }
     this.FileSystem.DeleteFile(path);

@@ -98,14 +98,13 @@ class StorageQuota
     }
 
     /// <summary>
-    /// Stores the used size as reported, then returns it plus the outside-report size. For example,
-    /// used 500 and outside 100 stores 500 and returns 600.
+    /// Stores the used size as reported and returns it. The used size already holds the
+    /// outside-report size it started with, so that is not added again.
     /// </summary>
     public long ReportUsedSpace()
     {
         long usedSize = GetUsedSize();
         this.databaseManager.SetUsedSizeOfReport(usedSize);
-        usedSize += soSizeCache_ReportOnly;
         return usedSize;
     }
 

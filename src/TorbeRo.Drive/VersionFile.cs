@@ -92,10 +92,10 @@ internal class VersionFile : IVersionState, IFileInfo, IFileStreamSource
         ThrowIfValid();
         using (System.IO.FileStream stream = new System.IO.FileStream(this.Path(), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write))
         {
-            // The stored value becomes the new length minus the current length minus the previous
-            // stored value, so the size-change event reports that derived delta. Example: length
-            // 100, stored 0, new value 150 gives 50; a second call with 150 then gives -50.
-            this.SetTimestamp(value - stream.Length - this.GetTimestamp());
+            // The stored value grows by the new length minus the current length, so it holds the
+            // version's whole expansion. Example: length 100, stored 0, new value 150 gives 50; a
+            // second call with 150 keeps 50.
+            this.SetTimestamp(this.GetTimestamp() + value - stream.Length);
             stream.SetLength(value);
             this.OnSizeChanged(this.GetTimestamp());
         }

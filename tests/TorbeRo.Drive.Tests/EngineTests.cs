@@ -255,6 +255,28 @@ namespace TorbeRo.Drive.Tests
         }
 
         [Fact]
+        public void Quota_FollowsDeletesAndWritesAndIsReportedOnce()
+        {
+            const long MiB = 1024 * 1024;
+            Mount();
+            m_drive.Unmount();
+            // 100 bytes were used after the last report.
+            new LocalFileCacheDatabase(Directory.GetFiles(Path.Combine(Folder, "db"), "*.db", SearchOption.AllDirectories).Single()).UpdateUsedSizeInSession(100);
+            File.WriteAllText(Stored("a.txt"), "alpha");
+            FileSystemBase fs = Mount();
+            m_drive.SetBackupDestination(new TorbeRo.Drive.WebService.MBS.BackupDestination { SpaceLimit = 300 * MiB, UsedSpace = 200 * MiB });
+            Assert.Equal(200 * MiB + 100, m_drive.GetSize());
+            List(fs, "\\");
+            fs.Delete("\\a.txt");
+            Assert.Equal(200 * MiB + 95, m_drive.GetSize());
+            var h = (IFileHandle)fs.CreateFile("\\b.bin", 2, Attr.Archive, 0);
+            h.SetEndOfFile(1000);
+            h.SetEndOfFile(1000);
+            h.Close();
+            Assert.True(WaitFor(() => m_drive.GetSize() == 200 * MiB + 1095));
+        }
+
+        [Fact]
         public void Settings_SaveLoadAndBadFileBackup()
         {
             var accounts = new Accounts();
