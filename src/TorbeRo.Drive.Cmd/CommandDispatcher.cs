@@ -165,14 +165,16 @@ public class CommandDispatcher
 		{
 			try
 			{
-				// With a window handle and no silent flag nothing is printed, and the branch still
-				// returns 0.
+				// With a window handle and no silent flag the status is shown in a message box owned
+				// by that window instead of being printed.
 				if (!silentOption.IsExists() && windowHandleOption.IsExists())
 				{
 					long handle;
 					if (long.TryParse(windowHandleOption.SingleValue, out handle))
 					{
-						new WindowHandle(handle);
+						Version version;
+						TorbeRo.CbfsInterface.Cbfs.DriverStatus status = DriverInstaller.GetDriverStatus(out version);
+						MessageBoxHelper.ShowInformation(new WindowHandle(handle), string.Format(Messages.Cmd_DriverStatus, status) + Environment.NewLine + string.Format(Messages.Cmd_DriverVersion, version), AppContext.ProductName);
 					}
 				}
 				else

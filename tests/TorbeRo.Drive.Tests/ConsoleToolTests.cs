@@ -68,6 +68,14 @@ namespace TorbeRo.Drive.Tests
         {
             Run("/installdiskdriver", "/silent");
             Assert.DoesNotContain("NotInstalled", Run("/checkdiskdriver"));
+            var shown = new System.Collections.Generic.List<string>();
+            using (var window = new System.Windows.Forms.Form())
+            using (UiTests.Answer("OK", shown))
+            {
+                window.Show();
+                Assert.Equal(string.Empty, Run("/checkdiskdriver", "/windowhandle", window.Handle.ToString()));
+            }
+            Assert.Contains("Driver status: dsRunning", shown.Single());
             Run("/removediskdriver", "/silent");
             Assert.Contains("NotInstalled", Run("/checkdiskdriver"));
         }

@@ -34,7 +34,7 @@ namespace TorbeRo.Drive.Tests
         /// <summary>
         /// Answers every message box that opens with the given button, keeping their messages.
         /// </summary>
-        private static Timer Answer(string button, List<string> texts = null)
+        internal static Timer Answer(string button, List<string> texts = null)
         {
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
