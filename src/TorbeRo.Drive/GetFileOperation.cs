@@ -39,9 +39,9 @@ internal class GetFileOperation : OperationBase, DownloadOperation, IOperation
 		// a plain stream.
 		using (Stream stream = ((rangedFile != null) ? rangedFile.cp(0L, file.fq(), this, false) : file.C()))
 		{
-			// FileMode.Open requires the local file to already exist; FileShare.Read lets others
-			// read it during the copy.
-			Stream stream2 = ((this.GetRequest().GetRemotePath() != null) ? this.GetRequest().GetRemotePath().OpenRead() : new FileStream(this.GetRequest().GetSession(), FileMode.Open, FileAccess.Write, FileShare.Read));
+			// FileMode.Create makes or truncates the local file; FileShare.Read lets others read it
+			// during the copy.
+			Stream stream2 = ((this.GetRequest().GetRemotePath() != null) ? this.GetRequest().GetRemotePath().OpenRead() : new FileStream(this.GetRequest().GetSession(), FileMode.Create, FileAccess.Write, FileShare.Read));
 			using (stream2)
 			{
 				StreamHelper.A(stream, stream2, this);

@@ -34,9 +34,9 @@ internal class LoadMetadataOperation : OperationBase, IOperationCompletable, IOp
 		bool isCloudDirectory = path.EndsWith(((OperationParameters)this.GetRequest()).GetSession().A().DefaultPathDelimiter.ToString());
 		if (isCloudDirectory)
 		{
-			CloudFolder folder = ((OperationParameters)this.GetRequest()).GetSession().Di(path);
 			try
 			{
+				CloudFolder folder = ((OperationParameters)this.GetRequest()).GetSession().Di(path);
 				entry = FileEntry.Create(folder, this.GetRequest().GetOptions(), MetadataLoadType.None);
 			}
 			catch (DirectoryNotFoundException)

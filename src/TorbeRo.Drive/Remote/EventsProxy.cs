@@ -110,8 +110,7 @@ namespace TorbeRo.Drive.Remote
 			{
 				return;
 			}
-			// The forceMessage argument is not passed on; subscribers always receive false.
-			this.messageArrived.Invoke(alarmMessage, false);
+			this.messageArrived.Invoke(alarmMessage, forceMessage);
 		}
 
 		public void LocallyHandleDriveStatusChanged(string driveSettingsID, DriveStatus driveStatus)

@@ -463,15 +463,14 @@ namespace TorbeRo.Drive.UI.Controls.Options
 
         private void lvRules_ItemChecked(object sender, ItemCheckedEventArgs e)
         {
-            // The rule's flag is flipped rather than copied from e.Item.Checked, so the check
-            // state and the rule stay matched only if every event comes from a real toggle.
+            // The rule's flag is copied from e.Item.Checked, so an item added checked keeps its
+            // rule enabled.
             if(m_fillRules || !m_loaded) return;
             
             BaseRules rule = e.Item.Tag as BaseRules;
-            // The rule is changed in place without calling OnChanged.
             if (rule != null)
             {
-                rule.Enabled = !rule.Enabled;
+                rule.Enabled = e.Item.Checked;
                 OnChanged();
             }
         }
